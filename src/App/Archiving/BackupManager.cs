@@ -1,0 +1,1283 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using NormeNia;
+using Scheduling;
+using Nodes;
+using ArchiveStorage;
+
+namespace App.Archiving
+{
+    internal class BackupManager
+    {
+        internal List<BackupSet> backupSets = new List<BackupSet>();
+
+        internal List<MountTarget> resources = new List<MountTarget>();
+
+        internal List<Credential> credentials = new List<Credential>();
+
+        private const string BackupSetPrefix = "BackupSet:";
+
+        private const string CredentialPrefix = "ResourceCredential:";
+
+        internal List<BackupSet> GetBackupSets()
+        {
+            return ListCopier<BackupSet>.CopyListLocked(backupSets);
+        }
+
+        internal List<MountTarget> GetResources()
+        {
+            return ListCopier<MountTarget>.CopyListLocked(resources);
+        }
+
+        /// <summary>
+        /// An entry is a saved set when it carries the set prefix, and a saved login when it
+        /// carries the credential prefix. Anything else is offered to MountTarget.xv, and entries
+        /// it cannot parse return null and are skipped.
+        /// </summary>
+        internal void LoadEntry(string entry)
+        {
+            if (entry.StartsWith(Messages.grl()))
+            {
+                BackupSet backupSet = new BackupSet(KeyValueParser.fkr(entry, Messages.grl()), this);
+                // Loaded sets are added without the uniqueness check in TryAddBackupSet.
+                backupSets.Add(backupSet);
+                AppContext.cke(Messages.grm() + backupSet.cvb + Messages.gnq());
+                return;
+            }
+            if (entry.StartsWith(Messages.grn()))
+            {
+                Credential credential = new Credential(KeyValueParser.fkr(entry, Messages.grn()));
+                lock (credentials)
+                {
+                    credentials.Add(credential);
+                }
+                return;
+            }
+            MountTarget resource = MountTarget.xv(entry);
+            if (resource != null)
+            {
+                AddResource(resource);
+            }
+        }
+
+        /// <summary>
+        /// Each list is locked separately, so the summary is not one atomic snapshot across all
+        /// three lists.
+        /// </summary>
+        internal string BuildSummaryText()
+        {
+            StringBuilder stringBuilder = new StringBuilder();
+            lock (credentials)
+            {
+                foreach (Credential current in credentials)
+                {
+                    stringBuilder.Append(Environment.NewLine + Messages.gro() + current.dhg());
+                }
+            }
+            lock (resources)
+            {
+                foreach (MountTarget current2 in resources)
+                {
+                    stringBuilder.Append(Environment.NewLine + current2.bsm());
+                }
+            }
+            lock (backupSets)
+            {
+                foreach (BackupSet current3 in backupSets)
+                {
+                    stringBuilder.Append(Environment.NewLine + Messages.grp() + current3.cyk());
+                }
+            }
+            return stringBuilder.ToString();
+        }
+
+        /// <summary>
+        /// A fresh list is assigned rather than clearing the old one. Callers holding a lock on the
+        /// previous list do not guard this new one.
+        /// </summary>
+        private void ResetResources()
+        {
+            resources = new List<MountTarget>();
+            AddSystemDriveResource();
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    current.cxe();
+                    foreach (BackupItem current2 in current.cvh)
+                    {
+                        current2.cuo();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The order of steps matters here. A default set exists before anything else, and the
+        /// system drive is registered before stored paths are matched to resources. Resources are
+        /// bound before sets are checked and attached. Caches are trimmed last, once each set's
+        /// archives are known.
+        /// </summary>
+        internal void Refresh()
+        {
+            // The list is never empty after a refresh. An empty configuration gets one
+            // default-named set.
+            if (backupSets.Count == 0)
+            {
+                CreateBackupSet().cvb = Messages.grq();
+            }
+            AddSystemDriveResource();
+            ReapplyAllPaths();
+            CheckBackupSets();
+            RefreshEachBackupSet();
+            PruneOldestEntries();
+            PruneTemporaryEntries();
+        }
+
+        private void CheckBackupSets()
+        {
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    current.cxs();
+                }
+            }
+        }
+
+        internal void ReapplyAllPaths()
+        {
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    ReapplyPaths(current);
+                }
+            }
+        }
+
+        internal void ReapplyPaths(BackupSet backupSet)
+        {
+            lock (backupSet)
+            {
+                backupSet.cwy(FindResourceByName(backupSet.cvd));
+                foreach (BackupItem current in backupSet.cvh)
+                {
+                    current.cum(FindResourceByName(current.cuj));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A set is added only when its name is valid and no existing set has the same name after
+        /// trimming. The return value tells the caller which case applied.
+        /// </summary>
+        internal bool TryAddBackupSet(BackupSet backupSet)
+        {
+            bool flag = IsValidName(backupSet.cvb) && FindBackupSetByName(backupSet.cvb) == null;
+            if (flag)
+            {
+                lock (backupSets)
+                {
+                    backupSets.Add(backupSet);
+                }
+            }
+            return flag;
+        }
+
+        internal BackupSet CreateBackupSet()
+        {
+            BackupSet backupSet = new BackupSet(this)
+            {
+                cvb = GenerateNewName()
+            };
+            AttachBackupSet(backupSet, false);
+            lock (backupSets)
+            {
+                backupSets.Add(backupSet);
+            }
+            return backupSet;
+        }
+
+        internal bool RemoveBackupSet(BackupSet backupSet)
+        {
+            bool result = false;
+            if (backupSet != null)
+            {
+                lock (backupSets)
+                {
+                    result = backupSets.Remove(backupSet);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A failure in cxj() is logged and ends in null, just like a name clash. The caller cannot
+        /// tell the two cases apart.
+        /// </summary>
+        internal BackupSet ResolveBackupSet(BackupSet source)
+        {
+            BackupSet backupSet = null;
+            try
+            {
+                backupSet = source.cxj();
+                if (!TryAddBackupSet(backupSet))
+                {
+                    backupSet = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                AppContext.cke(Messages.grr() + source.cvb + Messages.grs() + ex.Message);
+            }
+            return backupSet;
+        }
+
+        /// <summary>
+        /// Numbered variants are tried in turn until one is unused. The base name is returned as is
+        /// when it is already free.
+        /// </summary>
+        internal string MakeUniqueName(BackupSet backupSet)
+        {
+            string baseName = backupSet.cvb;
+            string text = baseName;
+            int num = 0;
+            while (FindBackupSetByName(text) != null)
+            {
+                // The counter is pre-incremented, so the first candidate uses 1, then 2, and so
+                // on.
+                text = string.Format(Messages.grt(), baseName, ++num);
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// The comparison is ordinal-culture and case-sensitive, with surrounding spaces ignored. "
+        /// Home" matches "Home", but "home" does not. Passing null throws.
+        /// </summary>
+        internal static bool NamesEqual(string first, string second)
+        {
+            return string.Compare(first.Trim(), second.Trim()) == 0;
+        }
+
+        internal BackupSet FindBackupSetByName(string name)
+        {
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    if (NamesEqual(current.cvb, name))
+                    {
+                        return current;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A name must be usable as a single folder or file name, so every path, volume and
+        /// separator character is rejected.
+        /// </summary>
+        internal static bool IsValidName(string name)
+        {
+            return !string.IsNullOrWhiteSpace(name) && name.Length > 0 && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && name.IndexOfAny(Path.GetInvalidPathChars()) < 0 && !name.Contains(Path.AltDirectorySeparatorChar) && !name.Contains(Path.DirectorySeparatorChar) && !name.Contains(Path.PathSeparator) && !name.Contains(Path.VolumeSeparatorChar);
+        }
+
+        internal string GenerateNewName()
+        {
+            string text = Messages.gru();
+            string text2 = text;
+            int num = 0;
+            while (FindBackupSetByName(text2) != null)
+            {
+                // The first free name is the base name itself. After that, a number is appended
+                // with no separator, starting at 1.
+                text2 = text + (++num).ToString();
+            }
+            return text2;
+        }
+
+        internal bool HasMatchingBackupSet(string name)
+        {
+            bool result = false;
+            if (!String.IsNullOrWhiteSpace(name))
+            {
+                name.ToLower();
+                lock (backupSets)
+                {
+                    foreach (BackupSet current in backupSets)
+                    {
+                        if (TextFormatter.fjz(current.cvb, true, name))
+                        {
+                            result = true;
+                            break;
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        internal Credential FindCredentialByPrefix(string path)
+        {
+            Credential result = null;
+            int num = 0;
+            lock (credentials)
+            {
+                foreach (Credential current in credentials)
+                {
+                    string dha = current.dha;
+                    // Prefix matching ignores case. The longest matching credential prefix wins,
+                    // so a login saved for a specific share folder takes precedence over one saved
+                    // for the server as a whole. With prefixes "\\srv" and "\\srv\data", the path
+                    // "\\srv\data\x" picks the second.
+                    if (path.StartsWith(dha, true, System.Globalization.CultureInfo.CurrentCulture) && num < dha.Length)
+                    {
+                        num = dha.Length;
+                        result = current;
+                    }
+                }
+            }
+            return result;
+        }
+
+        internal Credential FindCredentialByExactName(string name)
+        {
+            lock (credentials)
+            {
+                foreach (Credential current in credentials)
+                {
+                    if (TextFormatter.fjz(current.dha, true, name))
+                    {
+                        return current;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The lookup and the insert happen under one lock, so two threads cannot both add the same
+        /// name. Re-entering the lock inside FindCredentialByExactName is allowed because Monitor
+        /// is reentrant.
+        /// </summary>
+        internal bool TryAddCredential(Credential credential)
+        {
+            bool result = false;
+            lock (credentials)
+            {
+                if (FindCredentialByExactName(credential.dha) == null)
+                {
+                    credentials.Add(credential);
+                    result = true;
+                }
+            }
+            return result;
+        }
+
+        internal bool RemoveCredential(String name)
+        {
+            bool result = false;
+            lock (credentials)
+            {
+                Credential credential = FindCredentialByExactName(name);
+                if (credential != null)
+                {
+                    credentials.Remove(credential);
+                    result = true;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The system drive is added only while the resource list is empty, so it becomes the first
+        /// resource and is not added again on later calls.
+        /// </summary>
+        internal void AddSystemDriveResource()
+        {
+            lock (resources)
+            {
+                if (resources.Count == 0)
+                {
+                    // The system directory is reduced to its drive root, upper-cased and stripped
+                    // of trailing backslashes, so it can be compared with the formatted drive
+                    // letter below.
+                    string text = ControlHelper.fhu(Environment.SystemDirectory).TrimEnd(new char[]
+                    {
+                        '\\'
+                    }).ToUpperInvariant();
+                    if (!string.IsNullOrEmpty(text))
+                    {
+                        foreach (Drive current in DriveList.ahz())
+                        {
+                            if (text == string.Format(Messages.grv(), current.aig()))
+                            {
+                                DriveResource driveResource = new DriveResource
+                                {
+                                    bsy = current.aib,
+                                    bso = current.aig(),
+                                    bsp = current.aic,
+                                    bsq = current.aid,
+                                    brz = true
+                                };
+                                try
+                                {
+                                    // A failed creation-time read is ignored. The resource is
+                                    // still added, without that timestamp.
+                                    driveResource.bru = File.GetCreationTime(driveResource.vy());
+                                }
+                                catch (Exception)
+                                {
+                                }
+                                driveResource.brv = DateTime.Now;
+                                AddResource(driveResource);
+                                return;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        internal void RefreshEachBackupSet()
+        {
+            backupSets.ForEach(backupSet => AttachBackupSet(backupSet, false));
+        }
+
+        internal void AttachBackupSet(BackupSet backupSet, bool rescanDrives = false)
+        {
+            if (!backupSet.cwy())
+            {
+                backupSet.cwy(ResolveBackupSetResource(backupSet, rescanDrives));
+                if (backupSet.cwz() != null)
+                {
+                    // The root is trimmed of trailing backslashes first, so "E:\" and "E:" both
+                    // cut exactly the drive part and the leftover path keeps no leading separator.
+                    string text = backupSet.cwz().vy().TrimEnd(new char[]
+                    {
+                        '\\'
+                    });
+                    // Once the set is bound to a resource, its stored path is cut down to the part
+                    // below that resource's root. For example, with root "E:" and path
+                    // "E:\Backups\Work", the stored path becomes "Backups\Work". This relies on
+                    // the path starting with the root text, so it is done only in the branch where
+                    // a resource was just attached.
+                    backupSet.cvc = backupSet.cvc.Substring(text.Length).Trim(new char[]
+                    {
+                        '\\'
+                    });
+                }
+            }
+            // Items are re-attached even when the set itself was already bound, so new or
+            // reconnected source drives are picked up on every pass.
+            foreach (BackupItem current in backupSet.cvh)
+            {
+                current.cum(this, rescanDrives);
+            }
+        }
+
+        internal void DeactivateRemovableResources()
+        {
+            foreach (MountTarget current in GetResources())
+            {
+                if (current is NetworkResource || current is MappedDrive2)
+                {
+                    current.xv(false);
+                }
+            }
+        }
+
+        internal MountTarget FindResourceByName(string name)
+        {
+            lock (resources)
+            {
+                // Resource names are compared exactly, so case matters. The first match wins.
+                return resources.Find((MountTarget resource) => resource.bsl() == name);
+            }
+        }
+
+        internal void AddResource(MountTarget resource)
+        {
+            lock (resources)
+            {
+                // The Contains check relies on MountTarget's equality, so a resource whose Equals
+                // reports it equal to an existing one is not added twice.
+                if (!resources.Contains(resource))
+                {
+                    resources.Add(resource);
+                }
+            }
+        }
+
+        /// <summary>
+        /// After a resource is removed, every set bound to that same instance is unbound. Items are
+        /// left as they are.
+        /// </summary>
+        internal bool RemoveResource(MountTarget resource)
+        {
+            bool flag = true;
+            lock (resources)
+            {
+                flag = resources.Remove(resource);
+                if (flag)
+                {
+                    AppContext.cke(Messages.grw() + resource.xv().ToLower() + Messages.grx() + resource.bsj() + Messages.gmv());
+                }
+            }
+            if (flag)
+            {
+                // This loop runs outside any lock on backupSets.
+                foreach (BackupSet current in backupSets)
+                {
+                    if (current.cwz() == resource)
+                    {
+                        current.cwy(null);
+                    }
+                }
+            }
+            return flag;
+        }
+
+        internal void SortResources<TKey>(Func<MountTarget, TKey> keySelector, bool ascending = true)
+        {
+            lock (resources)
+            {
+                // A snapshot is taken first, because the list cannot be sorted in place through
+                // LINQ while being refilled. Holding the lock keeps other threads from seeing it
+                // half empty.
+                List<MountTarget> list = resources.ToList<MountTarget>();
+                resources.Clear();
+                resources.AddRange(ascending ? list.OrderBy(keySelector) : list.OrderByDescending(keySelector));
+            }
+        }
+
+        /// <summary>
+        /// The path decides the resource type. A path with a drive letter gives a local drive
+        /// resource or a mapped drive, and a network path gives a share that is kept only if it
+        /// connects. Any failure, or an unknown drive, yields null.
+        /// </summary>
+        internal static MountTarget ResourceFromPath(string path, bool rescanDrives = false)
+        {
+            try
+            {
+                string text = ControlHelper.fhu(path);
+                text = text.TrimEnd(new char[]
+                {
+                    '\\'
+                });
+                if (text.Contains(Path.VolumeSeparatorChar))
+                {
+                    Drive drive = DriveList.ahu.Find((Drive candidate) => candidate.aig() == char.ToUpperInvariant(text[0]));
+                    // A non-short-circuit & is used here, but both sides are plain booleans, so
+                    // the outcome is the same. A fresh drive scan happens only when the cached
+                    // list lacks the letter and rescanning was requested.
+                    if (drive == null & rescanDrives)
+                    {
+                        drive = DriveList.ahx().Find((Drive candidate) => candidate.aig() == char.ToUpperInvariant(text[0]));
+                    }
+                    if (drive != null)
+                    {
+                        if (drive.aij())
+                        {
+                            DriveResource driveResource = new DriveResource
+                            {
+                                bsy = drive.aib,
+                                bso = drive.aig(),
+                                bsp = drive.aic,
+                                bsq = drive.aid,
+                                bsx = drive.aia.DriveType == DriveType.Removable,
+                                brz = true,
+                                brv = DateTime.Now
+                            };
+                            try
+                            {
+                                driveResource.bru = File.GetCreationTime(driveResource.vy());
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            return driveResource;
+                        }
+                        if (drive.ail())
+                        {
+                            MappedDrive2 mappedDrive = new MappedDrive2
+                            {
+                                bto = drive.aig(),
+                                btb = drive.aie,
+                                brz = true,
+                                brv = DateTime.Now
+                            };
+                            try
+                            {
+                                mappedDrive.bru = File.GetCreationTime(mappedDrive.vy());
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            return mappedDrive;
+                        }
+                    }
+                }
+                else if (ControlHelper.fim(text))
+                {
+                    NetworkShare share = new NetworkShare
+                    {
+                        btb = text,
+                        brv = DateTime.Now,
+                        brx = true
+                    };
+                    // Whether the share is reachable is decided by actually connecting. Shares
+                    // that cannot be reached are not returned, so they are never registered.
+                    share.brz = share.xv(true);
+                    if (share.brz)
+                    {
+                        try
+                        {
+                            share.bru = File.GetCreationTime(share.vy());
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        return share;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        internal MountTarget FindResourceForPath(string path)
+        {
+            string text = ControlHelper.fhu(path);
+            text = text.TrimEnd(new char[]
+            {
+                '\\'
+            });
+            return FindResourceByExactPath(text);
+        }
+
+        /// <summary>
+        /// An already registered resource is always preferred. A new one is built and registered
+        /// only when no resource matches the path.
+        /// </summary>
+        internal MountTarget GetOrCreateResource(string path, bool rescanDrives = false)
+        {
+            MountTarget resource = FindResourceForPath(path);
+            if (resource == null)
+            {
+                resource = ResourceFromPath(path, rescanDrives);
+                if (resource != null)
+                {
+                    AddResource(resource);
+                }
+            }
+            return resource;
+        }
+
+        internal MountTarget ResolveSourceResource(BackupItem item, bool rescanDrives = false)
+        {
+            // Items for which cun() is true never get a source resource.
+            if (item.cun())
+            {
+                return null;
+            }
+            string text = ControlHelper.fhu(item.cum());
+            if (!string.IsNullOrEmpty(text) && ControlHelper.fhw(text))
+            {
+                return GetOrCreateResource(text, rescanDrives);
+            }
+            return null;
+        }
+
+        internal MountTarget ResolveBackupSetResource(BackupSet backupSet, bool rescanDrives = false)
+        {
+            string text = backupSet.cvc;
+            if (backupSet.cwy())
+            {
+                return null;
+            }
+            // When cxh() is false, or the path is a network path, the stored path is taken as an
+            // absolute location. Only the remaining case goes on to search all drives.
+            if (!backupSet.cxh() || ControlHelper.fim(text))
+            {
+                return GetOrCreateResource(text, rescanDrives);
+            }
+            try
+            {
+                string text2 = ControlHelper.fhu(text);
+                text2 = text2.TrimEnd(new char[]
+                {
+                    '\\'
+                });
+                if (text2.Contains(Path.VolumeSeparatorChar))
+                {
+                    Drive drive = null;
+                    // The drive part of the path is dropped and the remainder is kept as a
+                    // relative folder. It is then re-rooted on each candidate drive letter, so the
+                    // same relative layout is searched on every drive.
+                    string text3 = text.Substring(text2.Length).TrimStart(new char[]
+                    {
+                        ':',
+                        '\\'
+                    });
+                    // The refreshed drive list is not captured here. The loop below reads
+                    // DriveList.ahu, so the rescan has to update that list in place to have any
+                    // effect.
+                    if (rescanDrives)
+                    {
+                        DriveList.ahx();
+                    }
+                    // Every known drive is probed for the set folder. The first drive whose folder
+                    // holds at least one of the set's archives in its expected form (folder, zip
+                    // file or silo file) wins, so a relocated removable disk is found under
+                    // whatever letter it now has.
+                    foreach (Drive current in DriveList.ahu)
+                    {
+                        string path = Path.Combine(Path.Combine(current.aig().ToString() + Messages.gry(), text3), backupSet.cvb);
+                        List<string> list = backupSet.cyv();
+                        bool flag = false;
+                        // Each probe takes a value of 1000, so an unreachable drive or share
+                        // cannot hold up the whole scan for long.
+                        if (ControlHelper.fhe(path, 1000))
+                        {
+                            foreach (string current2 in list)
+                            {
+                                BackupArchive archive = backupSet.cxe(current2);
+                                string text4 = Path.Combine(path, archive.ArchiveName);
+                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.fhe(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.fhd(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.fhd(text4 + Messages.gsa(), 1000)))
+                                {
+                                    flag = true;
+                                    break;
+                                }
+                            }
+                        }
+                        if (flag)
+                        {
+                            drive = current;
+                            break;
+                        }
+                    }
+                    if (drive != null)
+                    {
+                        MountTarget resource = null;
+                        if (drive.aij())
+                        {
+                            resource = new DriveResource
+                            {
+                                bsy = drive.aib,
+                                bso = drive.aig(),
+                                bsp = drive.aic,
+                                bsq = drive.aid,
+                                bsx = drive.aia.DriveType == DriveType.Removable,
+                                brz = true,
+                                brv = DateTime.Now
+                            };
+                            try
+                            {
+                                resource.bru = File.GetCreationTime(resource.vy());
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                        else if (drive.ail())
+                        {
+                            resource = new MappedDrive2
+                            {
+                                bto = drive.aig(),
+                                btb = drive.aie,
+                                brz = true,
+                                brv = DateTime.Now
+                            };
+                            try
+                            {
+                                resource.bru = File.GetCreationTime(resource.vy());
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                        if (resource != null)
+                        {
+                            // If an equivalent resource is already registered, it is reused, so
+                            // two set lookups never register the same volume twice.
+                            MountTarget existing = resource.xv(resources);
+                            if (existing != null)
+                            {
+                                return existing;
+                            }
+                            AddResource(resource);
+                            return resource;
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A drive resource match is tried before a removable-disk match.
+        /// </summary>
+        internal MountTarget FindOrCreateVolumeResource(Drive drive)
+        {
+            MountTarget resource = FindDriveResource(drive);
+            if (resource == null)
+            {
+                resource = FindFolderResource(drive);
+            }
+            return resource;
+        }
+
+        internal RemovableDisk2 FindFolderResource(Drive drive)
+        {
+            if (drive == null)
+            {
+                return null;
+            }
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    RemovableDisk2 disk;
+                    if ((disk = (current as RemovableDisk2)) != null && disk.bsp == drive.aic && disk.bsq == drive.aid)
+                    {
+                        return disk;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal DriveResource FindDriveResource(Drive drive)
+        {
+            if (drive == null)
+            {
+                return null;
+            }
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    DriveResource driveResource;
+                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.aib && driveResource.bsp == drive.aic && driveResource.bsq == drive.aid)
+                    {
+                        return driveResource;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal MappedDrive2 FindDeviceResource(Drive drive)
+        {
+            if (drive == null)
+            {
+                return null;
+            }
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    MappedDrive2 mappedDrive;
+                    // Letters must match exactly, but the mapped target is compared without regard
+                    // to case.
+                    if ((mappedDrive = (current as MappedDrive2)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.btb, drive.aie, true) == 0)
+                    {
+                        return mappedDrive;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Trailing backslashes are ignored on both sides and case is ignored, so "E:\" matches
+        /// "E:".
+        /// </summary>
+        internal MountTarget FindResourceByExactPath(string path)
+        {
+            path = path.TrimEnd(new char[]
+            {
+                '\\'
+            });
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    if (string.Compare(current.vy().TrimEnd(new char[]
+                    {
+                        '\\'
+                    }), path, true) == 0)
+                    {
+                        return current;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal NetworkShare FindFolderResourceByPath(string path)
+        {
+            if (string.IsNullOrWhiteSpace(path))
+            {
+                return null;
+            }
+            string target = path.TrimEnd(new char[]
+            {
+                '\\'
+            }).ToLower();
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    NetworkShare share;
+                    if ((share = (current as NetworkShare)) != null && share.btb.ToLower() == target)
+                    {
+                        return share;
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal void EnableFolderResources()
+        {
+            new List<NetworkShare>();
+            foreach (MountTarget current in GetResources())
+            {
+                NetworkShare share;
+                if ((share = (current as NetworkShare)) != null)
+                {
+                    share.xv(true);
+                }
+            }
+        }
+
+        internal void DisableFolderResources(bool refreshDrives = true)
+        {
+            if (refreshDrives)
+            {
+                DriveList.ahx();
+            }
+            lock (resources)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    if (current is NetworkShare)
+                    {
+                        current.xv(false);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// With no container given, every container resource is processed. Otherwise only the given
+        /// one is.
+        /// </summary>
+        internal void ApplyResourceSettings(ResourceContainer container = null)
+        {
+            if (container == null)
+            {
+                foreach (MountTarget current in resources)
+                {
+                    ResourceContainer resourceContainer;
+                    if ((resourceContainer = (current as ResourceContainer)) != null)
+                    {
+                        ApplyResourceSettings(resourceContainer);
+                    }
+                }
+                return;
+            }
+            container.btl(true, false);
+        }
+
+        /// <summary>
+        /// Resource matching here uses xv(resource), so it can match equivalent resources, not only
+        /// the same instance.
+        /// </summary>
+        internal bool IsResourceInUse(MountTarget resource)
+        {
+            foreach (BackupSet current in backupSets)
+            {
+                if (current.cwz() != null && current.cwz().xv(resource))
+                {
+                    return true;
+                }
+                foreach (BackupItem current2 in current.cvh)
+                {
+                    if (current2.cux() != null && current2.cux().xv(resource))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Unlike IsResourceInUse, this compares instances directly. Each set appears at most once,
+        /// listing whether it is stored on the resource, sourced from it, or both.
+        /// </summary>
+        internal List<string> DescribeResourceUsage(MountTarget resource)
+        {
+            List<string> list = new List<string>();
+            foreach (BackupSet current in backupSets)
+            {
+                string text = string.Empty;
+                if (current.cwz() == resource)
+                {
+                    text = Messages.gsb();
+                }
+                foreach (BackupItem current2 in current.cvh)
+                {
+                    if (current2.cux() == resource)
+                    {
+                        if (!string.IsNullOrEmpty(text))
+                        {
+                            text += Messages.giv();
+                        }
+                        text += Messages.gsc();
+                        // One matching item is enough to mark the set as a source user, so the
+                        // rest are skipped.
+                        break;
+                    }
+                }
+                if (!string.IsNullOrEmpty(text))
+                {
+                    list.Add(Messages.gsd() + text + Messages.gse() + current.cvb);
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The cached-index budget is ecx megabytes. For example, ecx = 200 gives 200 * 1024 * 1024
+        /// = 209,715,200 bytes. When the total is over budget, indexes are dropped by ascending
+        /// BaseName until the running total falls back within it.
+        /// </summary>
+        internal void TrimCacheBySize(bool pruneIfUnder)
+        {
+            long num = TotalManifestSize();
+            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            if (num > num2)
+            {
+                List<BackupArchive> list = new List<BackupArchive>();
+                lock (backupSets)
+                {
+                    foreach (BackupSet current in backupSets)
+                    {
+                        list.AddRange(current.cxl());
+                    }
+                }
+                list = (from si in list
+                        orderby si.BaseName
+                        select si).ToList<BackupArchive>();
+                // The running total is reduced by each dropped archive's ManifestStamp. The loop
+                // can stop part way, so the archives later in BaseName order keep their indexes.
+                foreach (BackupArchive current2 in list)
+                {
+                    current2.BackupSet.cxa(current2);
+                    num -= current2.ManifestStamp;
+                    if (num <= num2)
+                    {
+                        return;
+                    }
+                }
+                return;
+            }
+            // When the cache is under budget and pruneIfUnder is set, any archive without a
+            // registered index triggers a reload pass that fills the remaining budget.
+            if (pruneIfUnder)
+            {
+                bool flag = false;
+                lock (backupSets)
+                {
+                    foreach (BackupSet current3 in backupSets)
+                    {
+                        foreach (BackupArchive current4 in current3.cxw())
+                        {
+                            if (!current4.IsRegistered())
+                            {
+                                flag = true;
+                                // This break leaves only the inner loop. Once the flag is set, the
+                                // other sets are still scanned, but the result cannot change.
+                                break;
+                            }
+                        }
+                    }
+                }
+                if (flag)
+                {
+                    PruneOldestEntries();
+                }
+            }
+        }
+
+        private long TotalManifestSize()
+        {
+            long num = 0L;
+            new List<BackupArchive>();
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    num += current.cxm();
+                }
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// Archives are reloaded by descending BaseName, accumulating ManifestStamp, and loading
+        /// stops at the first archive that would exceed the budget. Archives after it are never
+        /// tried, even if they are smaller.
+        /// </summary>
+        internal void PruneOldestEntries()
+        {
+            List<BackupArchive> list = new List<BackupArchive>();
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    // cxk() runs on every set before the candidates are gathered, so the list
+                    // reflects each set's state after that call.
+                    current.cxk();
+                    list.AddRange(current.cxw());
+                }
+            }
+            list = (from si in list
+                    orderby si.BaseName descending
+                    select si).ToList<BackupArchive>();
+            long num = 0L;
+            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            foreach (BackupArchive current2 in list)
+            {
+                num += current2.ManifestStamp;
+                if (num > num2)
+                {
+                    break;
+                }
+                current2.BackupSet.cwy(current2.BaseName, current2.LoadOrCreateIndex());
+            }
+        }
+
+        /// <summary>
+        /// This follows the same budget and ordering rules as TrimCacheBySize, but applies them to
+        /// file catalogs, measured by CatalogStamp.
+        /// </summary>
+        internal void TrimTemporaryCache(bool pruneIfUnder)
+        {
+            long num = TotalCatalogSize();
+            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            if (num > num2)
+            {
+                List<BackupArchive> list = new List<BackupArchive>();
+                lock (backupSets)
+                {
+                    foreach (BackupSet current in backupSets)
+                    {
+                        list.AddRange(current.cxp());
+                    }
+                }
+                list = (from si in list
+                        orderby si.BaseName
+                        select si).ToList<BackupArchive>();
+                foreach (BackupArchive current2 in list)
+                {
+                    current2.BackupSet.cxd(current2);
+                    num -= current2.CatalogStamp;
+                    if (num <= num2)
+                    {
+                        break;
+                    }
+                }
+                return;
+            }
+            if (pruneIfUnder)
+            {
+                bool flag = false;
+                lock (backupSets)
+                {
+                    foreach (BackupSet current3 in backupSets)
+                    {
+                        foreach (BackupArchive current4 in current3.cxw())
+                        {
+                            if (!current4.IsReferenced())
+                            {
+                                flag = true;
+                                break;
+                            }
+                        }
+                    }
+                }
+                if (flag)
+                {
+                    PruneTemporaryEntries();
+                }
+            }
+        }
+
+        private long TotalCatalogSize()
+        {
+            long num = 0L;
+            new List<BackupArchive>();
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    num += current.cxo();
+                }
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// This mirrors PruneOldestEntries for catalogs, filling the budget in descending BaseName
+        /// order.
+        /// </summary>
+        internal void PruneTemporaryEntries()
+        {
+            List<BackupArchive> list = new List<BackupArchive>();
+            lock (backupSets)
+            {
+                foreach (BackupSet current in backupSets)
+                {
+                    current.cxq();
+                    list.AddRange(current.cxw());
+                }
+            }
+            list = (from si in list
+                    orderby si.BaseName descending
+                    select si).ToList<BackupArchive>();
+            long num = 0L;
+            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            foreach (BackupArchive current2 in list)
+            {
+                num += current2.CatalogStamp;
+                if (num > num2)
+                {
+                    break;
+                }
+                // A catalog that fails to load is skipped, but its size has already been counted
+                // against the budget.
+                FileCatalog catalog = current2.LoadCatalogFile();
+                if (catalog != null)
+                {
+                    current2.BackupSet.cwy(current2.BaseName, catalog);
+                }
+            }
+        }
+    }
+}

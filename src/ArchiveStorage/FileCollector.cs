@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using App.Archiving;
+using Scheduling;
+
+namespace ArchiveStorage {
+    class FileCollector : BackgroundJob {
+        private bool IsLimitReached {
+            get {
+                // Without matchOnly the cap counts scanned files and trips after 1000; with it,
+                // matched files and trips at 1000.
+                if (!matchOnly) { return scannedCount > 1000; }
+                else { return matchedCount >= 1000; }
+            }
+        }
+        internal event EventHandler<RowEventArgs> Progress;
+        private void OnProgress(RowEventArgs e) {
+            Progress?.Invoke(this, e);
+        }
+        private void OnProgress(PathRules e) {
+            OnProgress(new RowEventArgs(e));
+        }
+
+        internal void Configure(List<BackupItem> files, NormeNia.FileExcludeFilter filter, bool backupOnly) {
+            items = files;
+            this.filter = filter;
+            matchOnly = backupOnly;
+            scannedCount = 0;
+            matchedCount = 0;
+            seenPaths = new HashSet<string>();
+            ue();
+        }
+        private bool IsExcluded(string filePath) {
+            return filter.bge(filePath);
+        }
+        private void AddFile(FileInfo fileInfo) {
+            // Cancellation and the cap are raised as LookupException so they unwind the whole
+            // recursive scan; Run catches it and still reports the counts.
+            if (ahp()) { throw new LookupException(a.Messages.kcj()); }
+            if (IsLimitReached) { throw new LookupException(a.Messages.kck()); }
+            // A pause every 1000 scanned files to yield to other threads.
+            if (scannedCount > 0 && scannedCount % 1000 == 0) { Thread.Sleep(10); }
+            PathRules fileInfoVis = filter.bgf(fileInfo);
+            // Files already seen through another backup item are counted once; a null from bgf
+            // skips the file without counting it.
+            if (fileInfoVis != null && !seenPaths.Contains(fileInfo.FullName)) {
+                seenPaths.Add(fileInfo.FullName);
+                ++scannedCount;
+                if (fileInfoVis.bdo) { ++matchedCount; }
+                if (!matchOnly || fileInfoVis.bdo) { OnProgress(fileInfoVis); }
+            }
+        }
+
+        private void ScanDirectory(string dirPath) {
+            // Excluded folders are skipped with all their subfolders.
+            if (IsExcluded(dirPath)) { return; }
+            try {
+                DirectoryInfo diroot = new DirectoryInfo(dirPath);
+                foreach (FileInfo file in diroot.GetFiles()) {
+                    AddFile(file);
+                }
+                foreach (DirectoryInfo dir in diroot.GetDirectories()) {
+                    // Reparse points such as junctions are not followed, which avoids cycles and
+                    // counting a tree twice.
+                    if ((dir.Attributes & FileAttributes.ReparsePoint) == 0) {
+                        ScanDirectory(dir.FullName);
+                    }
+                }
+            }
+            catch (LookupException error) { throw error; }
+            catch (Exception e) {
+                // Other errors, such as access denied, are reported and the scan goes on with the
+                // next folder.
+                App.Archiving.AppContext.cke(a.Messages.hqp() + dirPath + a.Messages.hqq() + e.Message + a.Messages.goz());
+            }
+        }
+
+
+        ///<summary>The main functional method used by the backgroundWorker</summary>
+        internal override void Run() {
+            try {
+                try {
+                    xv(a.Messages.kcl());
+                    foreach (BackupItem fileCollectionLine in items) {
+                        if (fileCollectionLine.cus() == NormeNia.BackupItemType.File) {
+                            string filePath = fileCollectionLine.cup();
+                            // The 5000 passed to fhc bounds the lookup; a null result is reported
+                            // as missing.
+                            FileInfo fileInfo = ControlHelper.fhc(filePath, 5000);
+                            if (fileInfo != null) {
+                                AddFile(fileInfo);
+                            }
+                            else { xy(a.Messages.hrb() + filePath + a.Messages.hqu()); }
+                        }
+                        else if (fileCollectionLine.cus() == NormeNia.BackupItemType.Directory) {
+                            if (Directory.Exists(fileCollectionLine.cup())) {
+                                ScanDirectory(fileCollectionLine.cup());
+                            }
+                            else { xy(a.Messages.hrd() + fileCollectionLine.cur() + a.Messages.hqu()); }
+                        }
+                    }
+                } catch (LookupException) { }
+                // The cap is reported over cancellation when both hold; otherwise the text is
+                // empty.
+                string canceledOrEmpty = IsLimitReached ? a.Messages.kcn() : ahp() ? a.Messages.kcm() : string.Empty;
+                xv(string.Format(a.Messages.kco(), canceledOrEmpty, scannedCount, matchedCount));
+            }
+            catch (FormulaSyntaxException e) {
+                xv(a.Messages.kcp() + e.dek);
+            }
+            catch (Exception other) {
+                xv(a.Messages.kcq() + other.Message);
+            }
+        }
+
+        public FileCollector() {
+            items = new List<BackupItem>();
+            filter = new NormeNia.FileExcludeFilter();
+            seenPaths = new HashSet<string>();
+        }
+
+        private List<BackupItem> items;
+        private NormeNia.FileExcludeFilter filter;
+        private bool matchOnly;
+        private int scannedCount;
+        private int matchedCount;
+        private HashSet<string> seenPaths;
+
+    }
+}

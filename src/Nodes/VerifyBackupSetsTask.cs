@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using a;
+using App.Archiving;
+using Scheduling;
+
+namespace Nodes
+{
+    internal class VerifyBackupSetsTask : BackgroundJob
+    {
+        private DateTime _startTime;
+        internal List<FileGroup> backupJobs;
+
+        public VerifyBackupSetsTask()
+        {
+        }
+
+        /// <summary>
+        /// The value is meaningful only after Start, because _startTime is set there.
+        /// </summary>
+        internal TimeSpan GetElapsed()
+        {
+            return DateTime.Now - _startTime;
+        }
+
+        internal void Start(List<FileGroup> groups)
+        {
+            _startTime = DateTime.Now;
+            // An empty list does not start the job, so doWork never runs with no groups.
+            if (groups.Count > 0)
+            {
+                backupJobs = groups;
+                startWork();
+            }
+        }
+
+        private void _incrementTotalFileCount(object o, ItemChangedArgs e)
+        {
+            // Each change reported by an archive adds its length to the job's work total for
+            // progress.
+            incrementWork(e.getLength());
+        }
+
+        private bool _shouldStop()
+        {
+            return isStopRequested();
+        }
+
+        internal override void doWork()
+        {
+            DateTime time = DateTime.Now;
+            int totalFileCount = GroupExtensions.TotalItemCount(backupJobs);
+            if (backupJobs.Count > 0)
+                RaiseProgressInfoEvent(Messages.msg_startedVerifies() + TextFormatter.formatCount(Messages.msg_filesCount(), totalFileCount) + Messages.msg_overAllBackupFiles() + TextFormatter.formatCount(Messages.msg_setsCount(), backupJobs.Count) + Messages.msg_backupSets());
+
+            int verifiedFileCount = 0;
+
+            foreach (var group in backupJobs)
+            {
+                BackupArchive archive = group.Source;
+
+                // Groups whose archive is cancelled are skipped, and they are also left out of the
+                // verified count.
+                if (archive.IsCancelled)
+                    continue;
+
+                archive.AddChangedHandler(new EventHandler<ItemChangedArgs>(_incrementTotalFileCount));
+                try
+                {
+                    // If verification throws, Release is not reached in this block. The error is
+                    // shown and the loop goes on to the next group.
+                    archive.Acquire(true);
+                    archive.VerifyFiles(group, new Func<bool>(_shouldStop));
+                    archive.Release();
+                }
+                catch (Exception ex)
+                {
+                    App.Archiving.AppContext.showError(Messages.msg_verifyArchiveError() + archive.BaseName + Messages.msg_verifyInBackupSet() + archive.BackupSet.id + Messages.msg_verifyErrorDetails() + ex.Message);
+                }
+                // This removes a new delegate for the same method and target. Delegate equality
+                // matches it to the one added above.
+                archive.RemoveChangedHandler(new EventHandler<ItemChangedArgs>(_incrementTotalFileCount));
+
+                // A stop request is checked before this group is counted, so a stopped group is
+                // not added to verifiedFileCount.
+                if (isStopRequested())
+                    break;
+
+                // totalFileCount minus this sum is reported as skipped. For example, 120 total and
+                // 100 verified shows 20 skipped.
+                verifiedFileCount += group.Accumulated();
+            }
+
+            // The summary appears only when there is more than one set. A single set gets the
+            // start message but no totals.
+            if (backupJobs.Count > 1)
+                RaiseProgressInfoEvent(string.Format(Messages.msg_overallVerifiesResult(), verifiedFileCount, totalFileCount) + string.Format(Messages.msg_overAllBackupFilesSkippedCount(), (totalFileCount - verifiedFileCount)) + Messages.msg_overAllResultElapsedTime() + DateFormatter.toClockedTimerFormat(DateTime.Now - time, true) + Messages.msg_backupElapsedTimeLast());
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+using a;
+using App.Archiving;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Grid of file errors from a backup journal; each row's Tag holds its BackupItemRecord.
+    /// </summary>
+    public class JournalErrorsGridView : BetterGridView
+    {
+        private int errorFileColumn;
+        private int errorPathColumn;
+        private int errorMessageColumn;
+
+
+        public JournalErrorsGridView()
+        {
+            this.InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            ((ISupportInitialize)(this)).BeginInit();
+            this.SuspendLayout();
+
+            (this as ISupportInitialize).EndInit();
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Also subscribes to app events; pair each call with DetachRefresh, or repeated setup adds
+        /// duplicate handlers.
+        /// </summary>
+        internal void SetupColumns()
+        {
+            AllowUserToResizeColumns = true;
+            HorizontalScrollBar.Visible = false;
+            Rows.Clear();
+            Columns.Clear();
+
+            errorFileColumn = ddn(Messages.hkw(), 200);
+            ddp(errorFileColumn, Messages.kpc());
+            ddn(errorFileColumn, false);
+
+            errorPathColumn = ddn(Messages.kpd(), 400);
+            ddp(errorPathColumn, Messages.kpe());
+            ddn(errorPathColumn, false);
+
+            errorMessageColumn = ddn(Messages.kpf(), 100);
+            ddp(errorMessageColumn, Messages.kpg());
+
+            AppEvents.efd(OnAppEventsChanged);
+            ResizeMessageColumn();
+        }
+
+        internal void DetachRefresh()
+        {
+            AppEvents.efe(OnAppEventsChanged);
+        }
+
+        /// <summary>
+        /// Only repaints; row contents are not rebuilt.
+        /// </summary>
+        private void OnAppEventsChanged(object sender, EventArgs e)
+        {
+            Invalidate();
+        }
+
+        /// <summary>
+        /// A null list leaves the grid empty and selects nothing.
+        /// </summary>
+        internal void LoadRows(List<BackupItemRecord> records, bool selectFirst = true)
+        {
+            Rows.Clear();
+            if (records != null)
+            {
+                foreach (var record in records)
+                {
+                    AddRow(record, false);
+                }
+                ResizeMessageColumn();
+                if (selectFirst && Rows.Count > 0)
+                {
+                    SelectRow(0);
+                }
+            }
+        }
+
+        internal void AddRow(BackupItemRecord record, bool selectRow)
+        {
+            var index = Rows.Add();
+            Rows[index].Tag = record;
+            this.PopulateRow(index);
+            if (selectRow)
+            {
+                SelectRow(index);
+            }
+        }
+
+        private void SelectRow(int index)
+        {
+            if (index > -1)
+            {
+                DataGridViewRow row = Rows[index];
+                if (row.Tag is BackupItemRecord)
+                {
+                    row.Selected = true;
+                    CurrentCell = row.Cells[0];
+                    OnSelectionChanged(new EventArgs());
+                }
+            }
+        }
+
+        private void PopulateRow(int index)
+        {
+            if (index > -1)
+            {
+                var record = Rows[index].Tag as BackupItemRecord;
+                if (record != null)
+                {
+                    // Only file entries get a name; other item types keep an empty file cell while
+                    // the full path still shows.
+                    var fileName = string.Empty;
+                    if (record.ctg == BackupItemType.File)
+                        fileName = Path.GetFileName(record.cth);
+                    ddp(index, errorFileColumn, fileName);
+                    ddp(index, errorPathColumn, record.cth);
+                    ddp(index, errorMessageColumn, record.cti);
+                    ddn(index, AppContext.ciq.edj.efh);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Message column sizes to its content, so long messages widen it past the view.
+        /// </summary>
+        private void ResizeMessageColumn()
+        {
+            ddn(errorMessageColumn, DataGridViewAutoSizeColumnMode.AllCells);
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            this.ResizeMessageColumn();
+        }
+    }
+}

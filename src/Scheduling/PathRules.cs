@@ -1,0 +1,52 @@
+using App.Archiving;
+
+namespace Scheduling {
+    partial class PathRules : EvaluationContext {
+        internal class PathRuleSet : NameScope {
+            internal PathRuleSet(bool onlySingleLevel, bool canCheckDirExists) : base(onlySingleLevel, canCheckDirExists) {
+            }
+            internal override NameScope xv() {
+                return new PathRuleSet(dex(), dey());
+            }
+            internal override bool xy(string input) {
+                return PathRules.bew(input);
+            }
+            internal override bool xv(string input) {
+                return PathRules.bev(input);
+            }
+        }
+        internal class PathValidator : PathRuleBase {
+            //check for multiple variables somewhere and validate the grammar
+            private static void ValidateFilter(string filtStr) {
+                // Works on a copy: xv and xy take it by ref and strip the part they find, and each
+                // recursive call checks the remainder.
+                string varRemovedStr = filtStr;
+                if (PathRules.xv(ref varRemovedStr, new string[] { a.Messages.kay() })) {
+                    if (!PathRules.bew(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrq()); }
+                    ValidateFilter(varRemovedStr); //recursively find more variable pairs
+                    return;
+                }
+                int index = PathRules.xy(ref varRemovedStr, PathRules.bem);
+                if (index >= 0) {
+                    if (!PathRules.bev(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrr() + PathRules.bem[index] + a.Messages.gmv()); }
+                    ValidateFilter(varRemovedStr);
+                }
+                else {
+                    // Reached only when no variable or bem token is left; a '#' there is rejected
+                    // with the text from it to the end quoted in the message.
+                    index = filtStr.LastIndexOf('#');
+                    if (index >= 0) { string comment = filtStr.Substring(index); throw new FormulaSyntaxException(filtStr + a.Messages.lrs() + comment + a.Messages.gmv()); }
+                    if (!PathRules.beu(filtStr)) { throw new FormulaSyntaxException(a.Messages.kbk() + filtStr + a.Messages.gnq()); }
+                }
+            }
+
+            protected override void bfr(string s, ExpressionNode args) {
+                ValidateFilter(s);
+            }
+
+            public PathValidator() {
+            }
+        }
+
+    }
+}
