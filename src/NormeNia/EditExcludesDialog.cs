@@ -919,7 +919,7 @@ namespace NormeNia
 			}
 			else if (after.Length == 0 || after[0] != ' ')
 			{
-				insertText += Messages.Space();
+				insertText += Messages.Space;
 			}
 
 			textBox.Paste( insertText );
@@ -1463,7 +1463,7 @@ namespace NormeNia
 			if (picker.Checked)
 			{
 				string date = picker.Value.ToString( Messages.DateFormat() );
-				condition = Messages.DateConditionStart() + field + Messages.Space()
+				condition = Messages.DateConditionStart() + field + Messages.Space
 					+ (after ? Messages.OperatorGreater() : Messages.OperatorLess())
 					+ Messages.DateValueStart() + date + Messages.DateValueEnd();
 			}
@@ -1525,7 +1525,7 @@ namespace NormeNia
 			{
 				if (!string.IsNullOrWhiteSpace( keywords ))
 				{
-					keywords += Messages.Space();
+					keywords += Messages.Space;
 				}
 				keywords += keyword;
 
