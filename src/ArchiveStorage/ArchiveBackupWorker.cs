@@ -34,7 +34,7 @@ namespace ArchiveStorage
             Start();
         }
 
-        internal override void RunBackup()
+        internal override void Execute()
         {
             foreach (ArchiveItem x in items)
             {
@@ -48,7 +48,7 @@ namespace ArchiveStorage
                     }
 
                     x.State = ArchiveItem.ItemState.Working;
-                    Log(Messages.BackingUpPrefix() + x.GetFileName() + Messages.TargetSeparator() + backupSet.Name + Messages.EllipsisSuffix());
+                    RaiseProgressInfoEvent(Messages.BackingUpPrefix() + x.GetFileName() + Messages.TargetSeparator() + backupSet.Name + Messages.EllipsisSuffix());
 
                     // The archive is found by name plus its type suffix, for example "logs" plus
                     // the zip suffix.
@@ -67,7 +67,7 @@ namespace ArchiveStorage
                     ReportResult(x, false, ex.Message);
                 }
             }
-            if (IsCancelled()) Log(Messages.CancelledPrefix() + backupSet.Name + Messages.ClosingSuffix());
+            if (IsCancelled()) RaiseProgressInfoEvent(Messages.CancelledPrefix() + backupSet.Name + Messages.ClosingSuffix());
         }
 
         internal event EventHandler<ItemResultEventArgs> ResultReported

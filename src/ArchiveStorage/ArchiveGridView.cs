@@ -252,14 +252,14 @@ namespace ArchiveStorage
 
                 DataGridViewCell cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
                 ArchiveItem backup = items[e.RowIndex];
-                AppEvents colors = App.Archiving.AppContext.Events;
+                AppEvents colors = App.Archiving.AppContext.settings;
                 Color rowc = this.BackgroundColor; //Default Color
 
                 // Idle and Completed keep the grid background; only Ready, Working and Failed are
                 // coloured.
                 if (backup.State == ArchiveItem.ItemState.Ready) { rowc = colors.ReadyStyle.BackColor; }
                 else if (backup.State == ArchiveItem.ItemState.Working) { rowc = colors.WorkingStyle.BackColor; }
-                else if (backup.State == ArchiveItem.ItemState.Failed) { rowc = colors.FailedStyle.BackColor; }
+                else if (backup.State == ArchiveItem.ItemState.Failed) { rowc = colors.ErrorStyle.BackColor; }
 
                 e.CellStyle.BackColor = rowc;
                 if (e.ColumnIndex == typeColumn)
@@ -337,7 +337,7 @@ namespace ArchiveStorage
             row.Selected = true;
             CurrentCell = row.Cells[columnIndex];
 
-            EnsureFocus(true); //Ensure focus
+            ScrollToCurrentCell(true); //Ensure focus
         }
 
         protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
@@ -487,6 +487,21 @@ namespace ArchiveStorage
             rowIndexes.Clear();
             // Dictionary.Add throws if the same item appears twice in items.
             for (int i = 0; i < items.Count; i++) rowIndexes.Add(items[i], i);
+        }
+
+        /// <summary>
+        /// Orders items by the key in the grid's sort direction; with thenByName, equal keys are
+        /// ordered by name.
+        /// </summary>
+        private void SortItems<TKey>(Func<ArchiveItem, TKey> keySelector, bool thenByName)
+        {
+            IOrderedEnumerable<ArchiveItem> sorted = sortParams.isAscending ? items.OrderBy(keySelector) : items.OrderByDescending(keySelector);
+            if (thenByName)
+            {
+                sorted = sorted.ThenBy(p => p.Name);
+            }
+            items = sorted.ToList();
+            Invalidate();
         }
 
         private int GetRowIndex(ArchiveItem backup)

@@ -97,7 +97,7 @@ namespace ArchiveStorage {
                                         var folderfiles = Directory.GetFiles(Path.Combine(rootPath, rootfolder, folderidx.ToString()));
                                         for (var i = 0; i < folderfiles.Length; i++) {
                                             var filepath = folderfiles[i];
-                                            yield return new FileEntry(rootfolder, new FileInfo(filepath));
+                                            yield return new DirectoryFileEntry(rootfolder, new FileInfo(filepath));
                                         }
                                     }
                                 }
@@ -108,7 +108,7 @@ namespace ArchiveStorage {
                                     var folderfiles = Directory.GetFiles(Path.Combine(rootPath, rootfolder, folderidx.ToString()));
                                     for (var i = 0; i < folderfiles.Length; i++) {
                                         var filepath = folderfiles[i];
-                                        yield return new FileEntry(rootfolder, new FileInfo(filepath));
+                                        yield return new DirectoryFileEntry(rootfolder, new FileInfo(filepath));
                                     }
                                 }
                             }
@@ -128,7 +128,7 @@ namespace ArchiveStorage {
                             var rootFiles = Directory.GetFiles(Path.Combine(rootPath, rootfolder, routeExtension), Messages.AllFilesPattern(), includeSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                             for (var i = 0; i < rootFiles.Length; i++) {
                                 var filepath = rootFiles[i];
-                                yield return new FileEntry(rootfolder, new FileInfo(filepath));
+                                yield return new DirectoryFileEntry(rootfolder, new FileInfo(filepath));
                             }
                         }
                     }
@@ -141,7 +141,7 @@ namespace ArchiveStorage {
         /// An empty key lists the root folders and throws on any non-GUID folder. A key with a
         /// non-GUID first segment also throws.
         /// </summary>
-        internal override List<string> ListChildNames(string key) {
+        internal override List<string> ListNames(string key) {
             var result = new List<string>();
             if (ControlHelper.DirectoryExists(rootPath)) {
                 if (string.IsNullOrEmpty(key)) {
@@ -268,7 +268,7 @@ namespace ArchiveStorage {
         /// </summary>
         internal override string GetNameOf(Entry entry) {
             var filepath = string.Empty;
-            var fileHandle = entry as FileEntry;
+            var fileHandle = entry as DirectoryFileEntry;
             if (fileHandle != null) {
                 var fullPath = fileHandle.fileInfo.FullName;
                 if (fullPath.ToLower().StartsWith(rootPath.ToLower())) 
@@ -286,7 +286,7 @@ namespace ArchiveStorage {
                                 if (pathsegments.Length > 2 && !string.IsNullOrEmpty(pathsegments[1])) 
                                 {
                                     var idx = int.Parse(pathsegments[1]);
-                                    filepath = Path.Combine(rootidToPath[idx], entry.Name());
+                                    filepath = Path.Combine(rootidToPath[idx], entry.Name);
                                 }
                             }
                             else {
@@ -332,14 +332,14 @@ namespace ArchiveStorage {
             if (!string.IsNullOrEmpty(uri) && File.Exists(uri)) {
                 try {
                     var info = new FileInfo(uri);
-                    result = new FileEntry(rootId, info);
+                    result = new DirectoryFileEntry(rootId, info);
                 }
                 catch (Exception) { result = null; }
             }
             return result;
         }
 
-        internal override long GetStoreSize() {
+        internal override long GetTotalSize() {
             return ControlHelper.GetDirectorySize(rootPath, true);
         }
     }

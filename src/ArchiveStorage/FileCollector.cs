@@ -30,7 +30,7 @@ namespace ArchiveStorage {
             scannedCount = 0;
             matchedCount = 0;
             seenPaths = new HashSet<string>();
-            ue();
+            Start();
         }
         private bool IsExcluded(string filePath) {
             return filter.bge(filePath);
@@ -38,7 +38,7 @@ namespace ArchiveStorage {
         private void AddFile(FileInfo fileInfo) {
             // Cancellation and the cap are raised as LookupException so they unwind the whole
             // recursive scan; Run catches it and still reports the counts.
-            if (ahp()) { throw new LookupException(a.Messages.kcj()); }
+            if (IsCancelled()) { throw new LookupException(a.Messages.kcj()); }
             if (IsLimitReached) { throw new LookupException(a.Messages.kck()); }
             // A pause every 1000 scanned files to yield to other threads.
             if (scannedCount > 0 && scannedCount % 1000 == 0) { Thread.Sleep(10); }
@@ -73,16 +73,16 @@ namespace ArchiveStorage {
             catch (Exception e) {
                 // Other errors, such as access denied, are reported and the scan goes on with the
                 // next folder.
-                App.Archiving.AppContext.cke(a.Messages.hqp() + dirPath + a.Messages.hqq() + e.Message + a.Messages.goz());
+                App.Archiving.AppContext.LogMessage(a.Messages.hqp() + dirPath + a.Messages.hqq() + e.Message + a.Messages.goz());
             }
         }
 
 
         ///<summary>The main functional method used by the backgroundWorker</summary>
-        internal override void Run() {
+        internal override void Execute() {
             try {
                 try {
-                    xv(a.Messages.kcl());
+                    RaiseProgressInfoEvent(a.Messages.kcl());
                     foreach (BackupItem fileCollectionLine in items) {
                         if (fileCollectionLine.cus() == NormeNia.BackupItemType.File) {
                             string filePath = fileCollectionLine.cup();
@@ -92,26 +92,26 @@ namespace ArchiveStorage {
                             if (fileInfo != null) {
                                 AddFile(fileInfo);
                             }
-                            else { xy(a.Messages.hrb() + filePath + a.Messages.hqu()); }
+                            else { RaiseProgressInfoEvent(a.Messages.hrb() + filePath + a.Messages.hqu()); }
                         }
                         else if (fileCollectionLine.cus() == NormeNia.BackupItemType.Directory) {
                             if (Directory.Exists(fileCollectionLine.cup())) {
                                 ScanDirectory(fileCollectionLine.cup());
                             }
-                            else { xy(a.Messages.hrd() + fileCollectionLine.cur() + a.Messages.hqu()); }
+                            else { RaiseProgressInfoEvent(a.Messages.hrd() + fileCollectionLine.cur() + a.Messages.hqu()); }
                         }
                     }
                 } catch (LookupException) { }
                 // The cap is reported over cancellation when both hold; otherwise the text is
                 // empty.
-                string canceledOrEmpty = IsLimitReached ? a.Messages.kcn() : ahp() ? a.Messages.kcm() : string.Empty;
-                xv(string.Format(a.Messages.kco(), canceledOrEmpty, scannedCount, matchedCount));
+                string canceledOrEmpty = IsLimitReached ? a.Messages.kcn() : IsCancelled() ? a.Messages.kcm() : string.Empty;
+                RaiseProgressInfoEvent(string.Format(a.Messages.kco(), canceledOrEmpty, scannedCount, matchedCount));
             }
             catch (FormulaSyntaxException e) {
-                xv(a.Messages.kcp() + e.dek);
+                RaiseProgressInfoEvent(a.Messages.kcp() + e.Detail);
             }
             catch (Exception other) {
-                xv(a.Messages.kcq() + other.Message);
+                RaiseProgressInfoEvent(a.Messages.kcq() + other.Message);
             }
         }
 
@@ -126,6 +126,8 @@ namespace ArchiveStorage {
         private bool matchOnly;
         private int scannedCount;
         private int matchedCount;
+        internal int ScannedCount { get { return scannedCount; } }
+        internal int MatchedCount { get { return matchedCount; } }
         private HashSet<string> seenPaths;
 
     }

@@ -43,7 +43,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="filesCopied">The number of files copied.</param>
         /// <returns>A value indicating whether the save is complete.</returns>
-        internal override bool WriteFolder(out int filesCopied)
+        internal override bool TryGetProgress(out int filesCopied)
         {
             bool saved = false;
             filesCopied = 0;
@@ -87,7 +87,7 @@ namespace ArchiveStorage
                         throw new ApplicationException(a.Messages.hqo());
                     }
                     //Copy file.
-                    if (cnt.Count > 1000) //Object's counter.
+                    if (items.Count > 1000) //Object's counter.
                     {
                         CleanUp(archiveParentDir);
                         throw new ApplicationException(string.Format(a.Messages.kks(), 1000));
@@ -116,7 +116,7 @@ namespace ArchiveStorage
             catch (Exception e)
             {
                 CleanUp(archiveParentDir);
-                cpf(e);
+                LogError(e);
                 IsPending = true;
             }
             return saved;
@@ -209,7 +209,7 @@ namespace ArchiveStorage
             catch (Exception e)
             {
                 failReason = e.Message;
-                AppContext.cke(a.Messages.kkt() + fileToBack + a.Messages.klb() + arcBackParentDir + a.Messages.hnl() + e.Message + a.Messages.goz());
+                AppContext.LogMessage(a.Messages.kkt() + fileToBack + a.Messages.klb() + arcBackParentDir + a.Messages.hnl() + e.Message + a.Messages.goz());
             }
             return suc;
         }
@@ -227,7 +227,7 @@ namespace ArchiveStorage
             }
             catch (Exception e)
             {
-                AppContext.cke(a.Messages.klc() + GetModeLabel(true) + a.Messages.hor() + BackupSet.cvb + a.Messages.kld() + e.Message + a.Messages.goz());
+                AppContext.LogMessage(a.Messages.klc() + GetModeLabel(true) + a.Messages.hor() + BackupSet.cvb + a.Messages.kld() + e.Message + a.Messages.goz());
             }
         }
 
@@ -235,7 +235,7 @@ namespace ArchiveStorage
         /// Gets the current size of the archive in bytes.
         /// </summary>
         /// <returns>The current size of the archive in bytes, or -1 if size cannot be reached.</returns>
-        internal override long GetStoredSize()
+        internal override long ComputeArchiveSpace()
         {
             long bytes = -1;
             // An archive with a stored record reports zero bytes, just as the zip form does.
@@ -270,7 +270,7 @@ namespace ArchiveStorage
             return bytes;
         }
 
-        internal override void Finish()
+        internal override void OnAfterVerify()
         {
         }
 
@@ -278,7 +278,7 @@ namespace ArchiveStorage
         /// Deletes an archive.
         /// </summary>
         /// <returns>A value indicating whether the archive was removed.</returns>
-        protected override bool RemoveArchiveFolder()
+        protected override bool TryCreateArchive()
         {
             bool rem = true;
             string arP = ArchivePath();
@@ -296,7 +296,7 @@ namespace ArchiveStorage
         /// Deletes the archive's item location folder.
         /// </summary>
         /// <returns>A value indicating whether the folder was removed or the archive was empty.</returns>
-        protected override bool DeleteIndexFile()
+        protected override bool TryCreateIncrementalArchive()
         {
             bool can = false;
             string arp = Path.Combine(ArchivePath(), BaseName);
@@ -313,7 +313,7 @@ namespace ArchiveStorage
             }
             else
             {
-                AppContext.cke(a.Messages.kle() + arp + a.Messages.hnz());
+                AppContext.LogMessage(a.Messages.kle() + arp + a.Messages.hnz());
             }
             return can;
         }
@@ -323,7 +323,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="item">The archive location to write from this archive.</param>
         /// <param name="destination">The destination to write the archive location to.</param>
-        internal override void RestoreItem(FileEntry item, string destination, bool permissive = true)
+        internal override void ArchiveFile(FileEntry item, string destination, bool permissive = true)
         {
             string iP = GetItemPath(item);
             string parDir = ArchivePath();
@@ -331,9 +331,9 @@ namespace ArchiveStorage
             // File.Copy does not overwrite, so an existing destination throws; unlike the zip
             // form, errors here reach the caller.
             File.Copy(fullP, destination);
-            if (AppContext.ciq.edc)
+            if (AppContext.settings.showDebugInfo)
             {
-                AppContext.cke(a.Messages.kkw() + destination + a.Messages.klf() + fullP + a.Messages.gnq());
+                AppContext.LogMessage(a.Messages.kkw() + destination + a.Messages.klf() + fullP + a.Messages.gnq());
             }
         }
 
@@ -342,7 +342,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="item">The archive location to compare.</param>
         /// <returns>A value indicating how the file compares to the instance of the file of the client machine.</returns>
-        internal override NormeNia.FileVerifyResult VerifyItem(FileEntry item)
+        internal override NormeNia.FileVerifyResult VerifyFile(FileEntry item)
         {
             NormeNia.FileVerifyResult valid = NormeNia.FileVerifyResult.ArchiveFileMissing;
             string iP = GetItemPath(item);
@@ -357,7 +357,7 @@ namespace ArchiveStorage
                         {
                             // A length mismatch is settled without reading content; the byte
                             // comparison runs only when the sizes are equal.
-                            valid = bS.Length == dS.Length && ControlHelper.fgw(bS, dS) ? NormeNia.FileVerifyResult.Valid : NormeNia.FileVerifyResult.ArchiveFileInvalid;
+                            valid = bS.Length == dS.Length && ControlHelper.fgw(bS, dS) ? NormeNia.FileVerifyResult.Success : NormeNia.FileVerifyResult.ArchiveFileInvalid;
                         }
                     }
                 }
@@ -365,7 +365,7 @@ namespace ArchiveStorage
             return valid;
         }
 
-        internal override bool FolderExists()
+        internal override bool HasArchiveFile()
         {
             return ControlHelper.fhe(ArchivePath(), 1000);
         }

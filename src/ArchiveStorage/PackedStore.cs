@@ -118,7 +118,7 @@ namespace ArchiveStorage {
         /// each folder path under the key's folder. The prefix test here is case-sensitive, unlike
         /// Enumerate.
         /// </summary>
-        internal override List<string> ListChildNames(string key) {
+        internal override List<string> ListNames(string key) {
             var result = new List<string>();
             var keyMap = archive.GetFolderMap();
             if (string.IsNullOrEmpty(key)) {
@@ -176,7 +176,7 @@ namespace ArchiveStorage {
             return true;
         }
 
-        internal override long GetStoreSize() {
+        internal override long GetTotalSize() {
             return ControlHelper.GetFileSize(rootPath);
         }
     }

@@ -28,7 +28,7 @@ namespace ArchiveStorage
 			// doubling the separator.
 			restore.NormalizePaths();
 
-			ue();
+			Start();
 		}
 
 		internal void Prepare(List<FileGroup> files, string sourcePath, string destinationPath)
@@ -40,7 +40,7 @@ namespace ArchiveStorage
 			restore = job;
 			restore.NormalizePaths();
 
-			ue();
+			Start();
 		}
 
 		#endregion
@@ -51,7 +51,7 @@ namespace ArchiveStorage
 		{
 			// The elapsed time in the summary is measured from when RestoreJob was created, not
 			// from here.
-			xy(a.Messages.krs() + TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount()) + a.Messages.krt());
+			RaiseProgressInfoEvent(a.Messages.krs() + TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount()) + a.Messages.krt());
 
 			OverwriteDecision restoreToModifier = new OverwriteDecision();
 			DestinationChoice restoreModifier = new DestinationChoice();
@@ -67,7 +67,7 @@ namespace ArchiveStorage
 				if (selectedRepo.IsCancelled)
 					continue;
 
-				if (ahp() || fatalErrorOccurred) break;
+				if (IsCancelled() || fatalErrorOccurred) break;
 
 				NormeNia.BackupSet initialBackupSet = selectedRepo.BackupSet;
 				try
@@ -77,7 +77,7 @@ namespace ArchiveStorage
 					// A missing archive file ends the whole restore, not just this group.
 					if (!selectedRepo.HasArchiveFile())
 					{
-						xy(a.Messages.hoa() + selectedRepo.ArchivePath() + a.Messages.hob() + selectedRepo.BaseName + a.Messages.hoc() + initialBackupSet.cvb + a.Messages.hoe());
+						RaiseProgressInfoEvent(a.Messages.hoa() + selectedRepo.ArchivePath() + a.Messages.hob() + selectedRepo.BaseName + a.Messages.hoc() + initialBackupSet.cvb + a.Messages.hoe());
 						fatalErrorOccurred = true;
 						break;
 					}
@@ -85,9 +85,9 @@ namespace ArchiveStorage
 					selectedRepo.Acquire(false);
 					selectedRepo.OnBeforeVerify();
 
-					for (int nodeIndex = 0; nodeIndex < selectedItem.ItemCount(); nodeIndex++)
+					for (int nodeIndex = 0; nodeIndex < selectedItem.ItemCount; nodeIndex++)
 					{
-						if (ahp() || fatalErrorOccurred) break;
+						if (IsCancelled() || fatalErrorOccurred) break;
 
 						int nodeID = selectedItem.GetIndex(nodeIndex);
 
@@ -96,7 +96,7 @@ namespace ArchiveStorage
 						bool finishedCurrentSearch = false;
 						// Runs once per entry; each pass sets finishedCurrentSearch, so nothing is
 						// retried.
-						while (!finishedCurrentSearch && !ahp() && !fatalErrorOccurred)
+						while (!finishedCurrentSearch && !IsCancelled() && !fatalErrorOccurred)
 						{
 							try
 							{
@@ -144,10 +144,10 @@ namespace ArchiveStorage
 
 										if (!restoreToModifier.Cancelled)
 										{
-											App.Archiving.AppContext.cke(a.Messages.kru() + path + a.Messages.krv());
+											App.Archiving.AppContext.LogMessage(a.Messages.kru() + path + a.Messages.krv());
 
 											if (restoreToModifier.ApplyToAll)
-												App.Archiving.AppContext.cke(a.Messages.krw());
+												App.Archiving.AppContext.LogMessage(a.Messages.krw());
 										}
 									}
 
@@ -159,7 +159,7 @@ namespace ArchiveStorage
 									if (proceedWithItem && !ControlHelper.fgx(path, true))
 									{
 										string message = a.Messages.krx() + path + a.Messages.gnq() + Environment.NewLine + a.Messages.kry();
-										ahl(message);
+										ReportError(message);
 										proceedWithItem = false;
 									}
 								}
@@ -182,8 +182,8 @@ namespace ArchiveStorage
 								string owner = node.cro();
 								string path = node.crj();
 
-								xv(a.Messages.krz() + System.IO.Path.GetFileName(path) + a.Messages.ksa());
-								App.Archiving.AppContext.cke(a.Messages.ksb() + node.crb.BackupSet.cvb + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
+								RaiseProgressInfoEvent(a.Messages.krz() + System.IO.Path.GetFileName(path) + a.Messages.ksa());
+								App.Archiving.AppContext.LogMessage(a.Messages.ksb() + node.crb.BackupSet.cvb + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
 
 								finishedCurrentSearch = true;
 
@@ -200,22 +200,22 @@ namespace ArchiveStorage
 				}
 				catch (Exception ex)
 				{
-					App.Archiving.AppContext.cke(a.Messages.kse() + selectedRepo.BaseName + a.Messages.ksf() + selectedRepo.BackupSet.cvb + a.Messages.ksg() + ex.Message);
+					App.Archiving.AppContext.LogMessage(a.Messages.kse() + selectedRepo.BaseName + a.Messages.ksf() + selectedRepo.BackupSet.cvb + a.Messages.ksg() + ex.Message);
 				}
 				finally
 				{
 					selectedRepo.OnAfterVerify();
 				}
 
-				if (ahp()) break;
+				if (IsCancelled()) break;
 			}
 
 			// A stop or fatal error gives the short message instead of the count and elapsed-time
 			// summary.
-			if (ahp() || fatalErrorOccurred)
-				xy(a.Messages.ksh());
+			if (IsCancelled() || fatalErrorOccurred)
+				RaiseProgressInfoEvent(a.Messages.ksh());
 			else
-				xy(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.fgl(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
+				RaiseProgressInfoEvent(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.fgl(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
 		}
 
 		#endregion
@@ -252,22 +252,22 @@ namespace ArchiveStorage
 		{
 			internal static OverwriteDecision ShowWarningDialog(RestoreTarget target)
 			{
-				var mainForm = NormeNia.MainForm.dpc;
+				var mainForm = NormeNia.MainForm.Instance;
 
 				// The dialogs must be shown on the UI thread, so calls from the worker go through
 				// Invoke and come back here.
 				if (mainForm.InvokeRequired)
 					return (OverwriteDecision)mainForm.Invoke(new WarningHandler(ShowWarningDialog), new object[] { target });
 
-				RestoreFileWarningDialog dialog = new RestoreFileWarningDialog() { erw = target };
+				RestoreFileWarningDialog dialog = new RestoreFileWarningDialog() { Item = target };
 				dialog.ShowDialog(RestoreService.gbv());
 
-				return dialog.etb();
+				return dialog.CloneOptions();
 			}
 
 			internal static DestinationChoice ShowDestinationDialog(RestoreTarget target)
 			{
-				var mainForm = NormeNia.MainForm.dpc;
+				var mainForm = NormeNia.MainForm.Instance;
 
 				if (mainForm.InvokeRequired)
 					return (DestinationChoice)mainForm.Invoke(new DestinationHandler(ShowDestinationDialog), new object[] { target });

@@ -48,7 +48,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="filesCopied">The number of files copied.</param>
         /// <returns>A value indicating whether the save is complete.</returns>
-        internal override bool BackupFiles(out int filesCopied)
+        internal override bool TryGetProgress(out int filesCopied)
         {
             bool saved = false;
             filesCopied = 0;
@@ -127,7 +127,7 @@ namespace ArchiveStorage
                     }
                     // The counter is checked before each file, and passing 1000 aborts the run
                     // after the archive is closed (and, for a full backup, deleted).
-                    if (cnt.Count > 1000) //Object's counter.
+                    if (items.Count > 1000) //Object's counter.
                     {
                         CleanUp(zipMut);
                         throw new ApplicationException(string.Format(a.Messages.kks(), 1000));
@@ -148,7 +148,7 @@ namespace ArchiveStorage
                 }
                 // The archive must be closed for the zip to be completed on disk before the run is
                 // reported as saved.
-                zipMut.fal();
+                zipMut.Close();
                 saved = true;
             }
             catch (Exception e)
@@ -156,7 +156,7 @@ namespace ArchiveStorage
                 CleanUp(zipMut);
                 // The catch also handles the cancel exception thrown above, so a cancelled run
                 // ends up pending as well.
-                cpf(e);
+                LogError(e);
                 IsPending = true;
             }
             return saved;
@@ -170,7 +170,7 @@ namespace ArchiveStorage
         {
             if (zipMut != null)
             {
-                zipMut.fal();
+                zipMut.Close();
                 // Only a newly created archive is deleted on failure. An incremental archive
                 // already held earlier backups, so it is kept even if the update was only partly
                 // done.
@@ -185,7 +185,7 @@ namespace ArchiveStorage
         /// Gets the current size of the archive in bytes.
         /// </summary>
         /// <returns>The current size of the archive in bytes, or -1 if size cannot be reached.</returns>
-        internal override long GetStoredSize()
+        internal override long ComputeArchiveSpace()
         {
             long bytes = -1;
             string path = ArchivePath();
@@ -234,7 +234,7 @@ namespace ArchiveStorage
                 catch (Exception e)
                 {
                     failReason = e.Message;
-                    AppContext.cke(a.Messages.kkt() + copyPath + a.Messages.kku() + archivePath + a.Messages.kkv()
+                    AppContext.LogMessage(a.Messages.kkt() + copyPath + a.Messages.kku() + archivePath + a.Messages.kkv()
                         + zipMut.fam() + a.Messages.hnl() + e.Message + a.Messages.goz());
                 }
                 if (suc)
@@ -252,7 +252,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="item">The archive location to write to the new file.</param>
         /// <param name="destination">The location to save the written file.</param>
-        internal override void RestoreItem(FileEntry item, string destination, bool unlock = true)
+        internal override void ArchiveFile(FileEntry item, string destination, bool unlock = true)
         {
             string archLoc = item.cro();
             string itemPath = item.crj();
@@ -264,21 +264,21 @@ namespace ArchiveStorage
                 // called it is null and the call is caught as an error.
                 zipReader = unlock ? new PackArchive(ArchivePath(), PackArchive.OpenMode.Read) : _zipReader;
                 zipReader.fak(archLoc, itemPath, destination);
-                if (AppContext.ciq.edc)
+                if (AppContext.settings.showDebugInfo)
                 {
-                    AppContext.cke(a.Messages.kkw() + destination + a.Messages.kku() + archLoc + a.Messages.kkx() + itemPath + a.Messages.kky()
+                    AppContext.LogMessage(a.Messages.kkw() + destination + a.Messages.kku() + archLoc + a.Messages.kkx() + itemPath + a.Messages.kky()
                         + ArchivePath() + a.Messages.gnq());
                 }
             }
             catch (Exception le)
             {
-                AppContext.cke(a.Messages.kkz() + itemPath + a.Messages.kku() + archLoc + a.Messages.kla() + (zipReader != null ? zipReader.fam() : ArchivePath()) + a.Messages.hnl() + le.Message + a.Messages.goz());
+                AppContext.LogMessage(a.Messages.kkz() + itemPath + a.Messages.kku() + archLoc + a.Messages.kla() + (zipReader != null ? zipReader.fam() : ArchivePath()) + a.Messages.hnl() + le.Message + a.Messages.goz());
             }
             finally
             {
                 if (unlock && zipReader != null)
                 {
-                    zipReader.fal();
+                    zipReader.Close();
                 }
             }
         }
@@ -287,7 +287,7 @@ namespace ArchiveStorage
         /// Deletes an archive.
         /// </summary>
         /// <returns>A value indicating whether the archive was removed.</returns>
-        protected override bool DeleteArchive()
+        protected override bool TryCreateArchive()
         {
             bool rem = true;
             string arP = ArchivePath();
@@ -303,7 +303,7 @@ namespace ArchiveStorage
         /// Gets a value indicating whether the archive has item locations records.
         /// </summary>
         /// <returns>A value indicating whether the archive has item locations records.</returns>
-        protected override bool IsValid()
+        protected override bool TryCreateIncrementalArchive()
         {
             //Zip does not use archive record files.
             return true;
@@ -314,7 +314,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="item">The item location to compare.</param>
         /// <returns>A NormeNia.FileVerifyResult value indicating how the archive item compares to the client machine's.</returns>
-        internal override NormeNia.FileVerifyResult VerifyItem(FileEntry item)
+        internal override NormeNia.FileVerifyResult VerifyFile(FileEntry item)
         {
             NormeNia.FileVerifyResult res = NormeNia.FileVerifyResult.ArchiveMissing;
             // Without an open silo reader the result is always ArchiveMissing, so OpenSilo must be
@@ -333,7 +333,7 @@ namespace ArchiveStorage
         /// Opens the reader used by VerifyItem and by RestoreItem when unlock is false; it stays
         /// open until ReleaseSilo.
         /// </summary>
-        internal override void OpenSilo()
+        internal override void OnBeforeVerify()
         {
             _zipReader = new PackArchive(ArchivePath(), PackArchive.OpenMode.Read);
         }
@@ -342,16 +342,16 @@ namespace ArchiveStorage
         /// It is safe to call more than once; the reader is cleared so that later verifies report
         /// the archive as missing.
         /// </summary>
-        internal override void ReleaseSilo()
+        internal override void OnAfterVerify()
         {
             if (_zipReader != null)
             {
-                _zipReader.fal();
+                _zipReader.Close();
                 _zipReader = null;
             }
         }
 
-        internal override bool SiloExists()
+        internal override bool HasArchiveFile()
         {
             // Both the folder and the file must exist; the helper checks the folder with the 1000
             // argument.

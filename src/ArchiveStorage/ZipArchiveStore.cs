@@ -271,7 +271,7 @@ namespace ArchiveStorage
         /// </summary>
         /// <param name="archiveLocationPath">The path to list child items for, or empty to list the archive locations.</param>
         /// <returns>The names of the child items.</returns>
-        internal override List<string> ListChildren(string archiveLocationPath)
+        internal override List<string> ListNames(string archiveLocationPath)
         {
             List<string> children = new List<string>();
             if (ControlHelper.fhd(rootPath, 1000))
@@ -384,7 +384,7 @@ namespace ArchiveStorage
             if (item is ZipEntry)
             {
                 ZipEntry eG = item as ZipEntry;
-                string iP = ZipArchiveExtensions.GetWindowsPath(eG.can);
+                string iP = ZipArchiveExtensions.GetWindowsPath(eG.zipArchiveEntry);
                 string aLoc = ControlHelper.fhg(iP);
                 string wO = ControlHelper.fhi(iP);
                 if (GetDirectoryAliases(aLoc).Count > 0)
@@ -465,7 +465,7 @@ namespace ArchiveStorage
         /// Gets the current byte size of the archive item.
         /// </summary>
         /// <returns>The byte size of the archive item, or -1 if an error occurs.</returns>
-        internal override long GetSize()
+        internal override long GetTotalSize()
         {
             // Returns the helper's result for the whole archive file, not the size of one
             // location.

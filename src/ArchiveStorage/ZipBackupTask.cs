@@ -23,12 +23,14 @@ namespace ArchiveStorage {
                 /// </summary>
                 private const long ARCHIVE_SIZE_NATURAL_ERROR = 1887436800L;
                 private const long NEW_ARCHIVE_STREAM_SIZE = 524288000L;
+                // The reader shared by verify and restore between OnBeforeVerify and OnAfterVerify.
+                private ZipArchive restoreArchive;
 
                 internal ZipBackupTask(string name): base(name) { }
                 internal ZipBackupTask(string name, bool isContextSuspended, DateTime set, BackupSet basicBackupSet) : base(name, isContextSuspended, set, basicBackupSet) { }
                 internal ZipBackupTask(string name, string sourcePath, bool useRelativeRootPath, BackupSet basicBackupSet) : base(name, sourcePath, useRelativeRootPath, NormeNia.BackupSet.ArchiveType.Zip, basicBackupSet) { }
 
-                internal override bool CreateArchive(out int count) {
+                internal override bool TryGetProgress(out int count) {
                         bool success = false;
                         count = 0;
 
@@ -61,7 +63,7 @@ namespace ArchiveStorage {
                                         // ZipArchive's entries. Once it holds more than 1000
                                         // items, the archive is closed and the run fails through
                                         // the catch below, which marks the set pending.
-                                        if(Entries.Count > 1000) {
+                                        if(items.Count > 1000) {
                                                 closeArchive(archive);
                                                 throw new ApplicationException(String.Format(Messages.archiveFileTooManyFiles(), 1000));
                                         }
@@ -105,7 +107,7 @@ namespace ArchiveStorage {
                                 // The index entry is written into the final reopened archive under
                                 // BaseName. It is written only for the Indexed directory format,
                                 // and only when the index has items.
-                                if((DirectoryFormat == NormeNia.BackupSet.ArchiveDirectoryFormat.Indexed) && (Index.itemCount() > 0)) {
+                                if((DirectoryFormat == NormeNia.BackupSet.ArchiveDirectoryFormat.Indexed) && (Index.csl() > 0)) {
                                         string indexLabel = GetIndexLabel();
                                         ZipArchiveEntry entry = archive.CreateEntry(Path.Combine(BaseName, Messages.archiveSetIndexFile()));
                                         using(Stream writeStream = entry.Open()) {
@@ -156,7 +158,7 @@ namespace ArchiveStorage {
                                 // This compares new files plus existing entries against 65536, the
                                 // zip entry-count ceiling without zip64.
                                 if((fileList.Count + currentArchiveCount) > MAX_INDEXED_DIRECTORY_FILES) {
-                                        AppContext.log(Messages.backupCreate() + BackupSet.Name + Messages.backupNameSuffix()
+                                        AppContext.LogMessage(Messages.backupCreate() + BackupSet.Name + Messages.backupNameSuffix()
                                                 + string.Format(Messages.backupFilesLimitDetected(), fileList.Count)
                                                 + string.Format(Messages.backupIndexedFileLimitDetected(), MAX_INDEXED_DIRECTORY_FILES)
                                                 + string.Format(Messages.backupIndexedFileCountDetected(), currentArchiveCount)
@@ -175,7 +177,7 @@ namespace ArchiveStorage {
                                         string message = Messages.backupCreate() + BackupSet.Name + Messages.archiveFile()
                                                 + Path.GetFileName(ArchivePath()) + Messages.archiveMustBeUnder()
                                                 + ControlHelper.formatLargeFileSize(ARCHIVE_SIZE_NATURAL_ERROR) + Messages.backupArchiveSizeLimit();
-                                        AppContext.log(message);
+                                        AppContext.LogMessage(message);
                                         if(HasNoTimestamp()) {
                                                 MainForm.ShowMessage(message, MessageBoxIcon.Error);
                                         }
@@ -189,7 +191,7 @@ namespace ArchiveStorage {
                                         // compressed archive size, so the estimate errs on the
                                         // large side. The user may choose to continue past it.
                                         if((archiveSize + fileByteCount) > ARCHIVE_SIZE_NATURAL_ERROR) {
-                                                AppContext.log(Messages.backupCreate() + BackupSet.Name + Messages.archiveMustBeUnderWouldBe()
+                                                AppContext.LogMessage(Messages.backupCreate() + BackupSet.Name + Messages.archiveMustBeUnderWouldBe()
                                                         + Path.GetFileName(ArchivePath()) + Messages.archiveMustBeWouldBe1()
                                                         + ControlHelper.formatLargeFileSize(ARCHIVE_SIZE_NATURAL_ERROR, 1) + Messages.archiveMustBeWouldBe2());
                                                 // When the user declines the dialog, the check fails
@@ -199,7 +201,7 @@ namespace ArchiveStorage {
                                                                 + Messages.archiveMayBeTooBig() + ControlHelper.formatLargeFileSize(ARCHIVE_SIZE_NATURAL_ERROR, 1) + Messages.archiveMayBeTooBig1()
                                                                 + Environment.NewLine + Messages.continueMessage(), false)) {
                                                         passed = false;
-                                                        AppContext.log(Messages.backupAndArchive() + BackupSet.Name + Messages.backupIsCanceled());
+                                                        AppContext.LogMessage(Messages.backupAndArchive() + BackupSet.Name + Messages.backupIsCanceled());
                                                 }
                                         }
                                 }
@@ -212,7 +214,7 @@ namespace ArchiveStorage {
                         bool passed = true;
 
                         if(fileList.Count > MAX_ALL_DIRECTORY_FILES) {
-                                AppContext.log(Messages.backupCreate() + BackupSet.Name + Messages.backupNameSuffix()
+                                AppContext.LogMessage(Messages.backupCreate() + BackupSet.Name + Messages.backupNameSuffix()
                                         + string.Format(Messages.backupFileCountDetected(), fileList.Count)
                                         + string.Format(Messages.backupFileLimitAllDirectoryFormat(), MAX_ALL_DIRECTORY_FILES)
                                         + Messages.backupReduceFilesOrSplit());
@@ -235,13 +237,13 @@ namespace ArchiveStorage {
                                         fileByteCount += new FileInfo(filePath).Length;
                                 }
                                 if(fileByteCount > ARCHIVE_SIZE_NATURAL_ERROR) {
-                                        AppContext.log(Messages.backupCreate() + BackupSet.Name + Messages.backupArchiveBytes() + ControlHelper.formatLargeFileSize((double)fileByteCount)
+                                        AppContext.LogMessage(Messages.backupCreate() + BackupSet.Name + Messages.backupArchiveBytes() + ControlHelper.formatLargeFileSize((double)fileByteCount)
                                                 + Messages.backupArchiveBytes1() + ControlHelper.formatLargeFileSize(ARCHIVE_SIZE_NATURAL_ERROR, 1) + Messages.backupArchiveBytes2());
                                         if(HasNoTimestamp() && !MainForm.ShowMessage(Messages.backupCreate() + BackupSet.Name + Messages.backupNameSuffix() + Environment.NewLine
                                                         + Messages.backupArchiveBytes3() + ControlHelper.formatLargeFileSize(ARCHIVE_SIZE_NATURAL_ERROR, 1) + Messages.backupArchiveBytes4()
                                                         + Environment.NewLine + Messages.continueMessage(), false)) {
                                                 passed = false;
-                                                AppContext.log(Messages.backupAndArchive() + BackupSet.Name + Messages.backupIsCanceled());
+                                                AppContext.LogMessage(Messages.backupAndArchive() + BackupSet.Name + Messages.backupIsCanceled());
                                         }
                                 }
                         }
@@ -280,11 +282,11 @@ namespace ArchiveStorage {
                                         success = true;
                                 } else {
                                         errorMessage = Messages.backupPathTooLong();
-                                        AppContext.log(Messages.backupPath() + filePath + Messages.backupCannotBeAdded() + archivePath + Messages.backupReason() + errorMessage);
+                                        AppContext.LogMessage(Messages.backupPath() + filePath + Messages.backupCannotBeAdded() + archivePath + Messages.backupReason() + errorMessage);
                                 }
                         } catch(Exception error) {
                                 errorMessage = error.Message;
-                                AppContext.logFormat(Messages.archiveAddException(), new object[] { filePath, archivePath, error.Message });
+                                AppContext.LogFormatted(Messages.archiveAddException(), new object[] { filePath, archivePath, error.Message });
                         }
                         return success;
                 }
@@ -301,7 +303,7 @@ namespace ArchiveStorage {
                         return count;
                 }
 
-                internal override long GetArchiveSize() {
+                internal override long ComputeArchiveSpace() {
                         // The result is -1 when the file is missing or unreadable, and 0 when a
                         // stored record exists, in which case the file is not checked.
                         long size = -1;
@@ -316,7 +318,7 @@ namespace ArchiveStorage {
                         return size;
                 }
 
-                internal override void LoadEntries() {
+                internal override void OnLoaded() {
                         try {
                                 if(ControlHelper.existsFile(ArchivePath(), FILE_CHECK_LIMIT)) {
                                         using(ZipArchive archive = ZipFile.Open(ArchivePath(), ZipArchiveMode.Read)) {
@@ -324,11 +326,11 @@ namespace ArchiveStorage {
                                         }
                                 }
                         } catch(Exception e) {
-                                AppContext.log(Messages.backupCouldNotRead() + ArchivePath() + Messages.failedToRead() + e.Message);
+                                AppContext.LogMessage(Messages.backupCouldNotRead() + ArchivePath() + Messages.failedToRead() + e.Message);
                         }
                 }
 
-                protected override bool IsArchiveUnlocked() {
+                protected override bool TryCreateArchive() {
                         bool success = true;
                         string archivePath = ArchivePath();
                         if(ControlHelper.existsFile(archivePath, FILE_CHECK_LIMIT)) {
@@ -339,11 +341,11 @@ namespace ArchiveStorage {
                         return success;
                 }
 
-                protected override bool SupportsResume() {
+                protected override bool TryCreateIncrementalArchive() {
                         return true;
                 }
 
-                internal override void ExtractItem(FileEntry item, string outputPath, bool openArchive = true) {
+                internal override void ArchiveFile(FileEntry item, string outputPath, bool openArchive = true) {
                         string entryPath = base.GetItemPath(item);
                         ZipArchive archive = null;
                         try {
@@ -358,8 +360,8 @@ namespace ArchiveStorage {
                                                 // The overwrite argument is false, so extracting
                                                 // onto an existing output file throws.
                                                 entry.ExtractToFile(outputPath, false);
-                                                if(AppContext.options.showDebugInfo) {
-                                                        AppContext.log(Messages.zipRestoreDebug() + item.Id + Messages.fromPath() + outputPath 
+                                                if(AppContext.settings.showDebugInfo) {
+                                                        AppContext.LogMessage(Messages.zipRestoreDebug() + item.crj() + Messages.fromPath() + outputPath 
                                                                 + Messages.archivePathIs() + entryPath + Messages.inArchive() + ArchivePath() + Messages.period());
                                                 }
                                         }
@@ -371,18 +373,18 @@ namespace ArchiveStorage {
                         }
                 }
 
-                internal override void OpenArchive() {
+                internal override void OnBeforeVerify() {
                         restoreArchive = ZipFile.Open(ArchivePath(), ZipArchiveMode.Read);
                 }
 
-                internal override void ReleaseArchive() {
+                internal override void OnAfterVerify() {
                         if(restoreArchive != null) {
                                 restoreArchive.Dispose();
                                 restoreArchive = null;
                         }
                 }
 
-                internal override FileVerifyResult VerifyItem(FileEntry item) {
+                internal override FileVerifyResult VerifyFile(FileEntry item) {
                         // ArchiveMissing is returned when OpenArchive has not been called.
                         // ArchiveFileMissing is returned when the entry path is empty or not
                         // found.
@@ -391,14 +393,14 @@ namespace ArchiveStorage {
                                 result = FileVerifyResult.ArchiveFileMissing;
                                 // The entry path is rebuilt from the item's own set and its
                                 // archive timestamp, so it matches the path used by TryWriteEntry.
-                                string entryPath = item.containerSet.BuildItemPath(item.archiveTimestamp(), item.sourcePath());
+                                string entryPath = item.crb.BuildItemPath(item.cro(), item.crj());
                                 if(!string.IsNullOrEmpty(entryPath)) {
                                         ZipArchiveEntry entry = ZipArchiveExtensions.FindEntry(restoreArchive, entryPath);
                                         if(entry != null) {
                                                 // Opening the source throws if it was deleted or is
                                                 // locked for reading. That exception is not caught
                                                 // here.
-                                                using(FileStream sourceStream = new FileStream(item.sourcePath(), FileMode.Open, FileAccess.Read, FileShare.Read)) {
+                                                using(FileStream sourceStream = new FileStream(item.crj(), FileMode.Open, FileAccess.Read, FileShare.Read)) {
                                                         using(Stream entryStream = entry.Open()) {
                                                                 // Different lengths are reported as SourceChanged
                                                                 // without reading any content. Only files of equal
@@ -416,7 +418,7 @@ namespace ArchiveStorage {
                         return result;
                 }
 
-                internal override bool IsAvailable() {
+                internal override bool HasArchiveFile() {
                         // The directory check has a bounded limit, and it runs before File.Exists
                         // so that an unreachable path is rejected first.
                         return ControlHelper.pathExists(Path.GetDirectoryName(ArchivePath()), FILE_CHECK_LIMIT) && File.Exists(ArchivePath());

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using a;
 using App.Archiving;
+using ArchiveStorage;
 using Scheduling;
 
 namespace Nodes
@@ -30,23 +31,23 @@ namespace Nodes
             if (groups.Count > 0)
             {
                 backupJobs = groups;
-                startWork();
+                Start();
             }
         }
 
-        private void _incrementTotalFileCount(object o, ItemChangedArgs e)
+        private void _incrementTotalFileCount(object o, EventArgs e)
         {
             // Each change reported by an archive adds its length to the job's work total for
             // progress.
-            incrementWork(e.getLength());
+            incrementWork(((BackupArchive)o).Index.csl());
         }
 
         private bool _shouldStop()
         {
-            return isStopRequested();
+            return IsCancelled();
         }
 
-        internal override void doWork()
+        internal override void Execute()
         {
             DateTime time = DateTime.Now;
             int totalFileCount = GroupExtensions.TotalItemCount(backupJobs);
@@ -64,7 +65,7 @@ namespace Nodes
                 if (archive.IsCancelled)
                     continue;
 
-                archive.AddChangedHandler(new EventHandler<ItemChangedArgs>(_incrementTotalFileCount));
+                archive.AddChangedHandler(new EventHandler<EventArgs>(_incrementTotalFileCount));
                 try
                 {
                     // If verification throws, Release is not reached in this block. The error is
@@ -75,20 +76,20 @@ namespace Nodes
                 }
                 catch (Exception ex)
                 {
-                    App.Archiving.AppContext.showError(Messages.msg_verifyArchiveError() + archive.BaseName + Messages.msg_verifyInBackupSet() + archive.BackupSet.id + Messages.msg_verifyErrorDetails() + ex.Message);
+                    App.Archiving.AppContext.LogMessage(Messages.msg_verifyArchiveError() + archive.BaseName + Messages.msg_verifyInBackupSet() + archive.BackupSet.id + Messages.msg_verifyErrorDetails() + ex.Message);
                 }
                 // This removes a new delegate for the same method and target. Delegate equality
                 // matches it to the one added above.
-                archive.RemoveChangedHandler(new EventHandler<ItemChangedArgs>(_incrementTotalFileCount));
+                archive.RemoveChangedHandler(new EventHandler<EventArgs>(_incrementTotalFileCount));
 
                 // A stop request is checked before this group is counted, so a stopped group is
                 // not added to verifiedFileCount.
-                if (isStopRequested())
+                if (IsCancelled())
                     break;
 
                 // totalFileCount minus this sum is reported as skipped. For example, 120 total and
                 // 100 verified shows 20 skipped.
-                verifiedFileCount += group.Accumulated();
+                verifiedFileCount += group.Accumulated;
             }
 
             // The summary appears only when there is more than one set. A single set gets the

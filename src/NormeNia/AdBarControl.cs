@@ -222,8 +222,8 @@ namespace NormeNia
         {
             // Tooltip activity and bar visibility both follow application settings and are re-read
             // each time this is called.
-            toolTip.Active = App.Archiving.AppContext.ciq.eck;
-            SetBarVisible(App.Archiving.AppContext.ciq.ecu);
+            toolTip.Active = App.Archiving.AppContext.settings.ShowToolTips;
+            SetBarVisible(App.Archiving.AppContext.settings.ecu);
         }
         /// <summary>
         /// Replaces the shown tip with a random non-hidden entry and updates the icon and both
@@ -233,7 +233,7 @@ namespace NormeNia
         {
             // When this application check succeeds the current tip, icon and tooltips are left
             // unchanged.
-            if (App.Archiving.AppContext.ckf())
+            if (App.Archiving.AppContext.IsDesignTime)
             {
                 return;
             }

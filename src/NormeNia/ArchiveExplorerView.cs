@@ -7,6 +7,7 @@ using App.Archiving;
 using ArchiveStorage;
 using Nodes;
 using Scheduling;
+using AppContext = App.Archiving.AppContext;
 
 
 
@@ -49,7 +50,7 @@ public class ArchiveExplorerView : View
 
     internal ArchiveExplorerViewSettings CurrentSettings
     {
-        get { return this.ViewArgs as ArchiveExplorerViewSettings; }
+        get { return this.gas as ArchiveExplorerViewSettings; }
     }
 
     string CurrentArchiveName
@@ -68,17 +69,17 @@ public class ArchiveExplorerView : View
 
     internal override void StopTransfer()
     {
-        this.fileTreeHandler.StopTasks(false);
+        this.fileTreeHandler.Cancel(false);
     }
 
     void selectAllButton_Click(object sender, EventArgs o)
     {
-        MainForm.MainFormActions.OpenSearch();
+        MainForm.Instance.OpenSearch();
     }
 
     void OnFormLoad(object sender, EventArgs o)
     {
-        this.BackupSet = AppContext.Storage.GetBackup(this.CurrentArchiveName);
+        this.BackupSet = AppContext.backupManager.FindBackupSetByName(this.CurrentArchiveName);
 
         this.RefreshCurrentArchiveInformation();
 
@@ -130,19 +131,19 @@ public class ArchiveExplorerView : View
     {
         var selectAllCheckBox = this.allItemsCheckBox;
 
-        selectAllCheckBox.LeftHandler = LeftHandler_SelectAll_Function;
-        selectAllCheckBox.RightHandler = RightHandler_SelectAll_Function;
-        selectAllCheckBox.ParentOnClick = ParentCheckOn;
-        selectAllCheckBox.OptSetting = Messages.SelectAllText();
+        selectAllCheckBox.GetNumItemsSelected = LeftHandler_SelectAll_Function;
+        selectAllCheckBox.GetNumItems = () => LeftHandler_SelectAll_Function() + RightHandler_SelectAll_Function();
+        selectAllCheckBox.Click += ParentCheckOn;
+        selectAllCheckBox.TextWhenChecked = Messages.SelectAllText();
 
-        selectAllCheckBox.ResetStateToLayoutRefresh(false);
+        selectAllCheckBox.Initialize(false);
     }
 
     void RefreshArchivesList()
     {
         this.cbLoadArchive.Items.Clear();
 
-        foreach (BackupSet backup in AppContext.Storage.Backups)
+        foreach (BackupSet backup in AppContext.backupManager.GetBackupSets())
         {
             this.cbLoadArchive.Items.Add(backup.Name);
         }
@@ -161,13 +162,13 @@ public class ArchiveExplorerView : View
     /// </summary>
     void BroadcastContextEvent(object? sender, OptionEntry o)
     {
-        if (o.IsEnabled())
+        if (o.IsEnabled)
         {
-            this.ShowStatusText(o.Key(), true);
+            this.ShowStatusText(o.Key, true);
         }
         else
         {
-            this.BroadcastContextEvent(o.Key());
+            this.BroadcastContextEvent(o.Key);
         }
     }
 
@@ -225,7 +226,7 @@ public class ArchiveExplorerView : View
 
     void OnItemChanged(object? o, ItemChangedArgs e)
     {
-        UiDispatcher.TryRunOnUiThread(this, () => this.ShowItemMessage(e.GetMessage()));
+        UiDispatcher.TryRunOnUiThread(this, () => this.ShowItemMessage(e.GetValue()));
     }
 
     /// <summary>
@@ -234,7 +235,7 @@ public class ArchiveExplorerView : View
     /// </summary>
     void OnItemCompleted(object? o, ItemCompletedArgs e)
     {
-        UiDispatcher.RunOnUiThread(this, () => this.ShowResultMessage(e.GetResultText()));
+        UiDispatcher.RunOnUiThread(this, () => this.ShowResultMessage(e.GetText()));
     }
 
     void OnWorkerStateChanged()
@@ -244,7 +245,7 @@ public class ArchiveExplorerView : View
 
     void OnWorkerCompleted()
     {
-        AppContext.NotifyCompleted();
+        AppContext.RaiseStateChanged();
         this.RefreshButtons();
     }
 
@@ -284,7 +285,7 @@ public class ArchiveExplorerView : View
     void RefreshButtons()
     {
         bool busy = this.IsBusy();
-        bool stopping = this.fileTreeHandler.IsStopping();
+        bool stopping = this.fileTreeHandler.IsCancelled();
         // This button can only be used while work is running and no stop is already under way.
         ControlHelper.SetEnabled(this.teamSelectButton, busy && !stopping, AppEvents.StopColor);
 
@@ -307,7 +308,7 @@ public class ArchiveExplorerView : View
 
     internal override void ApplyOptions()
     {
-        this.defaultToolTip.Active = AppContext.Options.ShowToolTips;
+        this.defaultToolTip.Active = AppContext.settings.ShowToolTips;
         this.TreeSearchCheckbox.Checked = this.CurrentSettings.ShowFileCounts;
         this.mainControl.ApplyOptions();
     }
@@ -330,7 +331,7 @@ public class ArchiveExplorerView : View
         this.Text = Messages.TitlePrefix() + this.CurrentSettings.BackupSetName;
     }
 
-    internal override void OnBackupChanged(BackupSet backupSet)
+    internal override void OnBackupSetChanged(BackupSet backupSet)
     {
         this.ReloadView();
     }
@@ -386,8 +387,8 @@ public class ArchiveExplorerView : View
         this.fileTreeHandler.Completed     -= this.OnFileTreeHandlerCompleted;
         this.fileTreeHandler.ItemChanged   -= this.OnItemChanged;
         this.fileTreeHandler.ItemCompleted -= this.OnItemCompleted;
-        this.fileTreeHandler.StopTasks(true);
-        this.fileTreeHandler.Dispose();
+        this.fileTreeHandler.Cancel(true);
+        this.fileTreeHandler.Unload();
 
         // Forces a full garbage collection after the worker and grids are released, so memory is
         // reclaimed as soon as the window is closed.
@@ -416,7 +417,7 @@ public class ArchiveExplorerView : View
         {
             string? currentArchiveName = this.cbLoadArchive.SelectedItem as string;
 
-            BackupSet? selectedBackup = AppContext.Storage.GetBackup(currentArchiveName);
+            BackupSet? selectedBackup = AppContext.backupManager.FindBackupSetByName(currentArchiveName);
             if (selectedBackup != null)
             {
                 this.cbLoadBackup.Items.AddRange(selectedBackup.GetBackupIds().OrderByDescending(id => id).ToArray());
@@ -458,7 +459,7 @@ public class ArchiveExplorerView : View
     {
         if (this.cbLoadBackup.SelectedItem == null)
         {
-            AppContext.SignalError(true);
+            AppContext.BeepOnWarning(true);
             return;
         }
 
@@ -467,7 +468,7 @@ public class ArchiveExplorerView : View
             this.StopAndUnloadCurrentArchive();
 
             string archiveName = (string)this.cbLoadArchive.SelectedItem;
-            BackupSet? backupSet = AppContext.Storage.GetBackup(archiveName);
+            BackupSet? backupSet = AppContext.backupManager.FindBackupSetByName(archiveName);
 
             // The settings and BackupSet are changed together, and only after the checks pass, so
             // a failed load keeps the previous set loaded.
@@ -483,7 +484,7 @@ public class ArchiveExplorerView : View
                 return;
             }
 
-            AppContext.SignalError(true);
+            AppContext.BeepOnWarning(true);
         }
     }
 
@@ -508,7 +509,7 @@ public class ArchiveExplorerView : View
 
     void StopAndUnloadCurrentArchive()
     {
-        this.fileTreeHandler.StopTasks(false);
+        this.fileTreeHandler.Cancel(false);
         this.RefreshButtons();
     }
 
@@ -520,7 +521,7 @@ public class ArchiveExplorerView : View
 
     void openBackupBankButton_Click(object sender, EventArgs o)
     {
-        MainForm.MainFormActions.OpenBackupBankView();
+        MainForm.Instance.OpenBackupBankView();
     }
 
     void OnRefreshClickEvent(object? sender, EventArgs e)
@@ -532,18 +533,18 @@ public class ArchiveExplorerView : View
     {
         if (!ControlHelper.TryCopyToClipboard(this.mainControl.GetSelectedItems()))
         {
-            AppContext.SignalError(true);
+            AppContext.BeepOnWarning(true);
         }
     }
 
     void ShortcutCopyFilesButton_Click(object sender, EventArgs o)
     {
-        MainForm.MainFormActions.ShowBackupDetails(this.BackupSet);
+        MainForm.Instance.ShowBackupDetails(this.BackupSet);
     }
 
     void CaptchTest_Click(object sender, EventArgs o)
     {
-        MainForm.MainFormActions.VerifyItems(this.mainControl.GetSelectedItems());
+        MainForm.Instance.VerifyItems(this.mainControl.GetSelectedItems());
     }
 
     /// <summary>
@@ -578,7 +579,7 @@ public class ArchiveExplorerView : View
     {
         if (this.hasLoaded)
         {
-            this.allItemsCheckBox.ResetStateToLayoutRefresh(false);
+            this.allItemsCheckBox.Initialize(false);
         }
     }
 
@@ -662,7 +663,7 @@ public class ArchiveExplorerView : View
         bool busy = this.IsBusy();
         if (busy)
         {
-            AppContext.SignalError(true);
+            AppContext.BeepOnWarning(true);
         }
         return busy;
     }
@@ -676,7 +677,7 @@ public class ArchiveExplorerView : View
         bool matches = flatView == this.CurrentSettings.FlatView;
         if (!matches)
         {
-            AppContext.SignalError(true);
+            AppContext.BeepOnWarning(true);
         }
         return matches;
     }
@@ -697,7 +698,7 @@ public class ArchiveExplorerView : View
             string sourcePath = this.mainControl.GetSelectedPath();
             if (string.IsNullOrEmpty(sourcePath))
             {
-                AppContext.SignalError(true);
+                AppContext.BeepOnWarning(true);
                 return;
             }
 

@@ -51,7 +51,7 @@ namespace NormeNia
       // first.
       OnColumnsNeeded();
       columnsPopup.ClickableItemState = (uint) CurrentColumns;
-      columnsPopup.ShowToolTips(App.Archiving.AppContext.Instance.ToolTipsActive);
+      columnsPopup.ShowToolTips(App.Archiving.AppContext.settings.ShowToolTips);
       columnsPopup.Show(FindForm());
       }
 
@@ -88,7 +88,7 @@ namespace NormeNia
 
     internal void SetToolTipActive()
       {
-      columnsButtonToolTip.Active = App.Archiving.AppContext.Instance.ToolTipsActive;
+      columnsButtonToolTip.Active = App.Archiving.AppContext.settings.ShowToolTips;
       }
 
     // ***************************************

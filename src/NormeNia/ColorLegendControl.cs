@@ -182,7 +182,7 @@ namespace NormeNia
 
     internal void SetToolTipActive()
       {
-      labelToolTip.Active = App.Archiving.AppContext.Instance.ToolTipsActive;
+      labelToolTip.Active = App.Archiving.AppContext.settings.ShowToolTips;
       }
 
     // ***************************************

@@ -181,7 +181,7 @@ private FileStoragePathControl storagePathControl;
     /// </summary>
     private void UpdateToolTips()
     {
-        bool show_tooltips = AppContext.Settings.ShowToolTips;
+        bool show_tooltips = AppContext.settings.ShowToolTips;
         toolTip.Active = show_tooltips;
         storagePathControl.SetToolTipActive(show_tooltips);
     }
@@ -223,7 +223,7 @@ private FileStoragePathControl storagePathControl;
         else if ( name.Contains(Path.DirectorySeparatorChar) || ! ControlHelper.IsValidFileName(name) )
             ShowError(Messages.NameInvalidError());
         else if ( ! TextFormatter.SameText(name, true, Backup.Name) &&
-                  AppContext.BackupSets.ContainsName(name) )
+                  AppContext.backupManager.HasMatchingBackupSet(name) )
             ShowError(Messages.NameExistsError());
         else
         {
@@ -245,7 +245,7 @@ private FileStoragePathControl storagePathControl;
 
         string old_name    = Backup.Name;
         string old_tmp_dir = Backup.GetTempDirectory();
-        string new_tmp_dir = Path.Combine(AppContext.TempDirectory, new_name);
+        string new_tmp_dir = Path.Combine(AppContext.ArchiveFolder(), new_name);
 
         try
         {
@@ -262,7 +262,7 @@ private FileStoragePathControl storagePathControl;
         {
             result = false;
 
-            AppContext.Log(Messages.RenameFailedPrefix() + old_name + Messages.ToSeparator() + new_name + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd());
+            AppContext.LogMessage(Messages.RenameFailedPrefix() + old_name + Messages.ToSeparator() + new_name + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd());
         }
 
         return result;
@@ -309,20 +309,20 @@ private FileStoragePathControl storagePathControl;
             {
                 result = false;
 
-                AppContext.Log(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd());
+                AppContext.LogMessage(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd());
                 Backup.Name = old_name;
             }
         }
         else if ( ! ControlHelper.RenameDirectory(old_archive_dir, new_archive_dir) )
         {
-            AppContext.Log(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.SentenceEnd());
+            AppContext.LogMessage(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.SentenceEnd());
             Backup.Name = old_name;
             result = false;
         }
         else if ( ! ControlHelper.RenameDirectory(old_tmp_dir, new_tmp_dir) )
         {
             ControlHelper.RenameDirectory(new_archive_dir, old_archive_dir);
-            AppContext.Log(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.SentenceEnd());
+            AppContext.LogMessage(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.SentenceEnd());
             Backup.Name = old_name;
             result = false;
         }
@@ -331,7 +331,7 @@ private FileStoragePathControl storagePathControl;
 
         // The rename is logged only when it succeeded and the name really changed.
         if ( result && Backup.Name != old_name )
-            AppContext.Log(Messages.RenamedPrefix() + old_name + Messages.RenamedTo() + Backup.Name + Messages.SentenceEnd());
+            AppContext.LogMessage(Messages.RenamedPrefix() + old_name + Messages.RenamedTo() + Backup.Name + Messages.SentenceEnd());
 
         return result;
     }
@@ -463,7 +463,7 @@ private FileStoragePathControl storagePathControl;
 
         if ( success )
         {
-            AppContext.Log(Messages.StorageChangedPrefix() + Backup.Name + Messages.StorageChangedFrom() + old_storage_dir + Messages.ToSeparator() + new_storage_dir + Messages.SentenceEnd());
+            AppContext.LogMessage(Messages.StorageChangedPrefix() + Backup.Name + Messages.StorageChangedFrom() + old_storage_dir + Messages.ToSeparator() + new_storage_dir + Messages.SentenceEnd());
             // The new target is assigned before the move so that a move failure can restore
             // old_target and old_relative_path.
             Backup.SetMountTarget(storagePathControl.CurrentStorage);
@@ -475,7 +475,7 @@ private FileStoragePathControl storagePathControl;
             // Without a move the data stays at the old place; this is only logged.
             if ( ! move_data )
             {
-                AppContext.Log(Messages.StorageNotMovedPrefix() + old_target_path + Messages.ToSeparator() + base_storage_dir + Messages.SentenceEnd());
+                AppContext.LogMessage(Messages.StorageNotMovedPrefix() + old_target_path + Messages.ToSeparator() + base_storage_dir + Messages.SentenceEnd());
             }
             else
             {
@@ -504,13 +504,13 @@ private FileStoragePathControl storagePathControl;
                     Backup.RelativeStoragePath = old_relative_path;
                     ShowError(Messages.MoveFailedError() + ex.Message);
 
-                    AppContext.Log(Messages.MoveFailedLogPrefix() + old_target_path + Messages.ToSeparator() + base_storage_dir + Messages.MoveFailedLogDetail() + ex.Message + Messages.ErrorDetailEnd());
+                    AppContext.LogMessage(Messages.MoveFailedLogPrefix() + old_target_path + Messages.ToSeparator() + base_storage_dir + Messages.MoveFailedLogDetail() + ex.Message + Messages.ErrorDetailEnd());
                 }
             }
         }
         if ( success )
         {
-            AppContext.BackupSets.Refresh(Backup.GetMountTarget());
+            AppContext.backupManager.AddResource(Backup.GetMountTarget());
         }
 
         return success;
@@ -699,7 +699,7 @@ private FileStoragePathControl storagePathControl;
                                 Enum.Parse(typeof(SpaceLimit.SpaceUnit),
                                            comboUnit.SelectedItem as string);
 
-            AppContext.SaveSettings();
+            AppContext.SaveSystemReport();
         }
 
         DialogResult = success ? DialogResult.OK : DialogResult.None;
@@ -753,7 +753,7 @@ private FileStoragePathControl storagePathControl;
         DriveList.Reload();
         FormBusyScope.EndBusy();
 
-        AppContext.BackupSets.Refresh(Backup, false);
+        AppContext.backupManager.AttachBackupSet(Backup, false);
 
         // Reloads the path control so it shows the drives and target found by the refresh.
         LoadStoragePath();

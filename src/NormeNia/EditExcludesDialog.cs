@@ -160,8 +160,8 @@ namespace NormeNia
 			this.InitBuilder();
 			gridFileExcludePreview.ResetGrid();
 			gridFileExcludePreview.FilterChanged += new EventHandler<BetterGridView.FilterEventArgs>( gridFileExcludePreview_FilterChanged );
-			collector.Started += new EventHandler<EventArgs>( collector_Started );
-			collector.Finished += new EventHandler<EventArgs>( collector_Finished );
+			collector.StateChanged += new EventHandler<EventArgs>( collector_Started );
+			collector.Completed += new EventHandler<EventArgs>( collector_Finished );
 			collector.ItemChanged += new EventHandler<ItemChangedArgs>( collector_ItemChanged );
 			collector.ItemCompleted += new EventHandler<ItemCompletedArgs>( collector_ItemCompleted );
 			collector.Progress += new EventHandler<RowEventArgs>( collector_Progress );
@@ -183,7 +183,7 @@ namespace NormeNia
 
 		private void gridFileExcludePreview_FilterChanged( object sender, BetterGridView.FilterEventArgs e )
 		{
-			UpdateStatus( e.GetText() );
+			UpdateStatus( e.GetFilterText() );
 		}
 
 		/// <summary>
@@ -230,7 +230,7 @@ namespace NormeNia
 		/// </summary>
 		private void collector_Progress( object sender, RowEventArgs e )
 		{
-			UiDispatcher.Invoke( this, new Action( () => AddRow( e.Record() ) ) );
+			UiDispatcher.Invoke( this, new Action( () => AddRow( e.Record ) ) );
 		}
 
 		private void collector_ItemCompleted( object sender, ItemCompletedArgs e )
@@ -244,7 +244,7 @@ namespace NormeNia
 
 		private void OnItemChanged( ItemChangedArgs e )
 		{
-			ShowStatus( e.GetMessage(), true );
+			ShowStatus( e.GetValue(), true );
 		}
 
 		private void collector_Finished( object sender, EventArgs e )
@@ -260,7 +260,7 @@ namespace NormeNia
 		{
 			timerProgress.Stop();
 			UpdateControlStates();
-			AppContext.RefreshMainWindow();
+			AppContext.RaiseStateChanged();
 		}
 
 		private void collector_Started( object sender, EventArgs e )
@@ -303,9 +303,9 @@ namespace NormeNia
 		protected override void OnClosed( EventArgs e )
 		{
 			gridFileExcludePreview.FilterChanged -= new EventHandler<BetterGridView.FilterEventArgs>( gridFileExcludePreview_FilterChanged );
-			collector.Shutdown();
-			collector.Started -= new EventHandler<EventArgs>( collector_Started );
-			collector.Finished -= new EventHandler<EventArgs>( collector_Finished );
+			collector.Unload();
+			collector.StateChanged -= new EventHandler<EventArgs>( collector_Started );
+			collector.Completed -= new EventHandler<EventArgs>( collector_Finished );
 			collector.ItemChanged -= new EventHandler<ItemChangedArgs>( collector_ItemChanged );
 			collector.ItemCompleted -= new EventHandler<ItemCompletedArgs>( collector_ItemCompleted );
 			collector.Progress -= new EventHandler<RowEventArgs>( collector_Progress );
@@ -314,7 +314,7 @@ namespace NormeNia
 
 		private void OnNewProgramSettings()
 		{
-			bool showToolTips = AppContext.Settings.ShowToolTips;
+			bool showToolTips = AppContext.settings.ShowToolTips;
 			toolTip1.Active = gridFileExcludePreview.ShowCellToolTips = showToolTips;
 			maximizeButtonControl1.SetToolTips( showToolTips );
 
@@ -333,7 +333,7 @@ namespace NormeNia
 		{
 			tbExcludes.ReadOnly = !Filter.RespectExcludes;
 			bool running = collector.IsRunning();
-			bool cancelling = collector.IsCancelling();
+			bool cancelling = collector.IsCancelled();
 
 			btnOk.Enabled = btnCancel.Enabled = cbRespectExcludes.Enabled = cbOnlyIncludes.Enabled =
 				tbExcludes.Enabled = cbMatchAnyKeyword.Enabled = tbKeywords.Enabled =
@@ -347,9 +347,9 @@ namespace NormeNia
 				cbIncludesRecursible.Enabled = btnShowPreview.Enabled = btnClearIncludes.Enabled =
 				btnExtraColumns.Enabled = tbIncludes.Enabled = includesEditable;
 
-			ControlHelper.SetButtonHighlight( btnStop, running && !cancelling, AppEvents.StopButtonColor );
+			ControlHelper.SetButtonHighlight( btnStop, running && !cancelling, AppEvents.StopColor );
 			ControlHelper.SetButtonHighlight( btnBuildFilter, !running, Color.Tan );
-			ControlHelper.SetButtonHighlight( btnCalculateCandidates, includesEditable, AppEvents.CalculateButtonColor );
+			ControlHelper.SetButtonHighlight( btnCalculateCandidates, includesEditable, AppEvents.ActionColor );
 			if (!onlyIncludes)
 			{
 				ShowPreview( false );
@@ -378,7 +378,7 @@ namespace NormeNia
 		{
 			openFileDialog1.Filter = Messages.FilterFileDialogFilter();
 			openFileDialog1.FileName = Messages.Blank();
-			openFileDialog1.InitialDirectory = AppContext.GetFilterFolder();
+			openFileDialog1.InitialDirectory = AppContext.settingsFolder;
 			openFileDialog1.DefaultExt = Messages.FilterFileExtension();
 			openFileDialog1.RestoreDirectory = true;
 			openFileDialog1.ValidateNames = true;
@@ -389,9 +389,9 @@ namespace NormeNia
 				string fileName = openFileDialog1.FileName;
 				if (!string.IsNullOrWhiteSpace( fileName ))
 				{
-					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( fileName ), AppContext.GetFilterFolder() ))
+					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( fileName ), AppContext.settingsFolder ))
 					{
-						ShowError( Messages.ImportMustBeInFilterFolder() + AppContext.GetFilterFolder() + Messages.SentenceEnd() );
+						ShowError( Messages.ImportMustBeInFilterFolder() + AppContext.settingsFolder + Messages.SentenceEnd() );
 						return;
 					}
 					string filterName = Path.GetFileNameWithoutExtension( fileName );
@@ -418,7 +418,7 @@ namespace NormeNia
 			string filterName = (string) cmboFilters.SelectedItem;
 			if (string.IsNullOrWhiteSpace( filterName ))
 			{
-				AppContext.Alert( true );
+				AppContext.BeepOnWarning( true );
 				return;
 			}
 
@@ -444,7 +444,7 @@ namespace NormeNia
 			catch (Exception ex)
 			{
 				ShowError( Messages.SaveFilterFailed() );
-				AppContext.LogError( Messages.SaveFilterErrorPrefix() + filterPath + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd() );
+				AppContext.LogMessage( Messages.SaveFilterErrorPrefix() + filterPath + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd() );
 			}
 		}
 
@@ -468,7 +468,7 @@ namespace NormeNia
 			}
 
 			saveFileDialog1.Title = Messages.SaveFilterAsTitle();
-			saveFileDialog1.InitialDirectory = AppContext.GetFilterFolder();
+			saveFileDialog1.InitialDirectory = AppContext.settingsFolder;
 			saveFileDialog1.RestoreDirectory = true;
 			saveFileDialog1.Filter = Messages.SaveFilterDialogFilter();
 			saveFileDialog1.FileName = Messages.Blank();
@@ -481,9 +481,9 @@ namespace NormeNia
 				string saveAsFileName = saveFileDialog1.FileName.Trim();
 				if (!string.IsNullOrWhiteSpace( saveAsFileName ))
 				{
-					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( saveAsFileName ), AppContext.GetFilterFolder() ))
+					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( saveAsFileName ), AppContext.settingsFolder ))
 					{
-						ShowError( Messages.SaveMustBeInFilterFolder() + AppContext.GetFilterFolder() + Messages.SentenceEnd() );
+						ShowError( Messages.SaveMustBeInFilterFolder() + AppContext.settingsFolder + Messages.SentenceEnd() );
 						return;
 					}
 
@@ -501,7 +501,7 @@ namespace NormeNia
 					catch (Exception ex)
 					{
 						ShowError( Messages.SaveFilterFailed() );
-						AppContext.LogError( Messages.SaveFilterErrorPrefix() + saveAsFileName + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd() );
+						AppContext.LogMessage( Messages.SaveFilterErrorPrefix() + saveAsFileName + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd() );
 					}
 				}
 			}
@@ -519,7 +519,7 @@ namespace NormeNia
 			{
 				errMessage = Messages.CannotDeleteExample();
 			}
-			else if (MainForm.MainFormActions.AskUser( this, Messages.ConfirmDeletePrefix() + filterNameSelected + Messages.ConfirmDeleteSuffix() ))
+			else if (MainForm.Instance.AskUser( this, Messages.ConfirmDeletePrefix() + filterNameSelected + Messages.ConfirmDeleteSuffix() ))
 			{
 				string filterPath = GetFilterFilePath( filterNameSelected );
 				if (!ControlHelper.FileExists( filterPath, 1000 ))
@@ -566,7 +566,7 @@ namespace NormeNia
 
 		private string GetFilterFilePath( string filterName )
 		{
-			return Path.Combine( AppContext.GetFilterFolder(), filterName + Messages.FilterFileExtension() );
+			return Path.Combine( AppContext.settingsFolder, filterName + Messages.FilterFileExtension() );
 		}
 
 		/// <summary>
@@ -585,10 +585,10 @@ namespace NormeNia
 			{
 				RenameDialog rename = new RenameDialog();
 				rename.Text = Messages.RenameFilterTitle();
-				rename.SetOriginalName( patternName );
+				rename.OriginalName = patternName;
 				if (rename.ShowDialog() == DialogResult.OK)
 				{
-					string newName = rename.GetNewName();
+					string newName = rename.NewName;
 					// Trailing filter extensions are stripped repeatedly, so "x.ext.ext" becomes
 					// "x". The match is lower case, which assumes the extension text is lower
 					// case.
@@ -647,12 +647,12 @@ namespace NormeNia
 			addToRelocateOrSaveMenu( Messages.SaveAsMenuItem(), Messages.SaveAsMenuTip(), new EventHandler( OnSaveAsClick ) );
 			addToRelocateOrSaveMenu( Messages.DeleteMenuItem(), Messages.DeleteMenuTip(), new EventHandler( OnDeleteFilter ) );
 			addToRelocateOrSaveMenu( Messages.RenameMenuItem(), Messages.RenameMenuTip(), new EventHandler( OnRenameFilter ) );
-			msbtnRelocatePreview.SetToolTip( toolTip1, AppContext.Settings.ShowToolTips ? toolTip1.GetToolTip( msbtnRelocatePreview ) : string.Empty );
+			msbtnRelocatePreview.SetToolTip( toolTip1, AppContext.settings.ShowToolTips ? toolTip1.GetToolTip( msbtnRelocatePreview ) : string.Empty );
 		}
 
 		private void addToRelocateOrSaveMenu( string text, string toolTip, EventHandler handler )
 		{
-			msbtnRelocatePreview.AddItem( text, AppContext.Settings.ShowToolTips ? toolTip : string.Empty, handler );
+			msbtnRelocatePreview.AddItem( text, AppContext.settings.ShowToolTips ? toolTip : string.Empty, handler );
 		}
 
 		/// <summary>
@@ -745,7 +745,7 @@ namespace NormeNia
 		{
 			savedFilters.Clear();
 
-			if (AppContext.Settings.IncludeExampleFilters)
+			if (AppContext.settings.IncludeExampleFilters)
 			{
 				AddSavedFilter( Messages.ExampleFilter1Name(), Messages.ExampleFilter1Pattern() );
 				AddSavedFilter( Messages.ExampleFilter2Name(), Messages.ExampleFilter2Pattern() );
@@ -755,7 +755,7 @@ namespace NormeNia
 
 			try
 			{
-				foreach (string filterFilePath in Directory.GetFiles( AppContext.GetFilterFolder(),
+				foreach (string filterFilePath in Directory.GetFiles( AppContext.settingsFolder,
 					Messages.FilterFileSearchPattern(), SearchOption.TopDirectoryOnly ))
 				{
 					try
@@ -765,25 +765,25 @@ namespace NormeNia
 						// selected, so it is skipped.
 						if (string.IsNullOrWhiteSpace( filterName ))
 						{
-							AppContext.LogError( Messages.BadFilterNamePrefix() + filterFilePath + Messages.BadFilterNameSuffix() );
+							AppContext.LogMessage( Messages.BadFilterNamePrefix() + filterFilePath + Messages.BadFilterNameSuffix() );
 							continue;
 						}
 						string filterData = File.ReadAllText( filterFilePath );
 
 						if (!AddSavedFilter( filterName, filterData ))
 						{
-							AppContext.LogError( Messages.DuplicateFilterPrefix() + filterFilePath + Messages.SentenceEnd() );
+							AppContext.LogMessage( Messages.DuplicateFilterPrefix() + filterFilePath + Messages.SentenceEnd() );
 						}
 					}
 					catch (Exception ex)
 					{
-						AppContext.LogError( Messages.LoadFilterErrorPrefix() + filterFilePath + Messages.LoadErrorSeparator() + ex.Message + Messages.ErrorDetailEnd() );
+						AppContext.LogMessage( Messages.LoadFilterErrorPrefix() + filterFilePath + Messages.LoadErrorSeparator() + ex.Message + Messages.ErrorDetailEnd() );
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				AppContext.LogError( Messages.EnumerateFiltersErrorPrefix() + AppContext.GetFilterFolder() + Messages.LoadErrorSeparator() + ex.Message + Messages.ErrorDetailEnd() );
+				AppContext.LogMessage( Messages.EnumerateFiltersErrorPrefix() + AppContext.settingsFolder + Messages.LoadErrorSeparator() + ex.Message + Messages.ErrorDetailEnd() );
 			}
 		}
 
@@ -824,9 +824,9 @@ namespace NormeNia
 					FilterNode node = testFilter.IncludeFilterNode;
 					if (node != null)
 					{
-						node.Accept( new PathRules.PathValidator() );
+						node.Visit( new PathRules.PathValidator() );
 						PathRules.FormulaFormatter formatter = new PathRules.FormulaFormatter() { Text = tbIncludes.Text };
-						node.Accept( formatter );
+						node.Visit( formatter );
 						textChangeSuppressor.Adjust( true );
 						tbIncludes.Text = formatter.Text;
 						textChangeSuppressor.Adjust( false );
@@ -1018,7 +1018,7 @@ namespace NormeNia
 					msbtnOperators.AddItem( text, toolTip, new EventHandler( OperatorMenuItem_Click ), Messages.Blank() );
 				}
 			}
-			if (AppContext.Settings.ShowToolTips)
+			if (AppContext.settings.ShowToolTips)
 			{
 				msbtnOperators.SetToolTip( toolTip1, toolTip1.GetToolTip( msbtnOperators ) );
 			}
@@ -1097,7 +1097,7 @@ namespace NormeNia
 			if (ok)
 			{
 				Backup.ExcludeFilter = Filter;
-				AppContext.SaveConfiguration();
+				AppContext.SaveSystemReport();
 			}
 			DialogResult = ok ? DialogResult.OK : DialogResult.None;
 		}
@@ -1283,16 +1283,16 @@ namespace NormeNia
 				{
 					// The formula is parsed, validated and normalised before the scan is
 					// configured, so a syntax error never starts the collector.
-					FilterNode node = FormulaParser.Parse( tbIncludes.Text, new PathRules.PathRuleSet( cbIncludesRecursible.Checked, true ) );
-					node.Accept( new PathRules.PathValidator() );
+					FilterNode node = FormulaParser.ParseCondition( tbIncludes.Text, new PathRules.PathRuleSet( cbIncludesRecursible.Checked, true ) );
+					node.Visit( new PathRules.PathValidator() );
 					PathRules.FormulaFormatter formatter = new PathRules.FormulaFormatter() { Text = tbIncludes.Text };
-					node.Accept( formatter );
+					node.Visit( formatter );
 					textChangeSuppressor.Adjust( true );
 					tbIncludes.Text = formatter.Text;
 					textChangeSuppressor.Adjust( false );
 
 					PathRules.ColumnCollector columnCollector = new PathRules.ColumnCollector();
-					node.Accept( columnCollector );
+					node.Visit( columnCollector );
 					PreviewedColumns = columnCollector.Columns;
 					// Folder rows are previewed only when summarising is off.
 					PreviewedFolders = !cbSummarize.Checked;
@@ -1335,7 +1335,7 @@ namespace NormeNia
 
 		private void RemoveColumn( ref List<PathRules.ColumnDefinition> columns, string columnName )
 		{
-			columns.RemoveAll( column => TextFormatter.AreEqual( column.Name, true, columnName ) );
+			columns.RemoveAll( column => TextFormatter.AreEqual( column.colName, true, columnName ) );
 		}
 
 		/// <summary>
@@ -1360,7 +1360,7 @@ namespace NormeNia
 			}
 			foreach (PathRules.ColumnDefinition extra in editingExtraCols)
 			{
-				if (cols.Find( column => TextFormatter.AreEqual( column.Name, true, extra.Name ) ) == null)
+				if (cols.Find( column => TextFormatter.AreEqual( column.colName, true, extra.colName ) ) == null)
 				{
 					cols.Add( extra );
 				}

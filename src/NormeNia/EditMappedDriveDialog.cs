@@ -82,7 +82,7 @@ namespace NormeNia
 		/// </summary>
 		internal void RefreshToolTip( )
 			{
-			ControlToolTips.Active = AppContext.Settings.ShowToolTips;
+			ControlToolTips.Active = AppContext.settings.ShowToolTips;
 			}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace NormeNia
 			string driveRemotePath = EditMappedCustomRemotePathTextBox.Text.Trim( );
 
 			//Do not allow editing of busy objects
-			if (AppContext.IsSiloObjectLocked(Drive))
+			if (AppContext.HasBackupFor(Drive))
 				{
 				// The lock check comes before validation, so a busy drive is reported and none of
 				// its properties change.
@@ -129,7 +129,7 @@ namespace NormeNia
 			Drive.ReconnectAtLogin = ReconnectCheckBox.Checked;
 
 			//Apply all changes to the database
-			AppContext.ApplyDatabaseChanges( );
+			AppContext.SaveSystemReport( );
 			}
 
 		/// <summary>

@@ -87,7 +87,7 @@ namespace NormeNia
 		/// </summary>
 		internal void RefreshToolTip( )
 			{
-			ControlToolTips.Active = AppContext.Settings.ShowToolTips;
+			ControlToolTips.Active = AppContext.settings.ShowToolTips;
 			}
 
 		/// <summary>
@@ -110,7 +110,7 @@ namespace NormeNia
 			string driveRemotePath = NetworkShareCustomPathRadioText.Text.Trim();
 
 			//Do not allow editing of busy objects
-			if (AppContext.IsSiloObjectLocked(Share))
+			if (AppContext.HasBackupFor(Share))
 				{
 				// A locked share is refused before validation, so nothing on it changes while it
 				// is busy.
@@ -135,7 +135,7 @@ namespace NormeNia
 			Share.RemoteCredentialsResourceName = NetworkShareCredentialsControl.GetResourceName( );
 
 			//Apply all changes to the database
-			AppContext.ApplyDatabaseChanges( );
+			AppContext.SaveSystemReport( );
 			}
 
 		/// <summary>

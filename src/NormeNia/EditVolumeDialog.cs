@@ -103,7 +103,7 @@ namespace NormeNia
 		/// </summary>
 		internal void RefreshToolTip( )
 			{
-			ControlToolTips.Active = AppContext.Settings.ShowToolTips;
+			ControlToolTips.Active = AppContext.settings.ShowToolTips;
 			}
 
 		/// <summary>
@@ -142,7 +142,7 @@ namespace NormeNia
 			string driveLabel = EditDriveLabelText.Text.Trim( );
 
 			//Do not allow editing of busy objects
-			if (AppContext.IsSiloObjectLocked(Volume))
+			if (AppContext.HasBackupFor(Volume))
 				{
 				// A busy volume is refused before validation, so none of its settings are written.
 				ShowError(Messages.ERR_EditObjectFailed1( ) + Volume.GetName( ) + Messages.ERR_EditObjectFailed2( ));
@@ -161,7 +161,7 @@ namespace NormeNia
 			DiskVolumeCommit( driveLabel );
 
 			//Apply all changes to the database
-			AppContext.ApplyDatabaseChanges( );
+			AppContext.SaveSystemReport( );
 			}
 
 		/// <summary>

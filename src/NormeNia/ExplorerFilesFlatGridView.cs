@@ -48,13 +48,13 @@ namespace NormeNia
             int currentRow = row;
             foreach (BackupArchive cont in filteredContainers)
             {
-                if (currentRow >= cont.Index.GetContainedFilesNr())
+                if (currentRow >= cont.Index.csl())
                 {
-                    currentRow -= cont.Index.GetContainedFilesNr();
+                    currentRow -= cont.Index.csl();
                 }
                 else
                 {
-                    return cont.Index.GetContainedFile(currentRow);
+                    return cont.Index.csg(currentRow);
                 }
             }
 
@@ -134,7 +134,7 @@ namespace NormeNia
 
         private void AddCheckedColumn()
         {
-            columnChecked = AddCheckBoxColumn(Messages.CheckedColumnHeader(), 30, Messages.CheckedColumnToolTip(), true);
+            columnChecked = AddColumn(Messages.CheckedColumnHeader(), 30, Messages.CheckedColumnToolTip(), true);
             SetCheckColumnVisible(false);
         }
 
@@ -253,13 +253,13 @@ namespace NormeNia
                 int artiIndex = 0;
                 foreach (BackupArchive cont in filteredContainers)
                 {
-                    if (cont == arti.Container)
+                    if (cont == arti.crb)
                     {
                         break;
                     }
-                    artiIndex += cont.Index.GetContainedFilesNr();
+                    artiIndex += cont.Index.csl();
                 }
-                artiIndex += arti.Index;
+                artiIndex += arti.crc;
                 // A file that does not map to any current row is silently ignored.
                 if (filteredFileRows.ContainsKey(artiIndex))
                 {
@@ -327,31 +327,31 @@ namespace NormeNia
             {
                 // The backup time is not stored on the entry; it is parsed from the archive's
                 // BaseName.
-                DateTime modified = ControlHelper.ParseTimestamp(arti.Container.BaseName);
+                DateTime modified = ControlHelper.ParseTimestamp(arti.crb.BaseName);
                 e.Value = DateTimeExtensions.ToIsoTimestamp(modified);
                 return;
             }
             if (e.ColumnIndex == columnName)
             {
-                e.Value = arti.GetName();
+                e.Value = arti.crk();
             }
             else if (e.ColumnIndex == columnContainer)
             {
-                e.Value = GridColumns.GetColumnInfo(this, arti)?.Text;
+                e.Value = GridColumns.GetColumnInfo(this, arti)?.Thumbnail;
             }
             else if (e.ColumnIndex == columnPath)
             {
-                e.Value = arti.GetPath();
+                e.Value = arti.crm();
             }
             else if (e.ColumnIndex == columnSize)
             {
                 // Raw values are returned here so that OnCellFormatting can format them; the size
                 // is unboxed there as a long.
-                e.Value = arti.Size;
+                e.Value = arti.crd;
             }
             else if (e.ColumnIndex == columnDate)
             {
-                e.Value = arti.Added;
+                e.Value = arti.crf;
             }
         }
 
@@ -425,19 +425,19 @@ namespace NormeNia
             FileEntry arti = GetLoadedFileByRow(e.RowIndex);
             if (e.ColumnIndex == columnModified)
             {
-                e.ToolTipText = arti.Container.Description();
+                e.ToolTipText = arti.crb.Description();
             }
             else if (e.ColumnIndex == columnContainer)
             {
-                e.ToolTipText = GridColumns.GetColumnInfo(this, arti)?.ToolTipText;
+                e.ToolTipText = GridColumns.GetColumnInfo(this, arti)?.Label;
             }
             else if (e.ColumnIndex == columnSize)
             {
-                e.ToolTipText = arti.Size.ToString(Messages.SizeTooltipFormat()) + Messages.BytesSuffix();
+                e.ToolTipText = arti.crd.ToString(Messages.SizeTooltipFormat()) + Messages.BytesSuffix();
             }
             else if (e.ColumnIndex == columnDate)
             {
-                e.ToolTipText = arti.Added.ToString(Messages.DateTooltipFormat());
+                e.ToolTipText = arti.crf.ToString(Messages.DateTooltipFormat());
             }
             base.OnCellToolTipTextNeeded(e);
         }
@@ -457,15 +457,15 @@ namespace NormeNia
                     bool isChecked = IsChecked(artiIndex);
                     AppendColumnValue(line, columnChecked, isChecked.ToString(), cols, true);
                 }
-                DateTime loadedModified = ControlHelper.ParseTimestamp(arti.Container.BaseName);
+                DateTime loadedModified = ControlHelper.ParseTimestamp(arti.crb.BaseName);
                 AppendColumnValue(line, columnModified, DateTimeExtensions.ToIsoTimestamp(loadedModified), cols, true);
-                AppendColumnValue(line, columnName, arti.GetName(), cols, true);
+                AppendColumnValue(line, columnName, arti.crk(), cols, true);
                 // The export writes only the final segment of the path, unlike the grid cell,
                 // which shows GetPath().
-                AppendColumnValue(line, columnPath, Path.GetFileName(arti.Path), cols, true);
-                string tip = ControlHelper.FormatSize((double)arti.Size, 1);
+                AppendColumnValue(line, columnPath, Path.GetFileName(arti.crj()), cols, true);
+                string tip = ControlHelper.FormatSize((double)arti.crd, 1);
                 AppendColumnValue(line, columnSize, tip, cols, true);
-                AppendColumnValue(line, columnDate, DateFormatter.Format(arti.Added), cols, false);
+                AppendColumnValue(line, columnDate, DateFormatter.Format(arti.crf), cols, false);
                 writer.WriteLine(line.ToString());
             }
         }
@@ -596,12 +596,12 @@ namespace NormeNia
             {
                 // Logical indexes are consecutive across archives: an archive's files are numbered
                 // starting from the total file count of the archives before it.
-                for (int i = 0; i < cont.Index.GetContainedFilesNr(); ++i)
+                for (int i = 0; i < cont.Index.csl(); ++i)
                 {
                     this.filteredFileIndexes.Add(i + containerOffset);
                 }
 
-                containerOffset += cont.Index.GetContainedFilesNr();
+                containerOffset += cont.Index.csl();
             }
 
             if (this.filteredFileIndexes.Count > 0)
@@ -663,8 +663,8 @@ namespace NormeNia
             foreach (int index in filteredFileIndexes)
             {
                 var file = GetLoadedFile(index);
-                if (file.Container.BaseName == container
-                    && file.GetName().StartsWith(fileName, true, CultureInfo.CurrentCulture))
+                if (file.crb.BaseName == container
+                    && file.crk().StartsWith(fileName, true, CultureInfo.CurrentCulture))
                 {
                     SelectRow(filteredFileRows[index]);
                     successPos = true;
@@ -710,7 +710,7 @@ namespace NormeNia
         private IComparable CheckedSort(int filteredIndex)
         {
             bool isChecked = IsChecked(filteredIndex);
-            string name = GetLoadedFile(filteredIndex).Path.ToLower();
+            string name = GetLoadedFile(filteredIndex).crj().ToLower();
             return isChecked.ToString() + name;
         }
         #endregion
@@ -718,28 +718,28 @@ namespace NormeNia
         #region FILENAME SORTING
         private IComparable FilenameSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).GetName().ToLower();
+            return GetLoadedFile(filteredIndex).crk().ToLower();
         }
         #endregion
 
         #region FILE PATH
         private IComparable PathSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).GetPath().ToLower();
+            return GetLoadedFile(filteredIndex).crm().ToLower();
         }
         #endregion
 
         #region CONTAINER SORTING
         private IComparable ContainerSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).GetContainerName().ToLower();
+            return GetLoadedFile(filteredIndex).crl().ToLower();
         }
         #endregion
 
         #region SIZE SORTING
         private IComparable SizeSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).Size;
+            return GetLoadedFile(filteredIndex).crd;
         }
         #endregion
 
@@ -747,7 +747,7 @@ namespace NormeNia
         private IComparable DateSort(int filteredIndex)
         {
             // Ticks are returned so that dates sort as numbers.
-            return GetLoadedFile(filteredIndex).Added.Ticks;
+            return GetLoadedFile(filteredIndex).crf.Ticks;
         }
         #endregion
 
@@ -755,7 +755,7 @@ namespace NormeNia
         private IComparable ModifiedSort(int filteredIndex)
         {
             // Backup times are sorted by the BaseName text itself, without parsing it.
-            return GetLoadedFile(filteredIndex).Container.BaseName;
+            return GetLoadedFile(filteredIndex).crb.BaseName;
         }
         #endregion
     }

@@ -79,7 +79,7 @@ namespace NormeNia {
                     }
 
                     //fix the width of the fixed width columns
-                    if (IsCheckColumnVisible) {
+                    if (IsCheckColumnVisible()) {
                         // The chained assignment sets the column width and adds the same value to
                         // the running total.
                         colSpaceRequired += Columns[checkColumn].Width = backupFileLen;
@@ -128,14 +128,14 @@ namespace NormeNia {
         }
 
         ///<summary>Count of rows in the virtual grid view whether visible or not</summary>
-        internal override int CountRows { get { return RowCount; } }
+        internal override int GetRowCount() { return RowCount; }
 
         ///<summary>The count of checked items</summary>
 
-        internal override int CheckedCount { get { return checkedIndexes.Count; } }
+        internal override int GetCheckedCount() { return checkedIndexes.Count; }
 
         ///<summary>Whether the grid view holds a selection</summary>
-        internal override bool HasSelection { get { return IsCheckColumnVisible ? xy() > 0 : xv() > 0; } }
+        internal override bool HasSelection() { return IsCheckColumnVisible() ? xy() > 0 : xv() > 0; }
 
         ///<summary>Checks or unchecks all listed items</summary>
         internal override void SetAllChecked(bool select) {
@@ -149,12 +149,12 @@ namespace NormeNia {
         }
 
         ///<summary>Whether the checkbox column is shown</summary>
-        internal override bool IsCheckColumnVisible { get { return Columns[checkColumn].Visible; } }
+        internal override bool IsCheckColumnVisible() { return Columns[checkColumn].Visible; }
 
         /// <summary>
         /// Returned in the current display order, since the loop follows visibleIndexes.
         /// </summary>
-        internal override List<FileEntry> GetCheckedItems() {
+        internal override List<FileEntry> GetCheckedFiles() {
             List<FileEntry> selFileList = new List<FileEntry>();
             foreach (int fileListIndex in visibleIndexes) {
                 if (IsExplicitlySelectedIndex(fileListIndex)) {
@@ -164,7 +164,7 @@ namespace NormeNia {
             return selFileList;
         }
 
-        internal override FileEntry GetCurrentItem() {
+        internal override FileEntry GetCurrentFile() {
             FileEntry curFileVis = null;
             if (IsFileListInitialized() && CurrentRow != null) {
                 int rowIndex = CurrentRow.Index;
@@ -175,7 +175,7 @@ namespace NormeNia {
             return curFileVis;
         }
 
-        internal override void SetCurrentItem(FileEntry fileVisItem) {
+        internal override void SelectFile(FileEntry fileVisItem) {
             // Ignored when the item belongs to another source or is not listed now.
             if (fileVisItem != null && source == fileVisItem.crb.cnq && indexByRow.ContainsKey(fileVisItem.crc)) {
                 ScrollToSelectedRow(indexByRow[fileVisItem.crc]);
@@ -204,9 +204,9 @@ namespace NormeNia {
         internal bool ToggleCurrentItem() {
             int listIndex = GetItemListIndexOfCurHighlightedFileVis();
             // With no current row the call to ckg still runs and false is returned.
-            if (listIndex >= 0) { return App.Archiving.AppContext.ckd(source.csg(listIndex)); }
+            if (listIndex >= 0) { return App.Archiving.AppContext.RunBackupEntry(source.csg(listIndex)); }
             else {
-                App.Archiving.AppContext.ckg(true);
+                App.Archiving.AppContext.BeepOnWarning(true);
                 return false;
             }
         }
@@ -246,7 +246,7 @@ namespace NormeNia {
 
         internal bool IsCurrentDirectory() {
             bool success = false;
-            FileEntry curFileVisItem = GetCurrentItem();
+            FileEntry curFileVisItem = GetCurrentFile();
             if (curFileVisItem != null) {
                 success = ControlHelper.fgw(curFileVisItem);
             }
@@ -279,7 +279,7 @@ namespace NormeNia {
                 e.Value = IsExplicitlySelectedIndex(fileListIndex);
             }
             else if (e.ColumnIndex == titleColumn) {
-                e.Value = GridColumns.GetColumnInfo(this, fileVisItem)?.cle;
+                e.Value = GridColumns.GetColumnInfo(this, fileVisItem)?.Thumbnail;
             }
             else if (e.ColumnIndex == nameColumn) { //file name
                 e.Value = fileVisItem.crk();
@@ -300,7 +300,7 @@ namespace NormeNia {
             FileEntry fileVisItem = GetRowItem(e.RowIndex);
 
             if (e.ColumnIndex == titleColumn) {
-                e.ToolTipText = GridColumns.GetColumnInfo(this, fileVisItem)?.clf;
+                e.ToolTipText = GridColumns.GetColumnInfo(this, fileVisItem)?.Label;
             }
             else if (e.ColumnIndex == sizeColumn) {
                 e.ToolTipText = fileVisItem.crd.ToString(a.Messages.hun()) + a.Messages.kbg();
@@ -485,13 +485,13 @@ namespace NormeNia {
         /// <summary>
         /// Rows are written in display order; the name column holds only the file name part of crg.
         /// </summary>
-        internal override void ExportRows(StreamWriter sw, int[] exportIndices = null) {
+        internal override void ExportRowsTo(StreamWriter sw, int[] exportIndices = null) {
             ExportColumnHeaders(sw, exportIndices);
             for (int rowIndex = 0; rowIndex < Rows.Count; rowIndex++) {
                 StringBuilder strBuild = new StringBuilder(1024);
                 FileEntry fileVisItem = GetRowItem(rowIndex);
                 int fileListIndex = visibleIndexes[rowIndex];
-                if (IsCheckColumnVisible) { AppendColumnValue(strBuild, checkColumn, IsExplicitlySelectedIndex(fileListIndex).ToString(), exportIndices, true); }
+                if (IsCheckColumnVisible()) { AppendColumnValue(strBuild, checkColumn, IsExplicitlySelectedIndex(fileListIndex).ToString(), exportIndices, true); }
                 AppendColumnValue(strBuild, nameColumn, Path.GetFileName(fileVisItem.crg), exportIndices, true);
                 string fileSize = ControlHelper.fgw((double)fileVisItem.crd, 1);
                 AppendColumnValue(strBuild, sizeColumn, fileSize, exportIndices, true);

@@ -242,7 +242,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexCreationDate)
             {
-               e.Value = GridColumns.GetColumnInfo(this, file)?.cle;
+               e.Value = GridColumns.GetColumnInfo(this, file)?.Thumbnail;
 
                return;
             }
@@ -272,7 +272,7 @@ namespace NormeNia
       /// Writes the header line and then one text line per grid row in the current sort order. The
       /// tick column is written only when vz() is true, and the last column is passed false.
       /// </summary>
-      internal override void ExportRows(StreamWriter fileStreamWriter, int[] columnWidthsCharacters = null)
+      internal override void ExportRowsTo(StreamWriter fileStreamWriter, int[] columnWidthsCharacters = null)
       {
          ExportColumnHeaders(fileStreamWriter, columnWidthsCharacters);
 
@@ -304,7 +304,7 @@ namespace NormeNia
          }
       }
 
-      internal override int VisibleRowCount()
+      internal override int GetRowCount()
       {
          lock (groupOfSearchResults.matchIndexes)
          {
@@ -312,7 +312,7 @@ namespace NormeNia
          }
       }
 
-      internal override int CheckedCount()
+      internal override int GetCheckedCount()
       {
          lock (groupOfSearchResults.matchIndexes)
          {
@@ -320,7 +320,7 @@ namespace NormeNia
          }
       }
 
-      internal override bool HasItems()
+      internal override bool HasSelection()
       {
          if (!vz())
          {
@@ -351,7 +351,7 @@ namespace NormeNia
          Invalidate();
       }
 
-      internal override bool IsSearchColumnVisible()
+      internal override bool IsCheckColumnVisible()
       {
          return Columns[columnIndexSelection].Visible;
       }
@@ -472,7 +472,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexCreationDate)
             {
-               e.ToolTipText = GridColumns.GetColumnInfo(this, file)?.clf;
+               e.ToolTipText = GridColumns.GetColumnInfo(this, file)?.Label;
             }
             else if (e.ColumnIndex == columnIndexFileSize)
             {

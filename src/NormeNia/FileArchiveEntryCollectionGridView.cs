@@ -76,7 +76,7 @@ namespace NormeNia
                 100,
                 DataGridViewContentAlignment.MiddleCenter
             );
-            this.AddColumnSortParams(this.compressedSizeColumnIndex, Messages.CompressedSizeColumnDescription());
+            this.SetColumnToolTip(this.compressedSizeColumnIndex, Messages.CompressedSizeColumnDescription());
 
             // LastModified
             GridColumns.AddFixedColumn(this, ref this.dateColumnIndex);
@@ -124,14 +124,14 @@ namespace NormeNia
 
             if (entryIndex >= 0)
             {
-                FileEntry entry = this.archive.GetItemByIndex(entryIndex);
-                return App.Archiving.AppContext.OpenEntry(entry);
+                FileEntry entry = this.archive.csg(entryIndex);
+                return App.Archiving.AppContext.RunBackupEntry(entry);
             }
             else
             {
                 // With no valid selection the active entry is cleared instead of being left
                 // pointing at a stale file.
-                App.Archiving.AppContext.ClearActiveEntry(true);
+                App.Archiving.AppContext.BeepOnWarning(true);
                 return false;
             }
         }
@@ -165,7 +165,7 @@ namespace NormeNia
             int entryIndex = this.sortedEntryIndexes[rowIndex];
 
             // Return the entry as defined by entryIndex
-            return this.archive.GetItemByIndex(entryIndex);
+            return this.archive.csg(entryIndex);
         }
 
         internal bool SelectEntry(FileEntry entry)
@@ -181,7 +181,7 @@ namespace NormeNia
 
                 // GetEntryByRowIndex returns a non-null entry here only if the archive returns one
                 // for every listed index. Matching is by Id, not by reference.
-                if (entryInCollection.Id == entry.Id)
+                if (entryInCollection.crg == entry.crg)
                 {
                     // The extension cell is made current so that setting CurrentCell also moves
                     // the row into view.
@@ -262,24 +262,24 @@ namespace NormeNia
             // Name
             if (e.ColumnIndex == this.nameColumnIndex)
             {
-                e.Value = entry.GetFileName();
+                e.Value = entry.crk();
             }
             // Path
             else if (e.ColumnIndex == this.pathColumnIndex)
             {
-                e.Value = GridColumns.GetColumnInfo(this, entry)?.FullPath;
+                e.Value = GridColumns.GetColumnInfo(this, entry)?.Thumbnail;
             }
             // Extension
             else if (e.ColumnIndex == this.extensionColumnIndex)
             {
-                e.Value = entry.GetExtension();
+                e.Value = entry.crl();
             }
             // Size
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
                 // The raw long is stored here so that OnCellFormatting can cast it back; the
                 // formatting step depends on this column always holding a long.
-                e.Value = entry.Size;
+                e.Value = entry.crd;
             }
             // CompressedSize
             else if (e.ColumnIndex == this.compressedSizeColumnIndex)
@@ -291,7 +291,7 @@ namespace NormeNia
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
                 // Must stay a DateTime for the cast in OnCellFormatting.
-                e.Value = entry.LastModified;
+                e.Value = entry.crf;
             }
         }
 
@@ -307,16 +307,16 @@ namespace NormeNia
 
             if (e.ColumnIndex == this.pathColumnIndex)
             {
-                e.ToolTipText = GridColumns.GetColumnInfo(this, entry)?.KeyFullPath;
+                e.ToolTipText = GridColumns.GetColumnInfo(this, entry)?.Label;
             }
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
-                e.ToolTipText = entry.Size.ToString(Messages.FileSizeBytesFormat())
+                e.ToolTipText = entry.crd.ToString(Messages.FileSizeBytesFormat())
                                 + Messages.Bytes();
             }
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
-                e.ToolTipText = entry.LastModified.ToString(Messages.LastModifiedTooltipFormat());
+                e.ToolTipText = entry.crf.ToString(Messages.LastModifiedTooltipFormat());
             }
 
             // The base call runs after the text is set so that it sees the tooltip chosen here.
@@ -332,7 +332,7 @@ namespace NormeNia
             // position, so sorting reorders this list and never the archive. OrderBy is a stable
             // sort, so entries with equal keys keep their previous relative order, and clicking a
             // second column sorts within the first.
-            this.sortedEntryIndexes = this.sortedEntryIndexes.OrderBy((int i) => keySelector(this.archive.GetItemByIndex(i))).ToList();
+            this.sortedEntryIndexes = this.sortedEntryIndexes.OrderBy((int i) => keySelector(this.archive.csg(i))).ToList();
 
             // Refresh the tooltips, so they link to the right
             // files
@@ -370,19 +370,19 @@ namespace NormeNia
             {
                 // Keys are lower-cased so name sorting ignores case; ToLower uses the current
                 // culture.
-                this.SortBySelector((FileEntry i) => i.GetFileName().ToLower());
+                this.SortBySelector((FileEntry i) => i.crk().ToLower());
             }
             else if (e.ColumnIndex == this.pathColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.GetFullPath().ToLower());
+                this.SortBySelector((FileEntry i) => i.crj().ToLower());
             }
             else if (e.ColumnIndex == this.extensionColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.GetExtension().ToLower());
+                this.SortBySelector((FileEntry i) => i.crl().ToLower());
             }
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.Size);
+                this.SortBySelector((FileEntry i) => i.crd);
             }
             else if (e.ColumnIndex == this.compressedSizeColumnIndex)
             {
@@ -391,7 +391,7 @@ namespace NormeNia
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
                 // Ticks give a plain long key, so dates compare as numbers.
-                this.SortBySelector((FileEntry i) => i.LastModified.Ticks);
+                this.SortBySelector((FileEntry i) => i.crf.Ticks);
             }
             else
             {
@@ -448,9 +448,9 @@ namespace NormeNia
                 if (displayedEntriesIndexes == null)
                 {
                     // ...all rows will show ordered by display index
-                    this.sortedEntryIndexes = new List<int>(this.archive.GetItemCount());
+                    this.sortedEntryIndexes = new List<int>(this.archive.csl());
 
-                    for (int listIndex = 0; listIndex < this.archive.GetItemCount(); listIndex++)
+                    for (int listIndex = 0; listIndex < this.archive.csl(); listIndex++)
                     {
                         this.sortedEntryIndexes.Add(listIndex);
                     }
@@ -476,7 +476,7 @@ namespace NormeNia
                 if (this.RowCount > 0)
                 {
                     // After decompression the last row is selected, otherwise the first.
-                    this.SelectEntryByRowIndex((this.archive.Parameters.HasArchiveDecompressionOccurred) ? this.RowCount - 1 : 0);
+                    this.SelectEntryByRowIndex((this.archive.crx.IsInitialized) ? this.RowCount - 1 : 0);
                 }
             }
 
@@ -511,7 +511,7 @@ namespace NormeNia
             lock (this.archive)
             {
                 // If the archive has more entries than rows displayed...
-                int listCount = this.archive.GetItemCount();
+                int listCount = this.archive.csl();
 
                 // Only growth is handled: new archive items are assumed to be appended, so
                 // existing row positions stay valid and only the tail is added.
@@ -531,7 +531,7 @@ namespace NormeNia
                     }
 
                     // Fill in the lists of indexes
-                    for (int listIndex = this.sortedEntryIndexes.Count; listIndex < this.archive.GetItemCount(); listIndex++)
+                    for (int listIndex = this.sortedEntryIndexes.Count; listIndex < this.archive.csl(); listIndex++)
                     {
                         this.sortedEntryIndexes.Add(listIndex);
                         // New entries go to the end of the sorted list whatever the active sort

@@ -48,7 +48,7 @@ namespace NormeNia
 		}
 		internal void ApplyToolTipSettings()
 		{
-			ShowCellToolTips = AppContext.Preferences.ShowToolTips;
+			ShowCellToolTips = AppContext.settings.ShowToolTips;
 		}
 		protected override void Dispose(bool disposing)
 		{
@@ -108,7 +108,7 @@ namespace NormeNia
 		}
 		FileTypeInfo GetFileExt(PathRules excludable)
 		{
-			return AppContext.FileTypes.Find(excludable.rFileInfo.Extension);
+			return AppContext.iconCache.GetEntry(excludable.rFileInfo.Extension);
 		}
 		protected override void OnCellValueNeeded(DataGridViewCellValueEventArgs e)
 		{
@@ -118,7 +118,7 @@ namespace NormeNia
 			PathRules fileExcludeCandidate = fileExcludeCandidateList[e.RowIndex];
 			if (e.ColumnIndex == serviceStateColumnDisplayIndex)
 			{
-				e.Value = GetFileExt(fileExcludeCandidate)?.DescriptionName;
+				e.Value = GetFileExt(fileExcludeCandidate)?.Thumbnail;
 			}
 			else
 			{
@@ -143,7 +143,7 @@ namespace NormeNia
 			{
 				PathRules fileExcludeCandidate = fileExcludeCandidateList[e.RowIndex];
 				PathRules.ColumnDefinition colInfo = GetColInfoFromGridViewIndex(e.ColumnIndex);
-				string value = fileExcludeCandidate.GetText(colInfo);
+				string value = fileExcludeCandidate.GetText(colInfo.colName);
 				// A blank formatted text leaves the raw value from OnCellValueNeeded displayed.
 				if (!string.IsNullOrWhiteSpace(value))
 				{
@@ -159,7 +159,7 @@ namespace NormeNia
 			PathRules excludable = fileExcludeCandidateList[e.RowIndex];
 			if (e.ColumnIndex == serviceStateColumnDisplayIndex)
 			{
-				e.ToolTipText = GetFileExt(excludable)?.DescriptionToolTip;
+				e.ToolTipText = GetFileExt(excludable)?.Label;
 			}
 			else
 			{
@@ -188,7 +188,7 @@ namespace NormeNia
 						isExcludableArchive = ControlHelper.IsExcludableArchive(excludable.GetText(Messages.ArchiveTypeColumnName()));
 				}
 				if (!isExcludableArchive)
-					AppContext.OpenFileManager(true);
+					AppContext.BeepOnWarning(true);
 			}
 			base.OnCellDoubleClick(e);
 		}

@@ -34,11 +34,11 @@ namespace NormeNia
 			AllItemsCheckBox allItemsCheckBox = checkBoxAllItems;
 			// The checkbox works out its state from these count callbacks and calls back into
 			// checkBoxAllItemsChecked when the user clicks it.
-			allItemsCheckBox.schCbCount = CheckedListBoxItemsCount;
-			allItemsCheckBox.schCheckedLbCount = CheckedListBoxCheckedItemsCount;
-			allItemsCheckBox.schChecked = checkBoxAllItemsChecked;
-			allItemsCheckBox.toolTipText = Messages.AllItemsToolTip();
-			allItemsCheckBox.Init(false);
+			allItemsCheckBox.GetNumItems = CheckedListBoxItemsCount;
+			allItemsCheckBox.GetNumItemsSelected = CheckedListBoxCheckedItemsCount;
+			allItemsCheckBox.SelectItems = checkBoxAllItemsChecked;
+			allItemsCheckBox.TextWhenChecked = Messages.AllItemsToolTip();
+			allItemsCheckBox.Initialize(false);
 		}
 		internal void SetEnabledState(bool enabled)
 		{
@@ -62,7 +62,7 @@ namespace NormeNia
 			// the list is not added again; the checkbox state is refreshed either way.
 			if (FindColumnByName(col.colName) == null)
 				checkedListBoxExtraColumns.Items.Add(col, isChecked);
-			checkBoxAllItems.Init(false);
+			checkBoxAllItems.Initialize(false);
 		}
 		internal IEnumerable<PathRules.ColumnDefinition> GetCheckedColumns()
 		{
@@ -163,7 +163,7 @@ namespace NormeNia
 		// this is a hack; we cannot modify the display until after all the event handlers for this event have run
 		void FixCheckbox()
 		{
-			checkBoxAllItems.Init(false);
+			checkBoxAllItems.Initialize(false);
 		}
 	}
 }

@@ -36,12 +36,12 @@ namespace NormeNia
 		void OnDialogLoad(object sender, EventArgs e)
 		{
 			SetUpGroupControlCheckBoxes(filterVariablesControl, _columnVariableNames);
-			toolTip.Active = App.Archiving.AppContext.ciq.eck;
+			toolTip.Active = App.Archiving.AppContext.settings.ShowToolTips;
 		}
 
 		void SetUpGroupControlCheckBoxes(FileSearchExtraColumnsControl control, params string[] variableNames)
 		{
-			control.ehr(App.Archiving.AppContext.ciq.eck);
+			control.ehr(App.Archiving.AppContext.settings.ShowToolTips);
 			AddVariableCheckBoxes(control, variableNames);
 		}
 

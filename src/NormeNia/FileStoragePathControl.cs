@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using App.Archiving;
 using Scheduling;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
@@ -161,7 +162,7 @@ namespace NormeNia
         private void DisplayError(string err)
         {
             // Show error message.
-            MainForm.MainFormActions.ShowError(this.FindForm(), err, MessageBoxIcon.Error);
+            MainForm.Instance.ShowError(this.FindForm(), err, MessageBoxIcon.Error);
 
             // Return focus to path textbox.
             txtPath.Select();
@@ -201,7 +202,7 @@ namespace NormeNia
             string path = txtPath.Text;
 
             // Attempt to determine if the path is on a known removable or mapped drive.
-            CurrentStorage = AppContext.Manager.FindResourceForPath(path);
+            CurrentStorage = AppContext.backupManager.FindResourceForPath(path);
 
             // If not, create the storage from the path itself.
             if (CurrentStorage == null)
@@ -236,7 +237,7 @@ namespace NormeNia
             if (CurrentStorage != null)
             {
                 // Open the selection dialog for the current storage.
-                Form dialog = MainForm.MainFormActions.GetSelectionFormForStorage(CurrentStorage);
+                Form dialog = MainForm.Instance.GetSelectionFormForStorage(CurrentStorage);
 
                 // If an Ok message has returned from the dialog...
                 if (dialog != null 
@@ -248,7 +249,7 @@ namespace NormeNia
             }
             else
             {
-                AppContext.ShowNoLocalOrMappedDiskMessage(true);
+                AppContext.BeepOnWarning(true);
             }
         }
         #endregion

@@ -263,7 +263,7 @@ namespace NormeNia
 
         ArchiveStorage.ArchiveSource GetIndex() { return records.Index; }
 
-        fp GetCatalog() { return records.Catalog; }
+        FileCatalog GetCatalog() { return records.Catalog; }
 
         internal void SetRecordCollection(BackupArchive archive)
         {
@@ -344,7 +344,7 @@ namespace NormeNia
             return GetIndex().csg(recordIndex);
         }
 
-        fy GetRowResult(int row)
+        VerifyResultArgs GetRowResult(int row)
         {
             if (!HasRecords() || (row < 0) || (row > rowOrder.Count))
             {
@@ -354,7 +354,7 @@ namespace NormeNia
             return GetRecordResult(rowOrder[row]);
         }
 
-        fy GetRecordResult(int recordIndex)
+        VerifyResultArgs GetRecordResult(int recordIndex)
         {
             if (!HasRecords() || (recordIndex < 0) || (recordIndex > rowOrder.Count))
             {
@@ -365,14 +365,14 @@ namespace NormeNia
             // row.
             if (overrideResult != FileVerifyResult.None)
             {
-                return new fy(overrideResult);
+                return new VerifyResultArgs(overrideResult);
             }
 
             var result = GetCatalog().crw(recordIndex);
 
             // A record with no stored result shows as None, so callers can read .ctq without
             // checking for null.
-            return result ?? new fy(FileVerifyResult.None);
+            return result ?? new VerifyResultArgs(FileVerifyResult.None);
         }
         #endregion Custom Events
 
@@ -411,7 +411,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == pathColumn)
             {
-                e.Value = GridColumns.GetColumnInfo(this, record)?.cle;
+                e.Value = GridColumns.GetColumnInfo(this, record)?.Thumbnail;
             }
             else if (e.ColumnIndex == nameColumn)
             {
@@ -455,7 +455,7 @@ namespace NormeNia
 
             var record = GetRecord(e.RowIndex);
 
-            if (e.ColumnIndex == pathColumn) { e.ToolTipText = GridColumns.GetColumnInfo(this, record)?.clf; }
+            if (e.ColumnIndex == pathColumn) { e.ToolTipText = GridColumns.GetColumnInfo(this, record)?.Label; }
             else if (e.ColumnIndex == sizeColumn) { e.ToolTipText = record.crd.ToString(a.Messages.hun()) + a.Messages.kbg(); }
             else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.crf.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.fha(record.crj(), 100)) { e.ToolTipText = ControlHelper.fhm(record.crj()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
@@ -500,7 +500,7 @@ namespace NormeNia
                 }
 
                 FileVerifyResult result = GetRowResult(e.RowIndex).ctq;
-                var resource = App.Archiving.AppContext.ciq;
+                var resource = App.Archiving.AppContext.settings;
                 // Every column gets the row's result colour: the grid background for None, one
                 // colour for Success and another for every other result.
                 e.CellStyle.ForeColor = ddd;
@@ -512,11 +512,11 @@ namespace NormeNia
                 }
                 else if (result == FileVerifyResult.Success)
                 {
-                    backColor = resource.edk.efh;
+                    backColor = resource.edk.BackColor;
                 }
                 else
                 {
-                    backColor = resource.edj.efh;
+                    backColor = resource.ErrorStyle.BackColor;
                 }
 
                 e.CellStyle.BackColor = backColor; e.FormattingApplied = true;
@@ -675,7 +675,7 @@ namespace NormeNia
             bool allowed = RowCount < MaxSortableRows;
             if (!allowed)
             {
-                App.Archiving.AppContext.ckg(true);
+                App.Archiving.AppContext.BeepOnWarning(true);
             }
 
             return allowed;
@@ -763,13 +763,13 @@ namespace NormeNia
         {
             if (!ControlHelper.fgw(GetCurrentRecord()))
             {
-                App.Archiving.AppContext.ckg(true);
+                App.Archiving.AppContext.BeepOnWarning(true);
             }
         }
 
         internal void ShowCurrentRecordInfo()
         {
-            App.Archiving.AppContext.ckd(GetCurrentRecord());
+            App.Archiving.AppContext.RunBackupEntry(GetCurrentRecord());
         }
 
         internal void ShowInMainForm()
@@ -777,11 +777,11 @@ namespace NormeNia
             var record = GetCurrentRecord();
             if (record != null)
             {
-                MainForm.MainFormActions.dth(record);
+                MainForm.Instance.dth(record);
             }
             else
             {
-                App.Archiving.AppContext.ckg(true);
+                App.Archiving.AppContext.BeepOnWarning(true);
             }
         }
 
@@ -815,7 +815,7 @@ namespace NormeNia
             base.OnCellDoubleClick(e);
         }
 
-        internal void HandleResultNotification(JobStatusEventArgs e)
+        internal void HandleResultNotification(VerifyProgressArgs e)
         {
             // Any new notification clears an earlier archive-wide override.
             overrideResult = FileVerifyResult.None;

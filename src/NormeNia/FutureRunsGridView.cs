@@ -79,7 +79,7 @@ namespace NormeNia
         internal void ReloadRows(bool selectFirst = false)
         {
             Rows.Clear();
-            var support = AppContext.ckd(TimeSpan.FromDays(64), 200);
+            var support = AppContext.GetBackupEntriesInRange(TimeSpan.FromDays(64), 200);
             foreach (var future in support) {
                 AddRow(future);
             }
@@ -87,7 +87,7 @@ namespace NormeNia
             if (support.Count > 0 & selectFirst) SelectRow(0);
         }
 
-        private void AddRow(gl future, bool selectRow = false)
+        private void AddRow(BackupRecord future, bool selectRow = false)
         {
             var inWhere = Rows.Add();
             Rows[inWhere].Tag = future;
@@ -99,10 +99,10 @@ namespace NormeNia
         private void PopulateRow(int row)
         {
             if (row > -1) {
-                var future = Rows[row].Tag as gl;
+                var future = Rows[row].Tag as BackupRecord;
                 if (future != null) {
-                    ddp(row, timestampId, DateTimeExtensions.ToFileStamp(future.dae));
-                    Rows[row].Cells[timestampId].ToolTipText = future.dae.ToString(Messages.jlr());
+                    ddp(row, timestampId, DateTimeExtensions.ToFileStamp(future.Date));
+                    Rows[row].Cells[timestampId].ToolTipText = future.Date.ToString(Messages.jlr());
                     ddp(row, fileId, future.daf);
                     // The check is shown when the flag is false, so the column reads as the
                     // inverse of dag.
@@ -117,7 +117,7 @@ namespace NormeNia
         {
             if (row > -1) {
                 var r = Rows[row];
-                if (r.Tag is gl) {
+                if (r.Tag is BackupRecord) {
                     r.Selected = true;
                     CurrentCell = r.Cells[0];
                     // Raised by hand because setting Selected and CurrentCell in code may not
@@ -186,19 +186,19 @@ namespace NormeNia
         {
             bool handled = false;
             if (e.RowIndex >= 0) {
-                var future = Rows[e.RowIndex].Tag as gl;
+                var future = Rows[e.RowIndex].Tag as BackupRecord;
                 if (future != null) {
-                    var support = AppContext.cir.aed(future.daf);
+                    var support = AppContext.backupManager.FindBackupSetByName(future.daf);
                     if (support != null) {
-                        MainForm.MainFormActions.dtn(support);
+                        MainForm.Instance.cmd_EditSet(support);
                         handled = true;
                     } else {
-                        AppContext.ckg(true);
+                        AppContext.BeepOnWarning(true);
                     }
                 }
             }
             if (!handled) {
-                AppContext.ckg(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 

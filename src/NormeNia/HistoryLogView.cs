@@ -44,13 +44,13 @@ namespace NormeNia
             this.Visible = false;
             this.Text = Messages.kok();
 
-            xy();
+            InitializeView();
 
-            var wordWrap = AppContext.ciq.ecj;
+            var wordWrap = AppContext.settings.ecj;
             logStatusBox.asy(wordWrap);
             wordWrapCheckBox.Checked = wordWrap;
-            logFileLabel.Text = DateFormatter.fgl(AppContext.cip);
-            toolTip.SetToolTip(logFileLabel, DateTimeExtensions.ToCompactString(AppContext.cip));
+            logFileLabel.Text = DateFormatter.fgl(AppContext.startTime);
+            toolTip.SetToolTip(logFileLabel, DateTimeExtensions.ToCompactString(AppContext.startTime));
 
             findBarExtender.apj = logStatusBox;
             findBarExtender.apk = FindBarControl.DefaultPosition.End;
@@ -60,9 +60,9 @@ namespace NormeNia
             logStatusBox.asz();
             // Loading the current text and subscribing happen under one lock so no line is lost or
             // shown twice between them.
-            lock (AppContext.cjs) {
-                logStatusBox.asy(AppContext.cju);
-                AppContext.ckd(OnLogAppended);
+            lock (AppContext.logWriter) {
+                logStatusBox.asy(AppContext.logLines);
+                AppContext.AddLogListener(OnLogAppended);
             }
             logStatusBox.ata();
 
@@ -78,7 +78,7 @@ namespace NormeNia
         /// </summary>
         private void HistoryLogView_FormClosed(object sender, FormClosedEventArgs e)
         {
-            AppContext.cke(OnLogAppended);
+            AppContext.RemoveLogListener(OnLogAppended);
             findBarExtender.apz(FindBarVisibilityChanged);
         }
 
@@ -87,16 +87,16 @@ namespace NormeNia
             findCheckBox.Checked = findBarExtender.Visible;
         }
 
-        override internal void ResetView()
+        override internal void ApplyOptions()
         {
-            toolTip.Active = AppContext.ciq.eck;
+            toolTip.Active = AppContext.settings.ShowToolTips;
             findBarExtender.apz();
         }
 
-        private void OnLogAppended(object sender, fa e)
+        private void OnLogAppended(object sender, LogEventArgs e)
         {
             // Log events may arrive off the UI thread, so appending goes through the dispatcher.
-            UiDispatcher.fmj(this, () => AppendLog(e.clj()));
+            UiDispatcher.fmj(this, () => AppendLog(e.GetMessage()));
         }
 
         private void AppendLog(string text)
@@ -106,12 +106,12 @@ namespace NormeNia
 
         private void OpenLogFileButton_Click(object o, EventArgs e)
         {
-            Process.Start(Messages.jjo(), Messages.jjs() + AppContext.cks() + Messages.goz());
+            Process.Start(Messages.jjo(), Messages.jjs() + AppContext.logFilePath + Messages.goz());
         }
 
         private void LogSettingsButton_Click(object o, EventArgs e)
         {
-            MainForm.MainFormActions.dun();
+            MainForm.Instance.dun();
         }
 
         private void HistoryLogView_KeyDown(object sender, KeyEventArgs e)
@@ -125,8 +125,8 @@ namespace NormeNia
         /// </summary>
         private void WordWrapCheckBox_CheckedChanged(object o, EventArgs e)
         {
-            var value = AppContext.ciq.ecj = wordWrapCheckBox.Checked;
-            AppContext.ckk();
+            var value = AppContext.settings.ecj = wordWrapCheckBox.Checked;
+            AppContext.SaveSystemReport();
             if (logStatusBox.WordWrap != value) {
                 logStatusBox.asy(value);
             }

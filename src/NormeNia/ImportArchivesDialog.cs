@@ -57,10 +57,10 @@ namespace NormeNia
             // archive importer
 
             ProcLooper = new ArchiveBackupWorker(Backup);
-            ProcLooper.UpdateUIEvent += new EventHandler<EventArgs>(ImgConverter_UpdateUIEvent);
-            ProcLooper.ImgConverterFinished += new EventHandler<EventArgs>(ImgConverter_ConversionFinished);
-            ProcLooper.ProcessItemProgress += new EventHandler<ItemChangedArgs>(ImgConverter_ProcessItemProgress);
-            ProcLooper.ProcessItemCompleted += new EventHandler<ItemCompletedArgs>(ImgConverter_ProcessItemCompleted);
+            ProcLooper.StateChanged += new EventHandler<EventArgs>(ImgConverter_UpdateUIEvent);
+            ProcLooper.Completed += new EventHandler<EventArgs>(ImgConverter_ConversionFinished);
+            ProcLooper.ItemChanged += new EventHandler<ItemChangedArgs>(ImgConverter_ProcessItemProgress);
+            ProcLooper.ItemCompleted += new EventHandler<ItemCompletedArgs>(ImgConverter_ProcessItemCompleted);
             ProcLooper.ResultReported += new EventHandler<ItemResultEventArgs>(ProcLooper_ResultReported);
 
             // grid
@@ -134,7 +134,7 @@ namespace NormeNia
             if (!e.GetSucceeded()) {
                 mx = mx + Messages.ReasonSeparator() + e.GetMessage();
             }
-            AppContext.Log(mx);
+            AppContext.LogMessage(mx);
         }
 
         private void ImgConverter_UpdateUIEvent(Object sender, EventArgs e)
@@ -169,7 +169,7 @@ namespace NormeNia
 
         private void ImgConverter_ShowProgress(ItemChangedArgs e)
         {
-            txtReason.Text = e.GetStatusText();
+            txtReason.Text = e.GetValue();
         }
 
         private void ImgConverter_ItemCompleted(ItemCompletedArgs e)
@@ -187,7 +187,7 @@ namespace NormeNia
         private void UnimportedArchivesDGV_ShowCellToolTipsChanged()
         {
             // One setting drives both the dialog's tool tips and the grid's cell tool tips.
-            BetterToolTip.Active = UnimportedArchivesDGV.ShowCellToolTips = AppContext.Settings.ShowToolTips;
+            BetterToolTip.Active = UnimportedArchivesDGV.ShowCellToolTips = AppContext.settings.ShowToolTips;
         }
 
         private void GUI_Buttons()
@@ -239,7 +239,7 @@ namespace NormeNia
                 } catch (Exception ex) {
                     // A listing error is logged, and whatever was collected before the error is
                     // still returned.
-                    AppContext.Log(Messages.CouldNotListArchives() + ex.Message);
+                    AppContext.LogMessage(Messages.CouldNotListArchives() + ex.Message);
                 }
             }
             return items;
@@ -272,10 +272,10 @@ namespace NormeNia
 
             // archive importer
 
-            ProcLooper.UpdateUIEvent -= new EventHandler<EventArgs>(ImgConverter_UpdateUIEvent);
-            ProcLooper.ImgConverterFinished -= new EventHandler<EventArgs>(ImgConverter_ConversionFinished);
-            ProcLooper.ProcessItemProgress -= new EventHandler<ItemChangedArgs>(ImgConverter_ProcessItemProgress);
-            ProcLooper.ProcessItemCompleted -= new EventHandler<ItemCompletedArgs>(ImgConverter_ProcessItemCompleted);
+            ProcLooper.StateChanged -= new EventHandler<EventArgs>(ImgConverter_UpdateUIEvent);
+            ProcLooper.Completed -= new EventHandler<EventArgs>(ImgConverter_ConversionFinished);
+            ProcLooper.ItemChanged -= new EventHandler<ItemChangedArgs>(ImgConverter_ProcessItemProgress);
+            ProcLooper.ItemCompleted -= new EventHandler<ItemCompletedArgs>(ImgConverter_ProcessItemCompleted);
             ProcLooper.ResultReported -= new EventHandler<ItemResultEventArgs>(ProcLooper_ResultReported);
 
             // grid
@@ -305,7 +305,7 @@ namespace NormeNia
         private void btnOpenArchivesFolder_Click(Object sender, EventArgs e)
         {
             if (!ControlHelper.OpenFolder(Backup.ArchivesFolder())) {
-                AppContext.NotifyError(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 
@@ -340,7 +340,7 @@ namespace NormeNia
                 foreach (ArchiveItem item in items) {
                     // Rows are marked Pending and repainted before the worker gets them, so the
                     // queued state shows at once.
-                    item.State = ArchiveItem.ItemState.Pending;
+                    item.State = ArchiveItem.ItemState.Ready;
                 }
                 UnimportedArchivesDGV.Invalidate();
 
@@ -353,7 +353,7 @@ namespace NormeNia
                 return;
             }
 
-            AppContext.NotifyError(true);
+            AppContext.BeepOnWarning(true);
         }
 
         // button: cancel

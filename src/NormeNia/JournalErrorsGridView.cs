@@ -132,7 +132,7 @@ namespace NormeNia
                     ddp(index, errorFileColumn, fileName);
                     ddp(index, errorPathColumn, record.cth);
                     ddp(index, errorMessageColumn, record.cti);
-                    ddn(index, AppContext.ciq.edj.efh);
+                    ddn(index, AppContext.settings.ErrorStyle.BackColor);
                 }
             }
         }

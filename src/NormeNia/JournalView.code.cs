@@ -42,7 +42,7 @@ namespace NormeNia
 
             this.gaJournal.AddSelectionChangedHandler(OnSelectJournal);
 
-            this.miFileContentsGrid.AddEntryActivatedHandler(OnEntryActivated);
+            this.miFileContentsGrid.DoubleClickedOverEntry += OnEntryActivated;
             this.miFileContentsGrid.AddFilterChangedHandler(OnFilterChanged);
 
             // Done by hand because OnRunsEnabledChange is still suppressed here; it hooks the
@@ -57,7 +57,7 @@ namespace NormeNia
             // and OnErrorLogChange ignore those assignments and act only on later user changes.
             this.m_holdGuiEvents = true;
 
-            this.RestoreLayout();
+            this.InitializeView();
             this.UpdateButtons();
         }
 
@@ -81,7 +81,7 @@ namespace NormeNia
         {
             // The handler does no grid work itself; it queues ShowStartedRun through UiDispatcher
             // for this form.
-            UiDispatcher.BeginInvoke(this, new Action(() => this.ShowStartedRun(e.Target())));
+            UiDispatcher.BeginInvoke(this, new Action(() => this.ShowStartedRun(e.Target)));
         }
 
         private void ShowStartedRun(BackupArchive run)
@@ -111,17 +111,17 @@ namespace NormeNia
         {
             // Always removed first, so calling this twice with attach true never leaves two
             // subscriptions, and attach false only unsubscribes.
-            run.RemoveChangedHandler(OnRunChanged);
+            run.RemoveItemAddedHandler(OnRunChanged);
 
             if (attach)
             {
-                run.AddChangedHandler(OnRunChanged);
+                run.AddItemAddedHandler(OnRunChanged);
             }
         }
 
         private void AttachRunHandlers(bool attach)
         {
-            foreach (BackupSet backupSet in AppContext.Persistence.All())
+            foreach (BackupSet backupSet in AppContext.backupManager.GetBackupSets())
             {
                 // The set is locked so that HasCurrentArchive and CurrentArchive are read as one
                 // step, and the archive seen is the one that was checked.
@@ -139,7 +139,7 @@ namespace NormeNia
         {
             // Deferred through UiDispatcher like the start notice; all grid changes happen in
             // ShowStoppedRun.
-            UiDispatcher.BeginInvoke(this, new Action(() => this.ShowStoppedRun(e.Target())));
+            UiDispatcher.BeginInvoke(this, new Action(() => this.ShowStoppedRun(e.Target)));
         }
 
         private void ShowStoppedRun(BackupArchive run)
@@ -170,7 +170,7 @@ namespace NormeNia
 
                 // A stopped run reports no more items, so its change handler is dropped here even
                 // when it was attached in AttachRunHandlers.
-                run.RemoveChangedHandler(OnRunChanged);
+                run.RemoveItemAddedHandler(OnRunChanged);
                 this.UpdateButtons();
             }
         }
@@ -274,7 +274,7 @@ namespace NormeNia
             }
         }
 
-        private void OnRunChanged(object sender, RunStatusEventArgs e)
+        private void OnRunChanged(object sender, ItemAddedArgs e)
         {
             BackupArchive run = sender as BackupArchive;
             // Marshalled through UiDispatcher; the record is passed on so it can be added to the
@@ -300,7 +300,7 @@ namespace NormeNia
 
         private void OnFormClosed(object sender, FormClosedEventArgs e)
         {
-            this.miFileContentsGrid.RemoveEntryActivatedHandler(OnEntryActivated);
+            this.miFileContentsGrid.DoubleClickedOverEntry -= OnEntryActivated;
             this.miFileContentsGrid.RemoveFilterChangedHandler(OnFilterChanged);
 
             // Handlers on static coordinator and app events are removed so a closed form receives
@@ -319,7 +319,7 @@ namespace NormeNia
 
         private void DetachRunHandlers()
         {
-            foreach (BackupSet backupSet in AppContext.Persistence.All())
+            foreach (BackupSet backupSet in AppContext.backupManager.GetBackupSets())
             {
                 lock (backupSet)
                 {
@@ -331,15 +331,15 @@ namespace NormeNia
             }
         }
 
-        override internal void ApplySettings()
+        override internal void ApplyOptions()
         {
             // Chained assignment: one preference value sets tooltips on all four grids and on the
             // tool tip component.
-            bool showTips = miFileContentsGrid.ShowCellToolTips = gaFuture.ShowCellToolTips = AppContext.Preferences.TooltipsLog;
+            bool showTips = miFileContentsGrid.ShowCellToolTips = gaFuture.ShowCellToolTips = AppContext.settings.ShowToolTips;
             m_toolTip.Active = gaErrors.ShowCellToolTips = gaJournal.ShowCellToolTips = showTips;
             // Setting this may fire OnErrorLogChange, which stores the value back into the same
             // preference.
-            ceShowErrors.Checked = AppContext.Preferences.JournalShowsFuture;
+            ceShowErrors.Checked = AppContext.settings.JournalShowsFuture;
         }
 
         private void UpdateButtons()
@@ -396,22 +396,22 @@ namespace NormeNia
 
         private void OnNavigateBackupSets(object sender, EventArgs e)
         {
-            MainForm.MainFormActions.OnNavigateBackupSets();
+            MainForm.Instance.OnNavigateBackupSets();
         }
 
         private void OnNavigateRestore(object sender, EventArgs e)
         {
-            MainForm.MainFormActions.OnNavigateRestore();
+            MainForm.Instance.OnNavigateRestore();
         }
 
         private void OnNavigateBackup(object sender, EventArgs e)
         {
-            MainForm.MainFormActions.OnNavigateBackUpRecentDone();
+            MainForm.Instance.OnNavigateBackUpRecentDone();
         }
 
         private void OnNavigateBackupSetMaintenance(object sender, EventArgs e)
         {
-            MainForm.MainFormActions.OnNavigateBackupSetMaintenance();
+            MainForm.Instance.OnNavigateBackupSetMaintenance();
         }
 
         private void OnRunsEnabledChange(object sender, EventArgs e)
@@ -435,7 +435,7 @@ namespace NormeNia
             }
             else
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 
@@ -470,11 +470,11 @@ namespace NormeNia
             BackupArchive run = this.gaJournal.SelectedRun();
             if (run != null)
             {
-                MainForm.MainFormActions.NavigateLocationInExplorer(run.BackupSet);
+                MainForm.Instance.NavigateLocationInExplorer(run.BackupSet);
             }
             else
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 
@@ -486,7 +486,7 @@ namespace NormeNia
             }
 
             // The checkbox state is also stored as the JournalShowsFuture preference.
-            bool show = AppContext.Preferences.JournalShowsFuture = this.ceShowErrors.Checked;
+            bool show = AppContext.settings.JournalShowsFuture = this.ceShowErrors.Checked;
             m_vSplitterFuture.Visible = gaFuture.Visible = show;
 
             if (show)
@@ -499,7 +499,7 @@ namespace NormeNia
         {
             if (!this.miFileContentsGrid.IsCurrentEntryReady())
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 
@@ -511,7 +511,7 @@ namespace NormeNia
             bool selected = this.gaJournal.SelectRun(run);
             if (!selected)
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
 
             return selected;
@@ -521,9 +521,9 @@ namespace NormeNia
         {
             // Short-circuit: the entry is selected only when the run was selected, so at most one
             // failure is signalled.
-            if (this.TryAddRun(entry.Archive) && !this.miFileContentsGrid.SelectEntry(entry))
+            if (this.TryAddRun(entry.crb) && !this.miFileContentsGrid.SelectEntry(entry))
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 
@@ -556,7 +556,7 @@ namespace NormeNia
                     }
                 }
 
-                if (MainForm.MainFormActions.AskYesNo(this, queryExtractAll))
+                if (MainForm.Instance.AskYesNo(this, queryExtractAll))
                 {
                     FormBusyScope.BeginBusy(false, false);
 
@@ -571,7 +571,7 @@ namespace NormeNia
             }
             else
             {
-                AppContext.SignalFail(true);
+                AppContext.BeepOnWarning(true);
             }
         }
 

@@ -1,21 +1,346 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.Windows.Forms;
+using App.Archiving;
+using Nodes;
+using Scheduling;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
     /// <summary>
-    /// The main window: the hub from which the program's screens and jobs are opened.
+    /// The main window: the list of backup sets and the commands that open the program's screens
+    /// and start its jobs for the selected set.
     /// </summary>
     internal class MainForm : Form
     {
         internal static MainForm Instance;
 
+        private ToolStrip toolStrip;
+        private DataGridView setGrid;
+        private StatusStrip statusStrip;
+        private ToolStripStatusLabel statusLabel;
+        private NotifyIcon trayIcon;
+        private bool silenced;
+
         internal MainForm()
         {
             Instance = this;
-            this.Text = Messages.ProductName();
-            this.ClientSize = new System.Drawing.Size(900, 600);
-            this.StartPosition = FormStartPosition.CenterScreen;
+            Text = Messages.ProductName();
+            ClientSize = new Size(900, 600);
+            StartPosition = FormStartPosition.CenterScreen;
+
+            setGrid = new DataGridView();
+            setGrid.Dock = DockStyle.Fill;
+            setGrid.ReadOnly = true;
+            setGrid.AllowUserToAddRows = false;
+            setGrid.AllowUserToDeleteRows = false;
+            setGrid.RowHeadersVisible = false;
+            setGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            setGrid.MultiSelect = false;
+            setGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            setGrid.Columns.Add(Messages.BackupSetNameColumn, Messages.BackupSetNameColumn);
+            setGrid.Columns.Add(Messages.PathColumn, Messages.PathColumn);
+            setGrid.Columns.Add(Messages.LastUpdateTimeColumn, Messages.LastUpdateTimeColumn);
+            setGrid.CellDoubleClick += (sender, e) => { if (e.RowIndex >= 0) cmd_EditSet(SelectedSet()); };
+
+            toolStrip = new ToolStrip();
+            AddCommand(Messages.DialogButtonAdd(), (sender, e) => cmd_EditSet(null));
+            AddCommand(Messages.DialogButtonEdit(), (sender, e) => cmd_EditSet(SelectedSet()));
+            AddCommand(Messages.EditExcludesCaptionPrefix(), (sender, e) => EditExcludes());
+            AddCommand(Messages.RunNowText(), (sender, e) => RunNow());
+            AddCommand(RestoreService.GetSettings(() => new ArchiveExplorerViewSettings()).Name(), (sender, e) => OpenBackupBankView());
+            AddCommand(RestoreService.GetSettings(() => new SearchFilesViewSettings()).Name(), (sender, e) => OpenSearch());
+            AddCommand(RestoreService.GetSettings(() => new VerifyFilesViewSettings()).Name(), (sender, e) => RestoreService.OpenView(RestoreService.GetSettings(() => new VerifyFilesViewSettings())));
+            AddCommand(RestoreService.GetSettings(() => new BackupJournalViewSettings()).Name(), (sender, e) => OnNavigateBackUpRecentDone());
+            AddCommand(RestoreService.GetSettings(() => new HistoryLogViewSettings()).Name(), (sender, e) => RestoreService.OpenView(RestoreService.GetSettings(() => new HistoryLogViewSettings())));
+            AddCommand(Messages.text_ManageDrivesDialog, (sender, e) => ShowDialogOwned(new ManageDrivesDialog()));
+            AddCommand(Messages.NetCredDialogTitle(), (sender, e) => ShowDialogOwned(new NetworkCredentialsDialog()));
+            AddCommand(Messages.ImportArchivesDialogTitle(), (sender, e) => ImportArchives());
+
+            statusStrip = new StatusStrip();
+            statusLabel = new ToolStripStatusLabel();
+            statusStrip.Items.Add(statusLabel);
+
+            trayIcon = new NotifyIcon();
+            trayIcon.Icon = SystemIcons.Application;
+            trayIcon.Text = Messages.ProductName();
+
+            Controls.Add(setGrid);
+            Controls.Add(toolStrip);
+            Controls.Add(statusStrip);
+        }
+
+        private void AddCommand(string text, EventHandler handler)
+        {
+            toolStrip.Items.Add(new ToolStripButton(text, null, handler));
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            ReloadSets();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            trayIcon.Visible = false;
+            trayIcon.Dispose();
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// Fills the list with the backup sets of the backup manager.
+        /// </summary>
+        internal void ReloadSets()
+        {
+            setGrid.Rows.Clear();
+            if (AppContext.backupManager == null) return;
+            foreach (BackupSet set in AppContext.backupManager.GetBackupSets())
+            {
+                int row = setGrid.Rows.Add(set.Name, set.GetLocationText(), set.GetLastRunDate());
+                setGrid.Rows[row].Tag = set;
+            }
+        }
+
+        private BackupSet SelectedSet()
+        {
+            return setGrid.CurrentRow?.Tag as BackupSet;
+        }
+
+        private void ShowDialogOwned(Form dialog)
+        {
+            using (dialog)
+            {
+                dialog.ShowDialog(this);
+            }
+            ReloadSets();
+        }
+
+        private void RunNow()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            BackupCoordinator.QueueBackup(set, BackupRunOperation.Backup);
+        }
+
+        private void EditExcludes()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            ShowDialogOwned(new EditExcludesDialog() { Backup = set });
+        }
+
+        private void ImportArchives()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            ShowDialogOwned(new ImportArchivesDialog() { Backup = set });
+        }
+
+        /// <summary>
+        /// Opens the backup-set editor on the set, or on a new set when it is null.
+        /// </summary>
+        internal void cmd_EditSet(BackupSet set)
+        {
+            bool isNew = set == null;
+            if (isNew)
+            {
+                set = new BackupSet(AppContext.backupManager);
+            }
+            using (EditBackupSetDialog dialog = new EditBackupSetDialog() { Backup = set })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK && isNew)
+                {
+                    AppContext.backupManager.AttachBackupSet(set, true);
+                }
+            }
+            AppContext.SaveSystemReport();
+            ReloadSets();
+        }
+
+        internal void OpenSearch()
+        {
+            RestoreService.OpenView(RestoreService.GetSettings(() => new SearchFilesViewSettings()));
+        }
+
+        internal void OpenBackupBankView()
+        {
+            BackupSet set = SelectedSet();
+            ArchiveExplorerViewSettings settings = RestoreService.GetSettings(() => new ArchiveExplorerViewSettings());
+            if (set != null) settings.BackupSetName = set.Name;
+            RestoreService.OpenView(settings);
+        }
+
+        internal void ShowBackupDetails(BackupSet set)
+        {
+            if (set != null) cmd_EditSet(set);
+        }
+
+        internal void VerifyItems(List<FileEntry> items)
+        {
+            VerifyFilesViewSettings settings = RestoreService.GetSettings(() => new VerifyFilesViewSettings());
+            RestoreService.OpenView(settings);
+            VerifyFilesView view = settings.CurrentView as VerifyFilesView;
+            if (view != null) view.Verify(FileGroup.GroupByArchive(items));
+        }
+
+        /// <summary>
+        /// Opens the archive explorer on the run that holds the entry.
+        /// </summary>
+        internal void dth(FileEntry entry)
+        {
+            RestoreService.Restore(entry.crb, entry);
+        }
+
+        /// <summary>
+        /// Opens the options: the legend colours of the program settings.
+        /// </summary>
+        internal void dun()
+        {
+            using (Form options = new Form())
+            {
+                options.Text = Messages.ProductName();
+                options.StartPosition = FormStartPosition.CenterParent;
+                ColorLegendControl legend = new ColorLegendControl();
+                legend.Dock = DockStyle.Fill;
+                options.Controls.Add(legend);
+                options.ShowDialog(this);
+            }
+            AppContext.SaveSystemReport();
+        }
+
+        internal void NavigateLocationInExplorer(BackupSet set)
+        {
+            if (set != null) ControlHelper.OpenFolder(set.cyl());
+        }
+
+        internal void OnNavigateBackupSets()
+        {
+            Activate();
+        }
+
+        internal void OnNavigateRestore()
+        {
+            OpenBackupBankView();
+        }
+
+        internal void OnNavigateBackUpRecentDone()
+        {
+            RestoreService.OpenView(RestoreService.GetSettings(() => new BackupJournalViewSettings()));
+        }
+
+        internal void OnNavigateBackupSetMaintenance()
+        {
+            cmd_EditSet(SelectedSet());
+        }
+
+        /// <summary>
+        /// The dialog that edits the storage resource.
+        /// </summary>
+        internal Form GetSelectionFormForStorage(MountTarget resource)
+        {
+            if (resource is MappedDrive2)
+                return new EditMappedDriveDialog() { Drive = (MappedDrive2)resource };
+            if (resource is NetworkShare)
+                return new EditNetworkShareDialog() { Share = (NetworkShare)resource };
+            if (resource is NetworkResource)
+                return new EditVolumeDialog() { Volume = (NetworkResource)resource };
+            return null;
+        }
+
+        internal bool AskUser(IWin32Window owner, string text)
+        {
+            return MessageBox.Show(owner, text, Messages.ProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        internal bool AskYesNo(IWin32Window owner, string text)
+        {
+            return AskUser(owner, text);
+        }
+
+        internal bool Confirm(IWin32Window owner, string text)
+        {
+            return AskUser(owner, text);
+        }
+
+        internal bool ShowOKCancel(IWin32Window owner, string text)
+        {
+            return MessageBox.Show(owner, text, Messages.ProductName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK;
+        }
+
+        internal void ShowError(IWin32Window owner, string text, MessageBoxIcon icon)
+        {
+            MessageBox.Show(owner, text, Messages.ProductName(), MessageBoxButtons.OK, icon);
+        }
+
+        internal void SetStatus(string text)
+        {
+            statusLabel.Text = text;
+        }
+
+        internal void ShowBalloon(string text, ToolTipIcon icon, bool silent)
+        {
+            if (silent && silenced) return;
+            trayIcon.Visible = true;
+            trayIcon.ShowBalloonTip(5000, Messages.ProductName(), text, icon);
+        }
+
+        /// <summary>
+        /// True while the program must not beep or pop up messages.
+        /// </summary>
+        internal static bool IsSilenced()
+        {
+            return Instance == null || Instance.silenced;
+        }
+
+        /// <summary>
+        /// True when an appended log text need not keep the reader's scroll position: the
+        /// window is minimized, so nobody is reading.
+        /// </summary>
+        internal static bool dtu()
+        {
+            return Instance == null || Instance.WindowState == FormWindowState.Minimized;
+        }
+
+        /// <summary>
+        /// Shows a message from any thread; answers true for OK.
+        /// </summary>
+        internal static bool ShowMessage(string text, MessageBoxIcon icon)
+        {
+            return ShowMessage(text, icon, MessageBoxButtons.OK);
+        }
+
+        /// <summary>
+        /// Asks to continue from any thread; answers true when the user goes on.
+        /// </summary>
+        internal static bool ShowMessage(string text, bool isError)
+        {
+            return ShowMessage(text, isError ? MessageBoxIcon.Error : MessageBoxIcon.Question, MessageBoxButtons.OKCancel);
+        }
+
+        private static bool ShowMessage(string text, MessageBoxIcon icon, MessageBoxButtons buttons)
+        {
+            if (Instance != null && Instance.InvokeRequired)
+            {
+                return (bool)Instance.Invoke(new Func<string, MessageBoxIcon, MessageBoxButtons, bool>(ShowMessage), text, icon, buttons);
+            }
+            DialogResult result = MessageBox.Show(Instance, text, Messages.ProductName(), buttons, icon);
+            return result == DialogResult.OK;
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using App.Archiving;
 using Scheduling;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
@@ -82,7 +83,7 @@ namespace NormeNia
         {
             // Refresh the available resources while the application is marked busy.
             FormBusyScope.BeginBusy(false, false);
-            AppContext.Manager.DisableFolderResources(true);
+            AppContext.backupManager.DisableFolderResources(true);
             FormBusyScope.EndBusy();
 
             // Set data source and fill the grid.
@@ -107,7 +108,7 @@ namespace NormeNia
 
         private void EnableDisableToolTips()
         {
-            toolTip.Active = FileStorageGrid.ShowCellToolTips = AppContext.Settings.InterfaceShowHelpTips;
+            toolTip.Active = FileStorageGrid.ShowCellToolTips = AppContext.settings.ShowToolTips;
         }
 
         private void EnableDisableButtonsForSelection()
@@ -179,7 +180,7 @@ namespace NormeNia
 
             if (storage != null)
             {
-                List<string> dependencies = AppContext.Manager.DescribeResourceUsage(storage);
+                List<string> dependencies = AppContext.backupManager.DescribeResourceUsage(storage);
                 if (dependencies.Count > 0)
                 {
                     string msg = Messages.err_ManageDrivesDialog_DependenciesStart
@@ -213,18 +214,18 @@ namespace NormeNia
                 }
                 else
                 {
-                    if (MainForm.MainFormActions.ShowOKCancel(this,
+                    if (MainForm.Instance.ShowOKCancel(this,
                         Messages.warn_ManageDrivesDialog_SelectAllStart
                         + storage.GetTypeName().ToLower()
                         + Messages.warn_ManageDrivesDialog_SelectAllMidPhrase
                         + storage.GetNameForDisplay()
                         + Messages.warn_ManageDrivesDialog_SelectAllEnd))
                     {
-                        if (AppContext.Manager.RemoveResource(storage))
+                        if (AppContext.backupManager.RemoveResource(storage))
                         {
                             // Settings are saved only after a successful removal, so a failed
                             // removal leaves them unchanged.
-                            AppContext.SaveSettings();
+                            AppContext.SaveSystemReport();
                             FileStorageGrid.Update(true);
                             EnableDisableButtonsForSelection();
                         }
@@ -242,7 +243,7 @@ namespace NormeNia
             }
 
             // If we're here that means there's no storage in the row.
-            AppContext.ShowNoLocalOrMappedDiskMessage(true);
+            AppContext.BeepOnWarning(true);
         }
 
         /// <summary>
@@ -261,8 +262,8 @@ namespace NormeNia
         {
             FormBusyScope.BeginBusy(false, false);
 
-            AppContext.Manager.DisableFolderResources(true);
-            AppContext.Manager.RefreshEachBackupSet();
+            AppContext.backupManager.DisableFolderResources(true);
+            AppContext.backupManager.RefreshEachBackupSet();
 
             FormBusyScope.EndBusy();
 

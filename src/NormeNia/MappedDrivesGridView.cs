@@ -119,7 +119,7 @@ namespace NormeNia
       private void SortMappings<T0>(Func<Drive, T0> e)
       {
          // sortParams.dej set means ascending; the list is replaced rather than sorted in place.
-         curMappings = (sortParams.dej
+         curMappings = (sortParams.isAscending
             ? curMappings.OrderBy(e).ToList()
             : curMappings.OrderByDescending(e).ToList());
       }
@@ -182,7 +182,7 @@ namespace NormeNia
 
          // Drives already taken by App.Archiving.AppContext.cir are left out, so only free ones
          // can be picked.
-         curMappings = DriveList.ahx().Where(l => l.ail() && App.Archiving.AppContext.cir.aef(l) == null).ToList();
+         curMappings = DriveList.ahx().Where(l => l.ail() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
 
          // Suppresses OnSelectionChanged while rows are rebuilt, so the intermediate selections
          // raise no ItemSelected.

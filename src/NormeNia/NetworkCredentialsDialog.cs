@@ -4,6 +4,7 @@ using System.Drawing;
 
 using App.Archiving;
 using Scheduling;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
@@ -37,7 +38,7 @@ namespace NormeNia
 
 			displayCredentialList();
 
-			m_netCredDialogList.ShowCellToolTips = AppContext.Preferences.ToolTips;
+			m_netCredDialogList.ShowCellToolTips = AppContext.settings.ShowToolTips;
 		}
 
 		private void netCredDialog_btnAdd_Click(object sender, EventArgs e)
@@ -59,11 +60,11 @@ namespace NormeNia
 			Credential selectedCell = m_netCredDialogList.GetSelectedCell();
 			if (selectedCell != null)
 			{
-				if (MainForm.MainFormActions.Confirm(this, Messages.RemoveCredentialConfirm() + selectedCell.Name + Messages.RemoveCredentialConfirm2()))
+				if (MainForm.Instance.Confirm(this, Messages.RemoveCredentialConfirm() + selectedCell.Name + Messages.RemoveCredentialConfirm2()))
 				{
 					// The credential is removed by name. On false the list is not refreshed and an
 					// error is shown.
-					if (AppContext.DataSetResources.RemoveCredential(selectedCell.Name))
+					if (AppContext.backupManager.RemoveCredential(selectedCell.Name))
 					{
 						displayCredentialList();
 					}
@@ -77,7 +78,7 @@ namespace NormeNia
 
 			else
 			{
-				AppContext.ShowPopupMessage(true);
+				AppContext.BeepOnWarning(true);
 			}
 		}
 
@@ -85,7 +86,7 @@ namespace NormeNia
 		{
 			// The grid is filled from a list returned by ListCopier, not from the shared
 			// Credentials collection itself.
-			m_netCredDialogList.SetCells(ListCopier<Credential>.CopyListLocked(AppContext.DataSetResources.Credentials), true, true, true);
+			m_netCredDialogList.SetCells(ListCopier<Credential>.CopyListLocked(AppContext.backupManager.credentials), true, true, true);
 		}
 
 		private void netCredDialog_btnEdit_Click(object sender, EventArgs e)
@@ -107,7 +108,7 @@ namespace NormeNia
 
 			else
 			{
-				AppContext.ShowPopupMessage(true);
+				AppContext.BeepOnWarning(true);
 			}
 		}
 
@@ -151,7 +152,7 @@ namespace NormeNia
 
 			else
 			{
-				AppContext.ShowPopupMessage(true);
+				AppContext.BeepOnWarning(true);
 			}
 		}
 

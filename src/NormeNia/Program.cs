@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
@@ -10,7 +11,14 @@ namespace NormeNia
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            AppContext.Initialize();
+            SplashScreen.Close();
+            AppContext.ScheduleNextRun(DateTime.Now);
+            using (MainForm mainForm = new MainForm())
+            {
+                mainForm.FormClosing += (sender, e) => AppContext.Shutdown(true);
+                Application.Run(mainForm);
+            }
         }
     }
 }

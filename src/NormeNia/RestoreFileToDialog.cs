@@ -54,7 +54,7 @@ namespace NormeNia
             // restores beside it.
             this.destFolder.Text = Path.GetDirectoryName(this.SourceItem.TargetPath);
             FileEntry myInf = this.SourceItem.FileEntry;
-            this.destFileInfo_fileName.Text = myInf.crh();
+            this.destFileInfo_fileName.Text = myInf.crk();
             // These calls' results are discarded; only the creation date and modified text are
             // kept.
             myInf.cro();

@@ -450,14 +450,14 @@ namespace NormeNia
             lblSrcFileSize.Text = FormatFileSize(length);
             lblSrcFileModified.Text = FormatDate(time);
             var tf = Item.FileEntry;
-            lblSrcFileDirectory.Text = tf.ActualTorrentName();
-            tf.HexStreamPointer();
-            DateTime odc = tf.LastWriteTime();
-            tf.Length();
-            lblDestFileDate.Text = tf.ChecksumPointer();
-            lblSrcTorrentSize.Text = FormatFileSize(tf.NameLength);
-            lblSrcFileDate.Text = tf.LastWriteTimePointer();
-            lblTorrentCreated.Text = FormatFileSize(tf.PointerStream);
+            lblSrcFileDirectory.Text = tf.crm();
+            tf.cro();
+            DateTime odc = tf.crp();
+            tf.crj();
+            lblDestFileDate.Text = tf.crk();
+            lblSrcTorrentSize.Text = FormatFileSize(tf.crd);
+            lblSrcFileDate.Text = tf.crm();
+            lblTorrentCreated.Text = FormatFileSize(tf.crd);
             lblTorrentModified.Text = FormatDate(odc);
             chkApplySafetyToAll.Visible = !Item.IsPreview;
         }

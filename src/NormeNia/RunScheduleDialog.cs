@@ -141,7 +141,7 @@ namespace NormeNia
             // neither delayed option is checked.
             TimePicker dtp = sender as TimePicker;
             // Do not permit the user to set a value that is less than one minute.
-            if (!suppression.IsSuppressed() && GetSelectedTime() < minimumTime) { dtp.SetTime(minimumTime); }
+            if (!suppression.IsSuppressed() && GetSelectedTime() < minimumTime) { dtp.SetTarget(minimumTime); }
         }
     }
 }

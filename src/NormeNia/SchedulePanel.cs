@@ -64,11 +64,11 @@ namespace NormeNia
         private void InitializeIndependentGui()
         {
             var checkAll = allItemsCheckBox;
-            checkAll.CountAllItems = new AllItemsCheckBox.ItemCountGetter(GetMaximumForListbox);
-            checkAll.CountChecked = new AllItemsCheckBox.CheckedCountGetter(GetNumberChecked);
-            checkAll.SetAllChecked = new AllItemsCheckBox.CheckStateSetter(SetListboxAllItems);
-            checkAll.CheckedStrings = Messages.GetStrings();
-            checkAll.Update(false);
+            checkAll.GetNumItems = new AllItemsCheckBox.ItemCountGetter(GetMaximumForListbox);
+            checkAll.GetNumItemsSelected = new AllItemsCheckBox.CheckedCountGetter(GetNumberChecked);
+            checkAll.SelectItems = new AllItemsCheckBox.CheckStateSetter(SetListboxAllItems);
+            checkAll.TextWhenChecked = Messages.GetStrings();
+            checkAll.Initialize(false);
         }
 
         private void ShowingWeekdays()
@@ -161,7 +161,7 @@ namespace NormeNia
 
                 // The repeat pickers are refreshed only when this panel is shown, so a
                 // non-recurring schedule keeps whatever values the pickers last held.
-                panelRunMultipleTimesPerDay.Visible = schedule.Frequency.IsRecurring();
+                panelRunMultipleTimesPerDay.Visible = schedule.Frequency.IsRecurring;
                 panelRunOnceAt.Visible = schedule.Frequency is OneTimeRecurrence;
 
                 if (panelRunMultipleTimesPerDay.Visible)
@@ -359,7 +359,7 @@ namespace NormeNia
             // suppressed.
             suppression.Adjust(false);
 
-            allItemsCheckBox.Update(false);
+            allItemsCheckBox.Initialize(false);
             ButtonControls();
             DispatchChangeEvent();
         }
@@ -387,7 +387,7 @@ namespace NormeNia
 
             void UpdateAllItems()
             {
-                allItemsCheckBox.Update(false);
+                allItemsCheckBox.Initialize(false);
             }
         }
 
@@ -411,7 +411,7 @@ namespace NormeNia
 
             void UpdateAllItems()
             {
-                allItemsCheckBox.Update(false);
+                allItemsCheckBox.Initialize(false);
             }
         }
 
@@ -975,7 +975,7 @@ namespace NormeNia
 
         private void RefreshAllItemsCheckBox()
         {
-            allItemsCheckBox.Update(false);
+            allItemsCheckBox.Initialize(false);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace NormeNia
             Columns[renewStatusColumnIndex].MinimumWidth = 40;
 
             // Recolor
-            Recolor();
+            for (int i = 0; i < RowCount; i++) { Recolor(i); }
             ColumnWidthAutoSize();
         }
         private void ColumnWidthAutoSize()
@@ -233,13 +233,13 @@ namespace NormeNia
                     // The rate column shows a compact frequency, with an ellipsis added when the
                     // task repeats. The status column shows the full text with escaped line
                     // breaks.
-                    string renewStatusString = s.Frequency._RemoveSpaces();
+                    string renewStatusString = s.Frequency.GetTypeName();
                     if (s.RepeatEnabled)
                     {
                         renewStatusString += Messages.SpaceThreeDots;
                     }
                     Set(i, renewRateColumnIndex, renewStatusString);
-                    Set(i, renewStatusColumnIndex, s.Frequency.LineBreaksEscapeSlash());
+                    Set(i, renewStatusColumnIndex, s.Frequency.GetDetails());
                     ignoreValueChange = false;
                 }
             }
@@ -346,21 +346,21 @@ namespace NormeNia
                             if (valueBool != s.Enabled)
                             {
                                 s.Enabled = valueBool;
-                                AppContext.WriteXml();
+                                AppContext.SaveSystemReport();
                                 RaiseEvent(s);
                             }
                             valueBool = Get(CurrentRow, clientLimitColumnIndex);
                             if (valueBool != s.AskToRun)
                             {
                                 s.AskToRun = valueBool;
-                                AppContext.WriteXml();
+                                AppContext.SaveSystemReport();
                                 RaiseEvent(s);
                             }
                             valueBool = Get(CurrentRow, serverLimitColumnIndex);
                             if (valueBool != s.WakeToRun)
                             {
                                 s.WakeToRun = valueBool;
-                                AppContext.WriteXml();
+                                AppContext.SaveSystemReport();
                                 RaiseEvent(s);
                             }
                             // This column shows full backup, the inverse of Incremental. It is
@@ -369,7 +369,7 @@ namespace NormeNia
                             if (valueBool != s.Incremental)
                             {
                                 s.Incremental = valueBool;
-                                AppContext.WriteXml();
+                                AppContext.SaveSystemReport();
                                 RaiseEvent(s);
                             }
                         }

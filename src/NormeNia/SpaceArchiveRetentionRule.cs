@@ -21,13 +21,10 @@ namespace NormeNia
       }
 
     /// <summary>Determine if the <inline-code>SpaceArchiveRetentionRule</inline-code> is valid.</summary>
-    internal override bool IsValid
+    internal override bool IsValid()
       {
-      get
-        {
         // Validity depends only on the limit: count 1..1024 in MB or GB.
         return Limit.IsValid;
-        }
       }
 
     /// <summary>Return a string describing the <inline-code>SpaceArchiveRetentionRule</inline-code>.</summary>

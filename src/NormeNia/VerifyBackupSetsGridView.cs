@@ -89,10 +89,10 @@ namespace NormeNia
 
             GridColumns.AddNameColumn(this, ref _nameColumnIndex);
             setColumnHeader(_nameColumnIndex, Messages.hd_BackupSetName());
-            _statFilesBackedUpColumnIndex = addColumn(Messages.btn_FilesVerified(), 60, DataGridViewContentAlignment.MiddleCenter);
-            addColumnToolTipText(_statFilesBackedUpColumnIndex, Messages.tp_SetsBackupFilesCount());
-            _statFilesErrorColumnIndex = addColumn(Messages.ti_FileVerifyErrors(), 60, DataGridViewContentAlignment.MiddleCenter);
-            addColumnToolTipText(_statFilesErrorColumnIndex, Messages.tp_SetsOverdueBackupFilesCount());
+            _statFilesBackedUpColumnIndex = AddColumn(Messages.btn_FilesVerified(), 60, DataGridViewContentAlignment.MiddleCenter);
+            SetColumnToolTip(_statFilesBackedUpColumnIndex, Messages.tp_SetsBackupFilesCount());
+            _statFilesErrorColumnIndex = AddColumn(Messages.ti_FileVerifyErrors(), 60, DataGridViewContentAlignment.MiddleCenter);
+            SetColumnToolTip(_statFilesErrorColumnIndex, Messages.tp_SetsOverdueBackupFilesCount());
             GridColumns.AddImageColumn(this, ref _storageColumnIndex, Messages.lb_Storage());
             // The index names do not match the helpers here: the status index gets the size
             // column, the created-at index the free-space column, and the size index the progress
@@ -104,7 +104,7 @@ namespace NormeNia
 
             // Each call adds another handler, so calling BuildColumns more than once triggers a
             // repeat Invalidate on every change.
-            AppEvents.onWatchVariableChanged(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
+            AppEvents.efd(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
 
             _resetStatusColumnWidth();
         }
@@ -225,11 +225,11 @@ namespace NormeNia
                 // value of 100 with a meaning defined by ControlHelper.
                 if (e.ColumnIndex == _statusColumnIndex && !ControlHelper.isLocalNetworkHost(s.getNetworkAddress(), 100))
                 {
-                    cellColor = App.Archiving.AppContext.Theme.ErrorStyle.BackColor;
+                    cellColor = App.Archiving.AppContext.settings.ErrorStyle.BackColor;
                 }
                 else if (backupStatFindsCount > 0 && backupStatFindsCount == backupStatErrorsCount)
                 {
-                    cellColor = App.Archiving.AppContext.Theme.WarningStyle.BackColor;
+                    cellColor = App.Archiving.AppContext.settings.WarningStyle.BackColor;
                 }
 
                 e.CellStyle.BackColor = cellColor;
@@ -259,7 +259,7 @@ namespace NormeNia
 
         void _addCheckBoxColumn()
         {
-            _selectColumnIndex = addColumn(Messages.hd_Select(), 30, Messages.tp_SelectSet(), true);
+            _selectColumnIndex = AddColumn(Messages.hd_Select(), 30, Messages.tp_SelectSet(), true);
             SetSelectColumnVisible(false);
         }
 
@@ -372,7 +372,7 @@ namespace NormeNia
         internal void ReloadRows()
         {
             _setSuppressSelectionChangedEvent = true;
-            AppEvents.queueWatchVariableChanged(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
+            AppEvents.efe(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
         }
 
 
@@ -387,7 +387,7 @@ namespace NormeNia
 
             _setSuppressSelectionChangedEvent = true;
             Rows.Clear();
-            _sets = new List<BackupSet>(App.Archiving.AppContext.Settings.getBackupSets());
+            _sets = new List<BackupSet>(App.Archiving.AppContext.backupManager.GetBackupSets());
             AddRows(_sets.Count);
 
             // A reload always sorts by name in ascending order, whatever the previous sort was.
@@ -431,11 +431,11 @@ namespace NormeNia
         }
 
 
-        internal void InvalidateRowForStatus(JobStatusEventArgs e)
+        internal void InvalidateRowForStatus(VerifyProgressArgs e)
         {
-            if (e != null && e.Record != null && e.Record.Source != null)
+            if (e != null && e.ctv != null && e.ctv.Source != null)
             {
-                int i = getSetRowIndex(e.Record.Source.BackupSet);
+                int i = getSetRowIndex(e.ctv.Source.BackupSet);
                 if (i >= 0)
                 {
                     InvalidateRow(i);
@@ -469,7 +469,7 @@ namespace NormeNia
                     if (e.ColumnIndex == _statusColumnIndex || e.ColumnIndex == _sizeColumnIndex)
                         set.showVerifyDetails();
                     else if (e.ColumnIndex == _nameColumnIndex)
-                        MainForm.MainFormActions.cmd_EditSet(set);
+                        MainForm.Instance.cmd_EditSet(set);
                 }
             }
         }
@@ -499,7 +499,7 @@ namespace NormeNia
                 var rowNew = Rows[rowIndex];
                 rowNew.Selected = true;
                 this.CurrentCell = rowNew.Cells[columnIndex];
-                focusAndScroll(true);
+                ScrollToCurrentCell(true);
 
                 if (!_setSuppressSelectionChangedEvent)
                 {
@@ -549,7 +549,7 @@ namespace NormeNia
 
         private void _resetStatusColumnWidth()
         {
-            addColumnAutoSize(_statusColumnIndex, DataGridViewAutoSizeColumnMode.AllCells);
+            SetColumnAutoSizeMode(_statusColumnIndex, DataGridViewAutoSizeColumnMode.AllCells);
         }
 
         internal void AddBackupSetCheckedHandler(EventHandler<BackupSetEventArgs> f)

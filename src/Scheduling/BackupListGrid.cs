@@ -130,11 +130,11 @@ namespace Scheduling {
                     ddp(rowIndex, nameColumnIndex, item.cur());
                     // A missing item cannot supply its own icon, so the fallback path is built
                     // from the application folder instead.
-                    string iconPath = (exists ? item.cup() : System.IO.Path.Combine(App.Archiving.AppContext.ckm(), a.Messages.jpk()));
+                    string iconPath = (exists ? item.cup() : System.IO.Path.Combine(App.Archiving.AppContext.BaseFolder(), a.Messages.jpk()));
                     if (item.cus() == NormeNia.BackupItemType.File) {
-                        App.Archiving.FileTypeInfo typeInfo = App.Archiving.AppContext.cis.clh(System.IO.Path.GetExtension(item.cup()));
-                        ddn(rowIndex, typeIconColumnIndex, typeInfo.cle);
-                        Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.clf;
+                        App.Archiving.FileTypeInfo typeInfo = App.Archiving.AppContext.iconCache.GetEntry(System.IO.Path.GetExtension(item.cup()));
+                        ddn(rowIndex, typeIconColumnIndex, typeInfo.Thumbnail);
+                        Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.Label;
                     } else {
                         // The handle is kept outside the using block so it can be passed to
                         // ControlHelper.fgw in finally, even when ToBitmap throws; the bitmap is a
@@ -191,7 +191,7 @@ namespace Scheduling {
                     // After the storage dialog is confirmed, the whole set is reloaded because
                     // storage changes can alter the images and tooltips of other rows; selection
                     // is kept on the same item without reselecting row 0.
-                    System.Windows.Forms.Form dialog = NormeNia.MainForm.dpc.dth(item.cux());
+                    System.Windows.Forms.Form dialog = NormeNia.MainForm.Instance.GetSelectionFormForStorage(item.cux());
                     if (((dialog != null) && (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK))) {
                         LoadSet(currentSet, false);
                         SelectItem(item);
@@ -200,11 +200,11 @@ namespace Scheduling {
                 else if ((e.ColumnIndex == nameColumnIndex)) {
                     // When the item cannot be opened, the fallback action runs instead.
                     if (!ControlHelper.fii(item.cup())) {
-                        App.Archiving.AppContext.ckg(true);
+                        App.Archiving.AppContext.BeepOnWarning(true);
                     }
                 }
                 else {
-                    App.Archiving.AppContext.ckg(true);
+                    App.Archiving.AppContext.BeepOnWarning(true);
                 }
             }
             base.OnCellDoubleClick(e);
@@ -222,14 +222,14 @@ namespace Scheduling {
                         // to the stored value or a repeated event causes no extra save.
                         if ((folderOption != item.cut())) {
                             item.cum(folderOption);
-                            App.Archiving.AppContext.ckk();
+                            App.Archiving.AppContext.SaveSystemReport();
                         }
                     }
                     else if ((e.ColumnIndex == itemOptionColumnIndex)) {
                         bool itemOption = ddn(CurrentRow, itemOptionColumnIndex);
                         if ((itemOption != item.cul)) {
                             item.cul = itemOption;
-                            App.Archiving.AppContext.ckk();
+                            App.Archiving.AppContext.SaveSystemReport();
                         }
                     }
                 }

@@ -100,7 +100,7 @@ namespace Scheduling
             GC.Collect();
         }
 
-        internal override void ScanAll()
+        internal override void Execute()
         {
             if (sources == null || sources.Count == 0)
                 return;
@@ -113,7 +113,7 @@ namespace Scheduling
                 {
                     ScanGroup(group, offset);
                     if (!IsCancelled())
-                        offset += group.Source.Index.Count();
+                        offset += group.Source.Index.csl();
                 }
             }
             catch (Exception)
@@ -127,14 +127,14 @@ namespace Scheduling
             if (IsCancelled())
                 return;
             BackupArchive archive = group.Source;
-            for (int i = 0; i < group.ItemCount(); i++)
+            for (int i = 0; i < group.ItemCount; i++)
             {
                 if (IsCancelled())
                     return;
                 int index = group.GetIndex(i);
                 // The match is recorded by the entry's position in the archive index, not by i;
                 // the item list may be a subset of the index.
-                string name = archive.Index.GetEntry(index).GetName();
+                string name = archive.Index.csg(index).crk();
                 string pattern = searchText;
                 if (!caseSensitive)
                 {
@@ -179,9 +179,9 @@ namespace Scheduling
             foreach (FileGroup group in sources)
             {
                 ArchiveSource index = group.Source.Index;
-                if (remaining < index.Count())
-                    return index.GetEntry(remaining);
-                remaining -= index.Count();
+                if (remaining < index.csl())
+                    return index.csg(remaining);
+                remaining -= index.csl();
             }
             return null;
         }
@@ -204,7 +204,7 @@ namespace Scheduling
                 }
                 else
                 {
-                    offset += group.Source.Index.Count();
+                    offset += group.Source.Index.csl();
                 }
             }
             if (found == true)

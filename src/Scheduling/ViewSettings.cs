@@ -657,7 +657,7 @@ namespace Nodes
             bool result = false;
 
             NormeNia.BackupSet backupSet =
-                App.Archiving.AppContext.cir.aed(this.BackupSetName);
+                App.Archiving.AppContext.backupManager.FindBackupSetByName(this.BackupSetName);
 
             if (backupSet != null)
             {

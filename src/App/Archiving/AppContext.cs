@@ -153,7 +153,7 @@ namespace App.Archiving
             // Shutdown removes these with new delegate instances. That works because delegates
             // compare equal by target and method.
             Scheduling.PackArchive.AddLogHandler(new System.EventHandler<Scheduling.PackArchive.MessageEventArgs>(OnPackArchiveLog));
-            Scheduling.BackupRotator.AddLogHandler(new System.EventHandler<Scheduling.BackupRotator.LogEventArgs>(OnRotatorLog));
+            Scheduling.BackupRotator.Log += new System.EventHandler<Scheduling.BackupRotator.LogEventArgs>(OnRotatorLog);
             // This is reset so that uptime counts from the moment the log is open, not from type
             // load.
             startTime = System.DateTime.Now;
@@ -227,7 +227,7 @@ namespace App.Archiving
 
         private static void OnRotatorLog(object e, Scheduling.BackupRotator.LogEventArgs m)
         {
-            AppContext.LogMessage(m.GetMessage());
+            AppContext.LogMessage(m.Message);
         }
 
         private static void OnPackArchiveLog(object e, Scheduling.PackArchive.MessageEventArgs m)
@@ -358,7 +358,7 @@ namespace App.Archiving
             // The handlers are removed only after the session is saved, so messages raised while
             // saving are still logged.
             Scheduling.PackArchive.RemoveLogHandler(new System.EventHandler<Scheduling.PackArchive.MessageEventArgs>(OnPackArchiveLog));
-            Scheduling.BackupRotator.RemoveLogHandler(new System.EventHandler<Scheduling.BackupRotator.LogEventArgs>(OnRotatorLog));
+            Scheduling.BackupRotator.Log -= new System.EventHandler<Scheduling.BackupRotator.LogEventArgs>(OnRotatorLog);
 
             //close event log
             if (logWriter != null && logOpen)
@@ -377,9 +377,9 @@ namespace App.Archiving
             bool result = false;
             // Only a non-null entry whose archive is not initialized is opened. Any other entry
             // leaves result false and beeps at the end.
-            if (e != null && !e.Archive.IsInitialized)
+            if (e != null && !e.crb.IsInitialized)
             {
-                BackupArchive ent = e.Archive;
+                BackupArchive ent = e.crb;
                 NormeNia.BackupSet bset = ent.BackupSet;
                 try
                 {

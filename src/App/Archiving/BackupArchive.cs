@@ -85,11 +85,11 @@ namespace App.Archiving
         private EventHandler<MessageArgs> messageHandler;
 
         internal abstract bool TryGetProgress(out int count);
-        internal abstract void ArchiveFile(ArchiveEntry entry, string destination, bool overwrite = true);
+        internal abstract void ArchiveFile(FileEntry entry, string destination, bool overwrite = true);
         internal abstract long ComputeArchiveSpace();
         protected abstract bool TryCreateArchive();
         protected abstract bool TryCreateIncrementalArchive();
-        internal abstract FileVerifyResult VerifyFile(ArchiveEntry entry);
+        internal abstract FileVerifyResult VerifyFile(FileEntry entry);
         internal abstract bool HasArchiveFile();
 
         protected BackupArchive(string baseName, bool incremental, DateTime timestamp, BackupSet backupSet)
@@ -146,6 +146,39 @@ namespace App.Archiving
         internal long TotalFileSize = -(1);
         internal long ExpectedSize = -(1);
         internal long ArchiveSpaceInBytes = -(1);
+
+        // The base name, from which the run's date is read
+        internal string cng
+        {
+            get { return BaseName; }
+        }
+
+        // The loaded index
+        internal ArchiveSource cnq
+        {
+            get { return Index; }
+        }
+
+        /// <summary>
+        /// The items that failed in the run; items read back from a stored summary are rebuilt
+        /// from their text.
+        /// </summary>
+        internal List<BackupItemRecord> ErrorItems
+        {
+            get
+            {
+                var records = new List<BackupItemRecord>();
+                lock (items)
+                {
+                    foreach (ItemRecord item in items)
+                    {
+                        records.Add(item as BackupItemRecord ?? new BackupItemRecord(item.ctm()));
+                    }
+                }
+
+                return records;
+            }
+        }
 
         protected BackupArchive(string archiveName, string baseName, bool incremental, BackupSet.ArchiveType archiveKind, BackupSet backupSet)
         {
@@ -935,14 +968,14 @@ namespace App.Archiving
             OnChanged(new EventArgs());
         }
 
-        protected ArchiveEntry CreateFileEntry(string filePath)
+        protected FileEntry CreateFileEntry(string filePath)
         {
             // add to table   
-            var newEntry = new ArchiveEntry();
+            var newEntry = new FileEntry();
             newEntry.crb = this;
             // The stored entry name is the base name, a separator, and then the full source path.
             newEntry.crg = BaseName + Messages.gsm() + filePath;
-            ArchiveEntry entry = newEntry;
+            FileEntry entry = newEntry;
             var info = new FileInfo(filePath);
             entry.crf = info.LastWriteTime;
             entry.crd = info.Length;
@@ -1159,7 +1192,7 @@ namespace App.Archiving
             return result;
         }
 
-        internal string GetItemPath(ArchiveEntry entry)
+        internal string GetItemPath(FileEntry entry)
         {
             string itemPath = string.Empty;
             if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Full)
@@ -1374,7 +1407,7 @@ namespace App.Archiving
             }
 
             int fileIteration = 0;
-            LogMessage(Messages.hof() + TextFormatter.fjz(Messages.gmy(), group.ItemCount()) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+            LogMessage(Messages.hof() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
             DateTime started = DateTime.Now;
             try
             {
@@ -1382,7 +1415,7 @@ namespace App.Archiving
                 OnBeforeVerify();
                 try
                 {
-                    for (int i = 0; i < group.ItemCount(); i++)
+                    for (int i = 0; i < group.ItemCount; i++)
                     {
                         // Cancellation is checked both through the caller's callback and through
                         // the source archive's flag, which DeleteArchiveFiles raises.
@@ -1396,7 +1429,7 @@ namespace App.Archiving
                         // The group holds index-table positions, not loop positions, so the entry
                         // and the catalog record are both addressed by the mapped index.
                         int index = group.GetIndex(i);
-                        ArchiveEntry entry = source.Index.csg(index);
+                        FileEntry entry = source.Index.csg(index);
                         string filePath = entry.crj();
                         _ = entry.crg;
                         string directory = Path.GetDirectoryName(filePath);
@@ -1434,7 +1467,7 @@ namespace App.Archiving
                         ReportVerify(group, new VerifyResultArgs(result), index);
                         // The failure count is the number of items visited minus the successes, so
                         // skipped items after an abort are not counted as failures.
-                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated()) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount()) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated()) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
                     }
                 }
                 finally
@@ -1455,7 +1488,7 @@ namespace App.Archiving
                 }
 
                 DateTime finished = DateTime.Now;
-                LogMessage(string.Format(Messages.hoi(), group.Accumulated()) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount()) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated()) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.fgl(finished - started, true) + Messages.gmv());
+                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.fgl(finished - started, true) + Messages.gmv());
             }
             catch (Exception ex)
             {

@@ -44,7 +44,7 @@ namespace App.Archiving
                 BackupSet backupSet = new BackupSet(KeyValueParser.fkr(entry, Messages.grl()), this);
                 // Loaded sets are added without the uniqueness check in TryAddBackupSet.
                 backupSets.Add(backupSet);
-                AppContext.cke(Messages.grm() + backupSet.cvb + Messages.gnq());
+                AppContext.LogMessage(Messages.grm() + backupSet.cvb + Messages.gnq());
                 return;
             }
             if (entry.StartsWith(Messages.grn()))
@@ -232,7 +232,7 @@ namespace App.Archiving
             }
             catch (Exception ex)
             {
-                AppContext.cke(Messages.grr() + source.cvb + Messages.grs() + ex.Message);
+                AppContext.LogMessage(Messages.grr() + source.cvb + Messages.grs() + ex.Message);
             }
             return backupSet;
         }
@@ -331,7 +331,7 @@ namespace App.Archiving
             {
                 foreach (Credential current in credentials)
                 {
-                    string dha = current.dha;
+                    string dha = current.Name;
                     // Prefix matching ignores case. The longest matching credential prefix wins,
                     // so a login saved for a specific share folder takes precedence over one saved
                     // for the server as a whole. With prefixes "\\srv" and "\\srv\data", the path
@@ -352,7 +352,7 @@ namespace App.Archiving
             {
                 foreach (Credential current in credentials)
                 {
-                    if (TextFormatter.fjz(current.dha, true, name))
+                    if (TextFormatter.fjz(current.Name, true, name))
                     {
                         return current;
                     }
@@ -371,7 +371,7 @@ namespace App.Archiving
             bool result = false;
             lock (credentials)
             {
-                if (FindCredentialByExactName(credential.dha) == null)
+                if (FindCredentialByExactName(credential.Name) == null)
                 {
                     credentials.Add(credential);
                     result = true;
@@ -421,16 +421,16 @@ namespace App.Archiving
                                 DriveResource driveResource = new DriveResource
                                 {
                                     bsy = current.aib,
-                                    bso = current.aig(),
+                                    DriveLetter = current.aig(),
                                     bsp = current.aic,
-                                    bsq = current.aid,
+                                    DefaultVolumeLabel = current.aid,
                                     brz = true
                                 };
                                 try
                                 {
                                     // A failed creation-time read is ignored. The resource is
                                     // still added, without that timestamp.
-                                    driveResource.bru = File.GetCreationTime(driveResource.vy());
+                                    driveResource.CreatedDate = File.GetCreationTime(driveResource.GetPath());
                                 }
                                 catch (Exception)
                                 {
@@ -459,7 +459,7 @@ namespace App.Archiving
                 {
                     // The root is trimmed of trailing backslashes first, so "E:\" and "E:" both
                     // cut exactly the drive part and the leftover path keeps no leading separator.
-                    string text = backupSet.cwz().vy().TrimEnd(new char[]
+                    string text = backupSet.cwz().GetPath().TrimEnd(new char[]
                     {
                         '\\'
                     });
@@ -527,7 +527,7 @@ namespace App.Archiving
                 flag = resources.Remove(resource);
                 if (flag)
                 {
-                    AppContext.cke(Messages.grw() + resource.xv().ToLower() + Messages.grx() + resource.bsj() + Messages.gmv());
+                    AppContext.LogMessage(Messages.grw() + resource.GetTypeName().ToLower() + Messages.grx() + resource.GetNameForDisplay() + Messages.gmv());
                 }
             }
             if (flag)
@@ -537,7 +537,7 @@ namespace App.Archiving
                 {
                     if (current.cwz() == resource)
                     {
-                        current.cwy(null);
+                        current.cwy((MountTarget)null);
                     }
                 }
             }
@@ -588,16 +588,16 @@ namespace App.Archiving
                             DriveResource driveResource = new DriveResource
                             {
                                 bsy = drive.aib,
-                                bso = drive.aig(),
+                                DriveLetter = drive.aig(),
                                 bsp = drive.aic,
-                                bsq = drive.aid,
-                                bsx = drive.aia.DriveType == DriveType.Removable,
+                                DefaultVolumeLabel = drive.aid,
+                                IsRemovable = drive.aia.DriveType == DriveType.Removable,
                                 brz = true,
                                 brv = DateTime.Now
                             };
                             try
                             {
-                                driveResource.bru = File.GetCreationTime(driveResource.vy());
+                                driveResource.CreatedDate = File.GetCreationTime(driveResource.GetPath());
                             }
                             catch (Exception)
                             {
@@ -609,13 +609,13 @@ namespace App.Archiving
                             MappedDrive2 mappedDrive = new MappedDrive2
                             {
                                 bto = drive.aig(),
-                                btb = drive.aie,
+                                DefaultPath = drive.aie,
                                 brz = true,
                                 brv = DateTime.Now
                             };
                             try
                             {
-                                mappedDrive.bru = File.GetCreationTime(mappedDrive.vy());
+                                mappedDrive.CreatedDate = File.GetCreationTime(mappedDrive.GetPath());
                             }
                             catch (Exception)
                             {
@@ -628,9 +628,9 @@ namespace App.Archiving
                 {
                     NetworkShare share = new NetworkShare
                     {
-                        btb = text,
+                        DefaultPath = text,
                         brv = DateTime.Now,
-                        brx = true
+                        ReconnectAtLogin = true
                     };
                     // Whether the share is reachable is decided by actually connecting. Shares
                     // that cannot be reached are not returned, so they are never registered.
@@ -639,7 +639,7 @@ namespace App.Archiving
                     {
                         try
                         {
-                            share.bru = File.GetCreationTime(share.vy());
+                            share.CreatedDate = File.GetCreationTime(share.GetPath());
                         }
                         catch (Exception)
                         {
@@ -773,16 +773,16 @@ namespace App.Archiving
                             resource = new DriveResource
                             {
                                 bsy = drive.aib,
-                                bso = drive.aig(),
+                                DriveLetter = drive.aig(),
                                 bsp = drive.aic,
-                                bsq = drive.aid,
-                                bsx = drive.aia.DriveType == DriveType.Removable,
+                                DefaultVolumeLabel = drive.aid,
+                                IsRemovable = drive.aia.DriveType == DriveType.Removable,
                                 brz = true,
                                 brv = DateTime.Now
                             };
                             try
                             {
-                                resource.bru = File.GetCreationTime(resource.vy());
+                                resource.CreatedDate = File.GetCreationTime(resource.GetPath());
                             }
                             catch (Exception)
                             {
@@ -793,13 +793,13 @@ namespace App.Archiving
                             resource = new MappedDrive2
                             {
                                 bto = drive.aig(),
-                                btb = drive.aie,
+                                DefaultPath = drive.aie,
                                 brz = true,
                                 brv = DateTime.Now
                             };
                             try
                             {
-                                resource.bru = File.GetCreationTime(resource.vy());
+                                resource.CreatedDate = File.GetCreationTime(resource.GetPath());
                             }
                             catch (Exception)
                             {
@@ -850,7 +850,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     RemovableDisk2 disk;
-                    if ((disk = (current as RemovableDisk2)) != null && disk.bsp == drive.aic && disk.bsq == drive.aid)
+                    if ((disk = (current as RemovableDisk2)) != null && disk.bsp == drive.aic && disk.DefaultVolumeLabel == drive.aid)
                     {
                         return disk;
                     }
@@ -870,7 +870,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     DriveResource driveResource;
-                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.aib && driveResource.bsp == drive.aic && driveResource.bsq == drive.aid)
+                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.aib && driveResource.bsp == drive.aic && driveResource.DefaultVolumeLabel == drive.aid)
                     {
                         return driveResource;
                     }
@@ -892,7 +892,7 @@ namespace App.Archiving
                     MappedDrive2 mappedDrive;
                     // Letters must match exactly, but the mapped target is compared without regard
                     // to case.
-                    if ((mappedDrive = (current as MappedDrive2)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.btb, drive.aie, true) == 0)
+                    if ((mappedDrive = (current as MappedDrive2)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.DefaultPath, drive.aie, true) == 0)
                     {
                         return mappedDrive;
                     }
@@ -915,7 +915,7 @@ namespace App.Archiving
             {
                 foreach (MountTarget current in resources)
                 {
-                    if (string.Compare(current.vy().TrimEnd(new char[]
+                    if (string.Compare(current.GetPath().TrimEnd(new char[]
                     {
                         '\\'
                     }), path, true) == 0)
@@ -942,7 +942,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     NetworkShare share;
-                    if ((share = (current as NetworkShare)) != null && share.btb.ToLower() == target)
+                    if ((share = (current as NetworkShare)) != null && share.DefaultPath.ToLower() == target)
                     {
                         return share;
                     }
@@ -1070,7 +1070,7 @@ namespace App.Archiving
         internal void TrimCacheBySize(bool pruneIfUnder)
         {
             long num = TotalManifestSize();
-            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
             if (num > num2)
             {
                 List<BackupArchive> list = new List<BackupArchive>();
@@ -1161,7 +1161,7 @@ namespace App.Archiving
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
             long num = 0L;
-            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
             foreach (BackupArchive current2 in list)
             {
                 num += current2.ManifestStamp;
@@ -1180,7 +1180,7 @@ namespace App.Archiving
         internal void TrimTemporaryCache(bool pruneIfUnder)
         {
             long num = TotalCatalogSize();
-            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
             if (num > num2)
             {
                 List<BackupArchive> list = new List<BackupArchive>();
@@ -1262,7 +1262,7 @@ namespace App.Archiving
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
             long num = 0L;
-            long num2 = (long)AppContext.ciq.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
             foreach (BackupArchive current2 in list)
             {
                 num += current2.CatalogStamp;

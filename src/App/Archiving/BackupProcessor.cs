@@ -391,7 +391,7 @@ namespace App.Archiving
 		/// <param name="args">Contains <see cref="ItemChangedArgs"/></param>
 		private static void HandleStatusChanged(object sender, ItemChangedArgs args)
 		{
-			OnStatusChanged(args.Value);
+			OnStatusChanged(args.GetValue());
 		}
 
 		// Gets the count of items being processed
@@ -422,7 +422,7 @@ namespace App.Archiving
 			BackupQueue.AddItemFinished(Source_AfterActionHandler);
 				
 			// Add live threads to queue object
-			BackupQueue.StartWorkers(AppContext.OptionsValue.BackupQueueThread);
+			BackupQueue.StartWorkers(AppContext.settings.BackupQueueThread);
 		}
 
 		/// <summary>
@@ -451,7 +451,7 @@ namespace App.Archiving
 			// cancellation as well as reporting the state.
 			bool running = false;
 			// Cancel any running backups.
-			foreach (NormeNia.BackupSet set in AppContext.CurrentVault.VaultSets)
+			foreach (NormeNia.BackupSet set in AppContext.backupManager.GetBackupSets())
 			{
 					if (set.IsRunning())
 					{
@@ -471,7 +471,7 @@ namespace App.Archiving
 		internal static int CountActive()
 		{
 			int count = 0;
-			foreach (NormeNia.BackupSet set in AppContext.CurrentVault.VaultSets)
+			foreach (NormeNia.BackupSet set in AppContext.backupManager.GetBackupSets())
 			{
 					if (set.IsRunning())
 					{
@@ -523,7 +523,7 @@ namespace App.Archiving
 			}
 
 
-			foreach (NormeNia.BackupSet set in AppContext.CurrentVault.VaultSets)
+			foreach (NormeNia.BackupSet set in AppContext.backupManager.GetBackupSets())
 			{
 					set.ShouldCancel = false;
 			}

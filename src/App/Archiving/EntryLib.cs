@@ -129,7 +129,7 @@ namespace ArchiveStorage
 
       internal override string Name
       {
-         get { return catalogRecord.fbo; }
+         get { return catalogRecord.FileName; }
       }
 
       internal override System.DateTime ModifiedTime
@@ -147,11 +147,11 @@ namespace ArchiveStorage
 
    #region File
 
-   internal class FileEntry : App.Archiving.Entry
+   internal class DirectoryFileEntry : App.Archiving.Entry
    {
       internal System.IO.FileInfo fileInfo;
 
-      internal FileEntry(string location, System.IO.FileInfo fi)
+      internal DirectoryFileEntry(string location, System.IO.FileInfo fi)
       {
          Location = location;
          fileInfo = fi;
@@ -174,7 +174,7 @@ namespace ArchiveStorage
          // file does not exist.
          get { return fileInfo.Length; }
       }
-   } // FileEntry
+   } // DirectoryFileEntry
 
    #endregion File
 

@@ -70,7 +70,7 @@ internal static class GridColumns
     /// The column is only added when the AppContext check passes; otherwise index keeps whatever
     /// value the caller passed in.
     /// </summary>
-    internal static void AddOptionalColumn(this BetterGridView grid, ref int index) { if (AppContext.cke()) { index = grid.ddn(Messages.hkm(), 60, Messages.hkn(), false); } }
+    internal static void AddOptionalColumn(this BetterGridView grid, ref int index) { if (AppContext.IsDebugEnabled) { index = grid.ddn(Messages.hkm(), 60, Messages.hkn(), false); } }
     /// <summary>
     /// The column index is passed on to a second call, and resizing is turned off, after the column
     /// has been appended.
@@ -109,5 +109,5 @@ internal static class GridColumns
     /// <summary>
     /// The grid argument is not used; the lookup goes only through AppContext.
     /// </summary>
-    internal static FileTypeInfo GetColumnInfo(this BetterGridView grid, FileEntry entry) { return AppContext.cis.clh(entry.crl()); }
+    internal static FileTypeInfo GetColumnInfo(this BetterGridView grid, FileEntry entry) { return AppContext.iconCache.GetEntry(entry.crl()); }
 }

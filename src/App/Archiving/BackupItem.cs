@@ -1,0 +1,177 @@
+using System.IO;
+using NormeNia;
+using Scheduling;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// One source of a backup set: a file or a folder, with the resource it lies on.
+    /// </summary>
+    internal class BackupItem
+    {
+        // Separator between the fields of a saved item; '*' cannot occur in a path.
+        private const char FieldSeparator = '*';
+        private const string TypeKey = "type";
+        private const string PathKey = "path";
+        private const string SubfoldersKey = "subfolders";
+        private const string OptionKey = "option";
+        private const string ResourceKey = "resource";
+
+        private int type;
+        private string path = string.Empty;
+        private bool includeSubfolders = true;
+        private MountTarget resource;
+
+        // Name of the source resource, as saved; used to bind the resource again after loading.
+        internal string cuj = string.Empty;
+
+        // The item option shown in the set's item list.
+        internal bool cul;
+
+        internal BackupItem(string path, int type)
+        {
+            this.path = path;
+            this.type = type;
+        }
+
+        /// <summary>
+        /// Reads the text written by Serialize. Unknown keys are skipped.
+        /// </summary>
+        internal BackupItem(string text)
+        {
+            foreach (string field in text.Split(FieldSeparator))
+            {
+                if (KeyValueParser.fkp(field, out string key, out string value))
+                {
+                    value = KeyValueParser.fla(value);
+                    if (key == TypeKey)
+                    {
+                        type = int.Parse(value);
+                    }
+                    else if (key == PathKey)
+                    {
+                        path = value;
+                    }
+                    else if (key == SubfoldersKey)
+                    {
+                        includeSubfolders = bool.Parse(value);
+                    }
+                    else if (key == OptionKey)
+                    {
+                        cul = bool.Parse(value);
+                    }
+                    else if (key == ResourceKey)
+                    {
+                        cuj = value;
+                    }
+                }
+            }
+        }
+
+        internal string Serialize()
+        {
+            return KeyValueParser.fkw(TypeKey, type.ToString())
+                + FieldSeparator + KeyValueParser.fkw(PathKey, KeyValueParser.flc(path))
+                + FieldSeparator + KeyValueParser.fkw(SubfoldersKey, includeSubfolders.ToString())
+                + FieldSeparator + KeyValueParser.fkw(OptionKey, cul.ToString())
+                + FieldSeparator + KeyValueParser.fkw(ResourceKey, KeyValueParser.flc(resource != null ? resource.bsl() : cuj));
+        }
+
+        /// <summary>
+        /// Binds the item to its source resource.
+        /// </summary>
+        internal void cum(MountTarget target)
+        {
+            resource = target;
+            if (target != null)
+            {
+                cuj = target.bsl();
+            }
+        }
+
+        /// <summary>
+        /// Finds the source resource through the manager when the item has none yet.
+        /// </summary>
+        internal void cum(BackupManager manager, bool rescanDrives)
+        {
+            if (resource == null)
+            {
+                cum(manager.ResolveSourceResource(this, rescanDrives));
+            }
+        }
+
+        /// <summary>
+        /// The full path of the item, from which its resource is found.
+        /// </summary>
+        internal string cum()
+        {
+            return path;
+        }
+
+        /// <summary>
+        /// Sets whether the subfolders of a folder item are backed up too.
+        /// </summary>
+        internal void cum(bool subfolders)
+        {
+            includeSubfolders = subfolders;
+        }
+
+        /// <summary>
+        /// An item without a path has no source resource.
+        /// </summary>
+        internal bool cun()
+        {
+            return string.IsNullOrEmpty(path);
+        }
+
+        /// <summary>
+        /// Drops the resource binding; the saved name stays so the item can be bound again.
+        /// </summary>
+        internal void cuo()
+        {
+            resource = null;
+        }
+
+        internal string cup()
+        {
+            return path;
+        }
+
+        /// <summary>
+        /// The item's own name: the last part of its path, or the whole path for a root.
+        /// </summary>
+        internal string cur()
+        {
+            string name = Path.GetFileName(path.TrimEnd('\\'));
+            return string.IsNullOrEmpty(name) ? path : name;
+        }
+
+        internal int cus()
+        {
+            return type;
+        }
+
+        internal bool cut()
+        {
+            return includeSubfolders;
+        }
+
+        internal bool cuw()
+        {
+            return type == BackupItemType.File ? File.Exists(path) : Directory.Exists(path);
+        }
+
+        internal MountTarget cux()
+        {
+            return resource;
+        }
+
+        /// <summary>
+        /// The display name of the resource the item lies on.
+        /// </summary>
+        internal string cuy()
+        {
+            return resource != null ? resource.GetNameForDisplay() : string.Empty;
+        }
+    }
+}

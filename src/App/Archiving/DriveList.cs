@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// The drives of the machine. A rescan replaces the list (never edits it in place) and tells the
+    /// change handlers when a drive came, went or changed; after Initialize the drives are rescanned
+    /// every few seconds.
+    /// </summary>
+    internal static class DriveList
+    {
+        private const int ScanInterval = 2000;
+
+        private static readonly object scanLock = new object();
+
+        private static List<Drive> drives = new List<Drive>();
+
+        private static string scannedState = string.Empty;
+
+        private static EventHandler<EventArgs> changed;
+
+        private static Timer scanTimer;
+
+        /// <summary>
+        /// The drives found by the last scan.
+        /// </summary>
+        internal static List<Drive> ahu
+        {
+            get
+            {
+                return drives;
+            }
+        }
+
+        internal static void Initialize()
+        {
+            Scan();
+            if (scanTimer == null)
+            {
+                scanTimer = new Timer(state => Reload(), null, ScanInterval, ScanInterval);
+            }
+        }
+
+        internal static void AddChangedHandler(EventHandler<EventArgs> handler)
+        {
+            changed += handler;
+        }
+
+        internal static void RemoveChangedHandler(EventHandler<EventArgs> handler)
+        {
+            changed -= handler;
+        }
+
+        /// <summary>
+        /// Rescans the drives and calls the change handlers when anything changed.
+        /// </summary>
+        internal static void Reload()
+        {
+            if (Scan())
+            {
+                changed?.Invoke(null, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Rescans the drives and returns the new list.
+        /// </summary>
+        internal static List<Drive> ahx()
+        {
+            Reload();
+            return drives;
+        }
+
+        /// <summary>
+        /// The ready local volumes.
+        /// </summary>
+        internal static IEnumerable<Drive> ahz()
+        {
+            return drives.Where(drive => drive.aij());
+        }
+
+        /// <summary>
+        /// A list whose drives all look as before is kept, so the Drive objects stay the same.
+        /// </summary>
+        private static bool Scan()
+        {
+            lock (scanLock)
+            {
+                List<Drive> list = DriveInfo.GetDrives().Select(info => new Drive(info)).ToList();
+                string state = string.Join(Environment.NewLine, list.Select(drive => string.Join("|", drive.aib, drive.aia.DriveType, drive.aij(), drive.aic, drive.aid, drive.aie)));
+                if (state == scannedState)
+                {
+                    return false;
+                }
+                scannedState = state;
+                drives = list;
+                return true;
+            }
+        }
+    }
+}

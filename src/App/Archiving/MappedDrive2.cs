@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// A drive letter connected to a network share.
+    /// </summary>
+    internal class MappedDrive2 : ResourceContainer
+    {
+        internal const string Prefix = "MappedDrive:";
+
+        /// <summary>
+        /// The drive letter.
+        /// </summary>
+        internal char bto;
+
+        internal MappedDrive2()
+        {
+        }
+
+        internal MappedDrive2(Queue<string> fields)
+            : base(fields)
+        {
+            bto = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
+        }
+
+        protected override string GetPrefix()
+        {
+            return Prefix;
+        }
+
+        protected override List<string> GetFields()
+        {
+            List<string> fields = base.GetFields();
+            fields.Add(((int)bto).ToString(CultureInfo.InvariantCulture));
+            return fields;
+        }
+
+        internal string GetDefaultPath()
+        {
+            return DefaultPath;
+        }
+
+        internal override string GetPath()
+        {
+            return GetLocalName() + Path.DirectorySeparatorChar;
+        }
+
+        internal override string GetTypeName()
+        {
+            return Messages.key_FileStorageResources_MappedDrive;
+        }
+
+        /// <summary>
+        /// The drive, such as "Z:".
+        /// </summary>
+        protected override string GetLocalName()
+        {
+            return string.Concat(bto, Path.VolumeSeparatorChar);
+        }
+
+        internal override bool xv(MountTarget other)
+        {
+            MappedDrive2 drive = other as MappedDrive2;
+            return drive != null && drive.bto == bto && string.Compare(drive.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;
+        }
+    }
+}

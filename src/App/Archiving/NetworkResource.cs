@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// A volume of this machine: a drive, or a removable disk that may come back under another
+    /// letter.
+    /// </summary>
+    internal abstract class NetworkResource : MountTarget
+    {
+        /// <summary>
+        /// Root folder of the volume, such as "E:\".
+        /// </summary>
+        internal string bsy = string.Empty;
+
+        internal char DriveLetter;
+
+        /// <summary>
+        /// Capacity in bytes; with the label it tells one volume from another.
+        /// </summary>
+        internal long bsp;
+
+        internal string DefaultVolumeLabel = string.Empty;
+
+        protected NetworkResource()
+        {
+        }
+
+        protected NetworkResource(Queue<string> fields)
+            : base(fields)
+        {
+            bsy = fields.Dequeue();
+            DriveLetter = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
+            bsp = long.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
+            DefaultVolumeLabel = fields.Dequeue();
+        }
+
+        internal abstract string DefaultName { get; }
+
+        protected override List<string> GetFields()
+        {
+            List<string> fields = base.GetFields();
+            fields.Add(bsy);
+            fields.Add(((int)DriveLetter).ToString(CultureInfo.InvariantCulture));
+            fields.Add(bsp.ToString(CultureInfo.InvariantCulture));
+            fields.Add(DefaultVolumeLabel);
+            return fields;
+        }
+
+        internal override string GetPath()
+        {
+            return bsy;
+        }
+
+        protected override string GetDefaultName()
+        {
+            return DefaultName;
+        }
+
+        /// <summary>
+        /// True when the drive holds this volume.
+        /// </summary>
+        protected abstract bool IsOnDrive(Drive drive);
+
+        /// <summary>
+        /// Looks for the volume among the drives of the last scan; where it is found, its root and
+        /// letter are taken from the drive.
+        /// </summary>
+        internal override bool xv(bool connect)
+        {
+            Drive drive = DriveList.ahu.Find(IsOnDrive);
+            brz = drive != null;
+            if (brz)
+            {
+                bsy = drive.aib;
+                DriveLetter = drive.aig();
+            }
+            return brz;
+        }
+    }
+}

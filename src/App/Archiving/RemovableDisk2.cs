@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// A removable disk, known by its volume alone, so it is found again under whatever letter it
+    /// gets.
+    /// </summary>
+    internal class RemovableDisk2 : NetworkResource
+    {
+        internal const string Prefix = "RemovableDisk:";
+
+        internal RemovableDisk2()
+        {
+        }
+
+        internal RemovableDisk2(Queue<string> fields)
+            : base(fields)
+        {
+        }
+
+        internal override string DefaultName
+        {
+            get
+            {
+                return DefaultVolumeLabel;
+            }
+        }
+
+        protected override string GetPrefix()
+        {
+            return Prefix;
+        }
+
+        /// <summary>
+        /// The letter changes from one plug-in to the next, so the volume names the disk.
+        /// </summary>
+        internal override string bsl()
+        {
+            return DefaultVolumeLabel + FieldSeparator + bsp;
+        }
+
+        internal override string GetTypeName()
+        {
+            return Messages.key_FileStorageResources_RemovableDisk;
+        }
+
+        protected override bool IsOnDrive(Drive drive)
+        {
+            return drive.aic == bsp && drive.aid == DefaultVolumeLabel;
+        }
+
+        internal override bool xv(MountTarget other)
+        {
+            RemovableDisk2 disk = other as RemovableDisk2;
+            return disk != null && disk.bsp == bsp && disk.DefaultVolumeLabel == DefaultVolumeLabel;
+        }
+    }
+}

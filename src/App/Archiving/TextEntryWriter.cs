@@ -1,0 +1,22 @@
+using System.IO;
+
+namespace App.Archiving
+{
+    /// <summary>
+    /// Writes a fixed text as the payload of an exported side file.
+    /// </summary>
+    internal class TextEntryWriter : IEntryWriter
+    {
+        private readonly string text;
+
+        internal TextEntryWriter(string text)
+        {
+            this.text = text;
+        }
+
+        public void xv(StreamWriter writer)
+        {
+            writer.Write(text);
+        }
+    }
+}

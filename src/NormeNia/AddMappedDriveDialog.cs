@@ -1,0 +1,88 @@
+using System;
+using System.Windows.Forms;
+using App.Archiving;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Picks a network drive letter that is not a storage place yet and adds it as one.
+    /// </summary>
+    internal class AddMappedDriveDialog : BaseForm
+    {
+        private readonly MappedDrivesGridView drivesGrid;
+        private readonly Button okButton;
+        private readonly Button cancelButton;
+
+        /// <summary>
+        /// The storage place added when the dialog closed with OK.
+        /// </summary>
+        internal MappedDrive2 AddedDrive;
+
+        public AddMappedDriveDialog()
+        {
+            this.drivesGrid = new MappedDrivesGridView();
+            this.okButton = new Button();
+            this.cancelButton = new Button();
+            FlowLayoutPanel buttons = new FlowLayoutPanel();
+
+            this.SuspendLayout();
+
+            this.drivesGrid.Dock = DockStyle.Fill;
+            this.drivesGrid.CellDoubleClick += this.OnDriveDoubleClick;
+
+            this.okButton.Text = Messages.ok;
+            this.okButton.Click += this.OnOkClick;
+            this.cancelButton.Text = Messages.CancelButtonText();
+            this.cancelButton.DialogResult = DialogResult.Cancel;
+
+            buttons.Dock = DockStyle.Bottom;
+            buttons.FlowDirection = FlowDirection.RightToLeft;
+            buttons.AutoSize = true;
+            buttons.Controls.Add(this.cancelButton);
+            buttons.Controls.Add(this.okButton);
+
+            this.Controls.Add(this.drivesGrid);
+            this.Controls.Add(buttons);
+            this.AcceptButton = this.okButton;
+            this.CancelButton = this.cancelButton;
+            this.ClientSize = new System.Drawing.Size(420, 240);
+            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = Messages.text_btnAddMappedDrive;
+            this.Load += this.OnDialogLoad;
+
+            this.ResumeLayout(false);
+        }
+
+        private void OnDialogLoad(object sender, EventArgs e)
+        {
+            this.drivesGrid.ShowCellToolTips = AppContext.settings.ShowToolTips;
+            this.drivesGrid.BuildColumns();
+            this.drivesGrid.PopulateDrives();
+        }
+
+        private void OnDriveDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0)
+            {
+                this.OnOkClick(sender, e);
+            }
+        }
+
+        private void OnOkClick(object sender, EventArgs e)
+        {
+            Drive drive = this.drivesGrid.GetCurrentItem();
+            this.AddedDrive = drive == null ? null : AppContext.backupManager.GetOrCreateResource(drive.aib, true) as MappedDrive2;
+            if (this.AddedDrive == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+
+            AppContext.SaveSystemReport();
+            this.DialogResult = DialogResult.OK;
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Picks a local volume that is not a storage place yet and adds it as one.
+    /// </summary>
+    internal class AddVolumeDialog : BaseForm
+    {
+        private readonly ListBox volumeList;
+        private readonly Button okButton;
+        private readonly Button cancelButton;
+
+        /// <summary>
+        /// The storage place added when the dialog closed with OK.
+        /// </summary>
+        internal MountTarget AddedVolume;
+
+        public AddVolumeDialog()
+        {
+            this.volumeList = new ListBox();
+            this.okButton = new Button();
+            this.cancelButton = new Button();
+            FlowLayoutPanel buttons = new FlowLayoutPanel();
+
+            this.SuspendLayout();
+
+            this.volumeList.Dock = DockStyle.Fill;
+            this.volumeList.IntegralHeight = false;
+            this.volumeList.DoubleClick += this.OnOkClick;
+
+            this.okButton.Text = Messages.ok;
+            this.okButton.Click += this.OnOkClick;
+            this.cancelButton.Text = Messages.CancelButtonText();
+            this.cancelButton.DialogResult = DialogResult.Cancel;
+
+            buttons.Dock = DockStyle.Bottom;
+            buttons.FlowDirection = FlowDirection.RightToLeft;
+            buttons.AutoSize = true;
+            buttons.Controls.Add(this.cancelButton);
+            buttons.Controls.Add(this.okButton);
+
+            this.Controls.Add(this.volumeList);
+            this.Controls.Add(buttons);
+            this.AcceptButton = this.okButton;
+            this.CancelButton = this.cancelButton;
+            this.ClientSize = new System.Drawing.Size(320, 240);
+            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = Messages.text_ManageDrivesDialog_btnAddVolume;
+            this.Load += this.OnDialogLoad;
+
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Lists the ready local volumes without a storage place, by root folder and label.
+        /// </summary>
+        private void OnDialogLoad(object sender, EventArgs e)
+        {
+            this.volumeList.Items.Clear();
+            foreach (Drive drive in DriveList.ahx().Where(drive => drive.aij() && AppContext.backupManager.FindResourceForPath(drive.aib) == null))
+            {
+                this.volumeList.Items.Add(new VolumeItem(drive));
+            }
+
+            if (this.volumeList.Items.Count > 0)
+            {
+                this.volumeList.SelectedIndex = 0;
+            }
+        }
+
+        private void OnOkClick(object sender, EventArgs e)
+        {
+            VolumeItem item = this.volumeList.SelectedItem as VolumeItem;
+            if (item == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+
+            this.AddedVolume = AppContext.backupManager.GetOrCreateResource(item.Drive.aib, true);
+            if (this.AddedVolume == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+
+            AppContext.SaveSystemReport();
+            this.DialogResult = DialogResult.OK;
+            this.Close();
+        }
+
+        private class VolumeItem
+        {
+            internal readonly Drive Drive;
+
+            internal VolumeItem(Drive drive)
+            {
+                this.Drive = drive;
+            }
+
+            public override string ToString()
+            {
+                return string.IsNullOrEmpty(this.Drive.aid) ? this.Drive.aib : this.Drive.aib + " " + this.Drive.aid;
+            }
+        }
+    }
+}

@@ -1,0 +1,1270 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using ArchiveStorage;
+using Scheduling;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// A backup set: what to back up, where to, how and when, and the archives made so far.
+    /// </summary>
+    internal class BackupSet
+    {
+        internal enum ArchiveType
+        {
+            None,
+            Zip,
+            Folder,
+            Silo
+        }
+
+        internal enum ArchiveDirectoryFormat
+        {
+            Full,
+            Indexed
+        }
+
+        /// <summary>
+        /// Raised while a dialog about the set is open, so the scheduler leaves the set alone.
+        /// </summary>
+        internal class BusyFlag
+        {
+            private bool busy;
+
+            internal void Set(bool value)
+            {
+                busy = value;
+            }
+
+            internal bool IsSet()
+            {
+                return busy;
+            }
+        }
+
+        // Separator between the fields of the saved set; '|' cannot occur in a name or a path.
+        private const char FieldSeparator = '|';
+        private const string NameKey = "name";
+        private const string EnabledKey = "enabled";
+        private const string DestinationKey = "destination";
+        private const string PathKey = "path";
+        private const string ArchiveTypeKey = "archiveType";
+        private const string DirectoryFormatKey = "archiveDirectoryFormat";
+        private const string SimpleModeKey = "simpleMode";
+        private const string AllowMoveKey = "allowMove";
+        private const string WarnOnSizeKey = "warnOnSize";
+        private const string ShowLogKey = "showLog";
+        private const string SpaceLimitEnabledKey = "spaceLimitEnabled";
+        private const string SizeLimitKey = "sizeLimit";
+        private const string RetentionRuleKey = "retentionRule";
+        private const string ScheduleKey = "schedule";
+        private const string ItemKey = "item";
+        private const string FilterKey = "filter";
+
+        private readonly BackupManager manager;
+        private MountTarget destination;
+        // Name of the destination resource, as saved; used to bind the resource again.
+        private string destinationName = string.Empty;
+        private readonly List<BackupItem> items = new List<BackupItem>();
+        // Archives of the set, ordered by BaseName (oldest first).
+        private readonly List<BackupArchive> archives = new List<BackupArchive>();
+        // Indexes and catalogs held in memory, by archive BaseName.
+        private readonly Dictionary<string, ArchiveSource> indexes = new Dictionary<string, ArchiveSource>();
+        private readonly Dictionary<string, FileCatalog> catalogs = new Dictionary<string, FileCatalog>();
+        // Entries of the incremental base archive, by source path, for the unchanged test.
+        private Dictionary<string, Tuple<long, DateTime>> baseEntries;
+        private string baseEntriesName;
+        private bool posted;
+        private bool changed;
+        private string runBaseName = string.Empty;
+        private bool runIncremental;
+        private DateTime runScheduledTime = DateTime.MinValue;
+
+        internal string Name = string.Empty;
+        internal bool Enabled = true;
+        internal string RelativeStoragePath = string.Empty;
+        internal ArchiveType StorageType = ArchiveType.Folder;
+        internal ArchiveDirectoryFormat DirectoryFormat = ArchiveDirectoryFormat.Full;
+        internal List<TaskSchedule> Schedules = new List<TaskSchedule>();
+        internal ArchiveRetentionRule RetentionRule = new AllArchiveRetentionRule();
+        internal FileExcludeFilter ExcludeFilter = new FileExcludeFilter();
+        internal SpaceLimit SizeLimit = new SpaceLimit(1, SpaceLimit.SpaceUnit.GB);
+        internal bool SpaceLimitEnabled;
+        internal bool WarnOnSize;
+        internal bool ShowLog;
+        internal bool SimpleMode;
+        internal bool AllowMove;
+        internal bool SuppressMsgSuccess;
+        internal bool Silent;
+        internal bool ShouldCancel;
+        internal DateTime LastScheduledRun = DateTime.MinValue;
+        internal BackupRunOperation BackupOperation = BackupRunOperation.None;
+        internal readonly BusyFlag Busy = new BusyFlag();
+        // The archive being written by the running backup, or null.
+        internal BackupArchive CurrentArchive;
+
+        internal event EventHandler<ItemChangedArgs> OnStatusChanged;
+
+        internal BackupSet(BackupManager manager)
+        {
+            this.manager = manager;
+        }
+
+        /// <summary>
+        /// Reads the text written by cyk(). Unknown keys are skipped; a malformed value throws.
+        /// </summary>
+        internal BackupSet(string text, BackupManager manager)
+        {
+            this.manager = manager;
+            List<string> filterLines = new List<string>();
+            foreach (string field in text.Split(FieldSeparator))
+            {
+                if (KeyValueParser.fkp(field, out string key, out string value))
+                {
+                    value = KeyValueParser.fla(value);
+                    if (key == NameKey)
+                    {
+                        Name = value;
+                    }
+                    else if (key == EnabledKey)
+                    {
+                        Enabled = bool.Parse(value);
+                    }
+                    else if (key == DestinationKey)
+                    {
+                        destinationName = value;
+                    }
+                    else if (key == PathKey)
+                    {
+                        RelativeStoragePath = value;
+                    }
+                    else if (key == ArchiveTypeKey)
+                    {
+                        StorageType = KeyValueParser.fkz<ArchiveType>(value);
+                    }
+                    else if (key == DirectoryFormatKey)
+                    {
+                        DirectoryFormat = KeyValueParser.fkz<ArchiveDirectoryFormat>(value);
+                    }
+                    else if (key == SimpleModeKey)
+                    {
+                        SimpleMode = bool.Parse(value);
+                    }
+                    else if (key == AllowMoveKey)
+                    {
+                        AllowMove = bool.Parse(value);
+                    }
+                    else if (key == WarnOnSizeKey)
+                    {
+                        WarnOnSize = bool.Parse(value);
+                    }
+                    else if (key == ShowLogKey)
+                    {
+                        ShowLog = bool.Parse(value);
+                    }
+                    else if (key == SpaceLimitEnabledKey)
+                    {
+                        SpaceLimitEnabled = bool.Parse(value);
+                    }
+                    else if (key == SizeLimitKey)
+                    {
+                        SizeLimit = new SpaceLimit(value);
+                    }
+                    else if (key == RetentionRuleKey)
+                    {
+                        // An unknown rule keeps the default rule.
+                        RetentionRule = ArchiveRetentionRule.Parse(value) ?? RetentionRule;
+                    }
+                    else if (key == ScheduleKey)
+                    {
+                        Schedules.Add(new TaskSchedule(value));
+                    }
+                    else if (key == ItemKey)
+                    {
+                        items.Add(new BackupItem(value));
+                    }
+                    else if (key == FilterKey)
+                    {
+                        filterLines.Add(value);
+                    }
+                }
+            }
+            if (filterLines.Count > 0)
+            {
+                ExcludeFilter = new FileExcludeFilter(filterLines.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// The set as one line of the session file: key/value fields, lists as repeated keys.
+        /// </summary>
+        internal string cyk()
+        {
+            List<string> fields = new List<string>
+            {
+                KeyValueParser.fkw(NameKey, KeyValueParser.flc(Name)),
+                KeyValueParser.fkw(EnabledKey, Enabled.ToString()),
+                KeyValueParser.fkw(DestinationKey, KeyValueParser.flc(cvd)),
+                KeyValueParser.fkw(PathKey, KeyValueParser.flc(RelativeStoragePath)),
+                KeyValueParser.fkw(ArchiveTypeKey, StorageType.ToString()),
+                KeyValueParser.fkw(DirectoryFormatKey, DirectoryFormat.ToString()),
+                KeyValueParser.fkw(SimpleModeKey, SimpleMode.ToString()),
+                KeyValueParser.fkw(AllowMoveKey, AllowMove.ToString()),
+                KeyValueParser.fkw(WarnOnSizeKey, WarnOnSize.ToString()),
+                KeyValueParser.fkw(ShowLogKey, ShowLog.ToString()),
+                KeyValueParser.fkw(SpaceLimitEnabledKey, SpaceLimitEnabled.ToString()),
+                KeyValueParser.fkw(SizeLimitKey, KeyValueParser.flc(SizeLimit.Serialize())),
+                KeyValueParser.fkw(RetentionRuleKey, KeyValueParser.flc(RetentionRule.Serialize()))
+            };
+            foreach (TaskSchedule schedule in Schedules)
+            {
+                fields.Add(KeyValueParser.fkw(ScheduleKey, KeyValueParser.flc(schedule.Serialize())));
+            }
+            lock (items)
+            {
+                foreach (BackupItem item in items)
+                {
+                    fields.Add(KeyValueParser.fkw(ItemKey, KeyValueParser.flc(item.Serialize())));
+                }
+            }
+            foreach (string line in ExcludeFilter.ToConfigLines())
+            {
+                fields.Add(KeyValueParser.fkw(FilterKey, KeyValueParser.flc(line)));
+            }
+            return string.Join(FieldSeparator.ToString(), fields);
+        }
+
+        /// <summary>
+        /// A copy of the set under a name no other set has; archives are not copied.
+        /// </summary>
+        internal BackupSet cxj()
+        {
+            BackupSet copy = new BackupSet(cyk(), manager);
+            copy.Name = manager.MakeUniqueName(this);
+            return copy;
+        }
+
+        #region Names
+
+        internal string cvb
+        {
+            get { return Name; }
+            set { Name = value; }
+        }
+
+        internal string id
+        {
+            get { return Name; }
+        }
+
+        internal string BackupSetName
+        {
+            get { return Name; }
+        }
+
+        internal string SetName
+        {
+            get { return Name; }
+        }
+
+        internal string DisplayName
+        {
+            get { return Name; }
+        }
+
+        internal string cvc
+        {
+            get { return RelativeStoragePath; }
+            set { RelativeStoragePath = value; }
+        }
+
+        internal ArchiveType cvj
+        {
+            get { return StorageType; }
+        }
+
+        internal ArchiveType type
+        {
+            get { return StorageType; }
+        }
+
+        internal ArchiveDirectoryFormat cvk
+        {
+            get { return DirectoryFormat; }
+        }
+
+        internal bool cwb
+        {
+            get { return ShouldCancel; }
+        }
+
+        internal bool isCancelled
+        {
+            get { return ShouldCancel; }
+        }
+
+        #endregion
+
+        #region Items
+
+        internal List<BackupItem> cvh
+        {
+            get { return items; }
+        }
+
+        internal List<BackupItem> Sources
+        {
+            get { return items; }
+        }
+
+        /// <summary>
+        /// The files to back up: file items that exist, and the files below folder items, less
+        /// what the exclude filter leaves out. Reparse points are not followed.
+        /// </summary>
+        internal List<string> cya()
+        {
+            List<string> files = new List<string>();
+            HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (BackupItem item in ListCopier<BackupItem>.CopyListLocked(items))
+            {
+                if (item.cus() == BackupItemType.File)
+                {
+                    if (File.Exists(item.cup()))
+                    {
+                        AddFile(files, seen, new FileInfo(item.cup()));
+                    }
+                }
+                else if (item.cus() == BackupItemType.Directory && Directory.Exists(item.cup()))
+                {
+                    AddFolder(files, seen, item.cup(), item.cut());
+                }
+            }
+            return files;
+        }
+
+        private void AddFolder(List<string> files, HashSet<string> seen, string folder, bool subfolders)
+        {
+            if (ExcludeFilter.bge(folder))
+            {
+                return;
+            }
+            DirectoryInfo info = new DirectoryInfo(folder);
+            foreach (FileInfo file in info.GetFiles())
+            {
+                AddFile(files, seen, file);
+            }
+            if (subfolders)
+            {
+                foreach (DirectoryInfo sub in info.GetDirectories())
+                {
+                    if ((sub.Attributes & FileAttributes.ReparsePoint) == 0)
+                    {
+                        AddFolder(files, seen, sub.FullName, true);
+                    }
+                }
+            }
+        }
+
+        private void AddFile(List<string> files, HashSet<string> seen, FileInfo file)
+        {
+            PathRules rules = ExcludeFilter.bgf(file);
+            if (rules != null && rules.bdo && seen.Add(file.FullName))
+            {
+                files.Add(file.FullName);
+            }
+        }
+
+        /// <summary>
+        /// Shows the label when an item of the set no longer exists.
+        /// </summary>
+        internal void ItemsMissingStatus(Label label)
+        {
+            label.Visible = ListCopier<BackupItem>.CopyListLocked(items).Exists(item => !item.cuw());
+        }
+
+        #endregion
+
+        #region Destination
+
+        /// <summary>
+        /// The name of the destination resource.
+        /// </summary>
+        internal string cvd
+        {
+            get { return destination != null ? destination.bsl() : destinationName; }
+        }
+
+        /// <summary>
+        /// Binds the set to its destination resource (null unbinds it).
+        /// </summary>
+        internal void cwy(MountTarget target)
+        {
+            destination = target;
+            if (target != null)
+            {
+                destinationName = target.bsl();
+            }
+        }
+
+        internal bool cwy()
+        {
+            return destination != null;
+        }
+
+        internal MountTarget cwz()
+        {
+            return destination;
+        }
+
+        /// <summary>
+        /// Drops the resource binding; the saved name stays so the set can be bound again.
+        /// </summary>
+        internal void cxe()
+        {
+            destination = null;
+        }
+
+        internal void SetMountTarget(MountTarget target)
+        {
+            cwy(target);
+        }
+
+        internal MountTarget GetMountTarget()
+        {
+            return destination;
+        }
+
+        internal MountTarget GetDestination()
+        {
+            return destination;
+        }
+
+        internal bool HasDestination()
+        {
+            return destination != null;
+        }
+
+        /// <summary>
+        /// When true, a set whose resource is missing is looked for on every drive.
+        /// </summary>
+        internal bool cxh()
+        {
+            return AllowMove;
+        }
+
+        /// <summary>
+        /// The destination folder, without the set's own folder.
+        /// </summary>
+        internal string GetTargetPath()
+        {
+            return destination != null ? Path.Combine(destination.GetPath(), RelativeStoragePath) : RelativeStoragePath;
+        }
+
+        /// <summary>
+        /// The set's archives folder: resource root, relative path, set name.
+        /// </summary>
+        internal string cyl()
+        {
+            return Path.Combine(GetTargetPath(), Name);
+        }
+
+        internal string getWorkingDirectory()
+        {
+            return cyl();
+        }
+
+        internal string GetArchivePath()
+        {
+            return cyl();
+        }
+
+        internal string ArchivesFolder()
+        {
+            return cyl();
+        }
+
+        internal string GetArchiveDirectory()
+        {
+            return cyl();
+        }
+
+        internal string LocationFolder
+        {
+            get { return cyl(); }
+        }
+
+        internal string GetLocationText()
+        {
+            return cyl();
+        }
+
+        internal string GetStoragePathText()
+        {
+            return cyl();
+        }
+
+        internal string FriendlyArchivesFolderPath()
+        {
+            return cyl();
+        }
+
+        internal string getStorageInfo()
+        {
+            return cyl();
+        }
+
+        internal string getNetworkAddress()
+        {
+            return GetTargetPath();
+        }
+
+        internal MountTarget getStatMostRelevantResType()
+        {
+            return destination;
+        }
+
+        /// <summary>
+        /// The local folder of the set's archive records (summary, index, catalog, metadata).
+        /// </summary>
+        internal string cyp()
+        {
+            return GetTempDirectory();
+        }
+
+        internal string GetTempDirectory()
+        {
+            return Path.Combine(AppContext.ArchiveFolder(), Name);
+        }
+
+        /// <summary>
+        /// True when the destination resource can be reached.
+        /// </summary>
+        internal bool GetAccess()
+        {
+            return destination != null && ControlHelper.fhe(destination.GetPath(), 1000);
+        }
+
+        /// <summary>
+        /// Throws when the destination cannot be reached.
+        /// </summary>
+        internal void CheckAccess()
+        {
+            if (!GetAccess())
+            {
+                throw new ApplicationException(GetLocationText());
+            }
+        }
+
+        internal void cxz()
+        {
+            CheckAccess();
+        }
+
+        /// <summary>
+        /// True when the archives folder can be reached.
+        /// </summary>
+        internal bool cxi()
+        {
+            return GetAccess() && ControlHelper.fhe(cyl(), 1000);
+        }
+
+        internal bool IsArchiveHere()
+        {
+            return cxi();
+        }
+
+        internal void AssertArchivesCanBeRead()
+        {
+            if (!cxi())
+            {
+                throw new ApplicationException(cyl());
+            }
+        }
+
+        internal bool StorageExists()
+        {
+            return Directory.Exists(cyl());
+        }
+
+        internal bool ContainsData()
+        {
+            return StorageExists() && Directory.EnumerateFileSystemEntries(cyl()).Any();
+        }
+
+        internal bool IsReady()
+        {
+            return GetAccess();
+        }
+
+        internal string GetNotReadyReason()
+        {
+            return Messages.ScheduledBackupPrefix() + Name + Messages.LocationUnavailableText() + GetLocationText() + Messages.LocationUnavailableSuffix();
+        }
+
+        /// <summary>
+        /// Shows the label when the archives folder does not exist yet.
+        /// </summary>
+        internal void UpdateWarningLabel(Label label)
+        {
+            label.Visible = !StorageExists();
+        }
+
+        internal void SetChanged(bool value)
+        {
+            changed = value;
+        }
+
+        /// <summary>
+        /// Throws when an archive of the set has lost its record.
+        /// </summary>
+        internal void ValidateDescription()
+        {
+            foreach (BackupArchive archive in cxw())
+            {
+                if (!File.Exists(archive.MetadataPath()))
+                {
+                    throw new ApplicationException(archive.MetadataPath());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the records of a changed set again.
+        /// </summary>
+        internal void SaveDescription()
+        {
+            if (changed)
+            {
+                Directory.CreateDirectory(cyp());
+                foreach (BackupArchive archive in cxw())
+                {
+                    archive.WriteSummary();
+                }
+                changed = false;
+            }
+        }
+
+        #endregion
+
+        #region Archives
+
+        internal List<BackupArchive> cxw()
+        {
+            return ListCopier<BackupArchive>.CopyListLocked(archives);
+        }
+
+        /// <summary>
+        /// Loads the set's archives from the records in its record folder.
+        /// </summary>
+        internal void cxs()
+        {
+            List<BackupArchive> found = new List<BackupArchive>();
+            string folder = cyp();
+            if (Directory.Exists(folder))
+            {
+                string suffix = Messages.hms();
+                foreach (string path in Directory.GetFiles(folder, "*" + suffix))
+                {
+                    string fileName = Path.GetFileName(path);
+                    BackupArchive archive = App.Archiving.BackupArchive.OpenArchive(this, fileName.Substring(0, fileName.Length - suffix.Length));
+                    if (archive != null)
+                    {
+                        found.Add(archive);
+                    }
+                }
+            }
+            lock (archives)
+            {
+                archives.Clear();
+                archives.AddRange(found.OrderBy(archive => archive.BaseName));
+            }
+        }
+
+        /// <summary>
+        /// The distinct archive names (one per container), oldest first.
+        /// </summary>
+        internal List<string> cyv()
+        {
+            return cxw().Select(archive => archive.ArchiveName).Distinct().ToList();
+        }
+
+        internal List<string> GetArchiveNames()
+        {
+            return cyv();
+        }
+
+        internal List<string> GetBackupIds()
+        {
+            return cyv();
+        }
+
+        internal int BackupPathsCount()
+        {
+            return cyv().Count;
+        }
+
+        /// <summary>
+        /// The name of the newest archive: the base of the next incremental run, or empty.
+        /// </summary>
+        internal string cxt()
+        {
+            List<BackupArchive> list = cxw();
+            return list.Count > 0 ? list[list.Count - 1].ArchiveName : string.Empty;
+        }
+
+        internal string GetLatestBackupId()
+        {
+            return cxt();
+        }
+
+        /// <summary>
+        /// The runs (base names) stored in the named archive; incremental runs only when asked.
+        /// </summary>
+        internal List<string> GetBackupDateTimeStamps(string archiveName, bool includeIncremental)
+        {
+            return cxw().Where(archive => archive.ArchiveName == archiveName && (includeIncremental || !archive.IsIncremental)).Select(archive => archive.BaseName).ToList();
+        }
+
+        internal int CountArchives(string archiveName)
+        {
+            return cxw().Count(archive => archive.ArchiveName == archiveName);
+        }
+
+        /// <summary>
+        /// The archive of that name, its full run first.
+        /// </summary>
+        internal BackupArchive cxe(string archiveName)
+        {
+            List<BackupArchive> list = cxw().Where(archive => archive.ArchiveName == archiveName).ToList();
+            return list.Find(archive => !archive.IsIncremental) ?? list.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// True while the named archive is being written, so its size is not final.
+        /// </summary>
+        internal bool cxd(string archiveName)
+        {
+            BackupArchive current = CurrentArchive;
+            return current != null && current.ArchiveName == archiveName;
+        }
+
+        /// <summary>
+        /// True while a backup or cleanup of the set runs.
+        /// </summary>
+        internal bool cxc()
+        {
+            return IsRunning() && BackupOperation != BackupRunOperation.None;
+        }
+
+        internal bool HasCurrentArchive()
+        {
+            return CurrentArchive != null;
+        }
+
+        /// <summary>
+        /// In use: the newest archive (base of incremental runs) and the one being written.
+        /// </summary>
+        internal bool cwz(string archiveName)
+        {
+            return archiveName == cxt() || cxd(archiveName);
+        }
+
+        internal bool ArchiveIsInUse(string archiveName)
+        {
+            return cwz(archiveName);
+        }
+
+        /// <summary>
+        /// The age rank of an archive name: 0 for the newest.
+        /// </summary>
+        internal int cxa(string archiveName)
+        {
+            List<string> names = cyv();
+            return names.Count - 1 - names.IndexOf(archiveName);
+        }
+
+        /// <summary>
+        /// The space in MB taken by this archive and all newer ones, to compare with the set's
+        /// space limit.
+        /// </summary>
+        internal long GetArchiveSpace(string archiveName)
+        {
+            int rank = cxa(archiveName);
+            long bytes = 0L;
+            foreach (BackupArchive archive in cxw())
+            {
+                if (cxa(archive.ArchiveName) <= rank)
+                {
+                    bytes += archive.EnsureArchiveSpace();
+                }
+            }
+            return bytes / (1024L * 1024L);
+        }
+
+        internal object getTotalSize()
+        {
+            long bytes = 0L;
+            foreach (BackupArchive archive in cxw())
+            {
+                bytes += archive.EnsureArchiveSpace();
+            }
+            return bytes;
+        }
+
+        private BackupArchive LatestArchive()
+        {
+            List<BackupArchive> list = cxw();
+            return list.Count > 0 ? list[list.Count - 1] : null;
+        }
+
+        internal string GetLastRunDate()
+        {
+            BackupArchive latest = LatestArchive();
+            return latest != null ? latest.BaseName : string.Empty;
+        }
+
+        internal int getStatMatchCount()
+        {
+            BackupArchive latest = LatestArchive();
+            return latest != null ? (int)latest.FileCount : -1;
+        }
+
+        internal int getStatErrCount()
+        {
+            BackupArchive latest = LatestArchive();
+            return latest != null ? latest.items.Count : -1;
+        }
+
+        internal bool isValidHash()
+        {
+            BackupArchive latest = LatestArchive();
+            return latest == null || latest.IsComplete();
+        }
+
+        internal object getHashText()
+        {
+            BackupArchive latest = LatestArchive();
+            return latest != null ? latest.Description() : string.Empty;
+        }
+
+        internal void showVerifyDetails()
+        {
+            MainForm.Instance.ShowBackupDetails(this);
+        }
+
+        /// <summary>
+        /// The number of entries of a run, to restore them all.
+        /// </summary>
+        internal int DoJournalExtractAll(BackupArchive run)
+        {
+            return (int)run.GetIndex().csk();
+        }
+
+        /// <summary>
+        /// Registers an archive file found in the archives folder (a zip, a silo, or a folder
+        /// without extension) as an archive of the set, and returns its number of files.
+        /// </summary>
+        internal int BackupArchive(string fileName)
+        {
+            string name = Path.GetFileNameWithoutExtension(fileName);
+            string extension = Path.GetExtension(fileName);
+            BackupArchive archive;
+            if (extension == Messages.grz())
+            {
+                archive = new ZipBackupTask(name, name, false, this);
+            }
+            else if (extension == Messages.gsa())
+            {
+                archive = new SiloArchive(name, name, false, this);
+            }
+            else
+            {
+                archive = new FolderArchive(name, name, false, this);
+            }
+            archive.DirectoryFormat = DirectoryFormat;
+            archive.OnLoaded();
+            archive.FileCount = archive.Index.csk();
+            archive.TotalFileSize = archive.Index.csl();
+            archive.ExpectedSize = archive.TotalFileSize;
+            Register(archive);
+            return (int)archive.FileCount;
+        }
+
+        /// <summary>
+        /// Writes the records of a finished archive and adds it to the set.
+        /// </summary>
+        private void Register(BackupArchive archive)
+        {
+            Directory.CreateDirectory(cyp());
+            archive.EnsureCatalog();
+            archive.SaveIndex();
+            archive.SaveCatalog(archive.Catalog);
+            archive.SaveMetadata();
+            lock (archives)
+            {
+                archives.Add(archive);
+                archives.Sort((first, second) => string.CompareOrdinal(first.BaseName, second.BaseName));
+            }
+            cwy(archive.BaseName, archive.Index);
+            cwy(archive.BaseName, archive.Catalog);
+        }
+
+        /// <summary>
+        /// True when the file is in the named archive with the same size and write time.
+        /// </summary>
+        internal bool cwy(string archiveName, string file)
+        {
+            if (baseEntries == null || baseEntriesName != archiveName)
+            {
+                Dictionary<string, Tuple<long, DateTime>> entries = new Dictionary<string, Tuple<long, DateTime>>(StringComparer.OrdinalIgnoreCase);
+                foreach (BackupArchive archive in cxw())
+                {
+                    if (archive.ArchiveName == archiveName)
+                    {
+                        ArchiveSource index = archive.GetIndex();
+                        int count = (int)index.csk();
+                        for (int i = 0; i < count; i++)
+                        {
+                            var entry = index.csg(i);
+                            entries[entry.crj()] = Tuple.Create((long)entry.crd, (DateTime)entry.crf);
+                        }
+                    }
+                }
+                baseEntries = entries;
+                baseEntriesName = archiveName;
+            }
+            if (!baseEntries.TryGetValue(file, out Tuple<long, DateTime> stored))
+            {
+                return false;
+            }
+            FileInfo info = new FileInfo(file);
+            return stored.Item1 == info.Length && stored.Item2 == info.LastWriteTime;
+        }
+
+        #endregion
+
+        #region Indexes and catalogs in memory
+
+        internal ArchiveSource cwy(BackupArchive archive)
+        {
+            lock (indexes)
+            {
+                indexes.TryGetValue(archive.BaseName, out ArchiveSource index);
+                return index;
+            }
+        }
+
+        internal void cwy(string baseName, ArchiveSource index)
+        {
+            lock (indexes)
+            {
+                indexes[baseName] = index;
+            }
+        }
+
+        internal bool cwz(BackupArchive archive)
+        {
+            lock (indexes)
+            {
+                return indexes.ContainsKey(archive.BaseName);
+            }
+        }
+
+        internal void cxa(BackupArchive archive)
+        {
+            lock (indexes)
+            {
+                indexes.Remove(archive.BaseName);
+            }
+        }
+
+        internal void cxk()
+        {
+            lock (indexes)
+            {
+                indexes.Clear();
+            }
+        }
+
+        internal List<BackupArchive> cxl()
+        {
+            return cxw().FindAll(archive => cwz(archive));
+        }
+
+        internal long cxm()
+        {
+            return cxl().Sum(archive => archive.ManifestStamp);
+        }
+
+        internal FileCatalog cxb(BackupArchive archive)
+        {
+            lock (catalogs)
+            {
+                catalogs.TryGetValue(archive.BaseName, out FileCatalog catalog);
+                return catalog;
+            }
+        }
+
+        internal void cwy(string baseName, FileCatalog catalog)
+        {
+            lock (catalogs)
+            {
+                catalogs[baseName] = catalog;
+            }
+        }
+
+        internal void cwy(BackupArchive archive, FileCatalog catalog)
+        {
+            cwy(archive.BaseName, catalog);
+        }
+
+        internal bool cxc(BackupArchive archive)
+        {
+            lock (catalogs)
+            {
+                return catalogs.ContainsKey(archive.BaseName);
+            }
+        }
+
+        internal void cxd(BackupArchive archive)
+        {
+            lock (catalogs)
+            {
+                catalogs.Remove(archive.BaseName);
+            }
+        }
+
+        internal void cxq()
+        {
+            lock (catalogs)
+            {
+                catalogs.Clear();
+            }
+        }
+
+        internal List<BackupArchive> cxp()
+        {
+            return cxw().FindAll(archive => cxc(archive));
+        }
+
+        internal long cxo()
+        {
+            return cxp().Sum(archive => archive.CatalogStamp);
+        }
+
+        #endregion
+
+        #region Runs
+
+        internal void SetPost(bool value)
+        {
+            posted = value;
+        }
+
+        /// <summary>
+        /// True from the moment the set is queued until its run ends.
+        /// </summary>
+        internal bool IsRunning()
+        {
+            return posted;
+        }
+
+        internal void ShowBusyWarning(Label label)
+        {
+            label.Visible = IsRunning();
+        }
+
+        /// <summary>
+        /// Notes the base name (a file timestamp), the mode and the scheduled time of the next run.
+        /// </summary>
+        internal void PrepareRun(string baseName, bool incremental, DateTime scheduledTime)
+        {
+            runBaseName = baseName;
+            runIncremental = incremental;
+            runScheduledTime = scheduledTime;
+        }
+
+        internal void StampTimeStart(string baseName, bool incremental, DateTime scheduledTime)
+        {
+            PrepareRun(baseName, incremental, scheduledTime);
+        }
+
+        /// <summary>
+        /// Runs the prepared backup into a new archive of the set's kind; a run that succeeds is
+        /// recorded and added to the set.
+        /// </summary>
+        internal void BackupVolCom()
+        {
+            try
+            {
+                string baseName = string.IsNullOrEmpty(runBaseName) ? DateTime.Now.ToString(Messages.gsf()) : runBaseName;
+                BackupArchive archive;
+                if (StorageType == ArchiveType.Zip)
+                {
+                    archive = new ZipBackupTask(baseName, runIncremental, runScheduledTime, this);
+                }
+                else if (StorageType == ArchiveType.Silo)
+                {
+                    archive = new SiloArchive(baseName, runIncremental, runScheduledTime, this);
+                }
+                else
+                {
+                    archive = new FolderArchive(baseName, runIncremental, runScheduledTime, this);
+                }
+                baseEntries = null;
+                CurrentArchive = archive;
+                RaiseStatusChanged(archive.Description());
+                DateTime started = DateTime.Now;
+                bool success = archive.TryGetProgress(out int count);
+                archive.ElapsedTime = DateTime.Now - started;
+                archive.RunTimestamp = started;
+                archive.IsInitialized = false;
+                if (success && !ShouldCancel)
+                {
+                    archive.ExpectedSize = archive.TotalFileSize;
+                    Register(archive);
+                }
+                else
+                {
+                    archive.IsPending = true;
+                }
+            }
+            finally
+            {
+                CurrentArchive = null;
+                runBaseName = string.Empty;
+                runScheduledTime = DateTime.MinValue;
+                baseEntries = null;
+                SetPost(false);
+                RaiseStatusChanged(string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Deletes, with all their runs, the archives the retention rule does not keep, newest
+        /// first.
+        /// </summary>
+        internal void CleanupVolCom()
+        {
+            try
+            {
+                List<string> names = cyv();
+                names.Reverse();
+                foreach (string name in names)
+                {
+                    if (ShouldCancel)
+                    {
+                        break;
+                    }
+                    if (!RetentionRule.IsRetained(this, name))
+                    {
+                        DeleteArchive(name);
+                    }
+                }
+            }
+            finally
+            {
+                SetPost(false);
+            }
+        }
+
+        private void DeleteArchive(string archiveName)
+        {
+            // Incremental runs go before the full run, whose deletion removes the container.
+            foreach (BackupArchive archive in cxw().Where(archive => archive.ArchiveName == archiveName).OrderByDescending(archive => archive.BaseName))
+            {
+                if (archive.DeleteArchiveFiles())
+                {
+                    lock (archives)
+                    {
+                        archives.Remove(archive);
+                    }
+                    cxa(archive);
+                    cxd(archive);
+                }
+            }
+        }
+
+        private void RaiseStatusChanged(string message)
+        {
+            OnStatusChanged?.Invoke(this, new ItemChangedArgs(message));
+        }
+
+        #endregion
+
+        #region Schedules
+
+        /// <summary>
+        /// Drops one-time schedules whose time has passed.
+        /// </summary>
+        internal void UpdateStatus(DateTime time)
+        {
+            Schedules.RemoveAll(schedule => schedule.IsOneTimeExpired(time));
+        }
+
+        internal bool CanRunScheduled()
+        {
+            return Enabled && !IsRunning() && !Busy.IsSet();
+        }
+
+        internal DateTime calcNextReviewDate(DateTime time)
+        {
+            return Enabled ? TaskSchedule.GetEarliestNextRun(Schedules, time) : DateTime.MaxValue;
+        }
+
+        /// <summary>
+        /// The first day of the first enabled weekly schedule, or empty.
+        /// </summary>
+        internal string GetFirstWeekDayPicked()
+        {
+            foreach (TaskSchedule schedule in Schedules)
+            {
+                WeeklyRecurrence weekly;
+                if (schedule.Enabled && (weekly = schedule.Frequency as WeeklyRecurrence) != null && weekly.DaysOfWeek.Count > 0)
+                {
+                    return weekly.DaysOfWeek[0].ToString();
+                }
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The scheduled runs from now until the end of the span.
+        /// </summary>
+        internal IEnumerable<BackupRecord> GetRecords(TimeSpan span)
+        {
+            List<BackupRecord> records = new List<BackupRecord>();
+            if (!Enabled)
+            {
+                return records;
+            }
+            DateTime now = DateTime.Now;
+            DateTime end = now.Add(span);
+            foreach (TaskSchedule schedule in Schedules)
+            {
+                if (schedule.Enabled)
+                {
+                    DateTime run = schedule.GetNextRunTime(now);
+                    while (run < end)
+                    {
+                        records.Add(new BackupRecord(this, schedule, run));
+                        run = schedule.GetNextRunTime(run);
+                    }
+                }
+            }
+            return records;
+        }
+
+        internal int CountRecords(int days)
+        {
+            return GetRecords(TimeSpan.FromDays(days)).Count();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using App.Archiving;
+using Scheduling;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Base of the explorer's file grids: checking, the current file, counts and the text export
+    /// that the tree, flat and search grids each answer from their own row lists.
+    /// </summary>
+    public abstract class ExplorerFilesSelectionGridView : BetterGridView
+    {
+        private const char ExportSeparator = '\t';
+
+        // Column indexes and row lists of the flat grid.
+        internal int columnChecked;
+        internal int columnModified;
+        internal int columnName;
+        internal int columnContainer;
+        internal int columnPath;
+        internal int columnSize;
+        internal int columnDate;
+        internal int columnBestAction;
+        internal List<BackupArchive> filteredContainers;
+        internal List<int> filteredFileIndexes;
+        internal Dictionary<int, int> filteredFileRows;
+        internal HashSet<int> checkedFilteredFileIndexes;
+
+        // Column indexes and row lists of the search grid.
+        internal int columnIndexSelection;
+        internal int columnIndexOrder;
+        internal int columnIndexAccessDate;
+        internal int columnIndexCreationDate;
+        internal int columnIndexFileFolder;
+        internal int columnIndexFileSize;
+        internal int columnIndexCloudFile;
+        internal int defaultColumnIndexSort;
+        internal ExplorerSearch groupOfSearchResults;
+        internal Dictionary<int, int> groupIndexToSearchResultRowIndex;
+        internal HashSet<int> groupColumnSelectableRows;
+        internal ExplorerFileColumns selectionColumns;
+        internal bool needToShowFileExtension;
+
+        /// <summary>
+        /// Set once the columns are built.
+        /// </summary>
+        internal bool initialized;
+        internal bool activated;
+
+        /// <summary>
+        /// While set, check column value changes made by the code are not taken as user clicks.
+        /// </summary>
+        internal bool ignoreEvents;
+        internal bool isCleaningUp;
+
+        internal abstract int GetRowCount();
+
+        internal abstract int GetCheckedCount();
+
+        /// <summary>
+        /// True when the grid holds something to act on: checked rows while the check column is
+        /// shown, otherwise selected rows.
+        /// </summary>
+        internal abstract bool HasSelection();
+
+        internal abstract bool IsCheckColumnVisible();
+
+        internal abstract void SetAllChecked(bool isChecked);
+
+        /// <summary>
+        /// The checked files in the order the rows are shown.
+        /// </summary>
+        internal abstract List<FileEntry> GetCheckedFiles();
+
+        internal abstract FileEntry GetCurrentFile();
+
+        /// <summary>
+        /// Makes the row of the file current; a file that is not listed changes nothing.
+        /// </summary>
+        internal abstract void SelectFile(FileEntry file);
+
+        /// <summary>
+        /// Writes a header line and then one line per row in display order. Column widths, when
+        /// given, are in characters and indexed by column.
+        /// </summary>
+        internal abstract void ExportRowsTo(StreamWriter writer, int[] columnWidths = null);
+
+        internal Color colFore
+        {
+            get { return this.ddd; }
+        }
+
+        internal int AddCheckBoxColumn(string header, int width, string toolTipText, bool editable)
+        {
+            return this.AddColumn(header, width, toolTipText, editable);
+        }
+
+        internal void ToggleRowHeaders(bool enable)
+        {
+            this.EnableColumnSorting(enable);
+        }
+
+        internal bool IsDragDropVisible()
+        {
+            return this.IsToolTipVisible();
+        }
+
+        internal void HideDragDrop()
+        {
+            this.RefreshEntriesTooltips();
+        }
+
+        /// <summary>
+        /// The number of rows that hold a selected cell.
+        /// </summary>
+        internal int SelectedRowCount()
+        {
+            return this.SelectedCells.Cast<DataGridViewCell>().Select(cell => cell.RowIndex).Distinct().Count();
+        }
+
+        internal int xv()
+        {
+            return this.SelectedRowCount();
+        }
+
+        internal int CheckedRowCount()
+        {
+            return this.GetCheckedCount();
+        }
+
+        internal int xy()
+        {
+            return this.CheckedRowCount();
+        }
+
+        internal bool vz()
+        {
+            return this.IsCheckColumnVisible();
+        }
+
+        /// <summary>
+        /// A column is exported unless it shows images, or it is the check column while hidden.
+        /// </summary>
+        private bool IsExportedColumn(DataGridViewColumn column)
+        {
+            if (column is DataGridViewImageColumn)
+            {
+                return false;
+            }
+
+            return column.Visible || !(column is DataGridViewCheckBoxColumn);
+        }
+
+        internal void ExportColumnHeaders(StreamWriter writer, int[] columnWidths)
+        {
+            List<DataGridViewColumn> columns = this.Columns.Cast<DataGridViewColumn>().Where(this.IsExportedColumn).OrderBy(column => column.DisplayIndex).ToList();
+            StringBuilder line = new StringBuilder(1024);
+            for (int i = 0; i < columns.Count; i++)
+            {
+                this.AppendColumnValue(line, columns[i].Index, columns[i].HeaderText, columnWidths, i < columns.Count - 1);
+            }
+
+            writer.WriteLine(line.ToString());
+        }
+
+        /// <summary>
+        /// Appends one value, padded to the column's width when widths are given, and the
+        /// separator unless it is the line's last value.
+        /// </summary>
+        internal void AppendColumnValue(StringBuilder line, int column, string value, int[] columnWidths, bool addSeparator = true)
+        {
+            string text = value ?? string.Empty;
+            if (columnWidths != null && column >= 0 && column < columnWidths.Length)
+            {
+                text = text.PadRight(columnWidths[column]);
+            }
+
+            line.Append(text);
+            if (addSeparator)
+            {
+                line.Append(ExportSeparator);
+            }
+        }
+    }
+}

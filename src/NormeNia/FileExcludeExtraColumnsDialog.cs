@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Scheduling;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Picks the extra columns of the exclude preview. Columns holds the chosen columns; it is
+    /// replaced by the checked ones only when the dialog closes with OK.
+    /// </summary>
+    internal class FileExcludeExtraColumnsDialog : BaseForm
+    {
+        private readonly FileExcludeExtraColumnsControl columnsControl;
+        private readonly Button okButton;
+        private readonly Button cancelButton;
+
+        internal List<PathRules.ColumnDefinition> Columns = new List<PathRules.ColumnDefinition>();
+
+        /// <summary>
+        /// The column variables offered, as in the search's extra columns dialog.
+        /// </summary>
+        private readonly string[] columnVariableNames = new string[]
+        {
+            a.Messages.kcw(),
+            a.Messages.kcx(),
+            a.Messages.kcu(),
+            a.Messages.kcv(),
+            a.Messages.jtg(),
+            a.Messages.jtj(),
+            a.Messages.jxa()
+        };
+
+        public FileExcludeExtraColumnsDialog()
+        {
+            this.columnsControl = new FileExcludeExtraColumnsControl();
+            this.okButton = new Button();
+            this.cancelButton = new Button();
+            FlowLayoutPanel buttons = new FlowLayoutPanel();
+
+            this.SuspendLayout();
+
+            this.columnsControl.Dock = DockStyle.Fill;
+
+            this.okButton.Text = Messages.ok;
+            this.okButton.DialogResult = DialogResult.OK;
+            this.cancelButton.Text = Messages.CancelButtonText();
+            this.cancelButton.DialogResult = DialogResult.Cancel;
+            buttons.Dock = DockStyle.Bottom;
+            buttons.FlowDirection = FlowDirection.RightToLeft;
+            buttons.AutoSize = true;
+            buttons.Controls.Add(this.cancelButton);
+            buttons.Controls.Add(this.okButton);
+
+            this.Controls.Add(this.columnsControl);
+            this.Controls.Add(buttons);
+            this.AcceptButton = this.okButton;
+            this.CancelButton = this.cancelButton;
+            this.ClientSize = new System.Drawing.Size(240, 280);
+            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = a.Messages.kal();
+            this.Load += this.OnDialogLoad;
+            this.FormClosed += this.OnDialogClosed;
+
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// The chosen columns come first and checked, then the other offered columns unchecked.
+        /// </summary>
+        private void OnDialogLoad(object sender, EventArgs e)
+        {
+            this.columnsControl.SetEnabledState(true);
+            foreach (PathRules.ColumnDefinition column in this.Columns)
+            {
+                this.columnsControl.AddColumnItem(column, true);
+            }
+
+            foreach (string name in this.columnVariableNames)
+            {
+                this.columnsControl.AddColumnItem(PathRules.CreateColumn(name), false);
+            }
+        }
+
+        private void OnDialogClosed(object sender, FormClosedEventArgs e)
+        {
+            if (this.DialogResult == DialogResult.OK)
+            {
+                this.Columns = this.columnsControl.GetCheckedColumns().ToList();
+            }
+        }
+    }
+}

@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using Nodes;
+using Scheduling;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia
+{
+    /// <summary>
+    /// Searches the file names in every archive of every backup set and lists the matches; Enter
+    /// in the search box starts the search.
+    /// </summary>
+    internal class SearchFilesView : View
+    {
+        private readonly Panel searchPanel;
+        private readonly ComboBox searchBox;
+        private readonly ComboBox searchTypeBox;
+        private readonly CheckBox matchCaseBox;
+        private readonly ExplorerFilesSearchGridView grid;
+        private readonly StableLabel statusLabel;
+
+        private readonly ExplorerSearch search = new ExplorerSearch();
+
+        /// <summary>
+        /// The archives acquired for the last search; they are released before the next one.
+        /// </summary>
+        private List<BackupArchive> archives = new List<BackupArchive>();
+
+        public SearchFilesView()
+        {
+            this.searchPanel = new Panel();
+            this.searchBox = new ComboBox();
+            this.searchTypeBox = new ComboBox();
+            this.matchCaseBox = new CheckBox();
+            this.grid = new ExplorerFilesSearchGridView();
+            this.statusLabel = new StableLabel();
+
+            this.SuspendLayout();
+
+            this.searchBox.Location = new System.Drawing.Point(6, 6);
+            this.searchBox.Width = 400;
+            this.searchBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.searchBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+            this.searchBox.AutoCompleteSource = AutoCompleteSource.CustomSource;
+            this.searchBox.KeyDown += this.OnSearchBoxKeyDown;
+
+            this.searchTypeBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.searchTypeBox.Location = new System.Drawing.Point(412, 6);
+            this.searchTypeBox.Width = 100;
+            this.searchTypeBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.searchTypeBox.Items.AddRange(Enum.GetValues(typeof(ExplorerSearchType)).Cast<object>().ToArray());
+            this.searchTypeBox.SelectedIndexChanged += this.OnSearchTypeChanged;
+
+            this.matchCaseBox.Location = new System.Drawing.Point(518, 8);
+            this.matchCaseBox.Size = new System.Drawing.Size(20, 20);
+            this.matchCaseBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+
+            this.searchPanel.Dock = DockStyle.Top;
+            this.searchPanel.Height = 34;
+            this.searchPanel.Controls.Add(this.searchBox);
+            this.searchPanel.Controls.Add(this.searchTypeBox);
+            this.searchPanel.Controls.Add(this.matchCaseBox);
+
+            this.grid.Dock = DockStyle.Fill;
+            this.grid.FileSelected += this.OnFileSelected;
+
+            this.statusLabel.Dock = DockStyle.Bottom;
+            this.statusLabel.AutoEllipsis = true;
+
+            this.Controls.Add(this.grid);
+            this.Controls.Add(this.searchPanel);
+            this.Controls.Add(this.statusLabel);
+            this.ClientSize = new System.Drawing.Size(740, 500);
+            this.MinimumSize = new System.Drawing.Size(560, 300);
+
+            this.search.ItemChanged += this.OnSearchItemChanged;
+            this.search.ItemCompleted += this.OnSearchItemCompleted;
+            this.search.Completed += this.OnSearchCompleted;
+
+            this.Load += this.OnViewLoad;
+            this.FormClosed += this.OnViewClosed;
+
+            this.ResumeLayout(false);
+        }
+
+        private SearchFilesViewSettings CurrentSettings
+        {
+            get { return this.gas as SearchFilesViewSettings; }
+        }
+
+        private ExplorerSearchType SearchType
+        {
+            get { return this.searchTypeBox.SelectedItem is ExplorerSearchType type ? type : ExplorerSearchType.Normal; }
+        }
+
+        internal override bool IsTransferring
+        {
+            get { return this.search.IsRunning(); }
+        }
+
+        internal override void StopTransfer()
+        {
+            this.search.Cancel(false);
+        }
+
+        internal override void ApplyOptions()
+        {
+            this.grid.ShowCellToolTips = AppContext.settings.ShowToolTips;
+        }
+
+        private void OnViewLoad(object sender, EventArgs e)
+        {
+            this.Text = this.CurrentSettings != null ? this.CurrentSettings.Name() : string.Empty;
+
+            this.grid.ReloadColumns();
+            this.grid.SetDataSource(this.search);
+
+            this.searchTypeBox.SelectedItem = ExplorerSearchType.Normal;
+            if (this.CurrentSettings != null)
+            {
+                this.searchBox.Text = this.CurrentSettings.QueryName;
+            }
+
+            this.InitializeView();
+        }
+
+        /// <summary>
+        /// Each search type keeps its own history of searched texts.
+        /// </summary>
+        private void OnSearchTypeChanged(object sender, EventArgs e)
+        {
+            AutoCompleteStringCollection history = AppContext.searchHistories[(int)this.SearchType];
+            this.searchBox.AutoCompleteCustomSource = history;
+            this.searchBox.Items.Clear();
+            this.searchBox.Items.AddRange(history.Cast<string>().Reverse().ToArray());
+        }
+
+        private void OnSearchBoxKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.Handled = e.SuppressKeyPress = true;
+                this.StartSearch();
+            }
+        }
+
+        private void StartSearch()
+        {
+            string text = this.searchBox.Text;
+            ExplorerSearchType type = this.SearchType;
+
+            this.search.ResetSearch();
+            this.grid.ReloadRows(true, true);
+            this.ReleaseArchives();
+
+            List<FileGroup> groups = new List<FileGroup>();
+            foreach (BackupSet backupSet in AppContext.backupManager.GetBackupSets())
+            {
+                foreach (BackupArchive archive in backupSet.cxw())
+                {
+                    archive.Acquire(false);
+                    this.archives.Add(archive);
+                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.csl()).ToList()));
+                }
+            }
+
+            if (this.CurrentSettings != null)
+            {
+                this.CurrentSettings.QueryName = text;
+            }
+
+            AppContext.AddSearchHistory(text, type);
+            this.OnSearchTypeChanged(this, EventArgs.Empty);
+            this.searchBox.Text = text;
+
+            this.statusLabel.Text = string.Empty;
+            this.search.Search(groups, text, this.matchCaseBox.Checked, type);
+        }
+
+        private void OnSearchItemChanged(object sender, ItemChangedArgs e)
+        {
+            UiDispatcher.TryRunOnUiThread(this, () => this.statusLabel.Text = e.GetValue());
+        }
+
+        private void OnSearchItemCompleted(object sender, ItemCompletedArgs e)
+        {
+            UiDispatcher.TryRunOnUiThread(this, () => this.ShowMessage(e.GetText()));
+        }
+
+        private void OnSearchCompleted(object sender, EventArgs e)
+        {
+            UiDispatcher.TryRunOnUiThread(this, this.ShowResults);
+        }
+
+        private void ShowResults()
+        {
+            this.grid.ReloadRows(true, true);
+            this.statusLabel.Text = this.grid.GetRowCount().ToString();
+        }
+
+        /// <summary>
+        /// A double-clicked match is opened from its archive.
+        /// </summary>
+        private void OnFileSelected(object sender, FileEventArgs e)
+        {
+            AppContext.RunBackupEntry(e.Entry);
+        }
+
+        private void ReleaseArchives()
+        {
+            foreach (BackupArchive archive in this.archives)
+            {
+                archive.Release();
+            }
+
+            this.archives = new List<BackupArchive>();
+        }
+
+        private void OnViewClosed(object sender, FormClosedEventArgs e)
+        {
+            this.search.ItemChanged -= this.OnSearchItemChanged;
+            this.search.ItemCompleted -= this.OnSearchItemCompleted;
+            this.search.Completed -= this.OnSearchCompleted;
+            this.search.Unload();
+            this.ReleaseArchives();
+        }
+    }
+}

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using App.Archiving;
+using Nodes;
+
+namespace Scheduling {
+    /// <summary>
+    /// One file as the filter formulas see it: each variable is a property of the file.
+    /// A leading '$' is ignored when a name is looked up.
+    /// </summary>
+    partial class PathRules {
+        internal enum ColumnKind {
+            ColString,
+            ColNumeric,
+            ColDate,
+            ColBool,
+            ColNumericSpecialColor
+        }
+
+        /// <summary>
+        /// A preview column that shows one variable.
+        /// </summary>
+        internal class ColumnDefinition {
+            internal string colName;
+            internal ColumnKind colType;
+            internal bool isSharedByMultipleLines;
+
+            internal ColumnDefinition(string name, ColumnKind kind) {
+                colName = name;
+                colType = kind;
+            }
+            /// <summary>
+            /// The variable the column shows, under its formula name.
+            /// </summary>
+            internal string GetHeaderText() {
+                string name = colName;
+                int unit = xy(ref name, bem);
+                string canonical = FindCanonicalName(name);
+                if (canonical == null) { return colName; }
+                return VariablePrefix + canonical + (unit >= 0 ? bem[unit] : string.Empty);
+            }
+            internal bool IsNumericColumnType() {
+                return colType == ColumnKind.ColNumeric || colType == ColumnKind.ColDate || colType == ColumnKind.ColNumericSpecialColor;
+            }
+            internal bool IsStringColumnType() {
+                return colType == ColumnKind.ColString;
+            }
+            public override string ToString() {
+                return colName;
+            }
+        }
+
+        /// <summary>
+        /// Rewrites a formula in normal form: every variable in its registered casing, the whole
+        /// formula as the nodes render it, single-spaced.
+        /// </summary>
+        internal class FormulaFormatter : PathRuleBase {
+            private FilterNode formula;
+
+            internal string Text { get; set; } = string.Empty;
+
+            internal override void VisitNode(ExpressionNode node) {
+                if (node is FilterNode) { formula = (FilterNode)node; }
+                base.VisitNode(node);
+                if (formula != null) { Text = Regex.Replace(formula.Render(Messages.Empty), @"\s+", Messages.Space).Trim(); }
+            }
+            protected override void bfr(string name, ExpressionNode node) {
+                string variable = name;
+                int unit = xy(ref variable, bem);
+                string canonical = FindCanonicalName(variable);
+                if (canonical != null) {
+                    ((NamedValueNode)node).RenameIfMatch(VariablePrefix + canonical + (unit >= 0 ? bem[unit] : string.Empty));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gathers one preview column per variable of a formula, in the order they appear; a
+        /// variable met again marks its column as shared.
+        /// </summary>
+        internal class ColumnCollector : PathRuleBase {
+            internal List<ColumnDefinition> Columns = new List<ColumnDefinition>();
+
+            protected override void bfr(string name, ExpressionNode node) {
+                ColumnDefinition column = Columns.Find(x => string.Equals(x.colName, name, StringComparison.OrdinalIgnoreCase));
+                if (column != null) { column.isSharedByMultipleLines = true; }
+                else { Columns.Add(CreateColumn(name)); }
+            }
+        }
+
+        /// <summary>
+        /// How a variable is read from a file.
+        /// </summary>
+        private class Variable {
+            internal ColumnKind Kind;
+            internal Func<FileInfo, double> Number;
+            internal Func<FileInfo, string> Text;
+            internal Func<FileInfo, DateTime> Date;
+            internal bool TakesUnit;
+        }
+
+        private const string VariablePrefix = "$";
+        /// <summary>
+        /// Unit suffixes of a byte count: "$size.kb" is the size divided by 1024, ".mb" by 1024²,
+        /// ".gb" by 1024³.
+        /// </summary>
+        internal static readonly string[] bem = new string[] { ".kb", ".mb", ".gb" };
+        private static readonly Dictionary<string, Variable> variables = CreateVariables();
+
+        private static Dictionary<string, Variable> CreateVariables() {
+            Variable size = new Variable() { Kind = ColumnKind.ColNumeric, Number = file => file.Length, TakesUnit = true };
+            Variable name = new Variable() { Kind = ColumnKind.ColString, Text = file => file.Name };
+            Variable extension = new Variable() { Kind = ColumnKind.ColString, Text = file => file.Extension };
+            Variable folder = new Variable() { Kind = ColumnKind.ColString, Text = file => file.DirectoryName };
+            Variable modified = new Variable() { Kind = ColumnKind.ColDate, Date = file => file.LastWriteTime };
+            Dictionary<string, Variable> table = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
+            table.Add("size", size);
+            table.Add("name", name);
+            table.Add("ext", extension);
+            table.Add("path", new Variable() { Kind = ColumnKind.ColString, Text = file => file.FullName });
+            table.Add("folder", folder);
+            table.Add("modified", modified);
+            table.Add("created", new Variable() { Kind = ColumnKind.ColDate, Date = file => file.CreationTime });
+            table.Add("accessed", new Variable() { Kind = ColumnKind.ColDate, Date = file => file.LastAccessTime });
+            table.Add("readonly", new Variable() { Kind = ColumnKind.ColBool, Number = file => (file.Attributes & FileAttributes.ReadOnly) != 0 ? 1 : 0 });
+            table.Add("hidden", new Variable() { Kind = ColumnKind.ColBool, Number = file => (file.Attributes & FileAttributes.Hidden) != 0 ? 1 : 0 });
+            table.Add("system", new Variable() { Kind = ColumnKind.ColBool, Number = file => (file.Attributes & FileAttributes.System) != 0 ? 1 : 0 });
+            // The names the dialog and the preview grid use for the same fields.
+            table[Messages.Field9()] = size;
+            table[Messages.Field6()] = modified;
+            table[Messages.FolderField()] = folder;
+            table[Messages.FileNameColumnName()] = name;
+            table[Messages.ArchiveTypeColumnName()] = extension;
+            return table;
+        }
+
+        private static string TrimPrefix(string name) {
+            return name.StartsWith(VariablePrefix) ? name.Substring(VariablePrefix.Length) : name;
+        }
+        private static Variable FindVariable(string name) {
+            Variable variable;
+            return variables.TryGetValue(TrimPrefix(name), out variable) ? variable : null;
+        }
+        /// <summary>
+        /// The name as registered (its casing), without '$'; null for an unknown name.
+        /// </summary>
+        private static string FindCanonicalName(string name) {
+            string bare = TrimPrefix(name);
+            foreach (string key in variables.Keys) {
+                if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return key; }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Removes the first of the markers found in the text; false when none is there.
+        /// </summary>
+        internal static bool xv(ref string text, string[] markers) {
+            foreach (string marker in markers) {
+                int index = string.IsNullOrEmpty(marker) ? -1 : text.IndexOf(marker, StringComparison.OrdinalIgnoreCase);
+                if (index >= 0) {
+                    text = text.Remove(index, marker.Length);
+                    return true;
+                }
+            }
+            return false;
+        }
+        /// <summary>
+        /// Removes the suffix the text ends with and gives its index in the list; -1 when it ends
+        /// with none of them.
+        /// </summary>
+        internal static int xy(ref string text, string[] suffixes) {
+            for (int i = 0; i < suffixes.Length; i++) {
+                if (text.Length > suffixes[i].Length && text.EndsWith(suffixes[i], StringComparison.OrdinalIgnoreCase)) {
+                    text = text.Substring(0, text.Length - suffixes[i].Length);
+                    return i;
+                }
+            }
+            return -1;
+        }
+        /// <summary>
+        /// Whether the name is a known variable, without a suffix.
+        /// </summary>
+        internal static bool beu(string name) {
+            return FindVariable(name) != null;
+        }
+        /// <summary>
+        /// Whether the name is a known variable that takes a unit suffix.
+        /// </summary>
+        internal static bool bev(string name) {
+            Variable variable = FindVariable(name);
+            return variable != null && variable.TakesUnit;
+        }
+        /// <summary>
+        /// Whether the name is a variable, with or without a unit suffix.
+        /// </summary>
+        internal static bool bew(string name) {
+            string variable = name;
+            return xy(ref variable, bem) >= 0 ? bev(variable) : beu(variable);
+        }
+
+        internal static ColumnDefinition CreateColumn(string name) {
+            string variableName = name;
+            int unit = xy(ref variableName, bem);
+            Variable variable = FindVariable(variableName);
+            ColumnKind kind = variable == null || (unit >= 0 && !variable.TakesUnit) ? ColumnKind.ColString : variable.Kind;
+            return new ColumnDefinition(name, kind);
+        }
+
+        internal PathRules(FileInfo fileInfo) {
+            rFileInfo = fileInfo;
+        }
+
+        internal FileInfo rFileInfo;
+        /// <summary>
+        /// Whether the file is backed up (in the preview: whether it matches the formula).
+        /// </summary>
+        internal bool bdo;
+
+        /// <summary>
+        /// A number variable; a date is its OLE Automation value (days), a flag 1 or 0. A name that
+        /// is unknown or not a number raises EvaluationException.
+        /// </summary>
+        internal override double GetNumber(string name) {
+            string variableName = name;
+            int unit = xy(ref variableName, bem);
+            Variable variable = FindVariable(variableName);
+            if (variable == null || (unit >= 0 && !variable.TakesUnit)) { throw new EvaluationException(name); }
+            if (variable.Date != null) { return variable.Date(rFileInfo).ToOADate(); }
+            if (variable.Number == null) { throw new EvaluationException(name); }
+            double value = variable.Number(rFileInfo);
+            return unit >= 0 ? value / Math.Pow(1024, unit + 1) : value;
+        }
+
+        /// <summary>
+        /// The text shown for a variable; empty for flags and unknown names.
+        /// </summary>
+        internal override string GetText(string name) {
+            string variableName = name;
+            int unit = xy(ref variableName, bem);
+            Variable variable = FindVariable(variableName);
+            if (variable == null || (unit >= 0 && !variable.TakesUnit) || variable.Kind == ColumnKind.ColBool) { return string.Empty; }
+            if (variable.Text != null) { return variable.Text(rFileInfo); }
+            if (variable.Date != null) { return variable.Date(rFileInfo).ToString(Messages.DateTimeVariableFormat()); }
+            return GetNumber(name).ToString(CultureInfo.CurrentCulture);
+        }
+
+        internal string GetToolTipText(ColumnDefinition column) {
+            string variableName = column.colName;
+            Variable variable = xy(ref variableName, bem) >= 0 ? null : FindVariable(variableName);
+            if (variable != null && variable.Date != null) { return variable.Date(rFileInfo).ToString(Messages.DateTooltipFormat()); }
+            return GetText(column.colName);
+        }
+    }
+}

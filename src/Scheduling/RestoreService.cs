@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Scheduling
+{
+    /// <summary>
+    /// Keeps the settings of the views, opens views, and saves and restores their layouts with
+    /// the session.
+    /// </summary>
+    internal static class RestoreService
+    {
+        private const char ViewSeparator = '\u00B6';
+
+        private static readonly List<ViewSettings> views = new List<ViewSettings>();
+
+        /// <summary>
+        /// Registers view settings; each ViewSettings registers itself when made new.
+        /// </summary>
+        internal static void gbe(ViewSettings settings)
+        {
+            lock (views)
+            {
+                if (!views.Contains(settings)) views.Add(settings);
+            }
+        }
+
+        /// <summary>
+        /// The window that owns dialogs raised by background jobs: the active form, else the main
+        /// window.
+        /// </summary>
+        internal static IWin32Window gbv()
+        {
+            return Form.ActiveForm ?? (IWin32Window)NormeNia.MainForm.Instance;
+        }
+
+        internal static void OpenView(ViewSettings settings)
+        {
+            gbe(settings);
+            if (IsOpen(settings))
+            {
+                settings.CurrentView.Activate();
+                return;
+            }
+            NormeNia.View view = settings.CreateView();
+            view.Show();
+        }
+
+        /// <summary>
+        /// The settings of the given view kind that the session holds, or new ones.
+        /// </summary>
+        internal static T GetSettings<T>(Func<T> create) where T : ViewSettings
+        {
+            foreach (ViewSettings settings in CopyViews())
+            {
+                if (settings is T) return (T)settings;
+            }
+            return create();
+        }
+
+        /// <summary>
+        /// The open views whose settings are of the given type.
+        /// </summary>
+        internal static IEnumerable<NormeNia.View> GetViews(Type settingsType)
+        {
+            List<NormeNia.View> result = new List<NormeNia.View>();
+            foreach (ViewSettings settings in CopyViews())
+            {
+                if (settings.GetType() == settingsType && IsOpen(settings))
+                {
+                    result.Add(settings.CurrentView);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Opens the archive explorer on the run that holds the entry.
+        /// </summary>
+        internal static void Restore(App.Archiving.BackupArchive run, App.Archiving.FileEntry entry)
+        {
+            OpenView(new Nodes.ArchiveExplorerViewSettings { BackupSetName = run.BackupSet.Name, ArchiveTimestamp = run.BaseName });
+        }
+
+        /// <summary>
+        /// Opens the archive explorer on the latest run of the set.
+        /// </summary>
+        internal static void Restore(NormeNia.BackupSet backupSet)
+        {
+            OpenView(new Nodes.ArchiveExplorerViewSettings { BackupSetName = backupSet.Name });
+        }
+
+        /// <summary>
+        /// The layouts of the open views and of the views read from the session that were not
+        /// opened again. Views that were closed are left out.
+        /// </summary>
+        internal static string SaveState()
+        {
+            List<string> parts = new List<string>();
+            foreach (ViewSettings settings in CopyViews())
+            {
+                if (settings.CurrentView == null || IsOpen(settings))
+                {
+                    string text = ViewSettings.GetSettingsName(settings);
+                    if (!string.IsNullOrEmpty(text)) parts.Add(text);
+                }
+            }
+            return string.Join(ViewSeparator.ToString(), parts);
+        }
+
+        /// <summary>
+        /// Reads the text written by SaveState(); unknown view kinds are skipped.
+        /// </summary>
+        internal static void LoadState(string text)
+        {
+            foreach (string part in text.Split(new[] { ViewSeparator }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                ViewSettings settings = ViewSettings.Parse(part);
+                if (settings != null) gbe(settings);
+            }
+        }
+
+        private static bool IsOpen(ViewSettings settings)
+        {
+            return settings.CurrentView != null && !settings.CurrentView.IsDisposed;
+        }
+
+        private static List<ViewSettings> CopyViews()
+        {
+            lock (views)
+            {
+                return new List<ViewSettings>(views);
+            }
+        }
+    }
+}

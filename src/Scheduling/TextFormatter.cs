@@ -1,0 +1,144 @@
+using System;
+using System.Globalization;
+
+namespace Scheduling
+{
+    /// <summary>
+    /// Text helpers: counted nouns, case-aware comparisons and searches, and the checksum of the
+    /// rotated settings files.
+    /// </summary>
+    internal static class TextFormatter
+    {
+        /// <summary>
+        /// The count followed by the word, with the plural ending when the count is not one.
+        /// </summary>
+        internal static string Pluralize(string word, long count)
+        {
+            string text = count.ToString(CultureInfo.CurrentCulture) + Messages.Space + word;
+            if (count != 1)
+            {
+                text += "s";
+            }
+
+            return text;
+        }
+
+        internal static string formatCount(string word, long count)
+        {
+            return Pluralize(word, count);
+        }
+
+        internal static string FormatCount(string word, long count)
+        {
+            return Pluralize(word, count);
+        }
+
+        internal static string fjz(string word, long count)
+        {
+            return Pluralize(word, count);
+        }
+
+        internal static bool AreEqual(string first, bool ignoreCase, string second)
+        {
+            return string.Compare(first, second, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) == 0;
+        }
+
+        internal static bool SameText(string first, bool ignoreCase, string second)
+        {
+            return AreEqual(first, ignoreCase, second);
+        }
+
+        internal static bool fjz(string first, bool ignoreCase, string second)
+        {
+            return AreEqual(first, ignoreCase, second);
+        }
+
+        internal static bool IsStringDifferent(string first, bool ignoreCase, string second)
+        {
+            return !AreEqual(first, ignoreCase, second);
+        }
+
+        internal static bool IsAnyOf(string text, string[] values)
+        {
+            return Array.IndexOf(values, text) >= 0;
+        }
+
+        internal static bool EndsWithAny(string text, string[] endings)
+        {
+            foreach (string ending in endings)
+            {
+                if (text.EndsWith(ending, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The first position in the text at which any of the values occurs, or -1.
+        /// </summary>
+        internal static int IndexOfAny(string text, bool ignoreCase, string[] values)
+        {
+            StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            int result = -1;
+            foreach (string value in values)
+            {
+                int index = text.IndexOf(value, comparison);
+                if (index >= 0 && (result < 0 || index < result))
+                {
+                    result = index;
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The text with a new line added, or the line alone when the text is empty.
+        /// </summary>
+        internal static string AppendLine(string text, string line)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return line;
+            }
+
+            return text + Environment.NewLine + line;
+        }
+
+        internal static string Capitalize(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            return char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1);
+        }
+
+        internal static string fka(string text)
+        {
+            return Capitalize(text);
+        }
+
+        /// <summary>
+        /// The checksum written on the last line of a rotated settings file and tested when the
+        /// file is read back.
+        /// </summary>
+        internal static int fjz(string text)
+        {
+            unchecked
+            {
+                int sum = 17;
+                foreach (char c in text)
+                {
+                    sum = sum * 31 + c;
+                }
+
+                return sum;
+            }
+        }
+    }
+}
