@@ -164,7 +164,7 @@ namespace ArchiveStorage
             foreach (string currFilename in fileNames)
             {
                 // Paths that no longer exist are skipped silently.
-                if (!ControlHelper.PathExists(currFilename)) continue;
+                if (!ControlHelper.PathExists(Path.Combine(ActiveBackup.GetArchivePath(), currFilename))) continue;
 
                 string fileExt = Path.GetExtension(currFilename).ToLower();
                 string fileName = Path.GetFileNameWithoutExtension(currFilename);

@@ -240,7 +240,7 @@ namespace ArchiveStorage
                     continue;
                 }
 
-                string sourcePath = itemPath;
+                string sourcePath = itemPath.Replace(WindowsSeparator, Path.DirectorySeparatorChar);
                 if (indexed)
                 {
                     sourcePath = null;

@@ -330,6 +330,7 @@ namespace ArchiveStorage
             string fullP = Path.Combine(parDir, iP);
             // File.Copy does not overwrite, so an existing destination throws; unlike the zip
             // form, errors here reach the caller.
+            Directory.CreateDirectory(Path.GetDirectoryName(destination));
             File.Copy(fullP, destination);
             if (AppContext.settings.showDebugInfo)
             {

@@ -101,8 +101,8 @@ public class ArchiveExplorerView : View
         this.mainControl.SelectionChanged += this.OnMainControlSelectionChanged;
 
         // An empty ArchiveTimestamp means no version was chosen, so the latest backup of the set
-        // is used before the main control gets the settings.
-        if (string.IsNullOrEmpty(this.CurrentSettings.ArchiveTimestamp))
+        // is used before the main control gets the settings; so is a version of another set.
+        if (!this.BackupSet.GetBackupIds().Contains(this.CurrentSettings.ArchiveTimestamp))
         {
             this.CurrentSettings.ArchiveTimestamp = this.BackupSet.GetLatestBackupId();
         }

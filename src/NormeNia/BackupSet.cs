@@ -754,11 +754,11 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// True while a backup or cleanup of the set runs.
+        /// True while a backup of the set runs, so the sizes of its archives are not final.
         /// </summary>
         internal bool cxc()
         {
-            return IsRunning() && BackupOperation != BackupRunOperation.None;
+            return IsRunning() && BackupOperation == BackupRunOperation.Backup;
         }
 
         internal bool HasCurrentArchive()
@@ -1118,6 +1118,7 @@ namespace NormeNia
                 }
                 baseEntries = null;
                 CurrentArchive = archive;
+                BackupCoordinator.OnItemStarted(archive);
                 RaiseStatusChanged(archive.Description());
                 DateTime started = DateTime.Now;
                 bool success = archive.TryGetProgress(out int count);
@@ -1136,7 +1137,12 @@ namespace NormeNia
             }
             finally
             {
+                BackupArchive stoppedRun = CurrentArchive;
                 CurrentArchive = null;
+                if (stoppedRun != null)
+                {
+                    BackupCoordinator.OnItemStopped(stoppedRun);
+                }
                 runBaseName = string.Empty;
                 runScheduledTime = DateTime.MinValue;
                 baseEntries = null;

@@ -115,7 +115,7 @@ namespace NormeNia
             column.HeaderText = header;
             column.ToolTipText = toolTipText ?? string.Empty;
             column.SortMode = DataGridViewColumnSortMode.Programmatic;
-            column.MinimumWidth = Math.Min(20, Math.Max(width, 2));
+            column.MinimumWidth = Math.Min(5, Math.Max(width, 2));
             if (width > 0)
             {
                 column.Width = width;
@@ -218,11 +218,11 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Appends a check box column that only shows its values.
+        /// Appends a right-aligned text column (its one caller shows a repeat interval in it).
         /// </summary>
         internal int ddp(string header, int width)
         {
-            return this.AddColumn(header, width, string.Empty, false);
+            return this.AddTextColumn(header, width, string.Empty, DataGridViewContentAlignment.MiddleRight);
         }
 
         /// <summary>
@@ -235,7 +235,11 @@ namespace NormeNia
 
         internal void SetColumnAutoSizeMode(int column, DataGridViewAutoSizeColumnMode mode)
         {
-            this.Columns[column].AutoSizeMode = mode;
+            // The grids resize their columns on every size change, also before the columns are built.
+            if (column < this.Columns.Count)
+            {
+                this.Columns[column].AutoSizeMode = mode;
+            }
         }
 
         internal void ddn(int column, DataGridViewAutoSizeColumnMode mode)

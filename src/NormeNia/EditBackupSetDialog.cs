@@ -116,6 +116,9 @@ private System.Windows.Forms.CheckBox checkAllowMove;
 /// <summary>Control for backup set storage path.</summary>
 private FileStoragePathControl storagePathControl;
 
+/// <summary>The schedules of the backup set.</summary>
+private SchedulesControl schedulesControl;
+
 #endregion Controls
 
 #region Construction and initialization
@@ -159,6 +162,7 @@ private FileStoragePathControl storagePathControl;
 
         // The rule is loaded here, and GetRule reads it back when OK is pressed.
         retentionPanel.SetRule(Backup.RetentionRule, false);
+        schedulesControl.LoadSchedules(Backup.Schedules);
         checkWarnOnSize.Checked = Backup.WarnOnSize;
         checkShowLog.Checked = Backup.ShowLog;
 
@@ -1104,7 +1108,9 @@ private FileStoragePathControl storagePathControl;
         // EditBackupSetDialog
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-        this.ClientSize = new System.Drawing.Size(412, 628);
+        this.ClientSize = new System.Drawing.Size(904, 628);
+        this.schedulesControl = new SchedulesControl() { Location = new System.Drawing.Point(418, 4), Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right };
+        this.Controls.Add(this.schedulesControl);
         this.Controls.Add(this.checkAllowMove);
         this.Controls.Add(this.labelAutoTemp);
         this.Controls.Add(this.buttonCancel);
@@ -1124,7 +1130,7 @@ private FileStoragePathControl storagePathControl;
         this.Controls.Add(this.labelName);
         this.Controls.Add(this.storagePathControl);
         this.MaximizeBox = false;
-        this.MaximumSize = new System.Drawing.Size(800, 740);
+        this.MaximumSize = new System.Drawing.Size(940, 740);
         this.MinimizeBox = false;
         this.MinimumSize = new System.Drawing.Size(427, 660);
         this.Name = Messages.EditBackupSetDialogId();

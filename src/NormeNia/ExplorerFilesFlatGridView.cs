@@ -126,8 +126,8 @@ namespace NormeNia
                     // column gets the rest. For example, 600 remaining pixels give 200 to the path
                     // and 400 to the name.
                     int pathProportion = fullWidth - usedWidth - (vscrollVisible ? SystemInformation.VerticalScrollBarWidth : 0) - Columns.Count + 4;
-                    Columns[columnPath].Width = pathProportion / 3;
-                    Columns[columnName].Width = pathProportion - Columns[columnPath].Width;
+                    Columns[columnPath].Width = Math.Max(pathProportion / 3, Columns[columnPath].MinimumWidth);
+                    Columns[columnName].Width = Math.Max(pathProportion - Columns[columnPath].Width, Columns[columnName].MinimumWidth);
                 }
             }
         }

@@ -94,7 +94,7 @@ namespace NormeNia {
 
                     //available space for the last column, its variable width
                     int availableSize = gridViewWidth - colSpaceRequired - (isVScrollVisible ? SystemInformation.VerticalScrollBarWidth : 0) - Columns.Count + 1;
-                    Columns[nameColumn].Width = availableSize;
+                    Columns[nameColumn].Width = Math.Max(availableSize, Columns[nameColumn].MinimumWidth);
                 }
             }
         }

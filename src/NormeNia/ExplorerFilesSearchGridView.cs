@@ -771,8 +771,8 @@ namespace NormeNia
                int remain = clientWidth - totalWidth -
                   (isVerticalScrollBarVisible ? SystemInformation.VerticalScrollBarWidth : 0)
                   - Columns.Count + 4;
-               Columns[columnIndexFileFolder].Width = remain / 3;
-               Columns[columnIndexAccessDate].Width = remain - Columns[columnIndexFileFolder].Width;
+               Columns[columnIndexFileFolder].Width = Math.Max(remain / 3, Columns[columnIndexFileFolder].MinimumWidth);
+               Columns[columnIndexAccessDate].Width = Math.Max(remain - Columns[columnIndexFileFolder].Width, Columns[columnIndexAccessDate].MinimumWidth);
             }
          }
       }

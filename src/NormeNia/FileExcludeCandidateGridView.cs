@@ -64,7 +64,7 @@ namespace NormeNia
 			// A call with exactly serviceStateColumnDisplayIndex returns null, so callers have to
 			// check for the file type column before using the result. With the file type column at
 			// 3, grid index 5 maps to colList[4].
-			if (index < serviceStateColumnDisplayIndex)
+			if (index < serviceStateColumnDisplayIndex || serviceStateColumnDisplayIndex < 0)
 				colInfo = colList[index];
 			else if (index > serviceStateColumnDisplayIndex)
 				colInfo = colList[index - 1];

@@ -19,18 +19,9 @@ namespace NormeNia
         internal List<PathRules.ColumnDefinition> Columns = new List<PathRules.ColumnDefinition>();
 
         /// <summary>
-        /// The column variables offered, as in the search's extra columns dialog.
+        /// The column variables offered: the file properties the preview rows can show.
         /// </summary>
-        private readonly string[] columnVariableNames = new string[]
-        {
-            a.Messages.kcw(),
-            a.Messages.kcx(),
-            a.Messages.kcu(),
-            a.Messages.kcv(),
-            a.Messages.jtg(),
-            a.Messages.jtj(),
-            a.Messages.jxa()
-        };
+        private readonly string[] columnVariableNames = PathRules.ColumnVariableNames;
 
         public FileExcludeExtraColumnsDialog()
         {

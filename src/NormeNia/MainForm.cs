@@ -23,6 +23,9 @@ namespace NormeNia
         private StatusStrip statusStrip;
         private ToolStripStatusLabel statusLabel;
         private NotifyIcon trayIcon;
+        private Timer scheduleTimer;
+        private AdBarControl adBar;
+        private BackupSetColumnsButton columnsButton;
         private bool silenced;
 
         internal MainForm()
@@ -41,24 +44,38 @@ namespace NormeNia
             setGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             setGrid.MultiSelect = false;
             setGrid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            setGrid.Columns.Add(Messages.BackupSetNameColumn, Messages.BackupSetNameColumn);
-            setGrid.Columns.Add(Messages.PathColumn, Messages.PathColumn);
-            setGrid.Columns.Add(Messages.LastUpdateTimeColumn, Messages.LastUpdateTimeColumn);
+            // One column per BackupSetColumns flag, in the order of the values ReloadSets adds.
+            AddSetColumn(BackupSetColumns.BackupSetNameColumn, Messages.BackupSetNameColumn, Messages.BackupSetNameColumnToolTip);
+            AddSetColumn(BackupSetColumns.PathColumn, Messages.PathColumn, Messages.PathColumnToolTip);
+            AddSetColumn(BackupSetColumns.LastUpdateTimeColumn, Messages.LastUpdateTimeColumn, Messages.LastUpdateTimeColumnToolTip);
+            AddSetColumn(BackupSetColumns.BackupSetSizeColumn, Messages.BackupSetSizeColumn, Messages.BackupSetSizeColumnToolTip);
+            AddSetColumn(BackupSetColumns.StatusColumn, Messages.StatusColumn, Messages.StatusColumnToolTip);
+            AddSetColumn(BackupSetColumns.InfoColumn, Messages.InfoColumn, Messages.InfoColumnToolTip);
             setGrid.CellDoubleClick += (sender, e) => { if (e.RowIndex >= 0) cmd_EditSet(SelectedSet()); };
 
             toolStrip = new ToolStrip();
+            toolStrip.LayoutStyle = ToolStripLayoutStyle.Flow;
             AddCommand(Messages.DialogButtonAdd(), (sender, e) => cmd_EditSet(null));
             AddCommand(Messages.DialogButtonEdit(), (sender, e) => cmd_EditSet(SelectedSet()));
             AddCommand(Messages.EditExcludesCaptionPrefix(), (sender, e) => EditExcludes());
             AddCommand(Messages.RunNowText(), (sender, e) => RunNow());
-            AddCommand(RestoreService.GetSettings(() => new ArchiveExplorerViewSettings()).Name(), (sender, e) => OpenBackupBankView());
+            AddCommand(Messages.TitlePrefix(), (sender, e) => OpenBackupBankView());
             AddCommand(RestoreService.GetSettings(() => new SearchFilesViewSettings()).Name(), (sender, e) => OpenSearch());
             AddCommand(RestoreService.GetSettings(() => new VerifyFilesViewSettings()).Name(), (sender, e) => RestoreService.OpenView(RestoreService.GetSettings(() => new VerifyFilesViewSettings())));
             AddCommand(RestoreService.GetSettings(() => new BackupJournalViewSettings()).Name(), (sender, e) => OnNavigateBackUpRecentDone());
+            AddCommand(Messages.knz(), (sender, e) => ShowFutureRuns());
             AddCommand(RestoreService.GetSettings(() => new HistoryLogViewSettings()).Name(), (sender, e) => RestoreService.OpenView(RestoreService.GetSettings(() => new HistoryLogViewSettings())));
             AddCommand(Messages.text_ManageDrivesDialog, (sender, e) => ShowDialogOwned(new ManageDrivesDialog()));
             AddCommand(Messages.NetCredDialogTitle(), (sender, e) => ShowDialogOwned(new NetworkCredentialsDialog()));
             AddCommand(Messages.ImportArchivesDialogTitle(), (sender, e) => ImportArchives());
+
+            columnsButton = new BackupSetColumnsButton();
+            columnsButton.ColumnsNeeded += (sender, e) => columnsButton.CurrentColumns = AppContext.settings.BackupSetColumns;
+            columnsButton.ColumnsChanged += OnColumnsChanged;
+            toolStrip.Items.Add(new ToolStripControlHost(columnsButton));
+
+            adBar = new AdBarControl();
+            adBar.Dock = DockStyle.Bottom;
 
             statusStrip = new StatusStrip();
             statusLabel = new ToolStripStatusLabel();
@@ -70,7 +87,33 @@ namespace NormeNia
 
             Controls.Add(setGrid);
             Controls.Add(toolStrip);
+            Controls.Add(adBar);
             Controls.Add(statusStrip);
+        }
+
+        private void AddSetColumn(BackupSetColumns column, string text, string toolTipText)
+        {
+            int index = setGrid.Columns.Add(text, text);
+            setGrid.Columns[index].Tag = column;
+            setGrid.Columns[index].ToolTipText = toolTipText;
+        }
+
+        /// <summary>
+        /// Shows the columns whose flag is set and hides the others.
+        /// </summary>
+        private void ShowColumns(BackupSetColumns columns)
+        {
+            foreach (DataGridViewColumn column in setGrid.Columns)
+            {
+                column.Visible = (columns & (BackupSetColumns)column.Tag) != 0;
+            }
+        }
+
+        private void OnColumnsChanged(object sender, BackupSetColumnsEventArgs e)
+        {
+            AppContext.settings.BackupSetColumns = e.Columns;
+            ShowColumns(e.Columns);
+            AppContext.SaveSystemReport();
         }
 
         private void AddCommand(string text, EventHandler handler)
@@ -81,11 +124,31 @@ namespace NormeNia
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            ShowColumns(AppContext.settings.BackupSetColumns);
+            columnsButton.SetToolTipActive();
+            adBar.RefreshSettings();
+            BackupCoordinator.AddBackupStopped(new EventHandler<BackupSetEventArgs>(OnBackupStopped));
             ReloadSets();
+            // The due check looks two minutes back, so a check every half minute finds every due
+            // run, also of the schedules that ScheduleNextRun leaves off the timer.
+            scheduleTimer = new Timer() { Interval = 30000 };
+            scheduleTimer.Tick += OnScheduleTimerTick;
+            scheduleTimer.Start();
+        }
+
+        private void OnScheduleTimerTick(object sender, EventArgs e)
+        {
+            scheduleTimer.Stop();
+            AppContext.CheckScheduledBackups();
+            AppContext.ScheduleNextRun(DateTime.Now);
+            scheduleTimer.Start();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            scheduleTimer?.Dispose();
+            adBar.StopRotation();
+            BackupCoordinator.RemoveBackupStopped(new EventHandler<BackupSetEventArgs>(OnBackupStopped));
             trayIcon.Visible = false;
             trayIcon.Dispose();
             base.OnFormClosed(e);
@@ -100,9 +163,18 @@ namespace NormeNia
             if (AppContext.backupManager == null) return;
             foreach (BackupSet set in AppContext.backupManager.GetBackupSets())
             {
-                int row = setGrid.Rows.Add(set.Name, set.GetLocationText(), set.GetLastRunDate());
+                int row = setGrid.Rows.Add(set.Name, set.GetLocationText(), set.GetLastRunDate(),
+                    ControlHelper.FormatSize((long)set.getTotalSize(), 1), set.IsReady() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
                 setGrid.Rows[row].Tag = set;
             }
+        }
+
+        /// <summary>
+        /// A finished run changes the set's last update, size and info: the list is filled anew.
+        /// </summary>
+        private void OnBackupStopped(object sender, BackupSetEventArgs e)
+        {
+            if (IsHandleCreated) BeginInvoke(new Action(ReloadSets));
         }
 
         private BackupSet SelectedSet()
@@ -208,20 +280,81 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Opens the options: the legend colours of the program settings.
+        /// Opens the options: the legend colours of the program settings. OK keeps the changed
+        /// colours in the settings and saves them.
         /// </summary>
         internal void dun()
         {
+            AppEvents settings = AppContext.settings;
+            AppEvents defaults = new AppEvents();
+            DataGridViewCellStyle[] styles = { settings.ErrorStyle, settings.WarningStyle, settings.edk, settings.ReadyStyle, settings.WorkingStyle };
+            LegendItem[] items =
+            {
+                new LegendItem(Messages.Failed(), null, defaults.ErrorStyle.BackColor),
+                new LegendItem(MessageBoxIcon.Warning.ToString(), null, defaults.WarningStyle.BackColor),
+                new LegendItem(Messages.Succeeded(), null, defaults.edk.BackColor),
+                new LegendItem(ArchiveItem.ItemState.Ready.ToString(), null, defaults.ReadyStyle.BackColor),
+                new LegendItem(ArchiveItem.ItemState.Working.ToString(), null, defaults.WorkingStyle.BackColor)
+            };
             using (Form options = new Form())
             {
                 options.Text = Messages.ProductName();
                 options.StartPosition = FormStartPosition.CenterParent;
-                ColorLegendControl legend = new ColorLegendControl();
-                legend.Dock = DockStyle.Fill;
-                options.Controls.Add(legend);
-                options.ShowDialog(this);
+                options.FormBorderStyle = FormBorderStyle.FixedDialog;
+                options.AutoSize = true;
+                options.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+                FlowLayoutPanel panel = new FlowLayoutPanel();
+                panel.FlowDirection = FlowDirection.TopDown;
+                panel.AutoSize = true;
+                ColorLegendControl[] legends = new ColorLegendControl[items.Length];
+                for (int i = 0; i < items.Length; i++)
+                {
+                    items[i].Color = styles[i].BackColor;
+                    legends[i] = new ColorLegendControl();
+                    legends[i].Size = new Size(160, 24);
+                    legends[i].SetItem(items[i]);
+                    panel.Controls.Add(legends[i]);
+                }
+                Button ok = new Button() { Text = Messages.OkButtonText(), DialogResult = DialogResult.OK };
+                Button cancel = new Button() { Text = Messages.CancelButtonText(), DialogResult = DialogResult.Cancel };
+                panel.Controls.Add(ok);
+                panel.Controls.Add(cancel);
+                options.AcceptButton = ok;
+                options.CancelButton = cancel;
+                options.Controls.Add(panel);
+                if (options.ShowDialog(this) != DialogResult.OK) return;
+                bool changed = false;
+                for (int i = 0; i < items.Length; i++)
+                {
+                    if (legends[i].PushColor())
+                    {
+                        styles[i].BackColor = items[i].Color;
+                        changed = true;
+                    }
+                }
+                if (!changed) return;
             }
+            AppEvents.RaiseChanged();
             AppContext.SaveSystemReport();
+        }
+
+        /// <summary>
+        /// Shows the scheduled runs of the next 64 days; double-clicking one opens its set.
+        /// </summary>
+        internal void ShowFutureRuns()
+        {
+            using (Form runs = new Form())
+            {
+                runs.Text = Messages.ProductName();
+                runs.StartPosition = FormStartPosition.CenterParent;
+                runs.ClientSize = new Size(600, 400);
+                FutureRunsGridView grid = new FutureRunsGridView();
+                grid.Dock = DockStyle.Fill;
+                runs.Controls.Add(grid);
+                grid.SetupColumns();
+                grid.ReloadRows(true);
+                runs.ShowDialog(this);
+            }
         }
 
         internal void NavigateLocationInExplorer(BackupSet set)

@@ -827,13 +827,13 @@ namespace NormeNia
             this.weekdaysCheckedListBox.CheckOnClick = true;
             this.weekdaysCheckedListBox.FormattingEnabled = true;
             this.weekdaysCheckedListBox.Items.AddRange(new object[] {
+            "Sunday",
             "Monday",
             "Tuesday",
             "Wednesday",
             "Thursday",
             "Friday",
-            "Saturday",
-            "Sunday"});
+            "Saturday"});
             this.weekdaysCheckedListBox.Location = new System.Drawing.Point(256, 41);
             this.weekdaysCheckedListBox.Name = "weekdaysCheckedListBox";
             this.weekdaysCheckedListBox.Size = new System.Drawing.Size(96, 109);

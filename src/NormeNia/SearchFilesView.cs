@@ -83,7 +83,8 @@ namespace NormeNia
             this.Load += this.OnViewLoad;
             this.FormClosed += this.OnViewClosed;
 
-            this.ResumeLayout(false);
+            // Laid out now, so the grid has its real width when its columns are sized on load.
+            this.ResumeLayout(true);
         }
 
         private SearchFilesViewSettings CurrentSettings

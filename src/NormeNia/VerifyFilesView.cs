@@ -38,6 +38,10 @@ namespace NormeNia
             this.verifyButton = new Button();
             this.statusLabel = new StableLabel();
 
+            // Built first: the grids size their columns whenever they are resized.
+            this.setsGrid.BuildColumns();
+            this.filesGrid.BuildColumns();
+
             this.SuspendLayout();
 
             // Sized first: the splitter can only be placed inside the control's height.
@@ -109,8 +113,6 @@ namespace NormeNia
         {
             this.Text = this.verifyButton.Text = this.gas != null ? this.gas.Name() : string.Empty;
 
-            this.setsGrid.BuildColumns();
-            this.filesGrid.BuildColumns();
             this.setsGrid.SetSelectColumnVisible(true);
             this.filesGrid.SetSelectColumnVisible(true);
             this.setsGrid.AddBackupSetFocusedHandler(new EventHandler<BackupSetEventArgs>(this.OnSetFocused));

@@ -492,6 +492,12 @@ namespace Scheduling
         /// </summary>
         internal static string GetRoot(string path)
         {
+            if (!string.IsNullOrEmpty(path) && fim(path))
+            {
+                // Only Windows knows share roots; elsewhere GetPathRoot gives none.
+                string[] segments = SplitPath(path);
+                return segments.Length < 2 ? path : @"\\" + segments[0] + @"\" + segments[1];
+            }
             return string.IsNullOrEmpty(path) ? string.Empty : Path.GetPathRoot(path);
         }
 

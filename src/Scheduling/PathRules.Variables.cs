@@ -109,6 +109,10 @@ namespace Scheduling {
         /// </summary>
         internal static readonly string[] bem = new string[] { ".kb", ".mb", ".gb" };
         private static readonly Dictionary<string, Variable> variables = CreateVariables();
+        /// <summary>
+        /// The variables the preview offers as extra columns.
+        /// </summary>
+        internal static readonly string[] ColumnVariableNames = new string[] { "$size", "$name", "$ext", "$path", "$folder", "$modified", "$created", "$accessed", "$readonly", "$hidden", "$system" };
 
         private static Dictionary<string, Variable> CreateVariables() {
             Variable size = new Variable() { Kind = ColumnKind.ColNumeric, Number = file => file.Length, TakesUnit = true };
@@ -133,6 +137,7 @@ namespace Scheduling {
             table[Messages.Field6()] = modified;
             table[Messages.FolderField()] = folder;
             table[Messages.FileNameColumnName()] = name;
+            table[Messages.Field1()] = name;
             table[Messages.ArchiveTypeColumnName()] = extension;
             return table;
         }

@@ -91,16 +91,24 @@ namespace Scheduling
         }
 
         /// <summary>
-        /// The layouts of the open views and of the views read from the session that were not
-        /// opened again. Views that were closed are left out.
+        /// The layouts of the open views and, for each view kind, of the settings GetSettings
+        /// hands out (the first registered), open or not. Other closed views are left out.
         /// </summary>
         internal static string SaveState()
         {
             List<string> parts = new List<string>();
-            foreach (ViewSettings settings in CopyViews())
+            List<ViewSettings> all = CopyViews();
+            foreach (ViewSettings settings in all)
             {
-                if (settings.CurrentView == null || IsOpen(settings))
+                if (IsOpen(settings) || all.Find(other => other.GetType() == settings.GetType()) == settings)
                 {
+                    // A view stores its place in its settings when closed; an open one is saved
+                    // where it stands now.
+                    if (IsOpen(settings) && settings.CurrentView.WindowState == FormWindowState.Normal)
+                    {
+                        settings.Geometry = new mx(settings.CurrentView.Size, settings.CurrentView.Location);
+                    }
+
                     string text = ViewSettings.GetSettingsName(settings);
                     if (!string.IsNullOrEmpty(text)) parts.Add(text);
                 }
@@ -113,6 +121,8 @@ namespace Scheduling
         /// </summary>
         internal static void LoadState(string text)
         {
+            // The session replaces the layouts held so far.
+            lock (views) views.Clear();
             foreach (string part in text.Split(new[] { ViewSeparator }, StringSplitOptions.RemoveEmptyEntries))
             {
                 ViewSettings settings = ViewSettings.Parse(part);

@@ -504,7 +504,7 @@ namespace App.Archiving
             baseFolder = thing;
         }
 
-        private static string SessionBackupPath()
+        internal static string SessionBackupPath()
         {
             return System.IO.Path.Combine(sessionBackupFolder, sessionFileName);
         }

@@ -29,6 +29,7 @@ namespace App.Archiving
         private const string SuccessColorKey = "successColor";
         private const string ReadyColorKey = "readyColor";
         private const string WorkingColorKey = "workingColor";
+        private const string BackupSetColumnsKey = "backupSetColumns";
 
         /// <summary>Highlight of buttons that start an action.</summary>
         internal static readonly Color ActionColor = Color.PaleGreen;
@@ -84,6 +85,9 @@ namespace App.Archiving
 
         internal DataGridViewCellStyle WorkingStyle = new DataGridViewCellStyle { BackColor = Color.LightYellow };
 
+        /// <summary>The columns the main window's backup-set list shows.</summary>
+        internal NormeNia.BackupSetColumns BackupSetColumns = NormeNia.BackupSetColumns.All;
+
         internal AppEvents()
         {
         }
@@ -113,6 +117,7 @@ namespace App.Archiving
                     else if (key == SuccessColorKey) edk.BackColor = ParseColor(value);
                     else if (key == ReadyColorKey) ReadyStyle.BackColor = ParseColor(value);
                     else if (key == WorkingColorKey) WorkingStyle.BackColor = ParseColor(value);
+                    else if (key == BackupSetColumnsKey) BackupSetColumns = (NormeNia.BackupSetColumns)uint.Parse(value, CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -141,7 +146,8 @@ namespace App.Archiving
                 Scheduling.KeyValueParser.fkw(WarningColorKey, FormatColor(WarningStyle.BackColor)),
                 Scheduling.KeyValueParser.fkw(SuccessColorKey, FormatColor(edk.BackColor)),
                 Scheduling.KeyValueParser.fkw(ReadyColorKey, FormatColor(ReadyStyle.BackColor)),
-                Scheduling.KeyValueParser.fkw(WorkingColorKey, FormatColor(WorkingStyle.BackColor))
+                Scheduling.KeyValueParser.fkw(WorkingColorKey, FormatColor(WorkingStyle.BackColor)),
+                Scheduling.KeyValueParser.fkw(BackupSetColumnsKey, ((uint)BackupSetColumns).ToString(CultureInfo.InvariantCulture))
             };
             return string.Join(FieldSeparator.ToString(), fields);
         }

@@ -1106,6 +1106,7 @@ namespace App.Archiving
                     File.Delete(MetadataPath());
                     File.Delete(ManifestPath());
                     File.Delete(CatalogPath());
+                    File.Delete(SummaryPath());
                     // Deleting the three side files is not enough on its own; the attempt counts
                     // as done only when the kind-specific create call also succeeds, so an
                     // incremental archive goes through its own path.

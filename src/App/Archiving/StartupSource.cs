@@ -1,12 +1,13 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace App.Archiving
 {
     /// <summary>
-    /// The session file. Each save also leaves a dated copy beside the file, and reading takes the
-    /// newest copy that passes its check, else the file itself (see BackupRotator).
+    /// The session file. Each save also leaves a dated copy in the session backup folder, where
+    /// AppContext looks when the file itself fails to load (see BackupRotator).
     /// </summary>
     internal class StartupSource
     {
@@ -22,7 +23,7 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// The lines of the saved session; none when there is no valid copy.
+        /// The lines of the saved session; none when the file is missing or fails its check.
         /// </summary>
         internal string[] ReadLines()
         {
@@ -32,16 +33,22 @@ namespace App.Archiving
 
         /// <summary>
         /// Writes the text with the end marker that BackupRotator checks, first to the temp folder,
-        /// then over the file and as a copy named with the UTC time stamp.
+        /// then over the file and as a backup copy named with the UTC time stamp; only the newest
+        /// copies are kept.
         /// </summary>
         internal void Save(string text)
         {
             string tempFile = Path.Combine(tempFolder, Path.GetFileName(filePath));
             File.WriteAllText(tempFile, text.Trim() + Environment.NewLine + a.Messages.gst());
             string stamp = DateTime.UtcNow.ToString(a.Messages.gsf(), CultureInfo.InvariantCulture);
-            File.Copy(tempFile, filePath + "." + stamp, true);
+            string backupPath = AppContext.SessionBackupPath();
+            File.Copy(tempFile, backupPath + "." + stamp, true);
             File.Copy(tempFile, filePath, true);
             File.Delete(tempFile);
+            foreach (string old in Directory.GetFiles(Path.GetDirectoryName(backupPath), Path.GetFileName(backupPath) + ".*").OrderByDescending(name => name, StringComparer.Ordinal).Skip(maxVersions))
+            {
+                File.Delete(old);
+            }
         }
     }
 }

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using App.Archiving;
+using NormeNia;
+using Scheduling;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    /// <summary>
+    /// Drives the exclusion dialog as a person would: its controls are clicked, and the boxes it
+    /// opens are answered from a timer while they wait for the user.
+    /// </summary>
+    public class FilterDialogTests
+    {
+        private static T Get<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        private static void Call(object owner, string name, object sender = null)
+        {
+            owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { sender ?? owner, EventArgs.Empty });
+        }
+
+        private static void PumpUntil(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Every string the box holds, so the message of a message box can be read.
+        /// </summary>
+        private static string TextsOf(Form box)
+        {
+            List<string> texts = new List<string> { box.Text };
+            for (Type type = box.GetType(); type != typeof(Form); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.FieldType == typeof(string))
+                    {
+                        texts.Add((string)field.GetValue(box));
+                    }
+                }
+            }
+            return string.Join("|", texts);
+        }
+
+        /// <summary>
+        /// Runs the action while a timer answers each box the dialog opens: the answer callback
+        /// gets the box and closes it. Returns the texts of the boxes met.
+        /// </summary>
+        private static List<string> Answering(EditExcludesDialog dialog, Action<Form> answer, Action action)
+        {
+            List<string> met = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (box.Visible && (box is RenameDialog || box is FileExcludeExtraColumnsDialog || box.GetType().Name == "MessageBoxForm"))
+                    {
+                        met.Add(TextsOf(box));
+                        answer(box);
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return met;
+        }
+
+        private static void WithDialog(Action<EditExcludesDialog, string> test)
+        {
+            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "nn-fltdlg-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
+            File.WriteAllBytes(Path.Combine(source, "big.bin"), new byte[4096]);
+            File.WriteAllBytes(Path.Combine(source, "small.bin"), new byte[10]);
+            AppContext.Initialize();
+            MainForm main = new MainForm();
+            try
+            {
+                BackupSet set = AppContext.backupManager.GetBackupSets().First();
+                set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
+                using (EditExcludesDialog dialog = new EditExcludesDialog() { Backup = set })
+                {
+                    dialog.Show(main);
+                    Application.DoEvents();
+                    Get<CheckBox>(dialog, "cbOnlyIncludes").Checked = true;
+                    Get<Button>(dialog, "btnShowPreview").PerformClick();
+                    test(dialog, root);
+                    dialog.Close();
+                }
+            }
+            finally
+            {
+                main.Dispose();
+                AppContext.Shutdown(true);
+            }
+        }
+
+        private static FileExcludeCandidateGridView Calculate(EditExcludesDialog dialog, string formula, List<string> boxes)
+        {
+            Get<TextBox>(dialog, "tbIncludes").Text = formula;
+            boxes.AddRange(Answering(dialog, box => box.Close(), () =>
+            {
+                Get<Button>(dialog, "btnCalculateCandidates").PerformClick();
+                PumpUntil(() => !Get<ArchiveStorage.FileCollector>(dialog, "collector").IsRunning());
+            }));
+            return Get<FileExcludeCandidateGridView>(dialog, "gridFileExcludePreview");
+        }
+
+        [Fact]
+        public void CalculateFillsThePreviewWithTheMatchingFilesAndTheChosenColumns()
+        {
+            WithDialog((dialog, root) =>
+            {
+                Answering(dialog, box =>
+                {
+                    CheckedListBox offered = box.Controls.OfType<FileExcludeExtraColumnsControl>().Single().Controls.OfType<CheckedListBox>().Single();
+                    offered.SetItemChecked(offered.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf("$modified"), true);
+                    box.DialogResult = DialogResult.OK;
+                }, () => Get<Button>(dialog, "btnExtraColumns").PerformClick());
+                List<string> boxes = new List<string>();
+
+                FileExcludeCandidateGridView grid = Calculate(dialog, "$size / 1024 > 2", boxes);
+
+                Assert.Empty(boxes);
+                Assert.Equal(1, grid.RowCount);
+                List<string> headers = grid.Columns.Cast<DataGridViewColumn>().Select(column => column.HeaderText).ToList();
+                Assert.Contains("$size", headers);
+                Assert.Contains("$modified", headers);
+                DataGridViewCell name = grid.Rows[0].Cells[headers.IndexOf(a.Messages.Field1())];
+                Assert.Equal("big.bin", name.FormattedValue);
+                Assert.Equal(File.GetLastWriteTime(Path.Combine(root, "source", "big.bin")).ToString(a.Messages.DateTimeVariableFormat()), grid.Rows[0].Cells[headers.IndexOf("$modified")].FormattedValue);
+            });
+        }
+
+        [Theory]
+        [InlineData("($size > 1", "UnbalancedParentheses")]
+        [InlineData("$size > 1 > 2", "TooManyComparisons")]
+        [InlineData("$colour > 1", "$colour")]
+        public void MalformedFormulaShowsItsErrorInTheDialog(string formula, string error)
+        {
+            WithDialog((dialog, root) =>
+            {
+                List<string> boxes = new List<string>();
+
+                FileExcludeCandidateGridView grid = Calculate(dialog, formula, boxes);
+
+                Assert.Contains(error, Assert.Single(boxes));
+                Assert.Equal(0, grid.RowCount);
+            });
+        }
+
+        [Fact]
+        public void StopCancelsTheRunningCalculation()
+        {
+            WithDialog((dialog, root) =>
+            {
+                string many = Directory.CreateDirectory(Path.Combine(root, "source", "many")).FullName;
+                for (int i = 0; i < 3000; i++)
+                {
+                    File.WriteAllBytes(Path.Combine(many, i + ".bin"), new byte[0]);
+                }
+                ArchiveStorage.FileCollector collector = Get<ArchiveStorage.FileCollector>(dialog, "collector");
+                Get<TextBox>(dialog, "tbIncludes").Text = "$size < 0";
+
+                Get<Button>(dialog, "btnCalculateCandidates").PerformClick();
+                Get<Button>(dialog, "btnStop").PerformClick();
+                PumpUntil(() => !collector.IsRunning());
+
+                Assert.True(collector.ScannedCount < 3000);
+                Assert.EndsWith(string.Format(a.Messages.kco(), a.Messages.kcm(), collector.ScannedCount, 0), Get<TextBox>(dialog, "tbCandidatesStatus").Text);
+            });
+        }
+
+        [Fact]
+        public void FilterLibrarySavesRenamesAndDeletesFilterFilesInTheFilterFolder()
+        {
+            WithDialog((dialog, root) =>
+            {
+                string folder = AppContext.settingsFolder;
+                File.WriteAllText(Path.Combine(folder, "MyDocs.flt"), "$size > 1");
+                ComboBox filters = Get<ComboBox>(dialog, "cmboFilters");
+                TextBox includes = Get<TextBox>(dialog, "tbIncludes");
+                Call(dialog, "cmboFilters_DropDown", filters);
+                filters.SelectedItem = "MyDocs";
+                Assert.Equal("$size > 1", includes.Text);
+
+                includes.Text = "$size > 2";
+                Assert.True(Get<Label>(dialog, "lblSaveChanges").Visible);
+                Call(dialog, "OnSaveClick");
+                Assert.Equal("$size > 2", File.ReadAllText(Path.Combine(folder, "MyDocs.flt")));
+
+                Answering(dialog, box =>
+                {
+                    Get<TextBox>(box, "_newNameTextBox").Text = "Docs";
+                    box.DialogResult = DialogResult.OK;
+                }, () => Call(dialog, "OnRenameFilter"));
+                Assert.Equal("Docs", filters.SelectedItem);
+                Assert.True(File.Exists(Path.Combine(folder, "Docs.flt")));
+                Assert.False(File.Exists(Path.Combine(folder, "MyDocs.flt")));
+
+                Answering(dialog, box => box.DialogResult = DialogResult.Yes, () => Call(dialog, "OnDeleteFilter"));
+                Assert.False(File.Exists(Path.Combine(folder, "Docs.flt")));
+                Assert.DoesNotContain("Docs", filters.Items.Cast<string>());
+            });
+        }
+
+        [Fact]
+        public void OkSetsTheFilterOfTheSetAndSavesIt()
+        {
+            WithDialog((dialog, root) =>
+            {
+                Get<TextBox>(dialog, "tbExcludes").Text = "*.tmp";
+                Call(dialog, "tbExcludes_Leave");
+                Get<TextBox>(dialog, "tbIncludes").Text = "$size   >  100";
+                BackupSet set = dialog.Backup;
+
+                Get<Button>(dialog, "btnOk").PerformClick();
+
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal(new[] { "*.tmp" }, set.ExcludeFilter.ExcludeFileFilters);
+                Assert.True(set.ExcludeFilter.OnlyIncludeFileFilters);
+                Assert.Equal("$size > 100", set.ExcludeFilter.IncludePathFiltersFileName);
+                string saved = KeyValueParser.flc("include=$size > 100");
+                Assert.Contains(Directory.GetFiles(Path.Combine(root, "data"), "*", SearchOption.AllDirectories), file => File.ReadAllText(file).Contains(saved));
+            });
+        }
+    }
+}
