@@ -232,11 +232,11 @@ namespace NormeNia
             bool isNew = set == null;
             if (isNew)
             {
-                set = new BackupSet(AppContext.backupManager);
+                set = new BackupSet(AppContext.backupManager) { Name = AppContext.backupManager.GenerateNewName() };
             }
             using (EditBackupSetDialog dialog = new EditBackupSetDialog() { Backup = set })
             {
-                if (dialog.ShowDialog(this) == DialogResult.OK && isNew)
+                if (dialog.ShowDialog(this) == DialogResult.OK && isNew && AppContext.backupManager.TryAddBackupSet(set))
                 {
                     AppContext.backupManager.AttachBackupSet(set, true);
                 }
@@ -315,8 +315,8 @@ namespace NormeNia
                     legends[i].SetItem(items[i]);
                     panel.Controls.Add(legends[i]);
                 }
-                Button ok = new Button() { Text = Messages.OkButtonText(), DialogResult = DialogResult.OK };
-                Button cancel = new Button() { Text = Messages.CancelButtonText(), DialogResult = DialogResult.Cancel };
+                Button ok = new Button() { Text = Messages.OkButtonText(), DialogResult = DialogResult.OK, AutoSize = true };
+                Button cancel = new Button() { Text = Messages.CancelButtonText(), DialogResult = DialogResult.Cancel, AutoSize = true };
                 panel.Controls.Add(ok);
                 panel.Controls.Add(cancel);
                 options.AcceptButton = ok;

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    public class ExplorerViewTests
+    {
+        private static ArchiveExplorerView OpenExplorer(BackedUpSet set, bool flatView = false)
+        {
+            var settings = new Nodes.ArchiveExplorerViewSettings { BackupSetName = set.Set.Name, FlatView = flatView };
+            var view = (ArchiveExplorerView)settings.CreateView();
+            view.Show();
+            BackedUpSet.Pump();
+            return view;
+        }
+
+        private static TreeNode FindNode(TreeNodeCollection nodes, Func<TreeNode, bool> match)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (match(node)) return node;
+                TreeNode found = FindNode(node.Nodes, match);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void ExplorerLoadsTheVersionShowsTreeWithCountsAndFlatListAndTicksFiles()
+        {
+            using (var set = new BackedUpSet())
+            {
+                ArchiveExplorerView view = OpenExplorer(set);
+                var main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
+                var tree = BackedUpSet.Field<TreeView>(main, "tree");
+                var grid = BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid");
+                string version = set.Set.GetLatestBackupId();
+
+                Assert.Equal(a.Messages.TitlePrefix() + set.Set.Name, view.Text);
+                Assert.Equal(version, BackedUpSet.Field<ComboBox>(view, "cbLoadBackup").SelectedItem);
+                Assert.False(BackedUpSet.Field<Button>(view, "loadArchiveButton").Enabled);
+                Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), BackedUpSet.Field<Control>(view, "closeMessageLabel").Text);
+
+                TreeNode docs = FindNode(tree.Nodes, node => node.Text.StartsWith("docs"));
+                Assert.Equal("docs (2)", docs.Text);
+                Assert.Equal(version + " (3)", tree.Nodes[0].Text);
+                tree.SelectedNode = docs;
+                BackedUpSet.Pump();
+                Assert.Equal(2, grid.GetRowCount());
+
+                BackedUpSet.Field<CheckBox>(view, "TreeSearchCheckbox").Checked = false;
+                Assert.Equal("docs", docs.Text);
+
+                // Ticking: the check column shows, all files are ticked and given as the selection.
+                BackedUpSet.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
+                BackedUpSet.Field<CheckBox>(view, "optTreeSearch").Checked = true;
+                grid.SetAllChecked(true);
+                Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, main.GetSelectedItems().Select(entry => Path.GetFileName(entry.crg)).OrderBy(name => name, StringComparer.Ordinal));
+                view.Close();
+
+                view = OpenExplorer(set, true);
+                main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
+                Assert.Equal(3, BackedUpSet.Field<ExplorerFilesFlatGridView>(main, "flatGrid").GetRowCount());
+                view.Close();
+            }
+        }
+
+        private static ArchiveExplorerView OpenAndTickDocs(BackedUpSet set, out ExplorerMainControl main)
+        {
+            ArchiveExplorerView view = OpenExplorer(set);
+            main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
+            var tree = BackedUpSet.Field<TreeView>(main, "tree");
+            tree.SelectedNode = FindNode(tree.Nodes, node => node.Text.StartsWith("docs"));
+            BackedUpSet.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
+            BackedUpSet.Field<CheckBox>(view, "optTreeSearch").Checked = true;
+            BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid").SetAllChecked(true);
+            BackedUpSet.Pump();
+            return view;
+        }
+
+        [Fact]
+        public void RestoreToTheOriginalPlaceRestoresTheTickedFilesAndKeepsAnExistingOneWhenWarned()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string docs = Path.Combine(set.Source, "docs");
+                File.Delete(Path.Combine(docs, "report_12.docx"));
+                File.WriteAllText(Path.Combine(docs, "Report_x.txt"), "changed");
+                var log = new System.Text.StringBuilder();
+                AppContext.AddLogListener((sender, e) => log.AppendLine(e.GetMessage()));
+                ExplorerMainControl main;
+                ArchiveExplorerView view = OpenAndTickDocs(set, out main);
+
+                // The warning's default answer is the safety policy: the existing file is skipped.
+                using (BackedUpSet.Answer<RestoreFileWarningDialog>(dialog => BackedUpSet.Field<Button>(dialog, "okButton").PerformClick()))
+                {
+                    BackedUpSet.Field<Button>(view, "deleteFilesButton").PerformClick();
+                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                }
+
+                Assert.Equal("report", File.ReadAllText(Path.Combine(docs, "report_12.docx")));
+                Assert.Equal("changed", File.ReadAllText(Path.Combine(docs, "Report_x.txt")));
+                Assert.Contains(a.Messages.kru() + Path.Combine(docs, "Report_x.txt"), log.ToString());
+                Assert.Contains(string.Format(a.Messages.ksi(), 1, "").Split(' ')[0], BackedUpSet.Field<Control>(view, "closeMessageLabel").Text);
+                view.Close();
+            }
+        }
+
+        [Fact]
+        public void RestoreToAFolderPerFileWritesTheTickedFilesIntoTheChosenFolder()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string output = Directory.CreateDirectory(Path.Combine(set.Root, "out")).FullName;
+                ExplorerMainControl main;
+                ArchiveExplorerView view = OpenAndTickDocs(set, out main);
+                int asked = 0;
+                using (BackedUpSet.Answer<RestoreFileToDialog>(dialog =>
+                {
+                    asked++;
+                    BackedUpSet.Field<TextBox>(dialog, "destFolder").Text = output;
+                    BackedUpSet.Field<Button>(dialog, "completeButton").PerformClick();
+                }))
+                {
+                    BackedUpSet.Field<Button>(view, "endActionButton").PerformClick();
+                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                }
+
+                Assert.Equal(2, asked);
+                Assert.Equal("report", File.ReadAllText(Path.Combine(output, "report_12.docx")));
+                Assert.Equal("other", File.ReadAllText(Path.Combine(output, "Report_x.txt")));
+                view.Close();
+            }
+        }
+
+        [Fact]
+        public void ExtractingTheSelectedFolderWritesItsTreeUnderTheTargetFolder()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string output = Path.Combine(set.Root, "extracted");
+                ExplorerMainControl main;
+                ArchiveExplorerView view = OpenAndTickDocs(set, out main);
+                using (BackedUpSet.Answer<ExplorerTargetFolderDialog>(dialog =>
+                {
+                    BackedUpSet.Field<TextBox>(dialog, "targetBox").Text = output;
+                    BackedUpSet.Field<Button>(dialog, "okButton").PerformClick();
+                }))
+                {
+                    BackedUpSet.Field<Button>(view, "stillAltpropHelpCenter").PerformClick();
+                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                }
+
+                Assert.Equal("report", File.ReadAllText(Path.Combine(output, "report_12.docx")));
+                Assert.Equal("other", File.ReadAllText(Path.Combine(output, "Report_x.txt")));
+                view.Close();
+            }
+        }
+
+        [Fact]
+        public void CopyPutsTheTickedPathsOnTheClipboardAndExportWritesTheListedRows()
+        {
+            using (var set = new BackedUpSet())
+            {
+                ExplorerMainControl main;
+                ArchiveExplorerView view = OpenAndTickDocs(set, out main);
+                BackedUpSet.Field<Button>(view, "extractFilesButton").PerformClick();
+                string text = Clipboard.GetText();
+                Assert.Contains(Path.Combine(set.Source, "docs", "report_12.docx"), text);
+                Assert.Contains(Path.Combine(set.Source, "docs", "Report_x.txt"), text);
+
+                var output = new MemoryStream();
+                using (var writer = new StreamWriter(output))
+                {
+                    BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid").ExportRowsTo(writer);
+                }
+                string[] lines = System.Text.Encoding.UTF8.GetString(output.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                // A header line, then one line per listed file with the tick column first.
+                Assert.Equal(3, lines.Length);
+                Assert.All(lines, line => Assert.Equal(lines[0].Split('\t').Length, line.Split('\t').Length));
+                Assert.Equal(new[] { "True\tReport_x.txt", "True\treport_12.docx" }, lines.Skip(1).Select(line => string.Join("\t", line.Split('\t').Take(2))).OrderBy(line => line, StringComparer.Ordinal));
+                view.Close();
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using App.Archiving;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    public class SearchViewTests
+    {
+        private static List<string> Search(SearchFilesView view, string text, ExplorerSearchType type, bool matchCase)
+        {
+            BackedUpSet.Field<ComboBox>(view, "searchTypeBox").SelectedItem = type;
+            BackedUpSet.Field<CheckBox>(view, "matchCaseBox").Checked = matchCase;
+            BackedUpSet.Field<ComboBox>(view, "searchBox").Text = text;
+            typeof(SearchFilesView).GetMethod("OnSearchBoxKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, new KeyEventArgs(Keys.Enter) });
+            BackedUpSet.WaitWhile(() => view.IsBusy());
+            var grid = BackedUpSet.Field<ExplorerFilesSearchGridView>(view, "grid");
+            return Enumerable.Range(0, grid.GetRowCount()).Select(row => { grid.CurrentCell = grid.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible); return Path.GetFileName(grid.GetCurrentFile().crg); }).OrderBy(name => name, StringComparer.Ordinal).ToList();
+        }
+
+        [Fact]
+        public void PlainWildcardAndRegexSearchesListTheMatchesAndKeepTheHistory()
+        {
+            using (var set = new BackedUpSet())
+            {
+                var settings = new Nodes.SearchFilesViewSettings();
+                var view = (SearchFilesView)settings.CreateView();
+                view.Show();
+                BackedUpSet.Pump();
+
+                Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, Search(view, "REPORT", ExplorerSearchType.Normal, false));
+                Assert.Empty(Search(view, "REPORT", ExplorerSearchType.Normal, true));
+                Assert.Equal(new[] { "Report_x.txt", "a.txt" }, Search(view, "*.txt", ExplorerSearchType.WildCards, false));
+                Assert.Equal(new[] { "report_12.docx" }, Search(view, @"report_\d+", ExplorerSearchType.Regex, true));
+
+                Assert.Contains(@"report_\d+", AppContext.searchHistories[(int)ExplorerSearchType.Regex].Cast<string>());
+                Assert.Contains(@"report_\d+", BackedUpSet.Field<ComboBox>(view, "searchBox").Items.Cast<string>());
+                Assert.Equal(@"report_\d+", settings.QueryName);
+
+                var messages = new List<string>();
+                using (BackedUpSet.AnswerMessages(messages))
+                {
+                    Search(view, "report_(", ExplorerSearchType.Regex, false);
+                    BackedUpSet.WaitWhile(() => messages.Count == 0, 5);
+                }
+                Assert.Contains(a.Messages.InvalidRegularExpression(), Assert.Single(messages));
+                view.Close();
+            }
+        }
+    }
+}

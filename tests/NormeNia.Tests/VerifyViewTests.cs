@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    public class VerifyViewTests
+    {
+        [Fact]
+        public void VerifyComparesTheTickedFilesWithTheirSourcesShowsAndKeepsTheResultsAndOpensAnEntry()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                File.Delete(Path.Combine(set.Source, "a.txt"));
+                File.WriteAllText(Path.Combine(set.Source, "docs", "report_12.docx"), "changed report");
+                var view = (VerifyFilesView)new Nodes.VerifyFilesViewSettings().CreateView();
+                view.Show();
+                BackedUpSet.Pump();
+                var sets = BackedUpSet.Field<VerifyBackupSetsGridView>(view, "setsGrid");
+                var files = BackedUpSet.Field<FileVerifyRecordCollectionGridView>(view, "filesGrid");
+                Assert.True(sets.SelectSet(set.Set));
+                BackedUpSet.Pump();
+                Assert.Equal(3, files.RowCount);
+
+                var messages = new List<string>();
+                using (BackedUpSet.AnswerMessages(messages))
+                {
+                    files.SetAllChecked(true);
+                    BackedUpSet.Field<Button>(view, "verifyButton").PerformClick();
+                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                }
+                Console.WriteLine("messages: " + string.Join(" | ", messages) + " status " + BackedUpSet.Field<Control>(view, "statusLabel").Text);
+
+                BackupArchive archive = set.Set.cxw().Single();
+                archive.Acquire(true);
+                try
+                {
+                    Func<string, FileVerifyResult> resultOf = name =>
+                    {
+                        int index = Enumerable.Range(0, archive.Index.csl()).Single(i => Path.GetFileName(archive.Index.csg(i).crj()) == name);
+                        return archive.Catalog.crw(index)?.ctq ?? FileVerifyResult.None;
+                    };
+                    Console.WriteLine(resultOf("a.txt") + " " + resultOf("report_12.docx") + " " + resultOf("Report_x.txt"));
+                    Assert.Equal(FileVerifyResult.SourceMissing, resultOf("a.txt"));
+                    Assert.Equal(FileVerifyResult.Success, resultOf("Report_x.txt"));
+                    Assert.NotEqual(FileVerifyResult.Success, resultOf("report_12.docx"));
+                    Assert.NotEqual(FileVerifyResult.None, resultOf("report_12.docx"));
+                }
+                finally
+                {
+                    archive.Release();
+                }
+
+                files.CurrentCell = files.Rows[0].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
+                files.ShowInMainForm();
+                BackedUpSet.Pump();
+                ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
+                Assert.Equal(a.Messages.TitlePrefix() + set.Set.Name, explorer.Text);
+                explorer.Close();
+                view.Close();
+            }
+        }
+    }
+}
