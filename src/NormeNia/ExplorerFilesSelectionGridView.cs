@@ -91,6 +91,22 @@ namespace NormeNia
         /// </summary>
         internal abstract void ExportRowsTo(StreamWriter writer, int[] columnWidths = null);
 
+        /// <summary>
+        /// The explorer grids size their columns themselves whenever they are resized, so no
+        /// column fills the free width on its own: a fill column goes back to the width it was
+        /// made with, which is kept as its fill weight.
+        /// </summary>
+        protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
+        {
+            if (e.Column.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill)
+            {
+                e.Column.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+                e.Column.Width = Math.Max((int)e.Column.FillWeight, e.Column.MinimumWidth);
+            }
+
+            base.OnColumnAdded(e);
+        }
+
         internal Color colFore
         {
             get { return this.ddd; }

@@ -151,6 +151,7 @@ namespace NormeNia
             BackupCoordinator.RemoveBackupStopped(new EventHandler<BackupSetEventArgs>(OnBackupStopped));
             trayIcon.Visible = false;
             trayIcon.Dispose();
+            if (Instance == this) Instance = null;
             base.OnFormClosed(e);
         }
 

@@ -40,6 +40,9 @@ namespace NormeNia
 
             this.SuspendLayout();
 
+            // The panel starts at the window's width, so the anchored boxes keep their places.
+            this.searchPanel.Size = new System.Drawing.Size(740, 34);
+
             this.searchBox.Location = new System.Drawing.Point(6, 6);
             this.searchBox.Width = 400;
             this.searchBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
@@ -59,7 +62,6 @@ namespace NormeNia
             this.matchCaseBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
             this.searchPanel.Dock = DockStyle.Top;
-            this.searchPanel.Height = 34;
             this.searchPanel.Controls.Add(this.searchBox);
             this.searchPanel.Controls.Add(this.searchTypeBox);
             this.searchPanel.Controls.Add(this.matchCaseBox);

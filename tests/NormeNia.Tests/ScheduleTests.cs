@@ -1,0 +1,325 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using App.Archiving;
+using ArchiveStorage;
+using NormeNia;
+using Scheduling;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    public class ScheduleTests
+    {
+        // 2030-01-16 is a Wednesday.
+        private static readonly DateTime Wednesday = new DateTime(2030, 1, 16);
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        private static TaskSchedule Weekly(TimeSpan start, params DayOfWeek[] days)
+        {
+            var weekly = new WeeklyRecurrence();
+            weekly.DaysOfWeek.AddRange(days);
+            return new TaskSchedule(start) { Enabled = true, Frequency = weekly };
+        }
+
+        /// <summary>
+        /// A set with one source file and a folder destination, attached to the manager.
+        /// </summary>
+        private static BackupSet NewSet(string root, string name)
+        {
+            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
+            string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
+            File.WriteAllText(Path.Combine(source, "a.txt"), "alpha");
+            BackupSet set = new BackupSet(AppContext.backupManager) { Name = name };
+            set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
+            MountTarget resource = BackupManager.ResourceFromPath(target);
+            set.SetMountTarget(resource);
+            set.RelativeStoragePath = target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
+            AppContext.backupManager.AttachBackupSet(set, true);
+            Assert.True(AppContext.backupManager.TryAddBackupSet(set));
+            return set;
+        }
+
+        private static string StartData()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "nn-schedule-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            AppContext.Initialize();
+            return root;
+        }
+
+        /// <summary>
+        /// What leaving a time picker does: the held-back time edit is sent.
+        /// </summary>
+        private static void LeavePicker(SchedulePanel panel)
+        {
+            panel.GetType().GetMethod("TimePicker_Leave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { panel, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void SchedulesEditedInTheSetEditorAreSavedWithTheSetAndReadBack()
+        {
+            string root = StartData();
+            List<string> saved;
+            DateTime onceDate = DateTime.Today.AddDays(3);
+            try
+            {
+                BackupSet set = NewSet(root, "edit");
+                using (var dialog = new EditBackupSetDialog() { Backup = set })
+                {
+                    dialog.Show();
+                    Application.DoEvents();
+                    var schedules = Field<SchedulesControl>(dialog, "schedulesControl");
+                    var panel = Field<SchedulePanel>(schedules, "panel");
+                    var grid = Field<SchedulersGridView>(schedules, "grid");
+                    var add = Field<Button>(schedules, "buttonAdd");
+                    var kind = Field<ComboBox>(panel, "cboTaskType");
+                    var start = Field<TimePicker>(panel, "conditionTimeTimePicker");
+
+                    // Daily at 21:30, every hour until 23:00.
+                    add.PerformClick();
+                    Field<CheckBox>(panel, "chkTaskEnabled").Checked = true;
+                    kind.SelectedIndex = 0;
+                    start.SetTarget(new TimeSpan(21, 30, 0));
+                    LeavePicker(panel);
+                    Field<CheckBox>(panel, "chkRunScheduledOncePerDay").Checked = true;
+                    Field<TimePicker>(panel, "startTimeTimePicker").SetTarget(TimeSpan.FromHours(1));
+                    Field<TimePicker>(panel, "endTimeTimePicker").SetTarget(new TimeSpan(23, 0, 0));
+                    LeavePicker(panel);
+
+                    // Weekly on Monday and Friday.
+                    add.PerformClick();
+                    kind.SelectedIndex = 1;
+                    var weekdays = Field<CheckedListBox>(panel, "weekdaysCheckedListBox");
+                    weekdays.SetItemChecked(weekdays.Items.IndexOf(DayOfWeek.Monday.ToString()), true);
+                    weekdays.SetItemChecked(weekdays.Items.IndexOf(DayOfWeek.Friday.ToString()), true);
+
+                    // Monthly on the 1st and the 15th, then removed again.
+                    add.PerformClick();
+                    kind.SelectedIndex = 2;
+                    Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(0, true);
+                    Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(14, true);
+                    TaskSchedule monthly = grid.GetCurrentItem();
+                    Assert.Equal(new[] { 1, 15 }, ((MonthlyRecurrence)monthly.Frequency).DaysOfMonth);
+
+                    // Once, in three days at 06:15.
+                    add.PerformClick();
+                    kind.SelectedIndex = 3;
+                    Field<DateTimePicker>(panel, "dateTimePintDate").Value = onceDate;
+                    start.SetTarget(new TimeSpan(6, 15, 0));
+                    LeavePicker(panel);
+
+                    grid.SelectItem(monthly);
+                    Field<Button>(schedules, "buttonRemove").PerformClick();
+
+                    // Change the weekly one to incremental.
+                    grid.SelectItem(set.Schedules[1]);
+                    Field<RadioButton>(panel, "radioConditionStart").Checked = true;
+                    Application.DoEvents();
+                }
+                Assert.Equal(3, set.Schedules.Count);
+                TaskSchedule daily = set.Schedules[0];
+                Assert.IsType<DailyRecurrence>(daily.Frequency);
+                Assert.True(daily.Enabled && daily.RepeatEnabled);
+                Assert.Equal(new TimeSpan(21, 30, 0), daily.StartTime);
+                Assert.Equal(TimeSpan.FromHours(1), daily.RepeatEveryInterval);
+                Assert.Equal(new TimeSpan(23, 0, 0), daily.RepeatUntil);
+                Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Friday }, ((WeeklyRecurrence)set.Schedules[1].Frequency).DaysOfWeek.ToArray());
+                Assert.True(set.Schedules[1].Incremental);
+                Assert.Equal(onceDate, ((OneTimeRecurrence)set.Schedules[2].Frequency).Date);
+                Assert.Equal(new TimeSpan(6, 15, 0), set.Schedules[2].StartTime);
+                saved = set.Schedules.Select(schedule => schedule.Serialize()).ToList();
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+
+            AppContext.Initialize();
+            try
+            {
+                BackupSet read = AppContext.backupManager.FindBackupSetByName("edit");
+                Assert.Equal(saved, read.Schedules.Select(schedule => schedule.Serialize()).ToList());
+                Assert.Equal(new[] { typeof(DailyRecurrence), typeof(WeeklyRecurrence), typeof(OneTimeRecurrence) }, read.Schedules.Select(schedule => schedule.Frequency.GetType()));
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+        }
+
+        [Fact]
+        public void NextRunTimeFollowsEachRecurrenceKind()
+        {
+            var daily = new TaskSchedule(new TimeSpan(8, 0, 0)) { Enabled = true, RepeatEnabled = true, RepeatUntil = new TimeSpan(23, 0, 0) };
+            Assert.Equal(Wednesday.AddHours(8), daily.GetNextRunTime(Wednesday.AddHours(7)));
+            Assert.Equal(Wednesday.AddHours(10), daily.GetNextRunTime(Wednesday.AddHours(9.5)));
+            // An exact slot gives the next one; a slot past the repeat end gives the next day.
+            Assert.Equal(Wednesday.AddHours(11), daily.GetNextRunTime(Wednesday.AddHours(10)));
+            Assert.Equal(Wednesday.AddDays(1).AddHours(8), daily.GetNextRunTime(Wednesday.AddHours(23)));
+
+            var weekly = Weekly(new TimeSpan(21, 30, 0), DayOfWeek.Monday, DayOfWeek.Friday);
+            Assert.Equal(Wednesday.AddDays(2).Add(weekly.StartTime), weekly.GetNextRunTime(Wednesday.AddHours(9)));
+            Assert.Equal(Wednesday.AddDays(5).Add(weekly.StartTime), weekly.GetNextRunTime(Wednesday.AddDays(2).Add(weekly.StartTime)));
+
+            var monthly = new MonthlyRecurrence();
+            monthly.DaysOfMonth.AddRange(new[] { 1, 31 });
+            var month = new TaskSchedule(new TimeSpan(6, 0, 0)) { Enabled = true, Frequency = monthly };
+            Assert.Equal(new DateTime(2030, 1, 31, 6, 0, 0), month.GetNextRunTime(Wednesday));
+            Assert.Equal(new DateTime(2030, 3, 1, 6, 0, 0), month.GetNextRunTime(new DateTime(2030, 2, 2)));
+
+            var once = new TaskSchedule(new TimeSpan(12, 0, 0)) { Enabled = true, Frequency = new OneTimeRecurrence() { Date = Wednesday.AddDays(4) } };
+            DateTime onceAt = Wednesday.AddDays(4).AddHours(12);
+            Assert.Equal(onceAt, once.GetNextRunTime(Wednesday));
+            Assert.Equal(DateTime.MaxValue, once.GetNextRunTime(onceAt));
+            Assert.False(once.IsOneTimeExpired(onceAt));
+            Assert.True(once.IsOneTimeExpired(onceAt.AddMinutes(1)));
+
+            // The earliest run of a list skips disabled schedules.
+            once.Enabled = false;
+            Assert.Equal(Wednesday.AddDays(2).Add(weekly.StartTime), TaskSchedule.GetEarliestNextRun(new List<TaskSchedule> { once, weekly, month }, Wednesday));
+        }
+
+        [Fact]
+        public void FutureRunsListShowsTheRunsOfTheNext64Days()
+        {
+            string root = StartData();
+            try
+            {
+                BackupSet set = NewSet(root, "future");
+                TaskSchedule weekly = Weekly(new TimeSpan(21, 30, 0), DayOfWeek.Monday, DayOfWeek.Friday);
+                // Repeating ends at the start time, so the interval shows but adds no runs.
+                weekly.RepeatEnabled = true;
+                weekly.RepeatUntil = weekly.StartTime;
+                set.Schedules.Add(weekly);
+                set.Schedules.Add(new TaskSchedule(new TimeSpan(3, 0, 0)) { Enabled = true, Frequency = new OneTimeRecurrence() { Date = DateTime.Today.AddDays(-1) } });
+
+                DateTime now = DateTime.Now;
+                List<DateTime> expected = Enumerable.Range(0, 66).Select(day => DateTime.Today.AddDays(day).AddHours(21.5))
+                    .Where(run => (run.DayOfWeek == DayOfWeek.Monday || run.DayOfWeek == DayOfWeek.Friday) && run > now && run < now.AddDays(64)).ToList();
+
+                using (var form = new Form())
+                {
+                    var grid = new FutureRunsGridView() { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    grid.SetupColumns();
+                    grid.ReloadRows(true);
+                    Application.DoEvents();
+                    List<BackupRecord> rows = grid.Rows.Cast<DataGridViewRow>().Select(row => (BackupRecord)row.Tag).ToList();
+                    Assert.Equal(expected, rows.Select(row => row.Date).ToList());
+                    Assert.All(rows, row => Assert.Equal("future", row.daf));
+                    DataGridViewColumn interval = grid.Columns.Cast<DataGridViewColumn>().Single(column => column.HeaderText == a.Messages.ick());
+                    Assert.Equal(weekly.RepeatEveryInterval.ToString(), grid.Rows[0].Cells[interval.Index].FormattedValue as string);
+                }
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+        }
+            private static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        [Fact]
+        public void DueScheduleQueuesTheBackupOnce()
+        {
+            string root = StartData();
+            var heard = new System.Text.StringBuilder();
+            try
+            {
+                BackupSet set = NewSet(root, "due");
+                // Due half a minute ago; the check looks back two minutes.
+                set.Schedules.Add(new TaskSchedule(DateTime.Now.AddSeconds(-30).TimeOfDay) { Enabled = true, AskToRun = false });
+                AppContext.AddLogListener((sender, e) => { lock (heard) heard.AppendLine(e.GetMessage()); });
+
+                Assert.True(AppContext.CheckScheduledBackups());
+                WaitFor(() => set.cxw().Count == 1 && !set.IsRunning());
+                Assert.Single(set.cxw());
+                Assert.False(set.cxw()[0].IsPending);
+                // The run logs its summary with the set name.
+                lock (heard) Assert.Contains(a.Messages.hnp() + set.Name + a.Messages.hnq(), heard.ToString());
+
+                // The same slot does not fire a second time.
+                Assert.False(AppContext.CheckScheduledBackups());
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+        }
+
+        [Theory]
+        [InlineData(RunScheduleDialog.RunOption.RunNow)]
+        [InlineData(RunScheduleDialog.RunOption.DontRun)]
+        [InlineData(RunScheduleDialog.RunOption.AskLater)]
+        [InlineData(RunScheduleDialog.RunOption.RunLater)]
+        public void DueScheduleThatAsksFirstObeysTheAnswer(RunScheduleDialog.RunOption answer)
+        {
+            string root = StartData();
+            try
+            {
+                BackupSet set = NewSet(root, "ask");
+                // The dialog's owner is the main window; a test before may have left a closed one.
+                MainForm.Instance = null;
+                TaskSchedule due = new TaskSchedule(DateTime.Now.AddSeconds(-30).TimeOfDay) { Enabled = true, WakeToRun = true, Incremental = true };
+                set.Schedules.Add(due);
+                bool asked = false;
+                var answering = new Timer() { Interval = 100 };
+                answering.Tick += (sender, e) =>
+                {
+                    RunScheduleDialog dialog = Application.OpenForms.OfType<RunScheduleDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible) return;
+                    answering.Stop();
+                    asked = true;
+                    string radio = answer == RunScheduleDialog.RunOption.RunNow ? "chkRunNow" : answer == RunScheduleDialog.RunOption.DontRun ? "chkDontRun" : answer == RunScheduleDialog.RunOption.AskLater ? "chkAskLater" : "chkRunLater";
+                    Field<RadioButton>(dialog, radio).Checked = true;
+                    Field<Button>(dialog, "btnOK").PerformClick();
+                };
+                answering.Start();
+                DateTime asking = DateTime.Now;
+
+                bool queued = AppContext.CheckScheduledBackups();
+                answering.Dispose();
+                Assert.True(asked);
+                Assert.Equal(answer == RunScheduleDialog.RunOption.RunNow, queued);
+                List<TaskSchedule> later = set.Schedules.Where(schedule => schedule != due).ToList();
+                if (answer == RunScheduleDialog.RunOption.AskLater || answer == RunScheduleDialog.RunOption.RunLater)
+                {
+                    // A one-time schedule after the delay the dialog offers, rounded up to the minute.
+                    TaskSchedule postponed = Assert.Single(later);
+                    OneTimeRecurrence once = Assert.IsType<OneTimeRecurrence>(postponed.Frequency);
+                    DateTime at = once.Date.Add(postponed.StartTime);
+                    Assert.InRange(at, asking.Add(AppContext.settings.LastScheduleInterval), DateTime.Now.Add(AppContext.settings.LastScheduleInterval).AddMinutes(1));
+                    Assert.Equal(0, at.Second);
+                    Assert.Equal(answer == RunScheduleDialog.RunOption.AskLater, postponed.WakeToRun);
+                    Assert.True(postponed.Enabled && postponed.Incremental);
+                }
+                else
+                {
+                    Assert.Empty(later);
+                }
+                WaitFor(() => !set.IsRunning());
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+        }
+    }
+}
