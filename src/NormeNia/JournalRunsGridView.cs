@@ -90,7 +90,7 @@ namespace NormeNia
                 }
             }
 
-            this.runs = list.OrderByDescending(run => run.Timestamp).ToList();
+            this.runs = list.OrderByDescending(RunTime).ToList();
             this.ResetRows();
 
             if (selected == null || !this.SelectRun(selected))
@@ -231,7 +231,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == this.dateColumn)
             {
-                e.Value = run.Timestamp.ToIsoTimestamp();
+                e.Value = RunTime(run).ToIsoTimestamp();
             }
             else if (e.ColumnIndex == this.typeColumn)
             {
@@ -249,6 +249,14 @@ namespace NormeNia
             {
                 e.Value = this.GetDurationText(run);
             }
+        }
+
+        /// <summary>
+        /// When the run started, read from its base name.
+        /// </summary>
+        private static DateTime RunTime(BackupArchive run)
+        {
+            return ControlHelper.ParseTimestamp(run.BaseName);
         }
 
         /// <summary>
@@ -277,7 +285,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == this.dateColumn)
             {
-                key = run => run.Timestamp;
+                key = run => RunTime(run);
             }
             else if (e.ColumnIndex == this.typeColumn)
             {

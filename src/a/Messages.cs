@@ -552,12 +552,12 @@ namespace a
         internal static string gzk() { return "gzk"; }
         internal static string gzl() { return "gzl"; }
         internal static string gzm() { return "gzm"; }
-        internal static string gzn() { return "gzn"; }
+        internal static string gzn() { return "MB"; }
         internal static string gzo() { return "gzo"; }
         internal static string gzp() { return "gzp"; }
         internal static string gzq() { return "gzq"; }
         internal static string gzr() { return "gzr"; }
-        internal static string gzs() { return "gzs"; }
+        internal static string gzs() { return "GB"; }
         internal static string gzt() { return "gzt"; }
         internal static string gzu() { return "gzu"; }
         internal static string gzv() { return "gzv"; }
@@ -1563,8 +1563,8 @@ namespace a
         internal static string UnbalancedParentheses { get { return "UnbalancedParentheses"; } }
         internal static string UnexpectedTokenFormat { get { return "UnexpectedTokenFormat {0}"; } }
         internal static string UnitComboId() { return "UnitComboId"; }
-        internal static string UnitGigabytes() { return "UnitGigabytes"; }
-        internal static string UnitMegabytes() { return "UnitMegabytes"; }
+        internal static string UnitGigabytes() { return "GB"; }
+        internal static string UnitMegabytes() { return "MB"; }
         internal static string UnitTag { get { return "UnitTag"; } }
         internal static string UnknownTokenPrefix { get { return "UnknownTokenPrefix"; } }
         internal static string VariablesSuffix() { return "VariablesSuffix"; }

@@ -1,51 +1,170 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using App.Archiving;
 using NormeNia;
+using Scheduling;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia.Tests
 {
-    public class BackupRunTests
+    /// <summary>
+    /// A program started on its own data folder, with a backup set of one source folder and one
+    /// target folder; shared by the engine tests.
+    /// </summary>
+    internal sealed class BackupFixture : IDisposable
     {
-        private static System.Collections.Generic.IEnumerable<string> ReadStored(string path)
+        internal readonly string Root;
+        internal readonly string Source;
+        internal readonly string Target;
+        internal readonly BackupSet Set;
+
+        internal BackupFixture(BackupSet.ArchiveType kind, params string[] files)
         {
-            if (!path.EndsWith(".zip")) return new[] { File.ReadAllText(path) };
-            using (var zip = System.IO.Compression.ZipFile.OpenRead(path))
+            Root = Path.Combine(Path.GetTempPath(), "nn-engine-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
+            Source = Directory.CreateDirectory(Path.Combine(Root, "source")).FullName;
+            Target = Directory.CreateDirectory(Path.Combine(Root, "target")).FullName;
+            foreach (string file in files)
             {
-                return zip.Entries.Select(entry => new StreamReader(entry.Open()).ReadToEnd()).ToList();
+                Write(file, file + "-1");
             }
+            AppContext.Initialize();
+            Set = new BackupSet(AppContext.backupManager) { Name = "set-" + kind, StorageType = kind };
+            Set.Sources.Add(new BackupItem(Source, BackupItemType.Directory));
+            MountTarget resource = BackupManager.ResourceFromPath(Target);
+            Set.SetMountTarget(resource);
+            Set.RelativeStoragePath = Target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
+            AppContext.backupManager.AttachBackupSet(Set, true);
         }
 
+        internal string PathOf(string file)
+        {
+            return Path.Combine(Source, file);
+        }
+
+        internal void Write(string file, string text)
+        {
+            string path = PathOf(file);
+            File.WriteAllText(path, text);
+            // A distinct write time, so the incremental test sees the change even within a second.
+            File.SetLastWriteTime(path, DateTime.Now.AddMinutes(-60 + (writeCount++)));
+        }
+
+        private static int writeCount;
+
+        /// <summary>
+        /// Runs a backup of the set under the given base name, as the queue's worker does.
+        /// </summary>
+        internal BackupArchive Run(string baseName, bool incremental)
+        {
+            Set.StampTimeStart(baseName, incremental, DateTime.MinValue);
+            Set.BackupVolCom();
+            return Set.cxw().Single(archive => archive.BaseName == baseName);
+        }
+
+        /// <summary>
+        /// The text of each file stored in the archive under the run's base name, by source path,
+        /// read from the archive on disk.
+        /// </summary>
+        internal Dictionary<string, string> ReadStored(BackupArchive archive)
+        {
+            var stored = new Dictionary<string, string>();
+            string path = archive.ArchivePath();
+            if (archive.ArchiveKind == BackupSet.ArchiveType.Folder)
+            {
+                string runFolder = Path.Combine(path, archive.BaseName);
+                foreach (string file in Directory.GetFiles(runFolder, "*", SearchOption.AllDirectories))
+                {
+                    stored[Path.GetFileName(file)] = File.ReadAllText(file);
+                }
+            }
+            else if (archive.ArchiveKind == BackupSet.ArchiveType.Zip)
+            {
+                using (var zip = System.IO.Compression.ZipFile.OpenRead(path))
+                {
+                    foreach (var entry in zip.Entries.Where(entry => entry.FullName.StartsWith(archive.BaseName)))
+                    {
+                        stored[Path.GetFileName(entry.FullName.Replace('\\', '/'))] = new StreamReader(entry.Open()).ReadToEnd();
+                    }
+                }
+            }
+            else
+            {
+                var silo = new PackArchive(path, PackArchive.OpenMode.Read);
+                try
+                {
+                    foreach (string file in Directory.GetFiles(Source))
+                    {
+                        if (silo.FindRecord(archive.BaseName, file) != null)
+                        {
+                            string copy = Path.Combine(Root, Guid.NewGuid().ToString("N"));
+                            silo.fak(archive.BaseName, file, copy);
+                            stored[Path.GetFileName(file)] = File.ReadAllText(copy);
+                        }
+                    }
+                }
+                finally
+                {
+                    silo.Close();
+                }
+            }
+            return stored;
+        }
+
+        public void Dispose()
+        {
+            AppContext.Shutdown(true);
+        }
+    }
+
+    public class BackupRunTests
+    {
         [Theory]
         [InlineData("Folder")]
         [InlineData("Zip")]
-        public void RunBackupWritesTheSourceFilesIntoTheArchive(string kindName)
+        [InlineData("Silo")]
+        public void FullThenIncrementalRunStoresTheChangedFilesUnderEachRunsTimestamp(string kindName)
         {
             var kind = (BackupSet.ArchiveType)Enum.Parse(typeof(BackupSet.ArchiveType), kindName);
-            string root = Path.Combine(Path.GetTempPath(), "nn-run-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-            string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
-            File.WriteAllText(Path.Combine(source, "a.txt"), "alpha");
-            AppContext.Initialize();
-            try
+            using (var fixture = new BackupFixture(kind, "a.txt", "b.txt"))
             {
-                BackupSet set = new BackupSet(AppContext.backupManager) { Name = "run-" + kind, StorageType = kind };
-                set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
-                MountTarget resource = BackupManager.ResourceFromPath(target);
-                set.SetMountTarget(resource);
-                set.RelativeStoragePath = target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
-                AppContext.backupManager.AttachBackupSet(set, true);
-                set.BackupVolCom();
-                Assert.Single(set.cxw());
-                Assert.Contains("alpha", Directory.GetFiles(target, "*", SearchOption.AllDirectories).SelectMany(ReadStored));
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
+                var started = new List<BackupArchive>();
+                var stopped = new List<BackupArchive>();
+                EventHandler<ItemEventArgs> onStarted = (sender, e) => started.Add(e.Target);
+                EventHandler<ItemEventArgs> onStopped = (sender, e) => stopped.Add(e.Target);
+                BackupCoordinator.AddBackupStarted(onStarted);
+                BackupCoordinator.AddBackupStopped(onStopped);
+                try
+                {
+                    BackupArchive full = fixture.Run("20240101_100000", false);
+                    fixture.Write("b.txt", "b.txt-2");
+                    fixture.Write("c.txt", "c.txt-1");
+                    BackupArchive incremental = fixture.Run("20240101_110000", true);
+
+                    Assert.Equal(new[] { full, incremental }, started);
+                    Assert.Equal(new[] { full, incremental }, stopped);
+                    Assert.Equal(new Dictionary<string, string> { { "a.txt", "a.txt-1" }, { "b.txt", "b.txt-1" } }, fixture.ReadStored(full));
+                    Assert.True(incremental.IsIncremental);
+                    Assert.Equal(full.ArchiveName, incremental.ArchiveName);
+                    Assert.Equal(new Dictionary<string, string> { { "b.txt", "b.txt-2" }, { "c.txt", "c.txt-1" } }, fixture.ReadStored(incremental));
+                }
+                finally
+                {
+                    BackupCoordinator.RemoveBackupStarted(onStarted);
+                    BackupCoordinator.RemoveBackupStopped(onStopped);
+                }
+
+                // The side files let the next start find both runs and their indexes again.
+                fixture.Set.cxs();
+                fixture.Set.cxk();
+                List<BackupArchive> reloaded = fixture.Set.cxw();
+                Assert.Equal(new[] { "20240101_100000", "20240101_110000" }, reloaded.Select(archive => archive.BaseName));
+                Assert.All(reloaded, archive => Assert.True(File.Exists(archive.CatalogPath())));
+                Assert.Equal(new[] { fixture.PathOf("b.txt"), fixture.PathOf("c.txt") }, Enumerable.Range(0, 2).Select(i => reloaded[1].GetIndex().csg(i).crj()));
+                Assert.True(reloaded[1].IsIncremental);
             }
         }
     }

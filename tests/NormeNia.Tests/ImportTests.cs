@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using NormeNia;
+using Xunit;
+
+namespace NormeNia.Tests
+{
+    public class ImportTests
+    {
+        /// <summary>
+        /// Two zip runs lie in the set's folder, and the set has lost the records of the first one;
+        /// the import dialog lists only that one, and importing it adds it to the set with the files
+        /// it holds, its records written so the next start finds it.
+        /// </summary>
+        [Fact]
+        public void ImportAddsTheArchiveFilesTheSetDoesNotKnow()
+        {
+            using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip, "a.txt", "b.txt"))
+            {
+                BackupArchive lost = fixture.Run("20240101_100000", false);
+                fixture.Run("20240102_100000", false);
+                foreach (string record in Directory.GetFiles(fixture.Set.cyp(), lost.BaseName + "*"))
+                {
+                    File.Delete(record);
+                }
+                fixture.Set.cxs();
+                fixture.Set.cxk();
+                Assert.Equal(new[] { "20240102_100000" }, fixture.Set.cyv());
+
+                using (var dialog = new ImportArchivesDialog { Backup = fixture.Set })
+                {
+                    dialog.Show();
+                    Application.DoEvents();
+                    var grid = (ArchiveStorage.ArchiveGridView)dialog.Controls.Find(a.Messages.ArchiveGridName(), true).Single();
+                    Assert.Equal(new[] { lost.BaseName }, Enumerable.Range(0, grid.CountSelectableItems()).Select(i => grid.GetCurrentItem().Name));
+                    ((Button)dialog.Controls.Find(a.Messages.ImportButtonName(), true).Single()).PerformClick();
+                    var cancel = (Button)dialog.Controls.Find(a.Messages.CancelButtonName(), true).Single();
+                    for (int wait = 0; wait < 200 && (fixture.Set.cyv().Count < 2 || cancel.Enabled); wait++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(25);
+                    }
+                    dialog.Close();
+                }
+
+                fixture.Set.cxs();
+                fixture.Set.cxk();
+                BackupArchive imported = fixture.Set.cxe(lost.BaseName);
+                Assert.Equal(new[] { "20240101_100000", "20240102_100000" }, fixture.Set.cyv());
+                Assert.Equal(new[] { fixture.PathOf("a.txt"), fixture.PathOf("b.txt") }, Enumerable.Range(0, 2).Select(i => imported.GetIndex().csg(i).crj()).OrderBy(path => path));
+            }
+        }
+    }
+}
