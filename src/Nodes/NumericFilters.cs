@@ -230,5 +230,11 @@ namespace Nodes
       {
       return nodePrefix + Messages.Space + FormulaToken.KindToText(operatorKind) + Messages.Space + operand.Render(nodePrefix);
       }
+
+    internal override void Visit(ExpressionVisitor visitor)
+      {
+      base.Visit(visitor);
+      operand.Visit(visitor);
+      }
     }
   }

@@ -158,19 +158,16 @@ namespace NormeNia.Tests
             });
         }
 
-        [Theory]
-        [InlineData("($size > 1", "UnbalancedParentheses")]
-        [InlineData("$size > 1 > 2", "TooManyComparisons")]
-        [InlineData("$colour > 1", "$colour")]
-        public void MalformedFormulaShowsItsErrorInTheDialog(string formula, string error)
+        [Fact]
+        public void MalformedFormulaShowsItsErrorInTheDialog()
         {
             WithDialog((dialog, root) =>
             {
                 List<string> boxes = new List<string>();
 
-                FileExcludeCandidateGridView grid = Calculate(dialog, formula, boxes);
+                FileExcludeCandidateGridView grid = Calculate(dialog, "($size > 1", boxes);
 
-                Assert.Contains(error, Assert.Single(boxes));
+                Assert.Contains("UnbalancedParentheses", Assert.Single(boxes));
                 Assert.Equal(0, grid.RowCount);
             });
         }

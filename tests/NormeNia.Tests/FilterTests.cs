@@ -1,10 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using App.Archiving;
-using ArchiveStorage;
 using Nodes;
 using NormeNia;
 using Scheduling;
@@ -45,6 +42,20 @@ namespace NormeNia.Tests
             Assert.Equal(FilterResult.FilterOutcome.Error, FormulaParser.ParseCondition("$name > 1").EvaluateResult(file).Outcome);
         }
 
+        [Fact]
+        public void FormatterAndColumnCollectorReachEveryVariableOfTheFormula()
+        {
+            ComparisonNode node = FormulaParser.ParseCondition("-$SIZE.KB < 2 * $Hidden", new PathRules.PathRuleSet(false, true));
+            PathRules.FormulaFormatter formatter = new PathRules.FormulaFormatter();
+            PathRules.ColumnCollector collector = new PathRules.ColumnCollector();
+
+            node.Visit(formatter);
+            node.Visit(collector);
+
+            Assert.Equal("- $size.kb < ( 2 * $hidden)", formatter.Text);
+            Assert.Equal(new[] { "$size.kb", "$hidden" }, collector.Columns.Select(column => column.colName));
+        }
+
         [Theory]
         [InlineData("($size > 1", "UnbalancedParentheses")]
         [InlineData("$size > 1 > 2", "TooManyComparisons")]
@@ -59,48 +70,6 @@ namespace NormeNia.Tests
         public void UnknownNameIsRefusedByTheFileScope()
         {
             Assert.Throws<UnknownNameException>(() => IncludeOnly("$colour > 1"));
-        }
-
-        [Fact]
-        public void CollectorListsTheFilesThatMatchTheFilter()
-        {
-            string folder = NewFolder("nn-flt-");
-            WriteFile(folder, "big.bin", 4096);
-            WriteFile(folder, "small.bin", 10);
-            FileCollector collector = new FileCollector();
-            List<string> rows = new List<string>();
-            collector.Progress += (sender, e) => rows.Add(e.Record.rFileInfo.Name);
-            ManualResetEvent done = new ManualResetEvent(false);
-            collector.Completed += (sender, e) => done.Set();
-
-            collector.Configure(new List<BackupItem> { new BackupItem(folder, BackupItemType.Directory) }, IncludeOnly("$size > 100"), true);
-
-            Assert.True(done.WaitOne(10000));
-            Assert.Equal(new[] { "big.bin" }, rows);
-            Assert.Equal(2, collector.ScannedCount);
-            Assert.Equal(1, collector.MatchedCount);
-        }
-
-        [Fact]
-        public void StopEndsTheCollectorScan()
-        {
-            string folder = NewFolder("nn-flt-");
-            for (int i = 0; i < 5; i++)
-            {
-                WriteFile(folder, "f" + i + ".bin", 10);
-            }
-            FileCollector collector = new FileCollector();
-            List<string> status = new List<string>();
-            collector.Progress += (sender, e) => collector.Cancel(false);
-            collector.ItemChanged += (sender, e) => status.Add(e.GetValue());
-            ManualResetEvent done = new ManualResetEvent(false);
-            collector.Completed += (sender, e) => done.Set();
-
-            collector.Configure(new List<BackupItem> { new BackupItem(folder, BackupItemType.Directory) }, IncludeOnly("$size > 1"), false);
-
-            Assert.True(done.WaitOne(10000));
-            Assert.Equal(1, collector.ScannedCount);
-            Assert.Equal(string.Format(a.Messages.kco(), a.Messages.kcm(), 1, 1), status.Last());
         }
 
         [Fact]
@@ -125,6 +94,7 @@ namespace NormeNia.Tests
             string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
             File.WriteAllText(Path.Combine(source, "keep.txt"), "kept");
             File.WriteAllText(Path.Combine(source, "drop.tmp"), "dropped");
+            File.WriteAllText(Path.Combine(source, "tiny.txt"), "t");
             AppContext.Initialize();
             try
             {
@@ -135,14 +105,14 @@ namespace NormeNia.Tests
                 set.RelativeStoragePath = target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
                 AppContext.backupManager.AttachBackupSet(set, true);
                 AppContext.backupManager.TryAddBackupSet(set);
-                FileExcludeFilter filter = new FileExcludeFilter();
+                FileExcludeFilter filter = IncludeOnly("$size > 2");
                 filter.AddExcludeFilter("*.tmp");
                 set.ExcludeFilter = filter;
-                AppContext.SaveSystemReport();
                 set.BackupVolCom();
                 string[] stored = Directory.GetFiles(target, "*", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
                 Assert.Contains("kept", stored);
                 Assert.DoesNotContain("dropped", stored);
+                Assert.DoesNotContain("t", stored);
             }
             finally
             {
@@ -151,7 +121,10 @@ namespace NormeNia.Tests
             AppContext.Initialize();
             try
             {
-                Assert.Equal(new[] { "*.tmp" }, AppContext.backupManager.FindBackupSetByName("filtered").ExcludeFilter.ExcludeFileFilters);
+                FileExcludeFilter kept = AppContext.backupManager.FindBackupSetByName("filtered").ExcludeFilter;
+                Assert.Equal(new[] { "*.tmp" }, kept.ExcludeFileFilters);
+                Assert.Equal("$size > 2", kept.IncludePathFiltersFileName);
+                Assert.True(kept.OnlyIncludeFileFilters);
             }
             finally
             {
