@@ -164,7 +164,7 @@ namespace ArchiveStorage
             foreach (string currFilename in fileNames)
             {
                 // Paths that no longer exist are skipped silently.
-                if (!ControlHelper.PathExists(Path.Combine(ActiveBackup.GetArchivePath(), currFilename))) continue;
+                if (!ControlHelper.IsPathAvailable(Path.Combine(ActiveBackup.GetArchivePath(), currFilename))) continue;
 
                 string fileExt = Path.GetExtension(currFilename).ToLower();
                 string fileName = Path.GetFileNameWithoutExtension(currFilename);
@@ -268,7 +268,7 @@ namespace ArchiveStorage
                 }
                 else if (e.ColumnIndex == sizeColumn)
                 {
-                    e.Value = ControlHelper.FormatSize(backup.Size, 1);
+                    e.Value = ControlHelper.formatLargeFileSize(backup.Size, 1);
                 }
                 else if (e.ColumnIndex == selectColumn)
                 {

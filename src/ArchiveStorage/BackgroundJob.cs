@@ -121,16 +121,6 @@ namespace ArchiveStorage
             Interlocked.Add(ref workTotal, amount);
         }
 
-        internal void AttachHandler(EventHandler<EventArgs> handler)
-        {
-            StateChanged += handler;
-        }
-
-        internal void DetachHandler(EventHandler<EventArgs> handler)
-        {
-            StateChanged -= handler;
-        }
-
         internal void RaiseProgressInfoEvent(string message)
         {
             ItemChanged?.Invoke(this, new ItemChangedArgs(message));

@@ -200,7 +200,7 @@ namespace ArchiveStorage
                 System.IO.Directory.CreateDirectory(Path.GetDirectoryName(fileToBackupRecord));
                 // An existing copy is never overwritten; in that case the method returns false
                 // with no reason, so the caller neither counts the file nor records a failure.
-                if (!ControlHelper.fhd(fileToBackupRecord, 1000))
+                if (!ControlHelper.existsFile(fileToBackupRecord, 1000))
                 {
                     File.Copy(fileToBack, fileToBackupRecord);
                     suc = true;
@@ -248,7 +248,7 @@ namespace ArchiveStorage
                 try
                 {
                     string path = ArchivePath();
-                    if (ControlHelper.fhc(path) && ControlHelper.fhe(path, 1000))
+                    if (ControlHelper.DirectoryExists(path) && ControlHelper.fhe(path, 1000))
                     {
                         //Get file sizes.
                         bytes = 0;
@@ -350,7 +350,7 @@ namespace ArchiveStorage
             if (!string.IsNullOrEmpty(iP))
             {
                 string fullP = Path.Combine(ArchivePath(), iP);
-                if (ControlHelper.fhd(fullP, 1000))
+                if (ControlHelper.existsFile(fullP, 1000))
                 {
                     using (FileStream bS = new FileStream(item.crj(), FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
@@ -358,7 +358,7 @@ namespace ArchiveStorage
                         {
                             // A length mismatch is settled without reading content; the byte
                             // comparison runs only when the sizes are equal.
-                            valid = bS.Length == dS.Length && ControlHelper.fgw(bS, dS) ? NormeNia.FileVerifyResult.Success : NormeNia.FileVerifyResult.ArchiveFileInvalid;
+                            valid = bS.Length == dS.Length && ControlHelper.compareStream(bS, dS) ? NormeNia.FileVerifyResult.Success : NormeNia.FileVerifyResult.ArchiveFileInvalid;
                         }
                     }
                 }

@@ -18,7 +18,7 @@ namespace ArchiveStorage {
         internal PackedStore(string path)
             : base(path)
         {
-            if (!ControlHelper.IsFileAvailable(rootPath, 1000))
+            if (!ControlHelper.existsFile(rootPath, 1000))
                 throw new ApplicationException(Messages.ArchiveNotFoundPrefix() + rootPath + Messages.NotFoundSuffix());
 
             archive = new PackArchive(rootPath, PackArchive.OpenMode.Read);

@@ -136,7 +136,7 @@ namespace ArchiveStorage
 
 								// Paths flagged with the 1000 argument raise a warning; with
 								// ApplyToAll set, the last answer is reused without asking again.
-								if (ControlHelper.fhd(path, 1000))
+								if (ControlHelper.existsFile(path, 1000))
 								{
 									if (!restoreToModifier.ApplyToAll)
 									{
@@ -156,7 +156,7 @@ namespace ArchiveStorage
 									if (!restoreToModifier.Cancelled)
 										proceedWithItem = false;
 
-									if (proceedWithItem && !ControlHelper.fgx(path, true))
+									if (proceedWithItem && !ControlHelper.deleteFile(path, true))
 									{
 										string message = a.Messages.krx() + path + a.Messages.gnq() + Environment.NewLine + a.Messages.kry();
 										ReportError(message);
@@ -215,7 +215,7 @@ namespace ArchiveStorage
 			if (IsCancelled() || fatalErrorOccurred)
 				RaiseProgressInfoEvent(a.Messages.ksh());
 			else
-				RaiseProgressInfoEvent(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.fgl(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
+				RaiseProgressInfoEvent(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.toClockedTimerFormat(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
 		}
 
 		#endregion

@@ -86,7 +86,7 @@ namespace ArchiveStorage
                 }
                 //Create zip archive.
                 PackArchive.OpenMode arm = PackArchive.OpenMode.Create;
-                bool exists = ControlHelper.fhd(siloPath, 5000);
+                bool exists = ControlHelper.existsFile(siloPath, 5000);
                 // Incremental runs must append to an existing archive and full runs must create a
                 // new one; either mismatch throws, and the catch below marks the archive pending.
                 if (IsIncremental)
@@ -176,7 +176,7 @@ namespace ArchiveStorage
                 // done.
                 if (!IsIncremental)
                 {
-                    ControlHelper.fgx(zipMut.fam(), true);
+                    ControlHelper.deleteFile(zipMut.fam(), true);
                 }
             }
         }
@@ -197,7 +197,7 @@ namespace ArchiveStorage
                 {
                     bytes = 0;
                 }
-                else if (ControlHelper.fhd(path, 1000))
+                else if (ControlHelper.existsFile(path, 1000))
                 {
                     FileInfo zFI = new FileInfo(path);
                     bytes = zFI.Length;
@@ -227,7 +227,7 @@ namespace ArchiveStorage
                     string ext = Path.GetExtension(copyPath);
                     // Files of 20 bytes or less, and files whose extension either helper flags,
                     // are stored without compression.
-                    bool deflate = new FileInfo(copyPath).Length > 20 && !ControlHelper.fgw(ext) && !ControlHelper.fgz(ext);
+                    bool deflate = new FileInfo(copyPath).Length > 20 && !ControlHelper.isCompressedFile(ext) && !ControlHelper.isMediaFile(ext);
                     zipMut.fak(archivePath, copyPath, deflate, overwrite);
                     suc = true;
                 }
@@ -292,9 +292,9 @@ namespace ArchiveStorage
             bool rem = true;
             string arP = ArchivePath();
             // An archive file that is already missing counts as removed.
-            if (ControlHelper.fhd(arP, 1000))
+            if (ControlHelper.existsFile(arP, 1000))
             {
-                rem = ControlHelper.fgx(arP, true);
+                rem = ControlHelper.deleteFile(arP, true);
             }
             return rem;
         }

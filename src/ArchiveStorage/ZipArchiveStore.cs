@@ -39,7 +39,7 @@ namespace ArchiveStorage
             _archiveDirs = new Dictionary<string, Dictionary<int, string>>();
             // The archive file must exist before it is opened; the 1000 is passed to the helper as
             // its second argument together with the path.
-            if (!ControlHelper.fhd(rootPath, 1000))
+            if (!ControlHelper.existsFile(rootPath, 1000))
             {
                 throw new ApplicationException(a.Messages.khk() + rootPath + a.Messages.hgp());
             }
@@ -49,14 +49,14 @@ namespace ArchiveStorage
             // skipped.
             foreach (ZipArchiveEntry zae in _zipArchive.Entries)
             {
-                string[] aArch = ControlHelper.fhk(zae.FullName);
+                string[] aArch = ControlHelper.SplitPath(zae.FullName);
                 if (aArch.Length < 2)
                 {
                     //Zip archive location too shallow.
                     throw new ApplicationException(a.Messages.khk() + rootPath + a.Messages.khl());
                 }
                 string rootDir = aArch[0];
-                if (!ControlHelper.fhf(rootDir))
+                if (!ControlHelper.IsGuid(rootDir))
                 {
                     //Unexpected entry at archive location parent directory level.
                     throw new ApplicationException(a.Messages.khk() + rootPath + a.Messages.khm());
@@ -95,7 +95,7 @@ namespace ArchiveStorage
             // whose name matches the index file name; deeper entries with that name are ignored.
             foreach (ZipArchiveEntry zAE in _zipArchive.Entries)
             {
-                string[] aArch = ControlHelper.fhk(zAE.FullName);
+                string[] aArch = ControlHelper.SplitPath(zAE.FullName);
                 if (aArch.Length == 2 && aArch[0] == archiveLocationPath && aArch[1] == a.Messages.khj())
                 {
                     using (Stream mS = zAE.Open())
@@ -152,7 +152,7 @@ namespace ArchiveStorage
         {
             // A location counts as present only when it has a non-empty directory index; a
             // location made only of plain file paths returns false here.
-            if (ControlHelper.fhf(archiveLocationPath) && GetDirectoryAliases(archiveLocationPath).Count > 0)
+            if (ControlHelper.IsGuid(archiveLocationPath) && GetDirectoryAliases(archiveLocationPath).Count > 0)
             {
                 return true;
             }
@@ -169,10 +169,10 @@ namespace ArchiveStorage
         {
             // This is an iterator, so none of these checks run until the caller starts
             // enumerating, and an empty or missing path yields nothing rather than throwing.
-            if (ControlHelper.fhd(rootPath, 1000) && !string.IsNullOrEmpty(archiveLocationPath))
+            if (ControlHelper.existsFile(rootPath, 1000) && !string.IsNullOrEmpty(archiveLocationPath))
             {
-                string[] aArch = ControlHelper.fhk(archiveLocationPath);
-                if (aArch.Length > 0 && ControlHelper.fhf(aArch[0]))
+                string[] aArch = ControlHelper.SplitPath(archiveLocationPath);
+                if (aArch.Length > 0 && ControlHelper.IsGuid(aArch[0]))
                 {
                     //Path is valid and an archive location.
                     //Get the archive location.
@@ -186,7 +186,7 @@ namespace ArchiveStorage
                     {
                         subLoc = subLoc.TrimStart(new char[] { Path.DirectorySeparatorChar });
                     }
-                    subLoc = ControlHelper.fie(subLoc);
+                    subLoc = ControlHelper.NormalizePath(subLoc);
                     Dictionary<string, int> dirAlias = GetDirectoryAliases(aLoc);
                     if (dirAlias.Count > 0)
                     {
@@ -245,7 +245,7 @@ namespace ArchiveStorage
                             // the entry path (or its directory) with the requested path.
                             foreach (ZipArchiveEntry zae in _zipArchive.Entries)
                             {
-                                if (ControlHelper.fgy(ZipArchiveExtensions.GetWindowsPath(zae).ToLower(), archiveLocationPath))
+                                if (ControlHelper.IsSubPath(ZipArchiveExtensions.GetWindowsPath(zae).ToLower(), archiveLocationPath))
                                 {
                                     yield return new ZipEntry(aLoc, zae);
                                 }
@@ -274,15 +274,15 @@ namespace ArchiveStorage
         internal override List<string> ListNames(string archiveLocationPath)
         {
             List<string> children = new List<string>();
-            if (ControlHelper.fhd(rootPath, 1000))
+            if (ControlHelper.existsFile(rootPath, 1000))
             {
                 if (string.IsNullOrEmpty(archiveLocationPath))
                 {
                     //List the archive locations.
                     foreach (ZipArchiveEntry zae in _zipArchive.Entries)
                     {
-                        string[] aArch = ControlHelper.fhk(zae.FullName);
-                        if (aArch.Length != 0 && ControlHelper.fhf(aArch[0]))
+                        string[] aArch = ControlHelper.SplitPath(zae.FullName);
+                        if (aArch.Length != 0 && ControlHelper.IsGuid(aArch[0]))
                         {
                             string aLoc = aArch[0];
                             if (!children.Contains(aLoc))
@@ -300,8 +300,8 @@ namespace ArchiveStorage
                 }
                 else
                 {
-                    string[] aPath = ControlHelper.fhk(archiveLocationPath);
-                    if (aPath.Length != 0 && ControlHelper.fhf(aPath[0]))
+                    string[] aPath = ControlHelper.SplitPath(archiveLocationPath);
+                    if (aPath.Length != 0 && ControlHelper.IsGuid(aPath[0]))
                     {
                         string aLoc = aPath[0];
                         if (GetDirectoryAliases(aLoc).Count > 0)
@@ -309,7 +309,7 @@ namespace ArchiveStorage
                             //List from the archive location's managed directories.
                             string subLoc = archiveLocationPath.Substring(aLoc.Length).ToLower();
                             subLoc = subLoc.TrimStart(new char[] { Path.DirectorySeparatorChar });
-                            subLoc = ControlHelper.fie(subLoc);
+                            subLoc = ControlHelper.NormalizePath(subLoc);
                             foreach (string archDir in _archiveDirs[aLoc].Values)
                             {
                                 string dirName = archDir.ToLower();
@@ -318,7 +318,7 @@ namespace ArchiveStorage
                                     // The part of the indexed directory after the requested
                                     // sub-path is split, and its first segment is the immediate
                                     // child; an exact match leaves no segment and adds nothing.
-                                    string[] aRel = ControlHelper.fhk(archDir.Substring(subLoc.Length));
+                                    string[] aRel = ControlHelper.SplitPath(archDir.Substring(subLoc.Length));
                                     if (aRel.Length != 0)
                                     {
                                         string child = aRel[0];
@@ -335,7 +335,7 @@ namespace ArchiveStorage
                             //List from the entry paths.
                             foreach (ZipArchiveEntry zae in _zipArchive.Entries)
                             {
-                                string[] aEnt = ControlHelper.fhk(zae.FullName);
+                                string[] aEnt = ControlHelper.SplitPath(zae.FullName);
                                 // Only entries at least two segments deeper than the request are
                                 // used, so the child found is a folder. A file directly under the
                                 // requested path is not listed.
@@ -385,7 +385,7 @@ namespace ArchiveStorage
             {
                 ZipEntry eG = item as ZipEntry;
                 string iP = ZipArchiveExtensions.GetWindowsPath(eG.zipArchiveEntry);
-                string aLoc = ControlHelper.fhg(iP);
+                string aLoc = ControlHelper.GetRootId(iP);
                 string wO = ControlHelper.fhi(iP);
                 if (GetDirectoryAliases(aLoc).Count > 0)
                 {
@@ -469,7 +469,7 @@ namespace ArchiveStorage
         {
             // Returns the helper's result for the whole archive file, not the size of one
             // location.
-            return ControlHelper.fhm(rootPath);
+            return ControlHelper.GetFileSize(rootPath);
         }
 
     }

@@ -421,7 +421,7 @@ namespace ArchiveStorage {
                 internal override bool HasArchiveFile() {
                         // The directory check has a bounded limit, and it runs before File.Exists
                         // so that an unreachable path is rejected first.
-                        return ControlHelper.pathExists(Path.GetDirectoryName(ArchivePath()), FILE_CHECK_LIMIT) && File.Exists(ArchivePath());
+                        return ControlHelper.DirectoryExists(Path.GetDirectoryName(ArchivePath()), FILE_CHECK_LIMIT) && File.Exists(ArchivePath());
                 }
         }
 }

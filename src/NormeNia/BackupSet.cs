@@ -591,9 +591,13 @@ namespace NormeNia
             return Directory.Exists(cyl());
         }
 
+        /// <summary>
+        /// True when the set holds archives. It does not look at the archives folder, so it still
+        /// answers for the data at the old place while the storage is being moved.
+        /// </summary>
         internal bool ContainsData()
         {
-            return StorageExists() && Directory.EnumerateFileSystemEntries(cyl()).Any();
+            return cxw().Count > 0;
         }
 
         internal bool IsReady()

@@ -186,7 +186,7 @@ namespace NormeNia
             {
                 return SelectedRowCount() > 0;
             }
-            return CheckedRowCount() > 0;
+            return GetCheckedCount() > 0;
         }
 
         override internal bool IsCheckColumnVisible()
@@ -327,7 +327,7 @@ namespace NormeNia
             {
                 // The backup time is not stored on the entry; it is parsed from the archive's
                 // BaseName.
-                DateTime modified = ControlHelper.ParseTimestamp(arti.crb.BaseName);
+                DateTime modified = ControlHelper.ParseTimeStamp(arti.crb.BaseName);
                 e.Value = DateTimeExtensions.ToIsoTimestamp(modified);
                 return;
             }
@@ -365,7 +365,7 @@ namespace NormeNia
                 }
                 if (e.ColumnIndex == columnSize)
                 {
-                    e.Value = ControlHelper.FormatSize((double)((long)(e.Value)), 1);
+                    e.Value = ControlHelper.formatLargeFileSize((double)((long)(e.Value)), 1);
                     e.FormattingApplied = true;
                 }
                 else if (e.ColumnIndex == columnDate)
@@ -457,13 +457,13 @@ namespace NormeNia
                     bool isChecked = IsChecked(artiIndex);
                     AppendColumnValue(line, columnChecked, isChecked.ToString(), cols, true);
                 }
-                DateTime loadedModified = ControlHelper.ParseTimestamp(arti.crb.BaseName);
+                DateTime loadedModified = ControlHelper.ParseTimeStamp(arti.crb.BaseName);
                 AppendColumnValue(line, columnModified, DateTimeExtensions.ToIsoTimestamp(loadedModified), cols, true);
                 AppendColumnValue(line, columnName, arti.crk(), cols, true);
                 // The export writes only the final segment of the path, unlike the grid cell,
                 // which shows GetPath().
                 AppendColumnValue(line, columnPath, Path.GetFileName(arti.crj()), cols, true);
-                string tip = ControlHelper.FormatSize((double)arti.crd, 1);
+                string tip = ControlHelper.formatLargeFileSize((double)arti.crd, 1);
                 AppendColumnValue(line, columnSize, tip, cols, true);
                 AppendColumnValue(line, columnDate, DateFormatter.Format(arti.crf), cols, false);
                 writer.WriteLine(line.ToString());

@@ -135,7 +135,7 @@ namespace NormeNia {
         internal override int GetCheckedCount() { return checkedIndexes.Count; }
 
         ///<summary>Whether the grid view holds a selection</summary>
-        internal override bool HasSelection() { return IsCheckColumnVisible() ? xy() > 0 : xv() > 0; }
+        internal override bool HasSelection() { return IsCheckColumnVisible() ? GetCheckedCount() > 0 : SelectedRowCount() > 0; }
 
         ///<summary>Checks or unchecks all listed items</summary>
         internal override void SetAllChecked(bool select) {

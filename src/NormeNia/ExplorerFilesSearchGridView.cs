@@ -227,7 +227,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexOrder)
             {
-               DateTime localTime = ControlHelper.fhd(file.crb.cng);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.cng);
                e.Value = DateTimeExtensions.ToIsoTimestamp(localTime);
 
                return;
@@ -283,14 +283,14 @@ namespace NormeNia
                StringBuilder row = new StringBuilder(1024);
                FileEntry file = groupOfSearchResults.GetMatchAt(i);
 
-               if (vz())
+               if (IsCheckColumnVisible())
                {
                   int searchResultColIndx = groupOfSearchResults.matchIndexes[i];
                   bool selected = IsFileInFavourites(searchResultColIndx);
                   AppendColumnValue(row, columnIndexSelection, selected.ToString(), columnWidthsCharacters);
                }
 
-               DateTime localTime = ControlHelper.fhd(file.crb.cng);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.cng);
                AppendColumnValue(row, columnIndexOrder, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexAccessDate, file.crm(), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.crg), columnWidthsCharacters);
@@ -322,12 +322,12 @@ namespace NormeNia
 
       internal override bool HasSelection()
       {
-         if (!vz())
+         if (!IsCheckColumnVisible())
          {
-            return xv() > 0;
+            return SelectedRowCount() > 0;
          }
 
-         return xy() > 0;
+         return GetCheckedCount() > 0;
       }
 
       /// <summary>

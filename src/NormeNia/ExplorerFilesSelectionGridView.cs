@@ -140,26 +140,6 @@ namespace NormeNia
             return this.SelectedCells.Cast<DataGridViewCell>().Select(cell => cell.RowIndex).Distinct().Count();
         }
 
-        internal int xv()
-        {
-            return this.SelectedRowCount();
-        }
-
-        internal int CheckedRowCount()
-        {
-            return this.GetCheckedCount();
-        }
-
-        internal int xy()
-        {
-            return this.CheckedRowCount();
-        }
-
-        internal bool vz()
-        {
-            return this.IsCheckColumnVisible();
-        }
-
         /// <summary>
         /// A column is exported unless it shows images, or it is the check column while hidden.
         /// </summary>

@@ -90,7 +90,7 @@ namespace NormeNia
 
 		RuleSetContainer.VariableDefinition FindSelectedVariable(string variableName)
 		{
-			return SelectedVariables.Find(x => TextFormatter.fjz(x.blo, true, variableName));
+			return SelectedVariables.Find(x => TextFormatter.SameText(x.blo, true, variableName));
 		}
 	}
 }

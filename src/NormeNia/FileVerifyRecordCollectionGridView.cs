@@ -430,11 +430,11 @@ namespace NormeNia
                 // The recorded-size and recorded-date columns parse the record text only if the
                 // check with 100 passes; otherwise -1 and MinValue stand for no value, and
                 // formatting turns the date into an empty string.
-                e.Value = ControlHelper.fha(record.crj(), 100) ? ControlHelper.fhm(record.crj()) : -1L;
+                e.Value = ControlHelper.existsFile(record.crj(), 100) ? ControlHelper.GetFileSize(record.crj()) : -1L;
             }
             else if (e.ColumnIndex == recordedDateColumn)
             {
-                e.Value = ControlHelper.fha(record.crj(), 100) ? ControlHelper.fhn(record.crj()) : DateTime.MinValue;
+                e.Value = ControlHelper.existsFile(record.crj(), 100) ? ControlHelper.fhn(record.crj()) : DateTime.MinValue;
             }
             else if (e.ColumnIndex == resultColumn)
             {
@@ -458,8 +458,8 @@ namespace NormeNia
             if (e.ColumnIndex == pathColumn) { e.ToolTipText = GridColumns.GetColumnInfo(this, record)?.Label; }
             else if (e.ColumnIndex == sizeColumn) { e.ToolTipText = record.crd.ToString(a.Messages.hun()) + a.Messages.kbg(); }
             else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.crf.ToString(a.Messages.jlr()); }
-            else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.fha(record.crj(), 100)) { e.ToolTipText = ControlHelper.fhm(record.crj()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
-            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.fha(record.crj(), 100)) { e.ToolTipText = ControlHelper.fhn(record.crj()).ToString(a.Messages.jlr()); } }
+            else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.crj(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.crj()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
+            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.crj(), 100)) { e.ToolTipText = ControlHelper.fhn(record.crj()).ToString(a.Messages.jlr()); } }
             else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).ctr.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == resultColumn) { e.ToolTipText = ky.fkm(GetRowResult(e.RowIndex).ctq); }
 
@@ -685,14 +685,14 @@ namespace NormeNia
         {
             var text = GetIndex().csg(recordIndex).crj();
 
-            return (IComparable)(ControlHelper.fha(text, 100) ? ControlHelper.fhn(text) : DateTime.MinValue);
+            return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.fhn(text) : DateTime.MinValue);
         }
 
         IComparable RecordedSizeSortKey(int recordIndex)
         {
             var text = GetIndex().csg(recordIndex).crj();
 
-            return (IComparable)(ControlHelper.fha(text, 100) ? ControlHelper.fhm(text) : -1L);
+            return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.GetFileSize(text) : -1L);
         }
 
         IComparable ResultSortKey(int recordIndex)

@@ -49,7 +49,7 @@ namespace NormeNia
             var wordWrap = AppContext.settings.ecj;
             logStatusBox.asy(wordWrap);
             wordWrapCheckBox.Checked = wordWrap;
-            logFileLabel.Text = DateFormatter.fgl(AppContext.startTime);
+            logFileLabel.Text = DateFormatter.FormatDateTime(AppContext.startTime);
             toolTip.SetToolTip(logFileLabel, DateTimeExtensions.ToCompactString(AppContext.startTime));
 
             findBarExtender.apj = logStatusBox;

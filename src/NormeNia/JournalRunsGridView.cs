@@ -243,7 +243,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == this.sizeColumn)
             {
-                e.Value = run.ArchiveSpaceInBytes >= 0 ? ControlHelper.FormatSize(run.ArchiveSpaceInBytes, 1) : string.Empty;
+                e.Value = run.ArchiveSpaceInBytes >= 0 ? ControlHelper.formatLargeFileSize(run.ArchiveSpaceInBytes, 1) : string.Empty;
             }
             else if (e.ColumnIndex == this.durationColumn)
             {
@@ -256,7 +256,7 @@ namespace NormeNia
         /// </summary>
         private static DateTime RunTime(BackupArchive run)
         {
-            return ControlHelper.ParseTimestamp(run.BaseName);
+            return ControlHelper.ParseTimeStamp(run.BaseName);
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace NormeNia
             foreach (BackupSet set in AppContext.backupManager.GetBackupSets())
             {
                 int row = setGrid.Rows.Add(set.Name, set.GetLocationText(), set.GetLastRunDate(),
-                    ControlHelper.FormatSize((long)set.getTotalSize(), 1), set.IsReady() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
+                    ControlHelper.formatLargeFileSize((long)set.getTotalSize(), 1), set.IsReady() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
                 setGrid.Rows[row].Tag = set;
             }
         }

@@ -13,7 +13,7 @@ namespace NormeNia
         internal override bool IsRetained(BackupSet backupSet, string archive)
         {
             // The archive time is taken from the archive name itself, not from file timestamps.
-            System.DateTime archiveTime = ControlHelper.fhd(archive);
+            System.DateTime archiveTime = ControlHelper.ParseTimeStamp(archive);
             if (!backupSet.cwz(archive))
             {
                 System.DateTime archiveDate = archiveTime.Date;

@@ -249,7 +249,7 @@ namespace NormeNia
                 {
                     // The value is cast to long, so getTotalSize has to return a long boxed as a
                     // long. A boxed int would throw here.
-                    e.Value = ControlHelper.toLargestByteSizeFormat((long)e.Value, 1);
+                    e.Value = ControlHelper.formatLargeFileSize((long)e.Value, 1);
                     e.FormattingApplied = true;
                 }
             }

@@ -95,22 +95,7 @@ namespace Scheduling
             return CheckWithin(() => File.Exists(path), milliseconds);
         }
 
-        internal static bool fhd(string path, int milliseconds)
-        {
-            return existsFile(path, milliseconds);
-        }
-
-        internal static bool IsFileAvailable(string path, int milliseconds)
-        {
-            return existsFile(path, milliseconds);
-        }
-
         internal static bool FileExists(string path, int milliseconds)
-        {
-            return existsFile(path, milliseconds);
-        }
-
-        internal static bool fha(string path, int milliseconds)
         {
             return existsFile(path, milliseconds);
         }
@@ -118,11 +103,6 @@ namespace Scheduling
         internal static bool DirectoryExists(string path, int milliseconds)
         {
             return CheckWithin(() => Directory.Exists(path), milliseconds);
-        }
-
-        internal static bool pathExists(string path, int milliseconds)
-        {
-            return DirectoryExists(path, milliseconds);
         }
 
         internal static bool fhe(string path, int milliseconds)
@@ -133,11 +113,6 @@ namespace Scheduling
         internal static bool DirectoryExists(string path)
         {
             return Directory.Exists(path);
-        }
-
-        internal static bool fhc(string path)
-        {
-            return DirectoryExists(path);
         }
 
         /// <summary>
@@ -154,14 +129,9 @@ namespace Scheduling
             return info;
         }
 
-        internal static bool PathExists(string path)
-        {
-            return File.Exists(path) || Directory.Exists(path);
-        }
-
         internal static bool IsPathAvailable(string path)
         {
-            return PathExists(path);
+            return File.Exists(path) || Directory.Exists(path);
         }
 
         /// <summary>
@@ -203,11 +173,6 @@ namespace Scheduling
             {
                 return -1L;
             }
-        }
-
-        internal static long fhm(string path)
-        {
-            return GetFileSize(path);
         }
 
         /// <summary>
@@ -278,11 +243,6 @@ namespace Scheduling
         }
 
         internal static bool DeleteFile(string path, bool force)
-        {
-            return deleteFile(path, force);
-        }
-
-        internal static bool fgx(string path, bool force)
         {
             return deleteFile(path, force);
         }
@@ -388,11 +348,6 @@ namespace Scheduling
             return total;
         }
 
-        internal static bool fgw(FileStream first, FileStream second)
-        {
-            return compareStream(first, second);
-        }
-
         // Paths
 
         /// <summary>
@@ -433,22 +388,12 @@ namespace Scheduling
             return trimmed;
         }
 
-        internal static string fie(string path)
-        {
-            return NormalizePath(path);
-        }
-
         /// <summary>
         /// The non-empty segments of the path, split at either separator.
         /// </summary>
         internal static string[] SplitPath(string path)
         {
             return path.Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
-        }
-
-        internal static string[] fhk(string path)
-        {
-            return SplitPath(path);
         }
 
         /// <summary>
@@ -458,11 +403,6 @@ namespace Scheduling
         {
             string[] segments = SplitPath(path);
             return segments.Length > 0 ? segments[0] : string.Empty;
-        }
-
-        internal static string fhg(string path)
-        {
-            return GetRootId(path);
         }
 
         /// <summary>
@@ -481,11 +421,6 @@ namespace Scheduling
             return Guid.TryParse(text, out _);
         }
 
-        internal static bool fhf(string text)
-        {
-            return IsGuid(text);
-        }
-
         /// <summary>
         /// The drive or share the path starts with, for example "C:\" or "\\server\share"; an
         /// empty path has an empty root.
@@ -499,11 +434,6 @@ namespace Scheduling
                 return segments.Length < 2 ? path : @"\\" + segments[0] + @"\" + segments[1];
             }
             return string.IsNullOrEmpty(path) ? string.Empty : Path.GetPathRoot(path);
-        }
-
-        internal static string fhu(string path)
-        {
-            return GetRoot(path);
         }
 
         /// <summary>
@@ -562,11 +492,6 @@ namespace Scheduling
             string child = ComparablePath(path);
             string parent = ComparablePath(folder);
             return child == parent || child.StartsWith(parent + "\\", StringComparison.Ordinal);
-        }
-
-        internal static bool fgy(string path, string folder)
-        {
-            return IsSubPath(path, folder);
         }
 
         internal static bool IsInFolder(string path, string folder)
@@ -679,22 +604,12 @@ namespace Scheduling
                 || HasExtension(extension, new string[] { BackupSet.ArchiveType.Zip.ToFileSuffix(), BackupSet.ArchiveType.Silo.ToFileSuffix() });
         }
 
-        internal static bool fgw(string extension)
-        {
-            return isCompressedFile(extension);
-        }
-
         /// <summary>
         /// Whether files with this extension hold compressed pictures, sound or video.
         /// </summary>
         internal static bool isMediaFile(string extension)
         {
             return HasExtension(extension, MediaExtensions);
-        }
-
-        internal static bool fgz(string extension)
-        {
-            return isMediaFile(extension);
         }
 
         /// <summary>
@@ -741,7 +656,7 @@ namespace Scheduling
         /// <summary>
         /// The size in the largest unit that keeps the number at 1 or more.
         /// </summary>
-        internal static string FormatSize(double bytes, int decimals)
+        internal static string formatLargeFileSize(double bytes, int decimals = 2)
         {
             string[] units = { Messages.SizeUnit1(), Messages.SizeUnit2(), Messages.SizeUnit3() };
             if (Math.Abs(bytes) < 1024d)
@@ -760,24 +675,14 @@ namespace Scheduling
             return value.ToString("N" + decimals, CultureInfo.CurrentCulture) + Messages.Space + units[unit];
         }
 
-        internal static string formatLargeFileSize(double bytes, int decimals = 2)
-        {
-            return FormatSize(bytes, decimals);
-        }
-
         internal static string FormatFileSize(long bytes, int decimals)
         {
-            return FormatSize(bytes, decimals);
-        }
-
-        internal static string toLargestByteSizeFormat(long bytes, int decimals)
-        {
-            return FormatSize(bytes, decimals);
+            return formatLargeFileSize(bytes, decimals);
         }
 
         internal static string fgw(double bytes, int decimals)
         {
-            return FormatSize(bytes, decimals);
+            return formatLargeFileSize(bytes, decimals);
         }
 
         /// <summary>
@@ -802,7 +707,7 @@ namespace Scheduling
         /// The time an archive's base name (a timestamp) stands for, or DateTime.MinValue when the
         /// name is not one.
         /// </summary>
-        internal static DateTime ParseTimestamp(string baseName)
+        internal static DateTime ParseTimeStamp(string baseName)
         {
             DateTime result;
             if (!DateTime.TryParseExact(baseName, Messages.gsf(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out result))
@@ -811,16 +716,6 @@ namespace Scheduling
             }
 
             return result;
-        }
-
-        internal static DateTime ParseTimeStamp(string baseName)
-        {
-            return ParseTimestamp(baseName);
-        }
-
-        internal static DateTime fhd(string baseName)
-        {
-            return ParseTimestamp(baseName);
         }
 
         /// <summary>
@@ -894,7 +789,7 @@ namespace Scheduling
         /// </summary>
         internal static bool fii(string path)
         {
-            return PathExists(path) && OpenPath(path);
+            return IsPathAvailable(path) && OpenPath(path);
         }
 
         /// <summary>

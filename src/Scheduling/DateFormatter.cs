@@ -40,16 +40,6 @@ namespace Scheduling
             return sign + string.Format(CultureInfo.InvariantCulture, "{0}:{1:00}:{2:00}", hours, duration.Minutes, duration.Seconds);
         }
 
-        internal static string fgl(TimeSpan elapsed, bool alwaysShowHours)
-        {
-            return toClockedTimerFormat(elapsed, alwaysShowHours);
-        }
-
-        internal static string fgl(DateTime moment)
-        {
-            return FormatDateTime(moment);
-        }
-
         /// <summary>
         /// A date and time with seconds, as a file's modified time is shown and exported.
         /// </summary>
@@ -79,11 +69,6 @@ namespace Scheduling
             }
 
             return Convert.ToString(value, CultureInfo.CurrentCulture);
-        }
-
-        internal static string FormatBuildDate(DateTime buildTime)
-        {
-            return FormatDate(buildTime);
         }
 
         internal static string FormatDate(DateTime moment)

@@ -26,12 +26,12 @@ namespace Scheduling
 
         internal ExplorerSearch() : base()
         {
-            AttachHandler(OnJobEvent);
+            StateChanged += OnJobEvent;
         }
 
         internal override void Unload()
         {
-            DetachHandler(OnJobEvent);
+            StateChanged -= OnJobEvent;
             base.Unload();
         }
 

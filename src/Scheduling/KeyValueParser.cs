@@ -117,11 +117,6 @@ namespace Scheduling
             return line.Substring(prefix.Length);
         }
 
-        internal static string fkr(string line, string prefix)
-        {
-            return GetValue(line, prefix);
-        }
-
         internal static T ParseEnum<T>(string value) where T : struct
         {
             return (T)Enum.Parse(typeof(T), value.Trim());
@@ -134,7 +129,7 @@ namespace Scheduling
 
         /// <summary>
         /// Escapes free text so that it holds none of the separators the surrounding formats
-        /// split on (name/value, field, section, line); fla and flb undo it.
+        /// split on (name/value, field, section, line); fla undoes it.
         /// </summary>
         internal static string flc(string text)
         {
@@ -144,11 +139,6 @@ namespace Scheduling
         internal static string fla(string escaped)
         {
             return Uri.UnescapeDataString(escaped);
-        }
-
-        internal static string flb(string escaped)
-        {
-            return fla(escaped);
         }
     }
 }

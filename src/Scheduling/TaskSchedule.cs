@@ -116,7 +116,7 @@ namespace Scheduling {
         internal string FormatIncremental(bool forPrint) {
             string Ret = BackupArchive.ModeNameFor(Incremental);
             if(forPrint) {
-                Ret = TextFormatter.fka(Ret);
+                Ret = TextFormatter.Capitalize(Ret);
             }
             return Ret;
         }

@@ -10,52 +10,31 @@ namespace Scheduling
     internal static class TextFormatter
     {
         /// <summary>
-        /// The count followed by the word, with the plural ending when the count is not one.
+        /// The count followed by the word.
         /// </summary>
-        internal static string Pluralize(string word, long count)
+        internal static string fjz(string word, long count)
         {
-            string text = count.ToString(CultureInfo.CurrentCulture) + Messages.Space + word;
-            if (count != 1)
-            {
-                text += "s";
-            }
-
-            return text;
-        }
-
-        internal static string formatCount(string word, long count)
-        {
-            return Pluralize(word, count);
+            return count.ToString(CultureInfo.CurrentCulture) + Messages.Space + word;
         }
 
         internal static string FormatCount(string word, long count)
         {
-            return Pluralize(word, count);
-        }
-
-        internal static string fjz(string word, long count)
-        {
-            return Pluralize(word, count);
-        }
-
-        internal static bool AreEqual(string first, bool ignoreCase, string second)
-        {
-            return string.Compare(first, second, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) == 0;
+            return fjz(word, count);
         }
 
         internal static bool SameText(string first, bool ignoreCase, string second)
         {
-            return AreEqual(first, ignoreCase, second);
+            return string.Compare(first, second, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) == 0;
         }
 
-        internal static bool fjz(string first, bool ignoreCase, string second)
+        internal static bool AreEqual(string first, bool ignoreCase, string second)
         {
-            return AreEqual(first, ignoreCase, second);
+            return SameText(first, ignoreCase, second);
         }
 
         internal static bool IsStringDifferent(string first, bool ignoreCase, string second)
         {
-            return !AreEqual(first, ignoreCase, second);
+            return !SameText(first, ignoreCase, second);
         }
 
         internal static bool IsAnyOf(string text, string[] values)
@@ -116,11 +95,6 @@ namespace Scheduling
             }
 
             return char.ToUpper(text[0], CultureInfo.CurrentCulture) + text.Substring(1);
-        }
-
-        internal static string fka(string text)
-        {
-            return Capitalize(text);
         }
 
         /// <summary>

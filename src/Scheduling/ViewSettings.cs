@@ -472,7 +472,7 @@ namespace Nodes
                 {
                     if (key == a.Messages.lfm())
                     {
-                        this.QueryName = Scheduling.KeyValueParser.flb(value).Trim();
+                        this.QueryName = Scheduling.KeyValueParser.fla(value).Trim();
                     }
                     else if (key == a.Messages.lfn())
                     {

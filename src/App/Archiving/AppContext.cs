@@ -158,7 +158,7 @@ namespace App.Archiving
             // load.
             startTime = System.DateTime.Now;
 
-            AppContext.LogMessage(string.Format(a.Messages.StartupBannerFormat(), a.Messages.ProductName(), Scheduling.ControlHelper.GetAppVersion()) + a.Messages.BuildPrefix() + Scheduling.DateFormatter.FormatBuildDate(NormeNia.Timestamp.BuildAt) + a.Messages.BuildSuffix());
+            AppContext.LogMessage(string.Format(a.Messages.StartupBannerFormat(), a.Messages.ProductName(), Scheduling.ControlHelper.GetAppVersion()) + a.Messages.BuildPrefix() + Scheduling.DateFormatter.FormatDate(NormeNia.Timestamp.BuildAt) + a.Messages.BuildSuffix());
             // The banner and OS description are the first lines of every log.
             AppContext.LogMessage(a.Messages.OperatingSystemPrefix() + NormeNia.OSVersionInfo.GetDescription() + a.Messages.SentenceEnd());
 

@@ -485,15 +485,15 @@ namespace App.Archiving
                             }
                             else if (line.StartsWith(Messages.hhz()))
                             {
-                                KeyValueParser.fkr(line, Messages.hhz());
+                                KeyValueParser.GetValue(line, Messages.hhz());
                             }
                             else if (line.StartsWith(Messages.hmh()))
                             {
-                                backupType = KeyValueParser.fkr(line, Messages.hmh());
+                                backupType = KeyValueParser.GetValue(line, Messages.hmh());
                             }
                             else if (line.StartsWith(Messages.hmi()))
                             {
-                                string summary = KeyValueParser.fkr(line, Messages.hmi());
+                                string summary = KeyValueParser.GetValue(line, Messages.hmi());
                                 // When the type line is absent, or comes after the summary, or
                                 // names an unknown type, no archive is built and null comes back
                                 // without an error being logged.
@@ -565,11 +565,11 @@ namespace App.Archiving
                             }
                             else if (line.StartsWith(Messages.hhz()))
                             {
-                                KeyValueParser.fkr(line, Messages.hhz());
+                                KeyValueParser.GetValue(line, Messages.hhz());
                             }
                             else if (line.StartsWith(Messages.hmp()))
                             {
-                                summary = KeyValueParser.fkr(line, Messages.hmp());
+                                summary = KeyValueParser.GetValue(line, Messages.hmp());
                             }
                             else if (line.StartsWith(Messages.gst()))
                             {
@@ -670,8 +670,8 @@ namespace App.Archiving
             if (archive != null)
             {
                 archive.BackupSet = backupSet;
-                archive.ManifestStamp = ControlHelper.fhm(archive.ManifestPath());
-                archive.CatalogStamp = ControlHelper.fhm(archive.CatalogPath());
+                archive.ManifestStamp = ControlHelper.GetFileSize(archive.ManifestPath());
+                archive.CatalogStamp = ControlHelper.GetFileSize(archive.CatalogPath());
                 // A negative stamp is clamped to zero, so that summing catalog sizes for the set
                 // never subtracts.
                 if (archive.CatalogStamp < 0L)
@@ -758,7 +758,7 @@ namespace App.Archiving
             bool saved = WriteSummary() && Export(Messages.hmy(), Index, Messages.ghy());
             if (saved) // calculate file size of the hash file
             {
-                ManifestStamp = ControlHelper.fhm(ManifestPath());
+                ManifestStamp = ControlHelper.GetFileSize(ManifestPath());
             }
 
             return saved;
@@ -906,7 +906,7 @@ namespace App.Archiving
                     writer.Close();
                     // The catalog size is taken only after the writer is closed, so the figure
                     // reflects the flushed file.
-                    CatalogStamp = ControlHelper.fhm(path);
+                    CatalogStamp = ControlHelper.GetFileSize(path);
                     saved = true;
                 }
                 // success
@@ -1281,7 +1281,7 @@ namespace App.Archiving
             string label = ModeNameFor(IsIncremental);
             if (formatted)
             {
-                label = TextFormatter.fka(label);
+                label = TextFormatter.Capitalize(label);
             }
 
             return label;
@@ -1291,7 +1291,7 @@ namespace App.Archiving
             string label = HasTimestamp() ? Messages.hnu() : Messages.hnt();
             if (formatted)
             {
-                label = TextFormatter.fka(label);
+                label = TextFormatter.Capitalize(label);
             }
 
             return label;
@@ -1489,7 +1489,7 @@ namespace App.Archiving
                 }
 
                 DateTime finished = DateTime.Now;
-                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.fgl(finished - started, true) + Messages.gmv());
+                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.toClockedTimerFormat(finished - started, true) + Messages.gmv());
             }
             catch (Exception ex)
             {

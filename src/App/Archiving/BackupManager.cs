@@ -41,7 +41,7 @@ namespace App.Archiving
         {
             if (entry.StartsWith(Messages.grl()))
             {
-                BackupSet backupSet = new BackupSet(KeyValueParser.fkr(entry, Messages.grl()), this);
+                BackupSet backupSet = new BackupSet(KeyValueParser.GetValue(entry, Messages.grl()), this);
                 // Loaded sets are added without the uniqueness check in TryAddBackupSet.
                 backupSets.Add(backupSet);
                 AppContext.LogMessage(Messages.grm() + backupSet.cvb + Messages.gnq());
@@ -49,7 +49,7 @@ namespace App.Archiving
             }
             if (entry.StartsWith(Messages.grn()))
             {
-                Credential credential = new Credential(KeyValueParser.fkr(entry, Messages.grn()));
+                Credential credential = new Credential(KeyValueParser.GetValue(entry, Messages.grn()));
                 lock (credentials)
                 {
                     credentials.Add(credential);
@@ -312,7 +312,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current in backupSets)
                     {
-                        if (TextFormatter.fjz(current.cvb, true, name))
+                        if (TextFormatter.SameText(current.cvb, true, name))
                         {
                             result = true;
                             break;
@@ -352,7 +352,7 @@ namespace App.Archiving
             {
                 foreach (Credential current in credentials)
                 {
-                    if (TextFormatter.fjz(current.Name, true, name))
+                    if (TextFormatter.SameText(current.Name, true, name))
                     {
                         return current;
                     }
@@ -408,7 +408,7 @@ namespace App.Archiving
                     // The system directory is reduced to its drive root, upper-cased and stripped
                     // of trailing backslashes, so it can be compared with the formatted drive
                     // letter below.
-                    string text = ControlHelper.fhu(Environment.SystemDirectory).TrimEnd(new char[]
+                    string text = ControlHelper.GetRoot(Environment.SystemDirectory).TrimEnd(new char[]
                     {
                         '\\'
                     }).ToUpperInvariant();
@@ -566,7 +566,7 @@ namespace App.Archiving
         {
             try
             {
-                string text = ControlHelper.fhu(path);
+                string text = ControlHelper.GetRoot(path);
                 text = text.TrimEnd(new char[]
                 {
                     '\\'
@@ -656,7 +656,7 @@ namespace App.Archiving
 
         internal MountTarget FindResourceForPath(string path)
         {
-            string text = ControlHelper.fhu(path);
+            string text = ControlHelper.GetRoot(path);
             text = text.TrimEnd(new char[]
             {
                 '\\'
@@ -689,7 +689,7 @@ namespace App.Archiving
             {
                 return null;
             }
-            string text = ControlHelper.fhu(item.cum());
+            string text = ControlHelper.GetRoot(item.cum());
             if (!string.IsNullOrEmpty(text) && ControlHelper.fhw(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
@@ -712,7 +712,7 @@ namespace App.Archiving
             }
             try
             {
-                string text2 = ControlHelper.fhu(text);
+                string text2 = ControlHelper.GetRoot(text);
                 text2 = text2.TrimEnd(new char[]
                 {
                     '\\'
@@ -752,7 +752,7 @@ namespace App.Archiving
                             {
                                 BackupArchive archive = backupSet.cxe(current2);
                                 string text4 = Path.Combine(path, archive.ArchiveName);
-                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.fhe(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.fhd(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.fhd(text4 + Messages.gsa(), 1000)))
+                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.fhe(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(text4 + Messages.gsa(), 1000)))
                                 {
                                     flag = true;
                                     break;

@@ -79,7 +79,7 @@ namespace App.Archiving
          {
             result = new ArchiveStorage.ZipArchiveStore(path);
          }
-         else if (Scheduling.ControlHelper.fhc(path))
+         else if (Scheduling.ControlHelper.DirectoryExists(path))
          {
             result = new ArchiveStorage.DirectoryStore(path);
          }

@@ -118,19 +118,19 @@ namespace App.Archiving
 
         protected abstract string GetDefaultName();
 
-        internal string GetName()
+        internal string GetDisplayName()
         {
             return string.IsNullOrWhiteSpace(CustomName) ? GetDefaultName() : CustomName;
         }
 
-        internal string GetDisplayName()
+        internal string GetName()
         {
-            return GetName();
+            return GetDisplayName();
         }
 
         internal string GetNameForDisplay()
         {
-            return GetName();
+            return GetDisplayName();
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace App.Archiving
             }
             foreach (MountTarget other in AppContext.backupManager.GetResources())
             {
-                if (other != this && string.Compare(other.GetName(), name, true) == 0)
+                if (other != this && string.Compare(other.GetDisplayName(), name, true) == 0)
                 {
                     MessageBox.Show(owner, Messages.NameExistsError(), owner.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return false;
