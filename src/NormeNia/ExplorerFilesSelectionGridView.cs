@@ -112,11 +112,6 @@ namespace NormeNia
             get { return this.ddd; }
         }
 
-        internal int AddCheckBoxColumn(string header, int width, string toolTipText, bool editable)
-        {
-            return this.AddColumn(header, width, toolTipText, editable);
-        }
-
         internal void ToggleRowHeaders(bool enable)
         {
             this.EnableColumnSorting(enable);
