@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Archiving;
+using Xunit;
+using Messages = a.Messages;
+using AppContext = App.Archiving.AppContext;
+
+namespace NormeNia.Tests
+{
+    public class CredentialTests
+    {
+        private static Action<Form> FillCredential(string name, string user, string password)
+        {
+            return form =>
+            {
+                Assert.IsType<EditCredentialDialog>(form);
+                DialogDriver.Get<TextBox>(form, "nameBox").Text = name;
+                DialogDriver.Get<TextBox>(form, "userBox").Text = user;
+                DialogDriver.Get<TextBox>(form, "passwordBox").Text = password;
+                DialogDriver.Click(form, "okButton");
+            };
+        }
+
+        private static Credential Stored(string name)
+        {
+            return AppContext.backupManager.FindCredentialByExactName(name);
+        }
+
+        private static string[] Listed(NetworkCredentialsDialog dialog)
+        {
+            return DialogDriver.Get<DataGridView>(dialog, "m_netCredDialogList").Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[0].Value).ToArray();
+        }
+
+        [Fact]
+        public void CredentialIsAddedEditedTestedAndRemovedAfterConfirming()
+        {
+            using (var program = new RunningProgram())
+            {
+                string shares = program.Folder("shares");
+                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, shares);
+                Directory.CreateDirectory(Path.Combine(shares, "nas", "backup"));
+
+                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                {
+                    var credentials = (NetworkCredentialsDialog)dialog;
+                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas\backup", "anna", "secret"));
+                    Assert.Equal(new[] { @"\\nas\backup" }, Listed(credentials));
+                    Assert.Equal("anna", Stored(@"\\nas\backup").UserName);
+
+                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonEdit"), FillCredential(@"\\nas", "bob", "other"));
+                    Assert.Equal(new[] { @"\\nas" }, Listed(credentials));
+                    Assert.Null(Stored(@"\\nas\backup"));
+                    Assert.Equal("other", Stored(@"\\nas").Password);
+
+                    DialogDriver.Click(credentials, "m_netCredDialogButtonTest");
+                    string result = DialogDriver.Get<TextBox>(credentials, "m_netCredDialogTestResultBox").Text;
+                    Assert.Equal(Messages.CredentialTestSuccessful1() + @"\\nas" + Messages.CredentialTestSuccessful2() + "bob" + Messages.CredentialTestSuccessful3(), result);
+
+                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonRemove"), DialogDriver.MessageBox(@"\\nas", DialogResult.No));
+                    Assert.NotNull(Stored(@"\\nas"));
+                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonRemove"), DialogDriver.MessageBox(@"\\nas", DialogResult.Yes));
+                    Assert.Null(Stored(@"\\nas"));
+                    Assert.Empty(Listed(credentials));
+                    credentials.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void LoginTestToAnUnknownServerShowsTheStatus()
+        {
+            using (var program = new RunningProgram())
+            {
+                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, program.Folder("shares"));
+                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                {
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nowhere", "anna", "secret"));
+                    DialogDriver.Click(dialog, "m_netCredDialogButtonTest");
+                    string result = DialogDriver.Get<TextBox>(dialog, "m_netCredDialogTestResultBox").Text;
+                    Assert.EndsWith(Messages.CredentialTestFailed3() + string.Format(Messages.CredentialTestFailed4(), ShareConnection.BadNetPath), result);
+                    dialog.Close();
+                });
+            }
+        }
+
+        [Fact]
+        public void ADuplicateOrEmptyCredentialNameIsRefused()
+        {
+            using (var program = new RunningProgram())
+            {
+                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                {
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas", "anna", "secret"));
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), form =>
+                    {
+                        DialogDriver.Answer(() => FillCredential(@"\\NAS", "bob", "x")(form), DialogDriver.MessageBox(Messages.NameExistsError(), DialogResult.OK));
+                        DialogDriver.Get<TextBox>(form, "nameBox").Text = " ";
+                        DialogDriver.Click(form, "okButton");
+                        Assert.True(form.Visible);
+                        form.Close();
+                    });
+                    Assert.Equal("anna", Stored(@"\\nas").UserName);
+                    Assert.Single(AppContext.backupManager.credentials);
+                    dialog.Close();
+                });
+            }
+        }
+    }
+}

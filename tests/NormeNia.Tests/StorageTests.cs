@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using App.Archiving;
+using Xunit;
+using AppContext = App.Archiving.AppContext;
+using Messages = a.Messages;
+
+namespace NormeNia.Tests
+{
+    public class StorageTests
+    {
+        private static DataGridView Grid(Form dialog)
+        {
+            return DialogDriver.Get<DataGridView>(dialog, "FileStorageGrid");
+        }
+
+        private static MountTarget[] Listed(Form dialog)
+        {
+            return Grid(dialog).Rows.Cast<DataGridViewRow>().Select(row => (MountTarget)row.Tag).ToArray();
+        }
+
+        private static void SelectRow(Form dialog, MountTarget storage)
+        {
+            DataGridViewRow row = Grid(dialog).Rows.Cast<DataGridViewRow>().Single(candidate => candidate.Tag == storage);
+            Grid(dialog).CurrentCell = row.Cells[0];
+        }
+
+        /// <summary>
+        /// Double-clicks the row of the storage place, which opens its edit dialog.
+        /// </summary>
+        private static void DoubleClickRow(Form dialog, MountTarget storage)
+        {
+            SelectRow(dialog, storage);
+            MethodInfo handler = typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            handler.Invoke(Grid(dialog), new object[] { new DataGridViewCellEventArgs(0, Grid(dialog).CurrentRow.Index) });
+        }
+
+        [Fact]
+        public void VolumeAndShareAreAddedEditedAndRemovedUnlessASetUsesThem()
+        {
+            using (var program = new RunningProgram())
+            {
+                string shares = program.Folder("shares");
+                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, shares);
+                Directory.CreateDirectory(Path.Combine(shares, "nas", "backup"));
+                foreach (MountTarget known in AppContext.backupManager.GetResources())
+                {
+                    AppContext.backupManager.RemoveResource(known);
+                }
+
+                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
+                {
+                    Assert.Empty(Listed(dialog));
+
+                    string volume = null;
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAddVolume"), add =>
+                    {
+                        ListBox volumes = DialogDriver.Get<ListBox>(add, "volumeList");
+                        Assert.NotEmpty(volumes.Items);
+                        volume = volumes.SelectedItem.ToString();
+                        DialogDriver.Click(add, "okButton");
+                    });
+                    MountTarget addedVolume = Assert.Single(Listed(dialog));
+                    Assert.IsType<DriveResource>(addedVolume);
+                    Assert.StartsWith(addedVolume.GetPath(), volume);
+
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAddNetworkShare"), add =>
+                    {
+                        DialogDriver.Get<TextBox>(add, "pathBox").Text = @"\\nas\backup";
+                        DialogDriver.Click(add, "okButton");
+                    });
+                    NetworkShare share = Assert.IsType<NetworkShare>(Listed(dialog).Last());
+                    Assert.Equal(@"\\nas\backup", share.GetPath());
+                    Assert.Same(share, DialogDriver.Get<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
+
+                    DialogDriver.Answer(() => DoubleClickRow(dialog, addedVolume), edit =>
+                    {
+                        DialogDriver.Get<RadioButton>(edit, "EditDriveNoLabelRadio").Checked = true;
+                        DialogDriver.Get<TextBox>(edit, "EditDriveLabelText").Text = "Disk-A";
+                        DialogDriver.Click(edit, "EditDriveOKButton");
+                    });
+                    Assert.Equal("Disk-A", addedVolume.GetName());
+                    Assert.Equal("Disk-A", Grid(dialog).Rows[0].Cells[0].Value);
+
+                    DialogDriver.Answer(() => DoubleClickRow(dialog, share), edit =>
+                    {
+                        DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Nas";
+                        DialogDriver.Click(edit, "NetworkShareOKButton");
+                    });
+                    Assert.Equal("Nas", share.GetName());
+
+                    // A set that keeps its archives on the share.
+                    BackupSet set = new BackupSet(AppContext.backupManager) { Name = "on-nas" };
+                    set.SetMountTarget(share);
+                    AppContext.backupManager.AttachBackupSet(set, false);
+                    AppContext.backupManager.backupSets.Add(set);
+
+                    DialogDriver.Click(dialog, "btnRefresh");
+                    Assert.Same(share, DialogDriver.Get<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
+
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("on-nas", DialogResult.OK));
+                    Assert.Contains(share, Listed(dialog));
+
+                    SelectRow(dialog, addedVolume);
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("Disk-A", DialogResult.Cancel));
+                    Assert.Contains(addedVolume, Listed(dialog));
+                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("Disk-A", DialogResult.OK));
+                    Assert.Equal(new MountTarget[] { share }, Listed(dialog));
+                    Assert.Equal(new MountTarget[] { share }, AppContext.backupManager.GetResources());
+                    dialog.Close();
+                });
+            }
+        }
+        [Fact]
+        public void MappedDriveIsEditedAndAStorageASetUsesIsNotEdited()
+        {
+            using (var program = new RunningProgram())
+            {
+                MappedDrive2 drive = new MappedDrive2 { bto = 'Z', DefaultPath = @"\\nas\backup" };
+                AppContext.backupManager.AddResource(drive);
+                NetworkShare share = new NetworkShare { DefaultPath = @"\\nas\data" };
+                AppContext.backupManager.AddResource(share);
+                BackupSet set = new BackupSet(AppContext.backupManager) { Name = "on-data" };
+                set.SetMountTarget(share);
+                AppContext.backupManager.backupSets.Add(set);
+
+                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
+                {
+                    DialogDriver.Answer(() => DoubleClickRow(dialog, drive), edit =>
+                    {
+                        Assert.IsType<EditMappedDriveDialog>(edit);
+                        DialogDriver.Get<TextBox>(edit, "EditMappedCustomRemotePathTextBox").Text = "Zed";
+                        DialogDriver.Get<CheckBox>(edit, "ReconnectCheckBox").Checked = true;
+                        DialogDriver.Click(edit, "EditMappedDriveOKButton");
+                    });
+                    Assert.Equal("Zed", drive.GetName());
+                    Assert.True(drive.ReconnectAtLogin);
+                    Assert.Contains("Zed", Grid(dialog).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value));
+
+                    DialogDriver.Answer(() => DoubleClickRow(dialog, share), edit =>
+                    {
+                        DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Data";
+                        DialogDriver.Answer(() => DialogDriver.Click(edit, "NetworkShareOKButton"), DialogDriver.MessageBox(Messages.ERR_EditObjectFailed1(), DialogResult.OK));
+                    });
+                    Assert.Equal(@"\\nas\data", share.GetName());
+                    dialog.Close();
+                });
+            }
+        }
+    }
+}
