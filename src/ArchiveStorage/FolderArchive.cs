@@ -248,7 +248,7 @@ namespace ArchiveStorage
                 try
                 {
                     string path = ArchivePath();
-                    if (ControlHelper.DirectoryExists(path) && ControlHelper.fhe(path, 1000))
+                    if (ControlHelper.DirectoryExists(path) && ControlHelper.DirectoryExists(path, 1000))
                     {
                         //Get file sizes.
                         bytes = 0;
@@ -282,7 +282,7 @@ namespace ArchiveStorage
         {
             bool rem = true;
             string arP = ArchivePath();
-            if (ControlHelper.fhe(arP, 1000))
+            if (ControlHelper.DirectoryExists(arP, 1000))
             {
                 // The helper is called on the folder before the recursive delete; if the folder is
                 // missing, this still reports success.
@@ -300,7 +300,7 @@ namespace ArchiveStorage
         {
             bool can = false;
             string arp = Path.Combine(ArchivePath(), BaseName);
-            if (ControlHelper.fhe(arp, 1000))
+            if (ControlHelper.DirectoryExists(arp, 1000))
             {
                 ControlHelper.fhy(arp);
                 Directory.Delete(arp, true);
@@ -368,7 +368,7 @@ namespace ArchiveStorage
 
         internal override bool HasArchiveFile()
         {
-            return ControlHelper.fhe(ArchivePath(), 1000);
+            return ControlHelper.DirectoryExists(ArchivePath(), 1000);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace ArchiveStorage {
             // Key/value pairs are split on '%', matching the Separator constant.
             foreach (string V in str.Split(new char[] { '%' })) {
                 string N, A;
-                if (KeyValueParser.fkp(V, out N, out A)) {
+                if (KeyValueParser.GetNameValueExpressionParts(V, out N, out A)) {
                     if (N == Messages.kyf()) {
                         Date = DateFormatter.fgk(A);
                     } else if (N == Messages.kyg()) {

@@ -355,7 +355,7 @@ namespace ArchiveStorage
         {
             // Both the folder and the file must exist; the helper checks the folder with the 1000
             // argument.
-            return ControlHelper.fhe(Path.GetDirectoryName(ArchivePath()), 1000) && File.Exists(ArchivePath());
+            return ControlHelper.DirectoryExists(Path.GetDirectoryName(ArchivePath()), 1000) && File.Exists(ArchivePath());
         }
     }
 }

@@ -42,7 +42,7 @@ namespace ArchiveStorage {
                                 Directory.CreateDirectory(BackupSet.getWorkingDirectory());
 
                                 List<string> fileList = this.GetFilesToProcess();
-                                if(BackupSet.isCancelled) { return false; }
+                                if(BackupSet.ShouldCancel) { return false; }
                                 if(fileList.Count == 0) { return true; }
 
                                 // Full runs check only file count and total bytes. Incremental
@@ -57,7 +57,7 @@ namespace ArchiveStorage {
                                 archive = ZipFile.Open(archivePath, ZipArchiveMode.Update);
 
                                 for(int idx = 0; idx < fileList.Count; idx++) {
-                                        if(BackupSet.isCancelled) { throw new ApplicationException(Messages.backupIsCancelled()); }
+                                        if(BackupSet.ShouldCancel) { throw new ApplicationException(Messages.backupIsCancelled()); }
 
                                         // Entries is the base set's entry list, not this
                                         // ZipArchive's entries. Once it holds more than 1000

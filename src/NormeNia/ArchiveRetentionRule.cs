@@ -38,7 +38,7 @@ namespace NormeNia
             // text.
             if (split.Length > 0)
             {
-                if (KeyValueParser.fkp(split[0], out string key, out string value))
+                if (KeyValueParser.GetNameValueExpressionParts(split[0], out string key, out string value))
                 {
                     string settings = split.Length > 1 ? split[1] : string.Empty;
                     if (key == a.Messages.hal())

@@ -124,7 +124,7 @@ namespace NormeNia
             List<string> filterLines = new List<string>();
             foreach (string field in text.Split(FieldSeparator))
             {
-                if (KeyValueParser.fkp(field, out string key, out string value))
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     value = KeyValueParser.fla(value);
                     if (key == NameKey)
@@ -145,11 +145,11 @@ namespace NormeNia
                     }
                     else if (key == ArchiveTypeKey)
                     {
-                        StorageType = KeyValueParser.fkz<ArchiveType>(value);
+                        StorageType = KeyValueParser.ParseEnum<ArchiveType>(value);
                     }
                     else if (key == DirectoryFormatKey)
                     {
-                        DirectoryFormat = KeyValueParser.fkz<ArchiveDirectoryFormat>(value);
+                        DirectoryFormat = KeyValueParser.ParseEnum<ArchiveDirectoryFormat>(value);
                     }
                     else if (key == SimpleModeKey)
                     {
@@ -262,48 +262,7 @@ namespace NormeNia
             get { return Name; }
         }
 
-        internal string BackupSetName
-        {
-            get { return Name; }
-        }
-
-        internal string SetName
-        {
-            get { return Name; }
-        }
-
-        internal string DisplayName
-        {
-            get { return Name; }
-        }
-
-        internal string cvc
-        {
-            get { return RelativeStoragePath; }
-            set { RelativeStoragePath = value; }
-        }
-
-        internal ArchiveType cvj
-        {
-            get { return StorageType; }
-        }
-
-        internal ArchiveType type
-        {
-            get { return StorageType; }
-        }
-
-        internal ArchiveDirectoryFormat cvk
-        {
-            get { return DirectoryFormat; }
-        }
-
         internal bool cwb
-        {
-            get { return ShouldCancel; }
-        }
-
-        internal bool isCancelled
         {
             get { return ShouldCancel; }
         }
@@ -546,7 +505,7 @@ namespace NormeNia
         /// </summary>
         internal bool GetAccess()
         {
-            return destination != null && ControlHelper.fhe(destination.GetPath(), 1000);
+            return destination != null && ControlHelper.DirectoryExists(destination.GetPath(), 1000);
         }
 
         /// <summary>
@@ -570,7 +529,7 @@ namespace NormeNia
         /// </summary>
         internal bool cxi()
         {
-            return GetAccess() && ControlHelper.fhe(cyl(), 1000);
+            return GetAccess() && ControlHelper.DirectoryExists(cyl(), 1000);
         }
 
         internal bool IsArchiveHere()

@@ -230,7 +230,14 @@ namespace NormeNia
         /// </summary>
         internal void ddn(int column, bool fill)
         {
-            this.Columns[column].AutoSizeMode = fill ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
+            DataGridViewColumn gridColumn = this.Columns[column];
+            // A filled column has been given a share of the free width; its own width is kept
+            // as its fill weight.
+            if (!fill && gridColumn.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill)
+            {
+                gridColumn.Width = (int)gridColumn.FillWeight;
+            }
+            gridColumn.AutoSizeMode = fill ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
         }
 
         internal void SetColumnAutoSizeMode(int column, DataGridViewAutoSizeColumnMode mode)

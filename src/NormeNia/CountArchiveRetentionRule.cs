@@ -39,7 +39,7 @@ namespace NormeNia
             string[] array = settings.Split('$');
             foreach (string field in array)
             {
-                if (KeyValueParser.fkp(field, out string key, out string value) && key == a.Messages.jpq())
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value) && key == a.Messages.jpq())
                 {
                     Count = int.Parse(value);
                 }

@@ -226,7 +226,7 @@ private SchedulesControl schedulesControl;
             ShowError(Messages.NameEmptyError());
         else if ( name.Contains(Path.DirectorySeparatorChar) || ! ControlHelper.IsValidFileName(name) )
             ShowError(Messages.NameInvalidError());
-        else if ( ! TextFormatter.SameText(name, true, Backup.Name) &&
+        else if ( ! TextFormatter.AreEqual(name, true, Backup.Name) &&
                   AppContext.backupManager.HasMatchingBackupSet(name) )
             ShowError(Messages.NameExistsError());
         else
@@ -291,7 +291,7 @@ private SchedulesControl schedulesControl;
         string new_tmp_dir       = Backup.GetTempDirectory();
 
         // Rename or move the backup set directories
-        if ( ! TextFormatter.SameText(old_archive_dir, true, new_archive_dir) )
+        if ( ! TextFormatter.AreEqual(old_archive_dir, true, new_archive_dir) )
         {
             try
             {
@@ -754,7 +754,7 @@ private SchedulesControl schedulesControl;
         // The busy state covers only the drive reload. The set refresh and path reload below run
         // after EndBusy.
         FormBusyScope.BeginBusy(false, false);
-        DriveList.Reload();
+        DriveList.ahx();
         FormBusyScope.EndBusy();
 
         AppContext.backupManager.AttachBackupSet(Backup, false);

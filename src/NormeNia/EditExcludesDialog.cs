@@ -148,7 +148,7 @@ namespace NormeNia
 		/// </summary>
 		private void EditExcludesDialog_Load( object sender, EventArgs e )
 		{
-			this.Text = Messages.EditExcludesCaptionPrefix() + Backup.SetName;
+			this.Text = Messages.EditExcludesCaptionPrefix() + Backup.Name;
 			Filter = new FileExcludeFilter( Backup.ExcludeFilter.ToConfigLines() );
 
 			cbRespectExcludes.Checked = Filter.RespectExcludes;
@@ -347,9 +347,9 @@ namespace NormeNia
 				cbIncludesRecursible.Enabled = btnShowPreview.Enabled = btnClearIncludes.Enabled =
 				btnExtraColumns.Enabled = tbIncludes.Enabled = includesEditable;
 
-			ControlHelper.SetButtonHighlight( btnStop, running && !cancelling, AppEvents.StopColor );
-			ControlHelper.SetButtonHighlight( btnBuildFilter, !running, Color.Tan );
-			ControlHelper.SetButtonHighlight( btnCalculateCandidates, includesEditable, AppEvents.ActionColor );
+			ControlHelper.SetEnabled( btnStop, running && !cancelling, AppEvents.StopColor );
+			ControlHelper.SetEnabled( btnBuildFilter, !running, Color.Tan );
+			ControlHelper.SetEnabled( btnCalculateCandidates, includesEditable, AppEvents.ActionColor );
 			if (!onlyIncludes)
 			{
 				ShowPreview( false );
@@ -389,7 +389,7 @@ namespace NormeNia
 				string fileName = openFileDialog1.FileName;
 				if (!string.IsNullOrWhiteSpace( fileName ))
 				{
-					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( fileName ), AppContext.settingsFolder ))
+					if (!ControlHelper.IsSubPath( Path.GetDirectoryName( fileName ), AppContext.settingsFolder ))
 					{
 						ShowError( Messages.ImportMustBeInFilterFolder() + AppContext.settingsFolder + Messages.SentenceEnd() );
 						return;
@@ -481,7 +481,7 @@ namespace NormeNia
 				string saveAsFileName = saveFileDialog1.FileName.Trim();
 				if (!string.IsNullOrWhiteSpace( saveAsFileName ))
 				{
-					if (!ControlHelper.IsInFolder( Path.GetDirectoryName( saveAsFileName ), AppContext.settingsFolder ))
+					if (!ControlHelper.IsSubPath( Path.GetDirectoryName( saveAsFileName ), AppContext.settingsFolder ))
 					{
 						ShowError( Messages.SaveMustBeInFilterFolder() + AppContext.settingsFolder + Messages.SentenceEnd() );
 						return;
@@ -522,11 +522,11 @@ namespace NormeNia
 			else if (MainForm.Instance.AskUser( this, Messages.ConfirmDeletePrefix() + filterNameSelected + Messages.ConfirmDeleteSuffix() ))
 			{
 				string filterPath = GetFilterFilePath( filterNameSelected );
-				if (!ControlHelper.FileExists( filterPath, 1000 ))
+				if (!ControlHelper.existsFile( filterPath, 1000 ))
 				{
 					errMessage = Messages.FilterFileNotFoundPrefix() + filterPath + Messages.FilterFileNotFoundSuffix();
 				}
-				else if (ControlHelper.DeleteFile( filterPath, true ))
+				else if (ControlHelper.deleteFile( filterPath, true ))
 				{
 					PopulateSavedFilters();
 					PopulateRelocateSaved( true );

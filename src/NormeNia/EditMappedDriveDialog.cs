@@ -56,7 +56,7 @@ namespace NormeNia
 
 			ReconnectCheckBox.Checked = Drive.ReconnectAtLogin;
 
-			EditMappedDriveLocalPathLabel.Text = Drive.GetDefaultPath( );
+			EditMappedDriveLocalPathLabel.Text = Drive.DefaultPath;
 
 			// The dialog always opens in custom mode, with the box holding the current display
 			// name, so pressing OK without changes keeps the name as it is.
@@ -65,7 +65,7 @@ namespace NormeNia
 
 			// The default-share radio carries the default path in its caption, so the user sees
 			// what choosing it would store.
-			EditMappedRemoteSharePathRadio.Text = Messages.NetShareDiagEditRemoteGroup_NetworkShare( ) + Drive.GetDefaultPath( );
+			EditMappedRemoteSharePathRadio.Text = Messages.NetShareDiagEditRemoteGroup_NetworkShare( ) + Drive.DefaultPath;
 
 			// This appends to the designer text rather than replacing it, so Load must run only
 			// once per dialog instance.
@@ -109,7 +109,7 @@ namespace NormeNia
 				{
 				// The lock check comes before validation, so a busy drive is reported and none of
 				// its properties change.
-				ShowError(Messages.ERR_EditObjectFailed1( ) + Drive.GetName( ) + Messages.ERR_EditObjectFailed2( ));
+				ShowError(Messages.ERR_EditObjectFailed1( ) + Drive.GetDisplayName( ) + Messages.ERR_EditObjectFailed2( ));
 				return;
 				}
 
@@ -143,7 +143,7 @@ namespace NormeNia
 			// being set. Choosing the default copies its path into the box, which is the value OK
 			// saves.
 			if (EditMappedRemoteSharePathRadio.Checked)
-				EditMappedCustomRemotePathTextBox.Text = Drive.GetDefaultPath( );
+				EditMappedCustomRemotePathTextBox.Text = Drive.DefaultPath;
 
 			EditMappedDriveContinueWhenSelected( );
 			}

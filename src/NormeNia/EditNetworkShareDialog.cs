@@ -114,7 +114,7 @@ namespace NormeNia
 				{
 				// A locked share is refused before validation, so nothing on it changes while it
 				// is busy.
-				ShowError(Messages.ERR_EditObjectFailed1( ) + Share.GetName( ) + Messages.ERR_EditObjectFailed2( ));
+				ShowError(Messages.ERR_EditObjectFailed1( ) + Share.GetDisplayName( ) + Messages.ERR_EditObjectFailed2( ));
 				return;
 				}
 

@@ -145,7 +145,7 @@ namespace NormeNia
 			if (AppContext.HasBackupFor(Volume))
 				{
 				// A busy volume is refused before validation, so none of its settings are written.
-				ShowError(Messages.ERR_EditObjectFailed1( ) + Volume.GetName( ) + Messages.ERR_EditObjectFailed2( ));
+				ShowError(Messages.ERR_EditObjectFailed1( ) + Volume.GetDisplayName( ) + Messages.ERR_EditObjectFailed2( ));
 				return;
 				}
 

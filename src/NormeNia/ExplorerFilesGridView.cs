@@ -442,7 +442,7 @@ namespace NormeNia {
                 if (e.ColumnIndex == sizeColumn) {
                     // Cast via long because the value is a boxed long from crd; a direct double
                     // cast of the box would throw.
-                    e.Value = ControlHelper.fgw((double)(long)e.Value, 1);
+                    e.Value = ControlHelper.formatLargeFileSize((double)(long)e.Value, 1);
                     e.FormattingApplied = true;
                 }
                 else if (e.ColumnIndex == modifiedColumn) {
@@ -493,7 +493,7 @@ namespace NormeNia {
                 int fileListIndex = visibleIndexes[rowIndex];
                 if (IsCheckColumnVisible()) { AppendColumnValue(strBuild, checkColumn, IsExplicitlySelectedIndex(fileListIndex).ToString(), exportIndices, true); }
                 AppendColumnValue(strBuild, nameColumn, Path.GetFileName(fileVisItem.crg), exportIndices, true);
-                string fileSize = ControlHelper.fgw((double)fileVisItem.crd, 1);
+                string fileSize = ControlHelper.formatLargeFileSize((double)fileVisItem.crd, 1);
                 AppendColumnValue(strBuild, sizeColumn, fileSize, exportIndices, true);
                 // The last column passes false, unlike the others.
                 AppendColumnValue(strBuild, modifiedColumn, DateFormatter.fgm(fileVisItem.crf), exportIndices, false);

@@ -294,7 +294,7 @@ namespace NormeNia
                AppendColumnValue(row, columnIndexOrder, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexAccessDate, file.crm(), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.crg), columnWidthsCharacters);
-               string size = ControlHelper.fgw((double)file.crd, 1);
+               string size = ControlHelper.formatLargeFileSize((double)file.crd, 1);
                AppendColumnValue(row, columnIndexFileSize, size, columnWidthsCharacters);
                AppendColumnValue(row, columnIndexCloudFile, FormatDate(file.crf), columnWidthsCharacters, false);
 
@@ -759,9 +759,9 @@ namespace NormeNia
                   totalWidth += Columns[columnIndexOrder].Width = wAccess;
                }
 
-               totalWidth += Columns[columnIndexCreationDate].Width;
-               totalWidth += Columns[columnIndexFileSize].Width = wCreation;
-               totalWidth += Columns[columnIndexCloudFile].Width = wAccess;
+               totalWidth += SetColumnAndWidthSetting(columnIndexCreationDate, Columns[columnIndexCreationDate].Width, ExplorerFileColumns.Type);
+               totalWidth += SetColumnAndWidthSetting(columnIndexFileSize, wCreation, ExplorerFileColumns.Size);
+               totalWidth += SetColumnAndWidthSetting(columnIndexCloudFile, wAccess, ExplorerFileColumns.Modified);
 
                VScrollBar verticalScrollBar = Controls.OfType<
                   VScrollBar>().First();
@@ -799,7 +799,7 @@ namespace NormeNia
                // converted to double.
                if (e.ColumnIndex == columnIndexFileSize)
                {
-                  e.Value = ControlHelper.fgw((double)((long)e.Value), 1);
+                  e.Value = ControlHelper.formatLargeFileSize((double)((long)e.Value), 1);
                   e.FormattingApplied = true;
 
                   return;

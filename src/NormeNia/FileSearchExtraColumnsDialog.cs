@@ -17,7 +17,7 @@ namespace NormeNia
 		/// <summary>
 		/// Fixed set of column variables offered as check boxes, in this order.
 		/// </summary>
-		string[] _columnVariableNames = new string[]
+		internal string[] _columnVariableNames = new string[]
 		{
 			a.Messages.kcw(),
 			a.Messages.kcx(),
@@ -90,7 +90,7 @@ namespace NormeNia
 
 		RuleSetContainer.VariableDefinition FindSelectedVariable(string variableName)
 		{
-			return SelectedVariables.Find(x => TextFormatter.SameText(x.blo, true, variableName));
+			return SelectedVariables.Find(x => TextFormatter.AreEqual(x.blo, true, variableName));
 		}
 	}
 }

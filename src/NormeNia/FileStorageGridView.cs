@@ -41,8 +41,8 @@ namespace NormeNia
             {
                 int row = this.Rows.Add();
                 this.Rows[row].Tag = storage;
-                this.Rows[row].Cells[this.nameColumn].Value = storage.GetNameForDisplay();
-                this.Rows[row].Cells[this.nameColumn].ToolTipText = storage.GetPathForDisplay();
+                this.Rows[row].Cells[this.nameColumn].Value = storage.GetDisplayName();
+                this.Rows[row].Cells[this.nameColumn].ToolTipText = storage.GetPath();
                 this.Rows[row].Cells[this.typeColumn].Value = storage.GetTypeName();
             }
 

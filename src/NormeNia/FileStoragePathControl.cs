@@ -146,7 +146,7 @@ namespace NormeNia
             {
                 storageToolTip = TextFormatter.Capitalize(CurrentStorage.GetTypeName()) 
                     + Messages.tip_FileStoragePathControl_Point_Message_Part_One
-                    + CurrentStorage.GetNameForDisplay()
+                    + CurrentStorage.GetDisplayName()
                     + Messages.tip_FileStoragePathControl_Point_Message_Part_Two
                     + Environment.NewLine
                     + Messages.tip_FileStoragePathControl_Point_Message_Part_Three;

@@ -524,7 +524,7 @@ namespace NormeNia
                 {
                     // Raw byte counts are formatted for display only; the cell keeps the long, so
                     // sorting stays numeric.
-                    e.Value = ControlHelper.fgw((long)e.Value, 1);
+                    e.Value = ControlHelper.formatLargeFileSize((long)e.Value, 1);
                 }
                 else if (e.ColumnIndex == addedColumn)
                 {
@@ -534,7 +534,7 @@ namespace NormeNia
                 else if (e.ColumnIndex == recordedSizeColumn)
                 {
                     long size = (long)e.Value;
-                    e.Value = ControlHelper.fgw(size, 1);
+                    e.Value = ControlHelper.formatLargeFileSize(size, 1);
                 }
                 else if (e.ColumnIndex == recordedDateColumn)
                 {

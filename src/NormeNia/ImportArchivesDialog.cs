@@ -52,7 +52,7 @@ namespace NormeNia
         {
             // form title
 
-            this.Text = Messages.ImportArchivesTitlePrefix() + Backup.BackupSetName;
+            this.Text = Messages.ImportArchivesTitlePrefix() + Backup.Name;
 
             // archive importer
 
@@ -129,7 +129,7 @@ namespace NormeNia
                 ? e.GetMessage()
                 : Messages.ArchivePrefix() + e.GetItem().GetFileName() + Messages.ResultSeparator() + e.GetMessage();
 
-            String mx = Messages.ArchivePrefix() + e.GetItem().GetFileName() + Messages.IntoBackup() + Backup.BackupSetName + Messages.ResultPrefix() + (e.GetSucceeded() ? Messages.Succeeded() : Messages.Failed());
+            String mx = Messages.ArchivePrefix() + e.GetItem().GetFileName() + Messages.IntoBackup() + Backup.Name + Messages.ResultPrefix() + (e.GetSucceeded() ? Messages.Succeeded() : Messages.Failed());
             // Only failures add the worker's message to the log line.
             if (!e.GetSucceeded()) {
                 mx = mx + Messages.ReasonSeparator() + e.GetMessage();
@@ -214,7 +214,7 @@ namespace NormeNia
             } catch (ApplicationException) {
                 // An ApplicationException means the folder cannot be read, and the user is told
                 // which backup and folder. Any other exception gives false with no message.
-                ShowError(Messages.ArchivesFolderUnreadablePrefix() + Backup.BackupSetName + Messages.ArchivesFolderUnreadableMiddle() + Environment.NewLine + Messages.ArchivesFolderLabel() + Backup.FriendlyArchivesFolderPath() + Messages.ArchivesFolderUnreadableSuffix());
+                ShowError(Messages.ArchivesFolderUnreadablePrefix() + Backup.Name + Messages.ArchivesFolderUnreadableMiddle() + Environment.NewLine + Messages.ArchivesFolderLabel() + Backup.FriendlyArchivesFolderPath() + Messages.ArchivesFolderUnreadableSuffix());
             } catch (Exception) {
             }
 
@@ -348,7 +348,7 @@ namespace NormeNia
 
                 // The status text shows the item count, e.g. three items give the count text for
                 // three archives.
-                txtReason.Text = Messages.ImportStartedPrefix() + TextFormatter.FormatCount(Messages.ArchiveNoun(), items.Count) + Messages.ImportStartedSuffix();
+                txtReason.Text = Messages.ImportStartedPrefix() + TextFormatter.fjz(Messages.ArchiveNoun(), items.Count) + Messages.ImportStartedSuffix();
                 GUI_Buttons();
                 return;
             }

@@ -20,6 +20,8 @@ namespace NormeNia
 
         private ToolStrip toolStrip;
         private DataGridView setGrid;
+        private BackupListGrid itemGrid;
+        private Splitter itemSplitter;
         private StatusStrip statusStrip;
         private ToolStripStatusLabel statusLabel;
         private NotifyIcon trayIcon;
@@ -52,6 +54,15 @@ namespace NormeNia
             AddSetColumn(BackupSetColumns.StatusColumn, Messages.StatusColumn, Messages.StatusColumnToolTip);
             AddSetColumn(BackupSetColumns.InfoColumn, Messages.InfoColumn, Messages.InfoColumnToolTip);
             setGrid.CellDoubleClick += (sender, e) => { if (e.RowIndex >= 0) cmd_EditSet(SelectedSet()); };
+            setGrid.SelectionChanged += (sender, e) => itemGrid.LoadSet(SelectedSet());
+
+            // The items to back up of the selected set, below the list of sets.
+            itemGrid = new BackupListGrid();
+            itemGrid.Dock = DockStyle.Bottom;
+            itemGrid.Height = 200;
+            itemGrid.SetupColumns();
+            itemSplitter = new Splitter();
+            itemSplitter.Dock = DockStyle.Bottom;
 
             toolStrip = new ToolStrip();
             toolStrip.LayoutStyle = ToolStripLayoutStyle.Flow;
@@ -68,6 +79,9 @@ namespace NormeNia
             AddCommand(Messages.text_ManageDrivesDialog, (sender, e) => ShowDialogOwned(new ManageDrivesDialog()));
             AddCommand(Messages.NetCredDialogTitle(), (sender, e) => ShowDialogOwned(new NetworkCredentialsDialog()));
             AddCommand(Messages.ImportArchivesDialogTitle(), (sender, e) => ImportArchives());
+            AddCommand(Messages.DialogButtonAdd() + Messages.Space + Messages.hmk(), (sender, e) => AddFolder());
+            AddCommand(Messages.DialogButtonAdd() + Messages.Space + Messages.FileCountWord(), (sender, e) => AddFiles());
+            AddCommand(Messages.DialogButtonRemove(), (sender, e) => RemoveItem());
 
             columnsButton = new BackupSetColumnsButton();
             columnsButton.ColumnsNeeded += (sender, e) => columnsButton.CurrentColumns = AppContext.settings.BackupSetColumns;
@@ -86,6 +100,8 @@ namespace NormeNia
             trayIcon.Text = Messages.ProductName();
 
             Controls.Add(setGrid);
+            Controls.Add(itemSplitter);
+            Controls.Add(itemGrid);
             Controls.Add(toolStrip);
             Controls.Add(adBar);
             Controls.Add(statusStrip);
@@ -168,6 +184,7 @@ namespace NormeNia
                     ControlHelper.formatLargeFileSize((long)set.getTotalSize(), 1), set.IsReady() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
                 setGrid.Rows[row].Tag = set;
             }
+            itemGrid.LoadSet(SelectedSet());
         }
 
         /// <summary>
@@ -223,6 +240,78 @@ namespace NormeNia
                 return;
             }
             ShowDialogOwned(new ImportArchivesDialog() { Backup = set });
+        }
+
+        private void AddFolder()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    AddItems(set, BackupItemType.Directory, dialog.SelectedPath);
+                }
+            }
+        }
+
+        private void AddFiles()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            using (OpenFileDialog dialog = new OpenFileDialog() { Multiselect = true })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    AddItems(set, BackupItemType.File, dialog.FileNames);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds the chosen files or folders to the set's items to back up, bound to the resource
+        /// they lie on, and saves.
+        /// </summary>
+        internal void AddItems(BackupSet set, int type, params string[] paths)
+        {
+            BackupItem added = null;
+            foreach (string path in paths)
+            {
+                added = new BackupItem(path, type);
+                added.cum(AppContext.backupManager, false);
+                lock (set.Sources)
+                {
+                    set.Sources.Add(added);
+                }
+            }
+            AppContext.SaveSystemReport();
+            itemGrid.LoadSet(set, false);
+            if (added != null) itemGrid.SelectItem(added);
+        }
+
+        private void RemoveItem()
+        {
+            BackupSet set = SelectedSet();
+            BackupItem item = itemGrid.GetSelectedItem();
+            if (set == null || item == null)
+            {
+                AppContext.BeepOnWarning(true);
+                return;
+            }
+            lock (set.Sources)
+            {
+                set.Sources.Remove(item);
+            }
+            AppContext.SaveSystemReport();
+            itemGrid.LoadSet(set);
         }
 
         /// <summary>

@@ -186,7 +186,7 @@ namespace NormeNia
                     string msg = Messages.err_ManageDrivesDialog_DependenciesStart
                         + storage.GetTypeName().ToLower() 
                         + Messages.err_ManageDrivesDialog_DependenciesMidPhrase
-                        + storage.GetNameForDisplay()
+                        + storage.GetDisplayName()
                         + Messages.err_ManageDrivesDialog_DependenciesEnd;
 
                     msg += Environment.NewLine;
@@ -218,7 +218,7 @@ namespace NormeNia
                         Messages.warn_ManageDrivesDialog_SelectAllStart
                         + storage.GetTypeName().ToLower()
                         + Messages.warn_ManageDrivesDialog_SelectAllMidPhrase
-                        + storage.GetNameForDisplay()
+                        + storage.GetDisplayName()
                         + Messages.warn_ManageDrivesDialog_SelectAllEnd))
                     {
                         if (AppContext.backupManager.RemoveResource(storage))
@@ -234,7 +234,7 @@ namespace NormeNia
                             ShowError(Messages.err_ManageDrivesDialog_DependenciesStart
                                 + storage.GetTypeName().ToLower()
                                 + Messages.err_PathBadSyntax_Part_One
-                                + storage.GetPathForDisplay() 
+                                + storage.GetPath() 
                                 + Messages.err_ManageDrivesDialog_SelectAllEndFailed);
                         }
                     }

@@ -86,7 +86,7 @@ namespace NormeNia
         string GetSize(long bytes)
         {
             // The format receives the converted size and the raw byte count, so it can show both.
-            return string.Format(Messages.lpc(), ControlHelper.fgw((double)bytes, 1), bytes);
+            return string.Format(Messages.lpc(), ControlHelper.formatLargeFileSize((double)bytes, 1), bytes);
         }
         
         /// <summary>
@@ -105,7 +105,7 @@ namespace NormeNia
             }
             // The trimmed text must pass this check with the limit 1000 before the dialog may
             // close.
-            if (!ControlHelper.fhe(inputStr, 1000))
+            if (!ControlHelper.DirectoryExists(inputStr, 1000))
             {
                 this.ShowError(Messages.lpe());
                 return;

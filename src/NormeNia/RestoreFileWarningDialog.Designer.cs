@@ -469,7 +469,7 @@ namespace NormeNia
 
         private string FormatFileSize(long length)
         {
-            return string.Format(Messages.FileSizeFormat(), ControlHelper.FormatFileSize(length, 1), length);
+            return string.Format(Messages.FileSizeFormat(), ControlHelper.formatLargeFileSize(length, 1), length);
         }
 
         private void okButton_Click(object sender, EventArgs e)

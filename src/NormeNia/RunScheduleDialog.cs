@@ -80,7 +80,7 @@ namespace NormeNia
         {
             chkRunNow.Checked = true;
 
-            if (SelectedBackup != null) { cidTinyState.Text = SelectedBackup.DisplayName; cidTinyState.Visible = true; }
+            if (SelectedBackup != null) { cidTinyState.Text = SelectedBackup.Name; cidTinyState.Visible = true; }
 
             // Let the user know when the backup was due.
             if (scheduledTime < DateTime.Now) { lblActionReason.Text = Messages.ActionReasonPrefix() + DateTimeExtensions.ToFriendlyString(scheduledTime) + Messages.ActionReasonSuffix(); }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
+using ArchiveStorage;
 using Nodes;
 using Scheduling;
 using AppContext = App.Archiving.AppContext;
@@ -19,6 +20,7 @@ namespace NormeNia
         private readonly ComboBox searchBox;
         private readonly ComboBox searchTypeBox;
         private readonly CheckBox matchCaseBox;
+        private readonly Button columnsButton;
         private readonly ExplorerFilesSearchGridView grid;
         private readonly StableLabel statusLabel;
 
@@ -35,6 +37,7 @@ namespace NormeNia
             this.searchBox = new ComboBox();
             this.searchTypeBox = new ComboBox();
             this.matchCaseBox = new CheckBox();
+            this.columnsButton = new Button();
             this.grid = new ExplorerFilesSearchGridView();
             this.statusLabel = new StableLabel();
 
@@ -61,10 +64,17 @@ namespace NormeNia
             this.matchCaseBox.Size = new System.Drawing.Size(20, 20);
             this.matchCaseBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 
+            this.columnsButton.Location = new System.Drawing.Point(544, 5);
+            this.columnsButton.Size = new System.Drawing.Size(100, 23);
+            this.columnsButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.columnsButton.Text = Messages.BtnExtraColumnsText();
+            this.columnsButton.Click += this.OnColumnsButtonClick;
+
             this.searchPanel.Dock = DockStyle.Top;
             this.searchPanel.Controls.Add(this.searchBox);
             this.searchPanel.Controls.Add(this.searchTypeBox);
             this.searchPanel.Controls.Add(this.matchCaseBox);
+            this.searchPanel.Controls.Add(this.columnsButton);
 
             this.grid.Dock = DockStyle.Fill;
             this.grid.FileSelected += this.OnFileSelected;
@@ -125,6 +135,7 @@ namespace NormeNia
             if (this.CurrentSettings != null)
             {
                 this.searchBox.Text = this.CurrentSettings.QueryName;
+                this.grid.SetVisibleColumns(this.CurrentSettings.FileColumns);
             }
 
             this.InitializeView();
@@ -139,6 +150,22 @@ namespace NormeNia
             this.searchBox.AutoCompleteCustomSource = history;
             this.searchBox.Items.Clear();
             this.searchBox.Items.AddRange(history.Cast<string>().Reverse().ToArray());
+        }
+
+        /// <summary>
+        /// The dialog starts from the chosen columns and gives back its checked ones whenever it
+        /// closes; each column is the flag at its variable's position in the dialog.
+        /// </summary>
+        private void OnColumnsButtonClick(object sender, EventArgs e)
+        {
+            using (FileSearchExtraColumnsDialog dialog = new FileSearchExtraColumnsDialog())
+            {
+                string[] names = dialog._columnVariableNames;
+                dialog.SelectedVariables = names.Where((name, index) => ((int)this.CurrentSettings.FileColumns & (1 << index)) != 0).Select(RuleSetContainer.ble).ToList();
+                dialog.ShowDialog(this);
+                this.CurrentSettings.FileColumns = (ExplorerFileColumns)dialog.SelectedVariables.Sum(variable => 1 << Array.IndexOf(names, variable.blo));
+                this.grid.SetVisibleColumns(this.CurrentSettings.FileColumns);
+            }
         }
 
         private void OnSearchBoxKeyDown(object sender, KeyEventArgs e)

@@ -48,7 +48,7 @@ namespace NormeNia
             string[] array = settings.Split('$');
             foreach (string field in array)
             {
-                if (KeyValueParser.fkp(field, out string key, out string value) && key == a.Messages.jpt())
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value) && key == a.Messages.jpt())
                 {
                     Days = System.Int32.Parse(value);
                 }

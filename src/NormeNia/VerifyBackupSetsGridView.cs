@@ -192,7 +192,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == _typeColumnIndex)
             {
-                e.Value = set.type.ToString();
+                e.Value = set.StorageType.ToString();
             }
             else if (e.ColumnIndex == _sizeColumnIndex)
             {
@@ -324,7 +324,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == _typeColumnIndex)
             {
-                sort(b => b.type.ToString(), true);
+                sort(b => b.StorageType.ToString(), true);
             }
             else if (e.ColumnIndex == _sizeColumnIndex)
             {

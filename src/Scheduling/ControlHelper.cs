@@ -95,19 +95,9 @@ namespace Scheduling
             return CheckWithin(() => File.Exists(path), milliseconds);
         }
 
-        internal static bool FileExists(string path, int milliseconds)
-        {
-            return existsFile(path, milliseconds);
-        }
-
         internal static bool DirectoryExists(string path, int milliseconds)
         {
             return CheckWithin(() => Directory.Exists(path), milliseconds);
-        }
-
-        internal static bool fhe(string path, int milliseconds)
-        {
-            return DirectoryExists(path, milliseconds);
         }
 
         internal static bool DirectoryExists(string path)
@@ -137,14 +127,9 @@ namespace Scheduling
         /// <summary>
         /// Whether a folder (a drive root, a share, a source folder) can be reached.
         /// </summary>
-        internal static bool fhw(string path)
-        {
-            return !string.IsNullOrEmpty(path) && Directory.Exists(path);
-        }
-
         internal static bool IsAccessible(string path)
         {
-            return fhw(path);
+            return !string.IsNullOrEmpty(path) && Directory.Exists(path);
         }
 
         internal static bool IsFileReadable(string path, int milliseconds)
@@ -240,11 +225,6 @@ namespace Scheduling
             {
                 return false;
             }
-        }
-
-        internal static bool DeleteFile(string path, bool force)
-        {
-            return deleteFile(path, force);
         }
 
         /// <summary>
@@ -494,11 +474,6 @@ namespace Scheduling
             return child == parent || child.StartsWith(parent + "\\", StringComparison.Ordinal);
         }
 
-        internal static bool IsInFolder(string path, string folder)
-        {
-            return IsSubPath(path, folder);
-        }
-
         /// <summary>
         /// Escapes the source path's root for a Folder archive in the Full layout (as
         /// FolderArchive.ToEscapedPath does) and normalises the result; a path already below the
@@ -673,16 +648,6 @@ namespace Scheduling
             }
 
             return value.ToString("N" + decimals, CultureInfo.CurrentCulture) + Messages.Space + units[unit];
-        }
-
-        internal static string FormatFileSize(long bytes, int decimals)
-        {
-            return formatLargeFileSize(bytes, decimals);
-        }
-
-        internal static string fgw(double bytes, int decimals)
-        {
-            return formatLargeFileSize(bytes, decimals);
         }
 
         /// <summary>
@@ -1008,11 +973,6 @@ namespace Scheduling
         {
             button.Enabled = enabled;
             SetButtonColor(button, enabledColor, enabled);
-        }
-
-        internal static void SetButtonHighlight(Button button, bool highlighted, Color highlightColor)
-        {
-            SetEnabled(button, highlighted, highlightColor);
         }
 
         /// <summary>

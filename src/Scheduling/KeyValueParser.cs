@@ -42,11 +42,6 @@ namespace Scheduling
             return true;
         }
 
-        internal static bool fkp(string expression, out string name, out string value)
-        {
-            return GetNameValueExpressionParts(expression, out name, out value);
-        }
-
         internal static string fkp(string name, object value)
         {
             return GetNameValueExpression(name, value);
@@ -120,11 +115,6 @@ namespace Scheduling
         internal static T ParseEnum<T>(string value) where T : struct
         {
             return (T)Enum.Parse(typeof(T), value.Trim());
-        }
-
-        internal static T fkz<T>(string value) where T : struct
-        {
-            return ParseEnum<T>(value);
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace Scheduling {
                     if (!string.IsNullOrWhiteSpace(V)) {
                         // Days are comma-separated after the prefix; blank entries from trailing
                         // commas are skipped.
-                        W.DaysOfWeek.Add(KeyValueParser.fkz<DayOfWeek>(V));
+                        W.DaysOfWeek.Add(KeyValueParser.ParseEnum<DayOfWeek>(V));
                     }
                 }
             } else if (str.StartsWith(Messages.iol())) {

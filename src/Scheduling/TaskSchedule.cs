@@ -71,7 +71,7 @@ namespace Scheduling {
             string[] Arr = str.Split(FieldSeparator);
             foreach (string V in Arr) {
                 string N, A;
-                if (KeyValueParser.fkp(V, out N, out A)) {
+                if (KeyValueParser.GetNameValueExpressionParts(V, out N, out A)) {
                     if (N == Messages.hsq()) {
                         Enabled = bool.Parse(A);
                     } else if (N == Messages.inu()) {

@@ -17,24 +17,14 @@ namespace Scheduling
             return count.ToString(CultureInfo.CurrentCulture) + Messages.Space + word;
         }
 
-        internal static string FormatCount(string word, long count)
-        {
-            return fjz(word, count);
-        }
-
-        internal static bool SameText(string first, bool ignoreCase, string second)
+        internal static bool AreEqual(string first, bool ignoreCase, string second)
         {
             return string.Compare(first, second, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) == 0;
         }
 
-        internal static bool AreEqual(string first, bool ignoreCase, string second)
-        {
-            return SameText(first, ignoreCase, second);
-        }
-
         internal static bool IsStringDifferent(string first, bool ignoreCase, string second)
         {
-            return !SameText(first, ignoreCase, second);
+            return !AreEqual(first, ignoreCase, second);
         }
 
         internal static bool IsAnyOf(string text, string[] values)

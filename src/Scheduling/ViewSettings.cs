@@ -38,7 +38,7 @@ namespace Scheduling
             string settingsName;
             string settingsText;
 
-            if (KeyValueParser.fkp(text, out settingsName, out settingsText))
+            if (KeyValueParser.GetNameValueExpressionParts(text, out settingsName, out settingsText))
             {
                 if (settingsName == a.Messages.jmb())
                 {
@@ -123,7 +123,7 @@ namespace Scheduling
                 string key;
                 string value;
 
-                if (KeyValueParser.fkp(element, out key, out value))
+                if (KeyValueParser.GetNameValueExpressionParts(element, out key, out value))
                 {
                     if (key == a.Messages.jmi())
                     {
@@ -251,7 +251,7 @@ namespace Nodes
                 string key;
                 string value;
 
-                if (Scheduling.KeyValueParser.fkp(element, out key, out value))
+                if (Scheduling.KeyValueParser.GetNameValueExpressionParts(element, out key, out value))
                 {
                     if (key == a.Messages.lfk())
                     {
@@ -455,6 +455,8 @@ namespace Nodes
 
         internal string LengthUnits = a.Messages.jjg();
 
+        internal NormeNia.ExplorerFileColumns FileColumns = NormeNia.ExplorerFileColumns.All;
+
         internal SearchFilesViewSettings()
         {
         }
@@ -468,7 +470,7 @@ namespace Nodes
                 string key;
                 string value;
 
-                if (Scheduling.KeyValueParser.fkp(element, out key, out value))
+                if (Scheduling.KeyValueParser.GetNameValueExpressionParts(element, out key, out value))
                 {
                     if (key == a.Messages.lfm())
                     {
@@ -550,6 +552,10 @@ namespace Nodes
                     {
                         this.LengthUnits = value;
                     }
+                    else if (key == a.Messages.lgu())
+                    {
+                        this.FileColumns = Scheduling.KeyValueParser.ParseEnum<NormeNia.ExplorerFileColumns>(value);
+                    }
                 }
             }
         }
@@ -596,7 +602,9 @@ namespace Nodes
                 a.Messages.hiw() +
                 Scheduling.KeyValueParser.fkp(a.Messages.lge(), this.SearchPanelHeight) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkw(a.Messages.lgf(), this.LengthUnits);
+                Scheduling.KeyValueParser.fkw(a.Messages.lgf(), this.LengthUnits) +
+                a.Messages.hiw() +
+                Scheduling.KeyValueParser.fkp(a.Messages.lgu(), this.FileColumns);
         }
     }
 
@@ -676,7 +684,7 @@ namespace Nodes
                 string key;
                 string value;
 
-                if (Scheduling.KeyValueParser.fkp(element, out key, out value))
+                if (Scheduling.KeyValueParser.GetNameValueExpressionParts(element, out key, out value))
                 {
                     if (key == a.Messages.lgq())
                     {
@@ -696,7 +704,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lgt())
                     {
-                        this.SearchType = Scheduling.KeyValueParser.fkz<NormeNia.ExplorerSearchType>(value);
+                        this.SearchType = Scheduling.KeyValueParser.ParseEnum<NormeNia.ExplorerSearchType>(value);
                     }
                     else if (key == a.Messages.lfp())
                     {
@@ -704,7 +712,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lgu())
                     {
-                        this.FileColumns = Scheduling.KeyValueParser.fkz<NormeNia.ExplorerFileColumns>(value);
+                        this.FileColumns = Scheduling.KeyValueParser.ParseEnum<NormeNia.ExplorerFileColumns>(value);
                     }
                 }
             }

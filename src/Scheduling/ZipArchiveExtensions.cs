@@ -16,7 +16,7 @@ namespace Scheduling
             {
                 // Entry names use '/', so they are turned into Windows separators before the
                 // comparison.
-                if (TextFormatter.SameText(entry.GetWindowsPath(), true, path.Replace('/', '\\')))
+                if (TextFormatter.AreEqual(entry.GetWindowsPath(), true, path.Replace('/', '\\')))
                 {
                     found = entry;
                     break;

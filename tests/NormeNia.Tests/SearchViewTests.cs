@@ -52,5 +52,46 @@ namespace NormeNia.Tests
                 view.Close();
             }
         }
+
+        [Fact]
+        public void ExtraColumnsChosenInTheDialogAreShownAndKeptForTheNextStart()
+        {
+            Func<ExplorerFilesSearchGridView> openGrid = () =>
+            {
+                var settings = Scheduling.RestoreService.GetSettings(() => new Nodes.SearchFilesViewSettings());
+                Scheduling.RestoreService.OpenView(settings);
+                BackedUpSet.Pump();
+                return BackedUpSet.Field<ExplorerFilesSearchGridView>(settings.CurrentView, "grid");
+            };
+            using (var set = new BackedUpSet())
+            {
+                ExplorerFilesSearchGridView grid = openGrid();
+                Assert.True(grid.Columns[grid.columnIndexCreationDate].Visible);
+                DialogDriver.Answer(() => DialogDriver.Click(grid.FindForm(), "columnsButton"), dialog =>
+                {
+                    var boxes = DialogDriver.Get<FlowLayoutPanel>(DialogDriver.Get<FileSearchExtraColumnsControl>(dialog, "filterVariablesControl"), "boxPanel").Controls.OfType<CheckBox>().ToList();
+                    Assert.Equal(7, boxes.Count(box => box.Checked));
+                    boxes.ForEach(box => box.Checked = box == boxes[1]);
+                    DialogDriver.Click(dialog, "cancelButton");
+                });
+                Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
+                Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
+                Assert.False(grid.Columns[grid.columnIndexCloudFile].Visible);
+            }
+
+            foreach (Form form in Application.OpenForms.OfType<View>().ToList()) form.Close();
+            AppContext.Initialize();
+            try
+            {
+                ExplorerFilesSearchGridView grid = openGrid();
+                Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
+                Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
+                grid.FindForm().Close();
+            }
+            finally
+            {
+                AppContext.Shutdown(true);
+            }
+        }
     }
 }

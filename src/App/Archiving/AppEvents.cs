@@ -99,7 +99,7 @@ namespace App.Archiving
         {
             foreach (string field in text.Split(FieldSeparator))
             {
-                if (Scheduling.KeyValueParser.fkp(field, out string key, out string value))
+                if (Scheduling.KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     if (key == ShowToolTipsKey) ShowToolTips = bool.Parse(value);
                     else if (key == WordWrapKey) ecj = bool.Parse(value);

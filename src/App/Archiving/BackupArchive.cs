@@ -101,8 +101,8 @@ namespace App.Archiving
             Timestamp = timestamp;
             BackupSet = backupSet;
             IsInitialized = true;
-            ArchiveKind = backupSet.cvj;
-            DirectoryFormat = backupSet.cvk;
+            ArchiveKind = backupSet.StorageType;
+            DirectoryFormat = backupSet.DirectoryFormat;
             string archiveName = string.Empty;
             // An incremental archive is built on an existing archive name from the set. If none is
             // found, or if the one found is of a different kind, this falls back to a full archive
@@ -358,15 +358,15 @@ namespace App.Archiving
             // skipped, while a malformed boolean or number throws and aborts construction.
             foreach (string field in summary.Split(charBrokenBar))
             {
-                if (KeyValueParser.fkp(field, out string key, out string value))
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     if (key == Messages.hlf())
                     {
-                        ArchiveKind = KeyValueParser.fkz<BackupSet.ArchiveType>(value);
+                        ArchiveKind = KeyValueParser.ParseEnum<BackupSet.ArchiveType>(value);
                     }
                     else if (key == Messages.hlh())
                     {
-                        DirectoryFormat = KeyValueParser.fkz<BackupSet.ArchiveDirectoryFormat>(value);
+                        DirectoryFormat = KeyValueParser.ParseEnum<BackupSet.ArchiveDirectoryFormat>(value);
                     }
                     else if (key == Messages.hlt())
                     {
@@ -781,7 +781,7 @@ namespace App.Archiving
         {
             foreach (string field in metadata.Split(charBrokenBar))
             {
-                if (KeyValueParser.fkp(field, out string key, out string value))
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     if (key == Messages.hnb())
                     {
@@ -1319,7 +1319,7 @@ namespace App.Archiving
             bool exists = false;
             // The parent directory is checked before the file so the log can tell an unreachable
             // location from a missing file.
-            if (!ControlHelper.fhw(Path.GetDirectoryName(path)))
+            if (!ControlHelper.IsAccessible(Path.GetDirectoryName(path)))
             {
                 AppLog.cke(Messages.hnx() + path + Messages.hny());
             }
@@ -1435,7 +1435,7 @@ namespace App.Archiving
                         _ = entry.crg;
                         string directory = Path.GetDirectoryName(filePath);
                         FileVerifyResult result = FileVerifyResult.None;
-                        if (!ControlHelper.fhw(directory))
+                        if (!ControlHelper.IsAccessible(directory))
                         {
                             AppLog.cke(Messages.hnx() + filePath + Messages.hny());
                             result = FileVerifyResult.SourceUnavailable;

@@ -41,7 +41,7 @@ namespace App.Archiving
         {
             foreach (string field in text.Split(FieldSeparator))
             {
-                if (KeyValueParser.fkp(field, out string key, out string value))
+                if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     value = KeyValueParser.fla(value);
                     if (key == TypeKey)
@@ -171,7 +171,7 @@ namespace App.Archiving
         /// </summary>
         internal string cuy()
         {
-            return resource != null ? resource.GetNameForDisplay() : string.Empty;
+            return resource != null ? resource.GetDisplayName() : string.Empty;
         }
     }
 }

@@ -312,7 +312,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current in backupSets)
                     {
-                        if (TextFormatter.SameText(current.cvb, true, name))
+                        if (TextFormatter.AreEqual(current.cvb, true, name))
                         {
                             result = true;
                             break;
@@ -352,7 +352,7 @@ namespace App.Archiving
             {
                 foreach (Credential current in credentials)
                 {
-                    if (TextFormatter.SameText(current.Name, true, name))
+                    if (TextFormatter.AreEqual(current.Name, true, name))
                     {
                         return current;
                     }
@@ -468,7 +468,7 @@ namespace App.Archiving
                     // "E:\Backups\Work", the stored path becomes "Backups\Work". This relies on
                     // the path starting with the root text, so it is done only in the branch where
                     // a resource was just attached.
-                    backupSet.cvc = backupSet.cvc.Substring(text.Length).Trim(new char[]
+                    backupSet.RelativeStoragePath = backupSet.RelativeStoragePath.Substring(text.Length).Trim(new char[]
                     {
                         '\\'
                     });
@@ -527,7 +527,7 @@ namespace App.Archiving
                 flag = resources.Remove(resource);
                 if (flag)
                 {
-                    AppContext.LogMessage(Messages.grw() + resource.GetTypeName().ToLower() + Messages.grx() + resource.GetNameForDisplay() + Messages.gmv());
+                    AppContext.LogMessage(Messages.grw() + resource.GetTypeName().ToLower() + Messages.grx() + resource.GetDisplayName() + Messages.gmv());
                 }
             }
             if (flag)
@@ -690,7 +690,7 @@ namespace App.Archiving
                 return null;
             }
             string text = ControlHelper.GetRoot(item.cum());
-            if (!string.IsNullOrEmpty(text) && ControlHelper.fhw(text))
+            if (!string.IsNullOrEmpty(text) && ControlHelper.IsAccessible(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
             }
@@ -699,7 +699,7 @@ namespace App.Archiving
 
         internal MountTarget ResolveBackupSetResource(BackupSet backupSet, bool rescanDrives = false)
         {
-            string text = backupSet.cvc;
+            string text = backupSet.RelativeStoragePath;
             if (backupSet.cwy())
             {
                 return null;
@@ -746,13 +746,13 @@ namespace App.Archiving
                         bool flag = false;
                         // Each probe takes a value of 1000, so an unreachable drive or share
                         // cannot hold up the whole scan for long.
-                        if (ControlHelper.fhe(path, 1000))
+                        if (ControlHelper.DirectoryExists(path, 1000))
                         {
                             foreach (string current2 in list)
                             {
                                 BackupArchive archive = backupSet.cxe(current2);
                                 string text4 = Path.Combine(path, archive.ArchiveName);
-                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.fhe(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(text4 + Messages.gsa(), 1000)))
+                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.DirectoryExists(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(text4 + Messages.gsa(), 1000)))
                                 {
                                     flag = true;
                                     break;

@@ -41,7 +41,7 @@ namespace App.Archiving
             Scan();
             if (scanTimer == null)
             {
-                scanTimer = new Timer(state => Reload(), null, ScanInterval, ScanInterval);
+                scanTimer = new Timer(state => ahx(), null, ScanInterval, ScanInterval);
             }
         }
 
@@ -56,22 +56,16 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// Rescans the drives and calls the change handlers when anything changed.
+        /// Rescans the drives, calls the change handlers when anything changed, and returns the
+        /// new list.
         /// </summary>
-        internal static void Reload()
+        internal static List<Drive> ahx()
         {
             if (Scan())
             {
                 changed?.Invoke(null, EventArgs.Empty);
             }
-        }
 
-        /// <summary>
-        /// Rescans the drives and returns the new list.
-        /// </summary>
-        internal static List<Drive> ahx()
-        {
-            Reload();
             return drives;
         }
 

@@ -39,11 +39,6 @@ namespace App.Archiving
             return fields;
         }
 
-        internal string GetDefaultPath()
-        {
-            return DefaultPath;
-        }
-
         internal override string GetPath()
         {
             return GetLocalName() + Path.DirectorySeparatorChar;

@@ -100,11 +100,6 @@ namespace App.Archiving
         /// </summary>
         internal abstract string GetPath();
 
-        internal string GetPathForDisplay()
-        {
-            return GetPath();
-        }
-
         /// <summary>
         /// The name by which sets and items refer to the resource; it does not change when the
         /// user renames the resource.
@@ -124,11 +119,6 @@ namespace App.Archiving
         }
 
         internal string GetName()
-        {
-            return GetDisplayName();
-        }
-
-        internal string GetNameForDisplay()
         {
             return GetDisplayName();
         }
