@@ -82,7 +82,7 @@ namespace NormeNia.Tests
                         DialogDriver.Get<TextBox>(edit, "EditDriveLabelText").Text = "Disk-A";
                         DialogDriver.Click(edit, "EditDriveOKButton");
                     });
-                    Assert.Equal("Disk-A", addedVolume.GetName());
+                    Assert.Equal("Disk-A", addedVolume.GetDisplayName());
                     Assert.Equal("Disk-A", Grid(dialog).Rows[0].Cells[0].Value);
 
                     DialogDriver.Answer(() => DoubleClickRow(dialog, share), edit =>
@@ -90,7 +90,7 @@ namespace NormeNia.Tests
                         DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Nas";
                         DialogDriver.Click(edit, "NetworkShareOKButton");
                     });
-                    Assert.Equal("Nas", share.GetName());
+                    Assert.Equal("Nas", share.GetDisplayName());
 
                     // A set that keeps its archives on the share.
                     BackupSet set = new BackupSet(AppContext.backupManager) { Name = "on-nas" };
@@ -136,7 +136,7 @@ namespace NormeNia.Tests
                         DialogDriver.Get<CheckBox>(edit, "ReconnectCheckBox").Checked = true;
                         DialogDriver.Click(edit, "EditMappedDriveOKButton");
                     });
-                    Assert.Equal("Zed", drive.GetName());
+                    Assert.Equal("Zed", drive.GetDisplayName());
                     Assert.True(drive.ReconnectAtLogin);
                     Assert.Contains("Zed", Grid(dialog).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value));
 
@@ -145,7 +145,7 @@ namespace NormeNia.Tests
                         DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Data";
                         DialogDriver.Answer(() => DialogDriver.Click(edit, "NetworkShareOKButton"), DialogDriver.MessageBox(Messages.ERR_EditObjectFailed1(), DialogResult.OK));
                     });
-                    Assert.Equal(@"\\nas\data", share.GetName());
+                    Assert.Equal(@"\\nas\data", share.GetDisplayName());
                     dialog.Close();
                 });
             }

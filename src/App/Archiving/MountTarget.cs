@@ -118,11 +118,6 @@ namespace App.Archiving
             return string.IsNullOrWhiteSpace(CustomName) ? GetDefaultName() : CustomName;
         }
 
-        internal string GetName()
-        {
-            return GetDisplayName();
-        }
-
         /// <summary>
         /// A custom name may be empty (the default name is used then) but must not be the name of
         /// another resource.
