@@ -38,7 +38,36 @@ namespace ArchiveStorage
         /// </summary>
         internal ArchiveSource(StreamReader reader)
         {
-            string prefix = Messages.hmy() + Messages.hmx();
+            ReadSection(reader, Messages.hmy() + Messages.hmx(), header =>
+            {
+                string[] counts = header.Split(CountSeparator);
+                int fileCount = int.Parse(counts[0]);
+                int directoryCount = int.Parse(counts[1]);
+                for (int i = 0; i < directoryCount; i++)
+                {
+                    AddDirectory(i, reader.ReadLine());
+                }
+
+                for (int i = 0; i < fileCount; i++)
+                {
+                    string[] fields = reader.ReadLine().Split(new[] { FieldSeparator }, 3);
+                    var entry = new FileEntry();
+                    entry.crf = new DateTime(long.Parse(fields[0]));
+                    entry.crd = long.Parse(fields[1]);
+                    entry.crg = fields[2];
+                    Add(entry);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Reads a file of the manifest's form up to its end marker: each line that starts with
+        /// the prefix is handed, without the prefix, to readSection, which reads the lines of its
+        /// section from the reader; blank lines are passed over. A file without the end marker, or
+        /// with content after it, throws.
+        /// </summary>
+        internal static void ReadSection(StreamReader reader, string prefix, Action<string> readSection)
+        {
             bool ended = false;
             string line;
             while ((line = reader.ReadLine()) != null)
@@ -55,23 +84,7 @@ namespace ArchiveStorage
 
                 if (line.StartsWith(prefix))
                 {
-                    string[] counts = line.Substring(prefix.Length).Split(CountSeparator);
-                    int fileCount = int.Parse(counts[0]);
-                    int directoryCount = int.Parse(counts[1]);
-                    for (int i = 0; i < directoryCount; i++)
-                    {
-                        AddDirectory(i, reader.ReadLine());
-                    }
-
-                    for (int i = 0; i < fileCount; i++)
-                    {
-                        string[] fields = reader.ReadLine().Split(new[] { FieldSeparator }, 3);
-                        var entry = new FileEntry();
-                        entry.crf = new DateTime(long.Parse(fields[0]));
-                        entry.crd = long.Parse(fields[1]);
-                        entry.crg = fields[2];
-                        Add(entry);
-                    }
+                    readSection(line.Substring(prefix.Length));
                 }
                 else if (line.StartsWith(Messages.gst()))
                 {

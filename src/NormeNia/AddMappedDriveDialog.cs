@@ -24,31 +24,17 @@ namespace NormeNia
             this.drivesGrid = new MappedDrivesGridView();
             this.okButton = new Button();
             this.cancelButton = new Button();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
             this.drivesGrid.Dock = DockStyle.Fill;
             this.drivesGrid.CellDoubleClick += this.OnDriveDoubleClick;
 
-            this.okButton.Text = Messages.ok;
             this.okButton.Click += this.OnOkClick;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
 
             this.Controls.Add(this.drivesGrid);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(420, 240);
-            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(420, 240), FormBorderStyle.SizableToolWindow);
             this.Text = Messages.text_btnAddMappedDrive;
             this.Load += this.OnDialogLoad;
 

@@ -24,32 +24,16 @@ namespace NormeNia
             this.pathBox = new TextBox();
             this.okButton = new Button();
             this.cancelButton = new Button();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
             this.pathBox.Dock = DockStyle.Top;
 
-            this.okButton.Text = Messages.ok;
             this.okButton.Click += this.OnOkClick;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
 
             this.Controls.Add(this.pathBox);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(360, 64);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(360, 64), FormBorderStyle.FixedDialog);
             this.Text = Messages.text_ManageDrivesDialog_btnAddNetworkShare;
 
             this.ResumeLayout(false);

@@ -25,7 +25,6 @@ namespace NormeNia
             this.volumeList = new ListBox();
             this.okButton = new Button();
             this.cancelButton = new Button();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
@@ -33,24 +32,11 @@ namespace NormeNia
             this.volumeList.IntegralHeight = false;
             this.volumeList.DoubleClick += this.OnOkClick;
 
-            this.okButton.Text = Messages.ok;
             this.okButton.Click += this.OnOkClick;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
 
             this.Controls.Add(this.volumeList);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(320, 240);
-            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(320, 240), FormBorderStyle.SizableToolWindow);
             this.Text = Messages.text_ManageDrivesDialog_btnAddVolume;
             this.Load += this.OnDialogLoad;
 

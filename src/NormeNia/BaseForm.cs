@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace NormeNia
@@ -24,6 +25,44 @@ namespace NormeNia
         internal bool AskUser(string question)
         {
             return MessageBox.Show(this, question, this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// Adds the OK and Cancel buttons in a row at the bottom right, docked after the controls
+        /// added before, and makes them the dialog's accept and cancel buttons; Cancel closes it.
+        /// </summary>
+        protected void AddOkCancelButtons(Button okButton, Button cancelButton)
+        {
+            FlowLayoutPanel buttons = new FlowLayoutPanel();
+            okButton.Text = Messages.ok;
+            cancelButton.Text = Messages.CancelButtonText();
+            cancelButton.DialogResult = DialogResult.Cancel;
+            buttons.Dock = DockStyle.Bottom;
+            buttons.FlowDirection = FlowDirection.RightToLeft;
+            buttons.AutoSize = true;
+            buttons.Controls.Add(cancelButton);
+            buttons.Controls.Add(okButton);
+
+            this.Controls.Add(buttons);
+            this.AcceptButton = okButton;
+            this.CancelButton = cancelButton;
+        }
+
+        /// <summary>
+        /// Sizes the dialog and centres it on its owner; a fixed dialog gets no maximise or
+        /// minimise box.
+        /// </summary>
+        protected void SetDialogFrame(Size clientSize, FormBorderStyle borderStyle)
+        {
+            this.ClientSize = clientSize;
+            this.FormBorderStyle = borderStyle;
+            if (borderStyle == FormBorderStyle.FixedDialog)
+            {
+                this.MaximizeBox = false;
+                this.MinimizeBox = false;
+            }
+
+            this.StartPosition = FormStartPosition.CenterParent;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace NormeNia
@@ -368,6 +369,26 @@ namespace NormeNia
         internal void ddp(bool focus)
         {
             this.ScrollToCurrentCell(focus);
+        }
+
+        /// <summary>
+        /// Makes current and selects the row whose Tag is the item, or else the first row whose
+        /// Tag sameItem takes for it; the cell made current is the one of the column given.
+        /// </summary>
+        protected void SelectTaggedRow(object item, Func<object, bool> sameItem, int column)
+        {
+            if (item == null)
+            {
+                return;
+            }
+
+            DataGridViewRow row = this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => candidate.Tag == item)
+                ?? this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => sameItem(candidate.Tag));
+            if (row != null)
+            {
+                this.CurrentCell = row.Cells[column];
+                row.Selected = true;
+            }
         }
 
         internal void ScrollToRowByIndex(int row)

@@ -32,7 +32,6 @@ namespace NormeNia
             this.passwordBox = new TextBox();
             this.okButton = new Button();
             this.cancelButton = new Button();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
@@ -43,25 +42,9 @@ namespace NormeNia
                 this.Controls.Add(box);
             }
 
-            this.okButton.Text = Messages.ok;
             this.okButton.Click += this.OnOkClick;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
-
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(320, 110);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(320, 110), FormBorderStyle.FixedDialog);
             this.Text = Messages.text_btnCredentials;
             this.Load += this.OnDialogLoad;
 

@@ -23,7 +23,6 @@ namespace NormeNia
             this.okButton = new Button();
             this.cancelButton = new Button();
             Panel targetPanel = new Panel();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
@@ -40,26 +39,12 @@ namespace NormeNia
             targetPanel.Controls.Add(this.targetBox);
             targetPanel.Controls.Add(this.browseButton);
 
-            this.okButton.Text = Messages.ok;
             this.okButton.DialogResult = DialogResult.OK;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
 
             this.Controls.Add(targetPanel);
             this.Controls.Add(this.sourceBox);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(420, 90);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(420, 90), FormBorderStyle.FixedDialog);
 
             this.ResumeLayout(false);
         }

@@ -28,29 +28,16 @@ namespace NormeNia
             this.columnsControl = new FileExcludeExtraColumnsControl();
             this.okButton = new Button();
             this.cancelButton = new Button();
-            FlowLayoutPanel buttons = new FlowLayoutPanel();
 
             this.SuspendLayout();
 
             this.columnsControl.Dock = DockStyle.Fill;
 
-            this.okButton.Text = Messages.ok;
             this.okButton.DialogResult = DialogResult.OK;
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-            buttons.Dock = DockStyle.Bottom;
-            buttons.FlowDirection = FlowDirection.RightToLeft;
-            buttons.AutoSize = true;
-            buttons.Controls.Add(this.cancelButton);
-            buttons.Controls.Add(this.okButton);
 
             this.Controls.Add(this.columnsControl);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(240, 280);
-            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new System.Drawing.Size(240, 280), FormBorderStyle.SizableToolWindow);
             this.Text = a.Messages.kal();
             this.Load += this.OnDialogLoad;
             this.FormClosed += this.OnDialogClosed;

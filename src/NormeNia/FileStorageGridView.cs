@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
 using Scheduling;
@@ -66,18 +65,7 @@ namespace NormeNia
         /// </summary>
         internal void SetCurrentRowFromSelectedStorage(MountTarget storage)
         {
-            if (storage == null)
-            {
-                return;
-            }
-
-            DataGridViewRow row = this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => candidate.Tag == storage)
-                ?? this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => storage.xv((MountTarget)candidate.Tag));
-            if (row != null)
-            {
-                this.CurrentCell = row.Cells[this.nameColumn];
-                row.Selected = true;
-            }
+            this.SelectTaggedRow(storage, tag => storage.xv((MountTarget)tag), this.nameColumn);
         }
 
         /// <summary>

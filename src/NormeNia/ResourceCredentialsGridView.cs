@@ -64,18 +64,7 @@ namespace NormeNia
         /// </summary>
         internal void SelectCellPosition(Credential credential)
         {
-            if (credential == null)
-            {
-                return;
-            }
-
-            DataGridViewRow row = this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => candidate.Tag == credential)
-                ?? this.Rows.Cast<DataGridViewRow>().FirstOrDefault(candidate => string.Compare(((Credential)candidate.Tag).Name, credential.Name, true) == 0);
-            if (row != null)
-            {
-                this.CurrentCell = row.Cells[this.nameColumn];
-                row.Selected = true;
-            }
+            this.SelectTaggedRow(credential, tag => string.Compare(((Credential)tag).Name, credential.Name, true) == 0, this.nameColumn);
         }
     }
 }

@@ -32,41 +32,16 @@ namespace App.Archiving
         /// </summary>
         internal FileCatalog(StreamReader reader)
         {
-            string prefix = Messages.hnf();
-            bool ended = false;
-            string line;
-            while ((line = reader.ReadLine()) != null)
+            ArchiveSource.ReadSection(reader, Messages.hnf(), header =>
             {
-                if (string.IsNullOrWhiteSpace(line))
+                int count = int.Parse(header);
+                for (int i = 0; i < count; i++)
                 {
-                    continue;
+                    string[] fields = reader.ReadLine().Split(FieldSeparator);
+                    var result = (FileVerifyResult)Enum.Parse(typeof(FileVerifyResult), fields[1]);
+                    results[int.Parse(fields[0])] = new VerifyResultArgs(result, new DateTime(long.Parse(fields[2])));
                 }
-
-                if (ended)
-                {
-                    throw new InvalidDataException();
-                }
-
-                if (line.StartsWith(prefix))
-                {
-                    int count = int.Parse(line.Substring(prefix.Length));
-                    for (int i = 0; i < count; i++)
-                    {
-                        string[] fields = reader.ReadLine().Split(FieldSeparator);
-                        var result = (FileVerifyResult)Enum.Parse(typeof(FileVerifyResult), fields[1]);
-                        results[int.Parse(fields[0])] = new VerifyResultArgs(result, new DateTime(long.Parse(fields[2])));
-                    }
-                }
-                else if (line.StartsWith(Messages.gst()))
-                {
-                    ended = true;
-                }
-            }
-
-            if (!ended)
-            {
-                throw new InvalidDataException();
-            }
+            });
         }
 
         /// <summary>
