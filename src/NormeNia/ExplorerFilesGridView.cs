@@ -400,7 +400,7 @@ namespace NormeNia {
         }
 
         internal void LoadItems(ArchiveSource exProfile, List<int> filteredList) {
-            ControlRedraw.flv(this);
+            ControlRedraw.Suspend(this);
 
             // State is reset before the null check so a null source leaves an empty grid.
             Rows.Clear();
@@ -422,7 +422,7 @@ namespace NormeNia {
                     ScrollToSelectedRow(0);
                 }
             }
-            ControlRedraw.flw(this);
+            ControlRedraw.Resume(this);
             // Checks are cleared after redraw resumes, so a new list never inherits checks from
             // the old one.
             checkedIndexes.Clear();

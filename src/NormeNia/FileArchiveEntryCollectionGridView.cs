@@ -430,7 +430,7 @@ namespace NormeNia
 
         internal void SetArchive(ArchiveSource collectionToView, List<int> displayedEntriesIndexes = null)
         {
-            ControlRedraw.PauseDrawing(this);
+            ControlRedraw.Suspend(this);
 
             // Rows are cleared before the index lists are dropped; while they are null the
             // virtual-mode callbacks fail validation and return without reading.
@@ -480,7 +480,7 @@ namespace NormeNia
                 }
             }
 
-            ControlRedraw.ResumeDrawing(this);
+            ControlRedraw.Resume(this);
         }
 
         private void RefreshSortedEntryIndexesDictionary()

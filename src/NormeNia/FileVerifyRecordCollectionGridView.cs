@@ -129,7 +129,7 @@ namespace NormeNia
 
         internal void SetSelectColumnVisible(bool visible)
         {
-            ControlRedraw.flv(this);
+            ControlRedraw.Suspend(this);
 
             // Changing visibility always clears the ticks, so they never carry over between modes.
             checkedRecords.Clear();
@@ -145,7 +145,7 @@ namespace NormeNia
             Columns[selectColumn].Visible = visible;
 
             ResizeColumns();
-            ControlRedraw.flw(this);
+            ControlRedraw.Resume(this);
         }
 
         internal void AddCheckStateChanged(EventHandler handler) { this.checkStateChanged += handler; }

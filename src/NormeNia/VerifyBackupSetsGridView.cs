@@ -269,7 +269,7 @@ namespace NormeNia
         /// </summary>
         internal void SetSelectColumnVisible(bool clear)//change header for select checkbox
         {
-            ControlRedraw.suspendPainting(this);
+            ControlRedraw.Suspend(this);
             _selectedSetIDs.Clear();
             _raiseSelectedSetsCountChangedEvent();
             // Before the tick column is hidden, the current cell moves to the next column, because
@@ -280,7 +280,7 @@ namespace NormeNia
             }
             this.Columns[_selectColumnIndex].Visible = clear;
             _resetStatusColumnWidth();
-            ControlRedraw.resumePainting(this);
+            ControlRedraw.Resume(this);
         }
 
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)

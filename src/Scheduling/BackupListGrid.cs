@@ -54,7 +54,7 @@ namespace Scheduling {
             hasMissingItems = false;
             // Redraw is suspended for the whole reload and resumed at the end; both calls must
             // stay paired or the grid stops repainting.
-            ControlRedraw.flv(this);
+            ControlRedraw.Suspend(this);
             Rows.Clear();
             if (backupSet != null) {
                 // Iterates a copy taken under lock, so changes to the set's list during the loop
@@ -74,7 +74,7 @@ namespace Scheduling {
                 }
             }
             ResizeNameColumn();
-            ControlRedraw.flw(this);
+            ControlRedraw.Resume(this);
         }
         private void AddItemRow(App.Archiving.BackupItem item, bool select) {
             int rowIndex = Rows.Add();

@@ -40,35 +40,5 @@ namespace Scheduling
 
             control.Refresh();
         }
-
-        internal static void flv(Control control)
-        {
-            Suspend(control);
-        }
-
-        internal static void flw(Control control)
-        {
-            Resume(control);
-        }
-
-        internal static void suspendPainting(Control control)
-        {
-            Suspend(control);
-        }
-
-        internal static void resumePainting(Control control)
-        {
-            Resume(control);
-        }
-
-        internal static void PauseDrawing(Control control)
-        {
-            Suspend(control);
-        }
-
-        internal static void ResumeDrawing(Control control)
-        {
-            Resume(control);
-        }
     }
 }
