@@ -164,7 +164,7 @@ namespace ArchiveStorage
             foreach (string currFilename in fileNames)
             {
                 // Paths that no longer exist are skipped silently.
-                if (!ControlHelper.IsPathAvailable(Path.Combine(ActiveBackup.GetArchivePath(), currFilename))) continue;
+                if (!ControlHelper.IsPathAvailable(Path.Combine(ActiveBackup.GetArchiveDirectory(), currFilename))) continue;
 
                 string fileExt = Path.GetExtension(currFilename).ToLower();
                 string fileName = Path.GetFileNameWithoutExtension(currFilename);
@@ -175,7 +175,7 @@ namespace ArchiveStorage
 
                 if (fileType != BackupSet.ArchiveType.None)
                 {
-                    string fullPath = Path.Combine(ActiveBackup.GetArchivePath(), currFilename);
+                    string fullPath = Path.Combine(ActiveBackup.GetArchiveDirectory(), currFilename);
                     long size = fileType == BackupSet.ArchiveType.Folder ? ControlHelper.GetFolderSize(fullPath, true) : ControlHelper.GetFileSize(fullPath, 2000);
 
                     // Zero-size archives are left out of the grid.

@@ -182,10 +182,7 @@ namespace ArchiveStorage
         /// </summary>
         internal long csk()
         {
-            lock (entries)
-            {
-                return entries.Count;
-            }
+            return csl();
         }
 
         /// <summary>

@@ -59,14 +59,14 @@ namespace ArchiveStorage {
             return 1;
         }
         internal override string GetDetails() {
-            return DateFormatter.fgk(Date);
+            return DateFormatter.ToIsoDateString(Date);
         }
         internal override string GetTypeName() {
             return Messages.kyc();
         }
 
         internal override string Serialize() {
-            string Ret = Messages.kyd() + DateFormatter.fgk(Date);
+            string Ret = Messages.kyd() + DateFormatter.ToIsoDateString(Date);
             if (EndDate < DateTime.MaxValue) {
                 Ret += Messages.kye() + KeyValueParser.fkq(EndDate);
             }

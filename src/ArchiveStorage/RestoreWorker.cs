@@ -72,7 +72,7 @@ namespace ArchiveStorage
 				NormeNia.BackupSet initialBackupSet = selectedRepo.BackupSet;
 				try
 				{
-					initialBackupSet.cxz();
+					initialBackupSet.CheckAccess();
 
 					// A missing archive file ends the whole restore, not just this group.
 					if (!selectedRepo.HasArchiveFile())

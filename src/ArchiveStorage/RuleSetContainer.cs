@@ -12,7 +12,7 @@ namespace ArchiveStorage {
             /// The copy keeps both constructor flags.
             /// </summary>
             internal override NameScope xv() {
-                return new RuleSet(dex(), dey());
+                return new RuleSet(dex(), IsRestricted);
             }
             internal override bool xy(string input) {
                 return RuleSetContainer.bln(input);

@@ -69,7 +69,7 @@ namespace ArchiveStorage
             try
             {
                 //Create directory and get files to backup.
-                System.IO.Directory.CreateDirectory(BackupSet.cyl());
+                System.IO.Directory.CreateDirectory(BackupSet.GetArchiveDirectory());
                 List<string> filePaths = GetFilesToProcess();
                 // A cancel before any write returns false without creating the archive file, so
                 // there is nothing to clean up.

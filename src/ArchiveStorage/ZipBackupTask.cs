@@ -39,7 +39,7 @@ namespace ArchiveStorage {
                         System.IO.Compression.ZipArchive archive = null;
                         try {
                                 //Make sure archive file directory exists:
-                                Directory.CreateDirectory(BackupSet.getWorkingDirectory());
+                                Directory.CreateDirectory(BackupSet.GetArchiveDirectory());
 
                                 List<string> fileList = this.GetFilesToProcess();
                                 if(BackupSet.ShouldCancel) { return false; }

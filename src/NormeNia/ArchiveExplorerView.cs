@@ -102,7 +102,7 @@ public class ArchiveExplorerView : View
 
         // An empty ArchiveTimestamp means no version was chosen, so the latest backup of the set
         // is used before the main control gets the settings; so is a version of another set.
-        if (!this.BackupSet.GetBackupIds().Contains(this.CurrentSettings.ArchiveTimestamp))
+        if (!this.BackupSet.GetArchiveNames().Contains(this.CurrentSettings.ArchiveTimestamp))
         {
             this.CurrentSettings.ArchiveTimestamp = this.BackupSet.GetLatestBackupId();
         }
@@ -235,7 +235,7 @@ public class ArchiveExplorerView : View
     /// </summary>
     void OnItemCompleted(object? o, ItemCompletedArgs e)
     {
-        UiDispatcher.RunOnUiThread(this, () => this.ShowResultMessage(e.GetText()));
+        UiDispatcher.Invoke(this, () => this.ShowResultMessage(e.GetText()));
     }
 
     void OnWorkerStateChanged()
@@ -420,7 +420,7 @@ public class ArchiveExplorerView : View
             BackupSet? selectedBackup = AppContext.backupManager.FindBackupSetByName(currentArchiveName);
             if (selectedBackup != null)
             {
-                this.cbLoadBackup.Items.AddRange(selectedBackup.GetBackupIds().OrderByDescending(id => id).ToArray());
+                this.cbLoadBackup.Items.AddRange(selectedBackup.GetArchiveNames().OrderByDescending(id => id).ToArray());
 
                 if (this.BackupSet.Name == currentArchiveName)
                 {
@@ -440,7 +440,7 @@ public class ArchiveExplorerView : View
     {
         this.cbLoadBackup.Items.Clear();
 
-        this.cbLoadBackup.Items.AddRange(this.BackupSet.GetBackupIds().OrderByDescending(id => id).ToArray());
+        this.cbLoadBackup.Items.AddRange(this.BackupSet.GetArchiveNames().OrderByDescending(id => id).ToArray());
 
         this.cbLoadBackup.SelectedItem = this.CurrentSettings.ArchiveTimestamp;
     }
@@ -472,7 +472,7 @@ public class ArchiveExplorerView : View
 
             // The settings and BackupSet are changed together, and only after the checks pass, so
             // a failed load keeps the previous set loaded.
-            if (backupSet != null && backupSet.BackupPathsCount() > 0)
+            if (backupSet != null && backupSet.GetArchiveNames().Count > 0)
             {
                 this.CurrentSettings.BackupSetName = archiveName;
                 this.BackupSet = backupSet;

@@ -370,11 +370,6 @@ namespace NormeNia
             }
         }
 
-        internal bool cwy()
-        {
-            return destination != null;
-        }
-
         internal MountTarget cwz()
         {
             return destination;
@@ -398,22 +393,9 @@ namespace NormeNia
             return destination;
         }
 
-        internal MountTarget GetDestination()
-        {
-            return destination;
-        }
-
         internal bool HasDestination()
         {
             return destination != null;
-        }
-
-        /// <summary>
-        /// When true, a set whose resource is missing is looked for on every drive.
-        /// </summary>
-        internal bool cxh()
-        {
-            return AllowMove;
         }
 
         /// <summary>
@@ -427,64 +409,19 @@ namespace NormeNia
         /// <summary>
         /// The set's archives folder: resource root, relative path, set name.
         /// </summary>
-        internal string cyl()
+        internal string GetArchiveDirectory()
         {
             return Path.Combine(GetTargetPath(), Name);
         }
 
-        internal string getWorkingDirectory()
-        {
-            return cyl();
-        }
-
-        internal string GetArchivePath()
-        {
-            return cyl();
-        }
-
         internal string ArchivesFolder()
         {
-            return cyl();
-        }
-
-        internal string GetArchiveDirectory()
-        {
-            return cyl();
-        }
-
-        internal string LocationFolder
-        {
-            get { return cyl(); }
-        }
-
-        internal string GetLocationText()
-        {
-            return cyl();
-        }
-
-        internal string GetStoragePathText()
-        {
-            return cyl();
-        }
-
-        internal string FriendlyArchivesFolderPath()
-        {
-            return cyl();
-        }
-
-        internal string getStorageInfo()
-        {
-            return cyl();
+            return GetArchiveDirectory();
         }
 
         internal string getNetworkAddress()
         {
             return GetTargetPath();
-        }
-
-        internal MountTarget getStatMostRelevantResType()
-        {
-            return destination;
         }
 
         /// <summary>
@@ -515,39 +452,29 @@ namespace NormeNia
         {
             if (!GetAccess())
             {
-                throw new ApplicationException(GetLocationText());
+                throw new ApplicationException(GetArchiveDirectory());
             }
-        }
-
-        internal void cxz()
-        {
-            CheckAccess();
         }
 
         /// <summary>
         /// True when the archives folder can be reached.
         /// </summary>
-        internal bool cxi()
-        {
-            return GetAccess() && ControlHelper.DirectoryExists(cyl(), 1000);
-        }
-
         internal bool IsArchiveHere()
         {
-            return cxi();
+            return GetAccess() && ControlHelper.DirectoryExists(GetArchiveDirectory(), 1000);
         }
 
         internal void AssertArchivesCanBeRead()
         {
-            if (!cxi())
+            if (!IsArchiveHere())
             {
-                throw new ApplicationException(cyl());
+                throw new ApplicationException(GetArchiveDirectory());
             }
         }
 
         internal bool StorageExists()
         {
-            return Directory.Exists(cyl());
+            return Directory.Exists(GetArchiveDirectory());
         }
 
         /// <summary>
@@ -559,14 +486,9 @@ namespace NormeNia
             return cxw().Count > 0;
         }
 
-        internal bool IsReady()
-        {
-            return GetAccess();
-        }
-
         internal string GetNotReadyReason()
         {
-            return Messages.ScheduledBackupPrefix() + Name + Messages.LocationUnavailableText() + GetLocationText() + Messages.LocationUnavailableSuffix();
+            return Messages.ScheduledBackupPrefix() + Name + Messages.LocationUnavailableText() + GetArchiveDirectory() + Messages.LocationUnavailableSuffix();
         }
 
         /// <summary>
@@ -661,28 +583,13 @@ namespace NormeNia
             return cyv();
         }
 
-        internal List<string> GetBackupIds()
-        {
-            return cyv();
-        }
-
-        internal int BackupPathsCount()
-        {
-            return cyv().Count;
-        }
-
         /// <summary>
         /// The name of the newest archive: the base of the next incremental run, or empty.
         /// </summary>
-        internal string cxt()
+        internal string GetLatestBackupId()
         {
             List<BackupArchive> list = cxw();
             return list.Count > 0 ? list[list.Count - 1].ArchiveName : string.Empty;
-        }
-
-        internal string GetLatestBackupId()
-        {
-            return cxt();
         }
 
         /// <summary>
@@ -732,14 +639,9 @@ namespace NormeNia
         /// <summary>
         /// In use: the newest archive (base of incremental runs) and the one being written.
         /// </summary>
-        internal bool cwz(string archiveName)
-        {
-            return archiveName == cxt() || cxd(archiveName);
-        }
-
         internal bool ArchiveIsInUse(string archiveName)
         {
-            return cwz(archiveName);
+            return archiveName == GetLatestBackupId() || cxd(archiveName);
         }
 
         /// <summary>
@@ -981,11 +883,6 @@ namespace NormeNia
             }
         }
 
-        internal void cwy(BackupArchive archive, FileCatalog catalog)
-        {
-            cwy(archive.BaseName, catalog);
-        }
-
         internal bool cxc(BackupArchive archive)
         {
             lock (catalogs)
@@ -1045,16 +942,11 @@ namespace NormeNia
         /// <summary>
         /// Notes the base name (a file timestamp), the mode and the scheduled time of the next run.
         /// </summary>
-        internal void PrepareRun(string baseName, bool incremental, DateTime scheduledTime)
+        internal void StampTimeStart(string baseName, bool incremental, DateTime scheduledTime)
         {
             runBaseName = baseName;
             runIncremental = incremental;
             runScheduledTime = scheduledTime;
-        }
-
-        internal void StampTimeStart(string baseName, bool incremental, DateTime scheduledTime)
-        {
-            PrepareRun(baseName, incremental, scheduledTime);
         }
 
         /// <summary>

@@ -255,6 +255,15 @@ namespace NormeNia
             this.SetColumnAutoSizeMode(column, mode);
         }
 
+        /// <summary>
+        /// Sets a column's width, never below its minimum width (Mono throws for a smaller one);
+        /// returns the width set, so a running total can add it.
+        /// </summary>
+        internal int SetColumnWidth(int column, int width)
+        {
+            return this.Columns[column].Width = Math.Max(width, this.Columns[column].MinimumWidth);
+        }
+
         internal void SetColumnToolTip(int column, string toolTipText)
         {
             this.Columns[column].ToolTipText = toolTipText;
@@ -847,10 +856,7 @@ namespace NormeNia
 
             if (contained >= 0)
             {
-                this.ClearSelection();
-                this.Rows[contained].Selected = true;
-                this.CurrentCell = this.Rows[contained].Cells[column];
-                this.ScrollToCurrentCell(false);
+                this.IsItemSelected(contained);
             }
         }
 

@@ -14,7 +14,7 @@ namespace NormeNia
         {
             // With Count 3, archives at index 0, 1 and 2 are kept and index 3 onward is not,
             // unless cwz is true for them.
-            return backupSet.cwz(archive) || backupSet.cxa(archive) < Count;
+            return backupSet.ArchiveIsInUse(archive) || backupSet.cxa(archive) < Count;
         }
         internal override bool IsValid()
         {

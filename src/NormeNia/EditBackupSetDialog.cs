@@ -371,7 +371,7 @@ private SchedulesControl schedulesControl;
                 ShowError(Messages.StoragePathCharsError());
         }
         // Check if the base directory is accessible at all
-        if ( result && ! ControlHelper.IsAccessible(ControlHelper.GetRoot(path)) )
+        if ( result && ! ControlHelper.DirectoryExists(ControlHelper.GetRoot(path)) )
         {
             ShowError(Messages.StoragePathInaccessibleError());
             result = false;
@@ -404,7 +404,7 @@ private SchedulesControl schedulesControl;
         }
         catch ( ApplicationException )
         {
-            ShowError(Messages.BackupSetPrefix() + Backup.Name + Messages.BackupSetSuffix() + Environment.NewLine + Messages.DescriptionInvalidPrefix() + Backup.GetStoragePathText() + Messages.DescriptionInvalidSuffix());
+            ShowError(Messages.BackupSetPrefix() + Backup.Name + Messages.BackupSetSuffix() + Environment.NewLine + Messages.DescriptionInvalidPrefix() + Backup.GetArchiveDirectory() + Messages.DescriptionInvalidSuffix());
         }
         catch ( Exception )
         {}
@@ -550,7 +550,7 @@ private SchedulesControl schedulesControl;
         bool success = Backup.GetMountTarget() != null;
 
         if ( ! success )
-            ShowError(Messages.BackupSetPrefix() + Backup.Name + Messages.BackupSetSuffix() + Environment.NewLine + Messages.DescriptionMissingPrefix() + Backup.GetStoragePathText() + Messages.DescriptionMissingSuffix());
+            ShowError(Messages.BackupSetPrefix() + Backup.Name + Messages.BackupSetSuffix() + Environment.NewLine + Messages.DescriptionMissingPrefix() + Backup.GetArchiveDirectory() + Messages.DescriptionMissingSuffix());
 
         return success;
     }

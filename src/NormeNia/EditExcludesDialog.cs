@@ -1075,7 +1075,7 @@ namespace NormeNia
 				SetSelectedFilter();
 				fnEnableDisableSave();
 			}
-			ComboHelper.FitDropDownWidth( combo );
+			ComboHelper.MeasureBiggestItem( combo );
 		}
 
 		/// <summary>

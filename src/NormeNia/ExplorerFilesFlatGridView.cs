@@ -84,7 +84,7 @@ namespace NormeNia
             columnBestAction = columnPath;
             GridColumns.AddStatusColumn(this, ref columnSize);
             GridColumns.AddFixedColumn(this, ref columnDate);
-            this.ToggleRowHeaders(true);
+            this.ddq(true);
             Resize();
             initialized = true;
         }
@@ -126,8 +126,8 @@ namespace NormeNia
                     // column gets the rest. For example, 600 remaining pixels give 200 to the path
                     // and 400 to the name.
                     int pathProportion = fullWidth - usedWidth - (vscrollVisible ? SystemInformation.VerticalScrollBarWidth : 0) - Columns.Count + 4;
-                    Columns[columnPath].Width = Math.Max(pathProportion / 3, Columns[columnPath].MinimumWidth);
-                    Columns[columnName].Width = Math.Max(pathProportion - Columns[columnPath].Width, Columns[columnName].MinimumWidth);
+                    SetColumnWidth(columnPath, pathProportion / 3);
+                    SetColumnWidth(columnName, pathProportion - Columns[columnPath].Width);
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace NormeNia
                 cell.ReadOnly = true;
             }
 
-            cell.Style.ForeColor = colFore;
+            cell.Style.ForeColor = ddd;
             cell.Style.BackColor = BackgroundColor;
             int artiIndex = filteredFileIndexes[e.RowIndex];
             FileEntry arti = GetLoadedFile(artiIndex);
@@ -494,12 +494,12 @@ namespace NormeNia
 
         private void SortByProperty(Func<int, IComparable> column)
         {
-            bool ddVisible = IsDragDropVisible();
+            bool ddVisible = ded();
             filteredFileIndexes = filteredFileIndexes.OrderBy(column).ToList();
             if (ddVisible)
             {
                 System.GC.Collect();
-                HideDragDrop();
+                dee();
             }
         }
 

@@ -94,7 +94,7 @@ namespace NormeNia {
 
                     //available space for the last column, its variable width
                     int availableSize = gridViewWidth - colSpaceRequired - (isVScrollVisible ? SystemInformation.VerticalScrollBarWidth : 0) - Columns.Count + 1;
-                    Columns[nameColumn].Width = Math.Max(availableSize, Columns[nameColumn].MinimumWidth);
+                    SetColumnWidth(nameColumn, availableSize);
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace NormeNia {
 
         internal override void SelectFile(FileEntry fileVisItem) {
             // Ignored when the item belongs to another source or is not listed now.
-            if (fileVisItem != null && source == fileVisItem.crb.cnq && indexByRow.ContainsKey(fileVisItem.crc)) {
+            if (fileVisItem != null && source == fileVisItem.crb.Index && indexByRow.ContainsKey(fileVisItem.crc)) {
                 ScrollToSelectedRow(indexByRow[fileVisItem.crc]);
             }
         }

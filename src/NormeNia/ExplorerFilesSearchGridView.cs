@@ -227,7 +227,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexOrder)
             {
-               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.cng);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.BaseName);
                e.Value = DateTimeExtensions.ToIsoTimestamp(localTime);
 
                return;
@@ -290,7 +290,7 @@ namespace NormeNia
                   AppendColumnValue(row, columnIndexSelection, selected.ToString(), columnWidthsCharacters);
                }
 
-               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.cng);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.BaseName);
                AppendColumnValue(row, columnIndexOrder, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexAccessDate, file.crm(), columnWidthsCharacters);
                AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.crg), columnWidthsCharacters);
@@ -771,8 +771,8 @@ namespace NormeNia
                int remain = clientWidth - totalWidth -
                   (isVerticalScrollBarVisible ? SystemInformation.VerticalScrollBarWidth : 0)
                   - Columns.Count + 4;
-               Columns[columnIndexFileFolder].Width = Math.Max(remain / 3, Columns[columnIndexFileFolder].MinimumWidth);
-               Columns[columnIndexAccessDate].Width = Math.Max(remain - Columns[columnIndexFileFolder].Width, Columns[columnIndexAccessDate].MinimumWidth);
+               SetColumnWidth(columnIndexFileFolder, remain / 3);
+               SetColumnWidth(columnIndexAccessDate, remain - Columns[columnIndexFileFolder].Width);
             }
          }
       }
@@ -833,7 +833,7 @@ namespace NormeNia
 
       private IComparable GetDateCreated(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crb.cng;
+         return GetFileByItemIndex(itemIndex).crb.BaseName;
       }
 
       private IComparable GetDateAccessed(int itemIndex)

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using App.Archiving;
-using Scheduling;
 
 namespace NormeNia
 {
@@ -17,47 +15,6 @@ namespace NormeNia
     public abstract class ExplorerFilesSelectionGridView : BetterGridView
     {
         private const char ExportSeparator = '\t';
-
-        // Column indexes and row lists of the flat grid.
-        internal int columnChecked;
-        internal int columnModified;
-        internal int columnName;
-        internal int columnContainer;
-        internal int columnPath;
-        internal int columnSize;
-        internal int columnDate;
-        internal int columnBestAction;
-        internal List<BackupArchive> filteredContainers;
-        internal List<int> filteredFileIndexes;
-        internal Dictionary<int, int> filteredFileRows;
-        internal HashSet<int> checkedFilteredFileIndexes;
-
-        // Column indexes and row lists of the search grid.
-        internal int columnIndexSelection;
-        internal int columnIndexOrder;
-        internal int columnIndexAccessDate;
-        internal int columnIndexCreationDate;
-        internal int columnIndexFileFolder;
-        internal int columnIndexFileSize;
-        internal int columnIndexCloudFile;
-        internal int defaultColumnIndexSort;
-        internal ExplorerSearch groupOfSearchResults;
-        internal Dictionary<int, int> groupIndexToSearchResultRowIndex;
-        internal HashSet<int> groupColumnSelectableRows;
-        internal ExplorerFileColumns selectionColumns;
-        internal bool needToShowFileExtension;
-
-        /// <summary>
-        /// Set once the columns are built.
-        /// </summary>
-        internal bool initialized;
-        internal bool activated;
-
-        /// <summary>
-        /// While set, check column value changes made by the code are not taken as user clicks.
-        /// </summary>
-        internal bool ignoreEvents;
-        internal bool isCleaningUp;
 
         internal abstract int GetRowCount();
 
@@ -101,30 +58,10 @@ namespace NormeNia
             if (e.Column.AutoSizeMode == DataGridViewAutoSizeColumnMode.Fill)
             {
                 e.Column.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-                e.Column.Width = Math.Max((int)e.Column.FillWeight, e.Column.MinimumWidth);
+                this.SetColumnWidth(e.Column.Index, (int)e.Column.FillWeight);
             }
 
             base.OnColumnAdded(e);
-        }
-
-        internal Color colFore
-        {
-            get { return this.ddd; }
-        }
-
-        internal void ToggleRowHeaders(bool enable)
-        {
-            this.EnableColumnSorting(enable);
-        }
-
-        internal bool IsDragDropVisible()
-        {
-            return this.IsToolTipVisible();
-        }
-
-        internal void HideDragDrop()
-        {
-            this.RefreshEntriesTooltips();
         }
 
         /// <summary>

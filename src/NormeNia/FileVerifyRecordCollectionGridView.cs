@@ -193,7 +193,7 @@ namespace NormeNia
                     usedWidth += Columns[sizeColumn].Width = sizeWidth;
                     usedWidth += Columns[recordedDateColumn].Width = dateWidth;
                     usedWidth += Columns[recordedSizeColumn].Width = sizeWidth;
-                    usedWidth += Columns[resultColumn].Width = Math.Max(resultWidth, Columns[resultColumn].MinimumWidth);
+                    usedWidth += SetColumnWidth(resultColumn, resultWidth);
                     usedWidth += Columns[verifiedDateColumn].Width = dateWidth;
 
                     var it = Controls.OfType<VScrollBar>().First();
@@ -210,8 +210,8 @@ namespace NormeNia
 
                     // The name column gets a third and the folder column the rest: 600 left gives
                     // name 200 and folder 400.
-                    Columns[nameColumn].Width = Math.Max(remaining / 3, Columns[nameColumn].MinimumWidth);
-                    Columns[folderColumn].Width = Math.Max(remaining - Columns[nameColumn].Width, Columns[folderColumn].MinimumWidth);
+                    SetColumnWidth(nameColumn, remaining / 3);
+                    SetColumnWidth(folderColumn, remaining - Columns[nameColumn].Width);
                 }
             }
         }

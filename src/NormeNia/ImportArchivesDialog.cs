@@ -214,7 +214,7 @@ namespace NormeNia
             } catch (ApplicationException) {
                 // An ApplicationException means the folder cannot be read, and the user is told
                 // which backup and folder. Any other exception gives false with no message.
-                ShowError(Messages.ArchivesFolderUnreadablePrefix() + Backup.Name + Messages.ArchivesFolderUnreadableMiddle() + Environment.NewLine + Messages.ArchivesFolderLabel() + Backup.FriendlyArchivesFolderPath() + Messages.ArchivesFolderUnreadableSuffix());
+                ShowError(Messages.ArchivesFolderUnreadablePrefix() + Backup.Name + Messages.ArchivesFolderUnreadableMiddle() + Environment.NewLine + Messages.ArchivesFolderLabel() + Backup.GetArchiveDirectory() + Messages.ArchivesFolderUnreadableSuffix());
             } catch (Exception) {
             }
 

@@ -102,11 +102,7 @@ namespace NormeNia
         private void ResetRows()
         {
             this.Rows.Clear();
-            if (this.runs.Count > 0)
-            {
-                this.Rows.Add(this.runs.Count);
-            }
-
+            this.AddRows(this.runs.Count);
             this.Invalidate();
         }
 

@@ -205,7 +205,7 @@ namespace NormeNia
             {
                 this.UpdateGridOutcome(run);
                 this.labelArchiveLocation.Text = run.BaseName + Messages.ArchiveLocationSeparator() +
-                    Path.Combine(run.BackupSet.LocationFolder, Path.GetFileName(run.ArchivePath()));
+                    Path.Combine(run.BackupSet.GetArchiveDirectory(), Path.GetFileName(run.ArchivePath()));
 
                 // Large archives get a busy cursor and a forced collection before their index is
                 // loaded.
@@ -538,7 +538,7 @@ namespace NormeNia
 
                 string queryExtractAll = Messages.MsgBoxExtractAllPrefix() + run.GetModeLabel(false) + Messages.MsgBoxExtractAllPrefix2() +
                     DateTimeExtensions.ToIsoTimestamp(timeStamp) + Messages.MsgBoxExtractAllPrefix3() +
-                    run.BackupSet.LocationFolder + Messages.MsgBoxExtractAllPostfix();
+                    run.BackupSet.GetArchiveDirectory() + Messages.MsgBoxExtractAllPostfix();
 
                 // Only non-incremental runs get the extra line about other archives with the same
                 // name.
@@ -556,7 +556,7 @@ namespace NormeNia
                     }
                 }
 
-                if (MainForm.Instance.AskYesNo(this, queryExtractAll))
+                if (MainForm.Instance.AskUser(this, queryExtractAll))
                 {
                     FormBusyScope.BeginBusy(false, false);
 

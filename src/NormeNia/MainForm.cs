@@ -28,7 +28,6 @@ namespace NormeNia
         private Timer scheduleTimer;
         private AdBarControl adBar;
         private BackupSetColumnsButton columnsButton;
-        private bool silenced;
 
         internal MainForm()
         {
@@ -180,8 +179,8 @@ namespace NormeNia
             if (AppContext.backupManager == null) return;
             foreach (BackupSet set in AppContext.backupManager.GetBackupSets())
             {
-                int row = setGrid.Rows.Add(set.Name, set.GetLocationText(), set.GetLastRunDate(),
-                    ControlHelper.formatLargeFileSize((long)set.getTotalSize(), 1), set.IsReady() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
+                int row = setGrid.Rows.Add(set.Name, set.GetArchiveDirectory(), set.GetLastRunDate(),
+                    ControlHelper.formatLargeFileSize((long)set.getTotalSize(), 1), set.GetAccess() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
                 setGrid.Rows[row].Tag = set;
             }
             itemGrid.LoadSet(SelectedSet());
@@ -200,6 +199,19 @@ namespace NormeNia
             return setGrid.CurrentRow?.Tag as BackupSet;
         }
 
+        /// <summary>
+        /// The selected set; without one it beeps and answers null.
+        /// </summary>
+        private BackupSet SelectedSetOrBeep()
+        {
+            BackupSet set = SelectedSet();
+            if (set == null)
+            {
+                AppContext.BeepOnWarning(true);
+            }
+            return set;
+        }
+
         private void ShowDialogOwned(Form dialog)
         {
             using (dialog)
@@ -211,45 +223,29 @@ namespace NormeNia
 
         private void RunNow()
         {
-            BackupSet set = SelectedSet();
-            if (set == null)
-            {
-                AppContext.BeepOnWarning(true);
-                return;
-            }
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
             BackupCoordinator.QueueBackup(set, BackupRunOperation.Backup);
         }
 
         private void EditExcludes()
         {
-            BackupSet set = SelectedSet();
-            if (set == null)
-            {
-                AppContext.BeepOnWarning(true);
-                return;
-            }
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
             ShowDialogOwned(new EditExcludesDialog() { Backup = set });
         }
 
         private void ImportArchives()
         {
-            BackupSet set = SelectedSet();
-            if (set == null)
-            {
-                AppContext.BeepOnWarning(true);
-                return;
-            }
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
             ShowDialogOwned(new ImportArchivesDialog() { Backup = set });
         }
 
         private void AddFolder()
         {
-            BackupSet set = SelectedSet();
-            if (set == null)
-            {
-                AppContext.BeepOnWarning(true);
-                return;
-            }
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
             using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -261,12 +257,8 @@ namespace NormeNia
 
         private void AddFiles()
         {
-            BackupSet set = SelectedSet();
-            if (set == null)
-            {
-                AppContext.BeepOnWarning(true);
-                return;
-            }
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
             using (OpenFileDialog dialog = new OpenFileDialog() { Multiselect = true })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -449,7 +441,7 @@ namespace NormeNia
 
         internal void NavigateLocationInExplorer(BackupSet set)
         {
-            if (set != null) ControlHelper.OpenFolder(set.cyl());
+            if (set != null) ControlHelper.OpenFolder(set.GetArchiveDirectory());
         }
 
         internal void OnNavigateBackupSets()
@@ -491,16 +483,6 @@ namespace NormeNia
             return MessageBox.Show(owner, text, Messages.ProductName(), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
         }
 
-        internal bool AskYesNo(IWin32Window owner, string text)
-        {
-            return AskUser(owner, text);
-        }
-
-        internal bool Confirm(IWin32Window owner, string text)
-        {
-            return AskUser(owner, text);
-        }
-
         internal bool ShowOKCancel(IWin32Window owner, string text)
         {
             return MessageBox.Show(owner, text, Messages.ProductName(), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK;
@@ -518,7 +500,6 @@ namespace NormeNia
 
         internal void ShowBalloon(string text, ToolTipIcon icon, bool silent)
         {
-            if (silent && silenced) return;
             trayIcon.Visible = true;
             trayIcon.ShowBalloonTip(5000, Messages.ProductName(), text, icon);
         }
@@ -528,7 +509,7 @@ namespace NormeNia
         /// </summary>
         internal static bool IsSilenced()
         {
-            return Instance == null || Instance.silenced;
+            return Instance == null;
         }
 
         /// <summary>

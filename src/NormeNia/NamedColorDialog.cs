@@ -20,9 +20,7 @@ namespace NormeNia
             this.colorList.DrawMode = DrawMode.OwnerDrawFixed;
             this.colorList.ItemHeight = 18;
             this.colorList.IntegralHeight = false;
-            this.colorList.Location = new Point(8, 8);
-            this.colorList.Size = new Size(224, 300);
-            this.colorList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.colorList.Dock = DockStyle.Fill;
             this.colorList.DrawItem += this.OnDrawColorItem;
             this.colorList.DoubleClick += this.OnColorDoubleClick;
 
@@ -35,26 +33,11 @@ namespace NormeNia
                 }
             }
 
-            this.okButton.Text = Messages.OkButtonText();
             this.okButton.DialogResult = DialogResult.OK;
-            this.okButton.Location = new Point(76, 316);
-            this.okButton.Size = new Size(75, 23);
-            this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 
-            this.cancelButton.Text = Messages.CancelButtonText();
-            this.cancelButton.DialogResult = DialogResult.Cancel;
-            this.cancelButton.Location = new Point(157, 316);
-            this.cancelButton.Size = new Size(75, 23);
-            this.cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-
-            this.AcceptButton = this.okButton;
-            this.CancelButton = this.cancelButton;
-            this.ClientSize = new Size(240, 347);
-            this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
-            this.StartPosition = FormStartPosition.CenterParent;
             this.Controls.Add(this.colorList);
-            this.Controls.Add(this.okButton);
-            this.Controls.Add(this.cancelButton);
+            this.AddOkCancelButtons(this.okButton, this.cancelButton);
+            this.SetDialogFrame(new Size(240, 347), FormBorderStyle.SizableToolWindow);
         }
 
         /// <summary>

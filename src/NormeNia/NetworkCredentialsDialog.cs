@@ -60,7 +60,7 @@ namespace NormeNia
 			Credential selectedCell = m_netCredDialogList.GetSelectedCell();
 			if (selectedCell != null)
 			{
-				if (MainForm.Instance.Confirm(this, Messages.RemoveCredentialConfirm() + selectedCell.Name + Messages.RemoveCredentialConfirm2()))
+				if (MainForm.Instance.AskUser(this, Messages.RemoveCredentialConfirm() + selectedCell.Name + Messages.RemoveCredentialConfirm2()))
 				{
 					// The credential is removed by name. On false the list is not refreshed and an
 					// error is shown.

@@ -123,7 +123,7 @@ namespace NormeNia
                         - (verticalScrollBarVisible ? SystemInformation.VerticalScrollBarWidth : 0)
                         - Columns.Count
                         + headerMargin;
-                    Columns[renewStatusColumnIndex].Width = Math.Max(statusWidth, Columns[renewStatusColumnIndex].MinimumWidth);
+                    SetColumnWidth(renewStatusColumnIndex, statusWidth);
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace NormeNia
         {
             // The archive time is taken from the archive name itself, not from file timestamps.
             System.DateTime archiveTime = ControlHelper.ParseTimeStamp(archive);
-            if (!backupSet.cwz(archive))
+            if (!backupSet.ArchiveIsInUse(archive))
             {
                 System.DateTime archiveDate = archiveTime.Date;
                 System.DateTime today = System.DateTime.Now;

@@ -143,7 +143,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == _storageColumnIndex)
             {
-                e.ToolTipText = set.getStorageInfo();
+                e.ToolTipText = set.GetArchiveDirectory();
             }
             else if (e.ColumnIndex == _statusColumnIndex
                 && !set.isValidHash())
@@ -184,7 +184,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == _storageColumnIndex)
             {
-                e.Value = FileStorageResources.GetInstance().GetStorageImage(set.getStatMostRelevantResType());
+                e.Value = FileStorageResources.GetInstance().GetStorageImage(set.GetMountTarget());
             }
             else if (e.ColumnIndex == _statusColumnIndex)
             {
@@ -316,7 +316,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == _storageColumnIndex)
             {
-                sort(b => ((int)FileStorageResources.GetInstance().GetImageIndex(b.getStatMostRelevantResType())).ToString(), true);
+                sort(b => ((int)FileStorageResources.GetInstance().GetImageIndex(b.GetMountTarget())).ToString(), true);
             }
             else if (e.ColumnIndex == _statusColumnIndex)
             {

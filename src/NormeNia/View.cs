@@ -151,7 +151,7 @@ namespace NormeNia
             {
                 text.Append(backupSet.Name).Append('\t')
                     .Append(backupSet.GetLatestBackupId()).Append('\t')
-                    .Append(backupSet.GetStoragePathText())
+                    .Append(backupSet.GetArchiveDirectory())
                     .AppendLine();
             }
 

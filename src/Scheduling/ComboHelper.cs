@@ -27,10 +27,5 @@ namespace Scheduling
 
             combo.DropDownWidth = Math.Max(combo.Width, width);
         }
-
-        internal static void FitDropDownWidth(ComboBox combo)
-        {
-            MeasureBiggestItem(combo);
-        }
     }
 }

@@ -111,7 +111,7 @@ namespace Scheduling
         internal static FileInfo fhc(string path, int milliseconds)
         {
             FileInfo info = null;
-            if (CheckWithin(() => File.Exists(path), milliseconds))
+            if (existsFile(path, milliseconds))
             {
                 info = new FileInfo(path);
             }
@@ -122,14 +122,6 @@ namespace Scheduling
         internal static bool IsPathAvailable(string path)
         {
             return File.Exists(path) || Directory.Exists(path);
-        }
-
-        /// <summary>
-        /// Whether a folder (a drive root, a share, a source folder) can be reached.
-        /// </summary>
-        internal static bool IsAccessible(string path)
-        {
-            return !string.IsNullOrEmpty(path) && Directory.Exists(path);
         }
 
         internal static bool IsFileReadable(string path, int milliseconds)
@@ -453,7 +445,7 @@ namespace Scheduling
 
         private static string ComparablePath(string path)
         {
-            return NormalizePath(path.Replace('/', '\\')).Replace('/', '\\').TrimEnd('\\').ToUpperInvariant();
+            return NormalizePath(path).Replace('/', '\\').TrimEnd('\\').ToUpperInvariant();
         }
 
         /// <summary>
@@ -689,8 +681,8 @@ namespace Scheduling
         /// </summary>
         internal static DateTime ParseDate(string text)
         {
-            DateTime result;
-            if (!DateTime.TryParseExact(text, Messages.gsf(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out result))
+            DateTime result = ParseTimeStamp(text);
+            if (result == DateTime.MinValue)
             {
                 result = DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
             }

@@ -11,13 +11,8 @@ namespace Scheduling
         private const string DayFormat = "yyyy-MM-dd";
 
         /// <summary>
-        /// The day of a one-time schedule, read back by fgk(string).
+        /// A day as ToIsoDateString writes it (the day of a one-time schedule).
         /// </summary>
-        internal static string fgk(DateTime day)
-        {
-            return day.ToString(DayFormat, CultureInfo.InvariantCulture);
-        }
-
         internal static DateTime fgk(string day)
         {
             return DateTime.ParseExact(day, DayFormat, CultureInfo.InvariantCulture);

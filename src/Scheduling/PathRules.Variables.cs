@@ -36,11 +36,7 @@ namespace Scheduling {
             /// The variable the column shows, under its formula name.
             /// </summary>
             internal string GetHeaderText() {
-                string name = colName;
-                int unit = xy(ref name, bem);
-                string canonical = FindCanonicalName(name);
-                if (canonical == null) { return colName; }
-                return VariablePrefix + canonical + (unit >= 0 ? bem[unit] : string.Empty);
+                return FormulaName(colName) ?? colName;
             }
             internal bool IsNumericColumnType() {
                 return colType == ColumnKind.ColNumeric || colType == ColumnKind.ColDate || colType == ColumnKind.ColNumericSpecialColor;
@@ -68,11 +64,9 @@ namespace Scheduling {
                 if (formula != null) { Text = Regex.Replace(formula.Render(Messages.Empty), @"\s+", Messages.Space).Trim(); }
             }
             protected override void bfr(string name, ExpressionNode node) {
-                string variable = name;
-                int unit = xy(ref variable, bem);
-                string canonical = FindCanonicalName(variable);
-                if (canonical != null) {
-                    ((NamedValueNode)node).RenameIfMatch(VariablePrefix + canonical + (unit >= 0 ? bem[unit] : string.Empty));
+                string formulaName = FormulaName(name);
+                if (formulaName != null) {
+                    ((NamedValueNode)node).RenameIfMatch(formulaName);
                 }
             }
         }
@@ -150,12 +144,25 @@ namespace Scheduling {
             return variables.TryGetValue(TrimPrefix(name), out variable) ? variable : null;
         }
         /// <summary>
-        /// The name as registered (its casing), without '$'; null for an unknown name.
+        /// The variable with its unit suffix, or null when the name is unknown or the variable
+        /// takes no unit but has one.
         /// </summary>
-        private static string FindCanonicalName(string name) {
-            string bare = TrimPrefix(name);
+        private static Variable FindVariable(string name, out int unit) {
+            string variableName = name;
+            unit = xy(ref variableName, bem);
+            Variable variable = FindVariable(variableName);
+            return variable == null || (unit >= 0 && !variable.TakesUnit) ? null : variable;
+        }
+        /// <summary>
+        /// The name as a formula writes it: '$', the name as registered (its casing) and the unit
+        /// suffix; null for an unknown name.
+        /// </summary>
+        private static string FormulaName(string name) {
+            string bare = name;
+            int unit = xy(ref bare, bem);
+            bare = TrimPrefix(bare);
             foreach (string key in variables.Keys) {
-                if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return key; }
+                if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return VariablePrefix + key + (unit >= 0 ? bem[unit] : string.Empty); }
             }
             return null;
         }
@@ -203,16 +210,12 @@ namespace Scheduling {
         /// Whether the name is a variable, with or without a unit suffix.
         /// </summary>
         internal static bool bew(string name) {
-            string variable = name;
-            return xy(ref variable, bem) >= 0 ? bev(variable) : beu(variable);
+            return FindVariable(name, out _) != null;
         }
 
         internal static ColumnDefinition CreateColumn(string name) {
-            string variableName = name;
-            int unit = xy(ref variableName, bem);
-            Variable variable = FindVariable(variableName);
-            ColumnKind kind = variable == null || (unit >= 0 && !variable.TakesUnit) ? ColumnKind.ColString : variable.Kind;
-            return new ColumnDefinition(name, kind);
+            Variable variable = FindVariable(name, out _);
+            return new ColumnDefinition(name, variable == null ? ColumnKind.ColString : variable.Kind);
         }
 
         internal PathRules(FileInfo fileInfo) {
@@ -230,10 +233,8 @@ namespace Scheduling {
         /// is unknown or not a number raises EvaluationException.
         /// </summary>
         internal override double GetNumber(string name) {
-            string variableName = name;
-            int unit = xy(ref variableName, bem);
-            Variable variable = FindVariable(variableName);
-            if (variable == null || (unit >= 0 && !variable.TakesUnit)) { throw new EvaluationException(name); }
+            Variable variable = FindVariable(name, out int unit);
+            if (variable == null) { throw new EvaluationException(name); }
             if (variable.Date != null) { return variable.Date(rFileInfo).ToOADate(); }
             if (variable.Number == null) { throw new EvaluationException(name); }
             double value = variable.Number(rFileInfo);
@@ -244,10 +245,8 @@ namespace Scheduling {
         /// The text shown for a variable; empty for flags and unknown names.
         /// </summary>
         internal override string GetText(string name) {
-            string variableName = name;
-            int unit = xy(ref variableName, bem);
-            Variable variable = FindVariable(variableName);
-            if (variable == null || (unit >= 0 && !variable.TakesUnit) || variable.Kind == ColumnKind.ColBool) { return string.Empty; }
+            Variable variable = FindVariable(name, out _);
+            if (variable == null || variable.Kind == ColumnKind.ColBool) { return string.Empty; }
             if (variable.Text != null) { return variable.Text(rFileInfo); }
             if (variable.Date != null) { return variable.Date(rFileInfo).ToString(Messages.DateTimeVariableFormat()); }
             return GetNumber(name).ToString(CultureInfo.CurrentCulture);

@@ -6,7 +6,7 @@ namespace Scheduling {
             internal PathRuleSet(bool onlySingleLevel, bool canCheckDirExists) : base(onlySingleLevel, canCheckDirExists) {
             }
             internal override NameScope xv() {
-                return new PathRuleSet(dex(), dey());
+                return new PathRuleSet(dex(), IsRestricted);
             }
             internal override bool xy(string input) {
                 return PathRules.bew(input);

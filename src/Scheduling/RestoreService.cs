@@ -51,7 +51,7 @@ namespace Scheduling
         /// </summary>
         internal static T GetSettings<T>(Func<T> create) where T : ViewSettings
         {
-            foreach (ViewSettings settings in CopyViews())
+            foreach (ViewSettings settings in ListCopier<ViewSettings>.CopyListLocked(views))
             {
                 if (settings is T) return (T)settings;
             }
@@ -64,7 +64,7 @@ namespace Scheduling
         internal static IEnumerable<NormeNia.View> GetViews(Type settingsType)
         {
             List<NormeNia.View> result = new List<NormeNia.View>();
-            foreach (ViewSettings settings in CopyViews())
+            foreach (ViewSettings settings in ListCopier<ViewSettings>.CopyListLocked(views))
             {
                 if (settings.GetType() == settingsType && IsOpen(settings))
                 {
@@ -97,7 +97,7 @@ namespace Scheduling
         internal static string SaveState()
         {
             List<string> parts = new List<string>();
-            List<ViewSettings> all = CopyViews();
+            List<ViewSettings> all = ListCopier<ViewSettings>.CopyListLocked(views);
             foreach (ViewSettings settings in all)
             {
                 if (IsOpen(settings) || all.Find(other => other.GetType() == settings.GetType()) == settings)
@@ -133,14 +133,6 @@ namespace Scheduling
         private static bool IsOpen(ViewSettings settings)
         {
             return settings.CurrentView != null && !settings.CurrentView.IsDisposed;
-        }
-
-        private static List<ViewSettings> CopyViews()
-        {
-            lock (views)
-            {
-                return new List<ViewSettings>(views);
-            }
         }
     }
 }

@@ -23,11 +23,6 @@ namespace Scheduling
             }
         }
 
-        internal static void RunOnUiThread(Control control, Action action)
-        {
-            Invoke(control, action);
-        }
-
         /// <summary>
         /// As Invoke, but does nothing when the control has no window yet or is already gone.
         /// </summary>

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using App.Archiving;
-using NormeNia;
 using Scheduling;
 using Xunit;
-using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia.Tests
 {
@@ -14,30 +12,21 @@ namespace NormeNia.Tests
     /// A program started on its own data folder, with a backup set of one source folder and one
     /// target folder; shared by the engine tests.
     /// </summary>
-    internal sealed class BackupFixture : IDisposable
+    internal class BackupFixture : TestProgram
     {
-        internal readonly string Root;
         internal readonly string Source;
         internal readonly string Target;
         internal readonly BackupSet Set;
 
         internal BackupFixture(BackupSet.ArchiveType kind, params string[] files)
         {
-            Root = Path.Combine(Path.GetTempPath(), "nn-engine-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
-            Source = Directory.CreateDirectory(Path.Combine(Root, "source")).FullName;
-            Target = Directory.CreateDirectory(Path.Combine(Root, "target")).FullName;
+            Source = Folder("source");
+            Target = Folder("target");
             foreach (string file in files)
             {
                 Write(file, file + "-1");
             }
-            AppContext.Initialize();
-            Set = new BackupSet(AppContext.backupManager) { Name = "set-" + kind, StorageType = kind };
-            Set.Sources.Add(new BackupItem(Source, BackupItemType.Directory));
-            MountTarget resource = BackupManager.ResourceFromPath(Target);
-            Set.SetMountTarget(resource);
-            Set.RelativeStoragePath = Target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
-            AppContext.backupManager.AttachBackupSet(Set, true);
+            Set = AttachSet("set-" + kind, kind, Source, Target);
         }
 
         internal string PathOf(string file)
@@ -112,11 +101,6 @@ namespace NormeNia.Tests
                 }
             }
             return stored;
-        }
-
-        public void Dispose()
-        {
-            AppContext.Shutdown(true);
         }
     }
 

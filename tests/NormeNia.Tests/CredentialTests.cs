@@ -16,10 +16,10 @@ namespace NormeNia.Tests
             return form =>
             {
                 Assert.IsType<EditCredentialDialog>(form);
-                DialogDriver.Get<TextBox>(form, "nameBox").Text = name;
-                DialogDriver.Get<TextBox>(form, "userBox").Text = user;
-                DialogDriver.Get<TextBox>(form, "passwordBox").Text = password;
-                DialogDriver.Click(form, "okButton");
+                Harness.Field<TextBox>(form, "nameBox").Text = name;
+                Harness.Field<TextBox>(form, "userBox").Text = user;
+                Harness.Field<TextBox>(form, "passwordBox").Text = password;
+                Harness.Click(form, "okButton");
             };
         }
 
@@ -30,7 +30,7 @@ namespace NormeNia.Tests
 
         private static string[] Listed(NetworkCredentialsDialog dialog)
         {
-            return DialogDriver.Get<DataGridView>(dialog, "m_netCredDialogList").Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[0].Value).ToArray();
+            return Harness.Field<DataGridView>(dialog, "m_netCredDialogList").Rows.Cast<DataGridViewRow>().Select(row => (string)row.Cells[0].Value).ToArray();
         }
 
         [Fact]
@@ -42,25 +42,25 @@ namespace NormeNia.Tests
                 Environment.SetEnvironmentVariable(ShareConnection.RootVariable, shares);
                 Directory.CreateDirectory(Path.Combine(shares, "nas", "backup"));
 
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
                 {
                     var credentials = (NetworkCredentialsDialog)dialog;
-                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas\backup", "anna", "secret"));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas\backup", "anna", "secret"));
                     Assert.Equal(new[] { @"\\nas\backup" }, Listed(credentials));
                     Assert.Equal("anna", Stored(@"\\nas\backup").UserName);
 
-                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonEdit"), FillCredential(@"\\nas", "bob", "other"));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonEdit"), FillCredential(@"\\nas", "bob", "other"));
                     Assert.Equal(new[] { @"\\nas" }, Listed(credentials));
                     Assert.Null(Stored(@"\\nas\backup"));
                     Assert.Equal("other", Stored(@"\\nas").Password);
 
-                    DialogDriver.Click(credentials, "m_netCredDialogButtonTest");
-                    string result = DialogDriver.Get<TextBox>(credentials, "m_netCredDialogTestResultBox").Text;
+                    Harness.Click(credentials, "m_netCredDialogButtonTest");
+                    string result = Harness.Field<TextBox>(credentials, "m_netCredDialogTestResultBox").Text;
                     Assert.Equal(Messages.CredentialTestSuccessful1() + @"\\nas" + Messages.CredentialTestSuccessful2() + "bob" + Messages.CredentialTestSuccessful3(), result);
 
-                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonRemove"), DialogDriver.MessageBox(@"\\nas", DialogResult.No));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nas", DialogResult.No));
                     Assert.NotNull(Stored(@"\\nas"));
-                    DialogDriver.Answer(() => DialogDriver.Click(credentials, "m_netCredDialogButtonRemove"), DialogDriver.MessageBox(@"\\nas", DialogResult.Yes));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nas", DialogResult.Yes));
                     Assert.Null(Stored(@"\\nas"));
                     Assert.Empty(Listed(credentials));
                     credentials.Close();
@@ -74,11 +74,11 @@ namespace NormeNia.Tests
             using (var program = new RunningProgram())
             {
                 Environment.SetEnvironmentVariable(ShareConnection.RootVariable, program.Folder("shares"));
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
                 {
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nowhere", "anna", "secret"));
-                    DialogDriver.Click(dialog, "m_netCredDialogButtonTest");
-                    string result = DialogDriver.Get<TextBox>(dialog, "m_netCredDialogTestResultBox").Text;
+                    Harness.Answer(() => Harness.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nowhere", "anna", "secret"));
+                    Harness.Click(dialog, "m_netCredDialogButtonTest");
+                    string result = Harness.Field<TextBox>(dialog, "m_netCredDialogTestResultBox").Text;
                     Assert.EndsWith(Messages.CredentialTestFailed3() + string.Format(Messages.CredentialTestFailed4(), ShareConnection.BadNetPath), result);
                     dialog.Close();
                 });
@@ -90,14 +90,14 @@ namespace NormeNia.Tests
         {
             using (var program = new RunningProgram())
             {
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
                 {
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas", "anna", "secret"));
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "m_netCredDialogButtonAdd"), form =>
+                    Harness.Answer(() => Harness.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas", "anna", "secret"));
+                    Harness.Answer(() => Harness.Click(dialog, "m_netCredDialogButtonAdd"), form =>
                     {
-                        DialogDriver.Answer(() => FillCredential(@"\\NAS", "bob", "x")(form), DialogDriver.MessageBox(Messages.NameExistsError(), DialogResult.OK));
-                        DialogDriver.Get<TextBox>(form, "nameBox").Text = " ";
-                        DialogDriver.Click(form, "okButton");
+                        Harness.Answer(() => FillCredential(@"\\NAS", "bob", "x")(form), Harness.MessageBox(Messages.NameExistsError(), DialogResult.OK));
+                        Harness.Field<TextBox>(form, "nameBox").Text = " ";
+                        Harness.Click(form, "okButton");
                         Assert.True(form.Visible);
                         form.Close();
                     });

@@ -1,9 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using App.Archiving;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
@@ -16,7 +14,7 @@ namespace NormeNia.Tests
             var settings = new Nodes.ArchiveExplorerViewSettings { BackupSetName = set.Set.Name, FlatView = flatView };
             var view = (ArchiveExplorerView)settings.CreateView();
             view.Show();
-            BackedUpSet.Pump();
+            Harness.Pump();
             return view;
         }
 
@@ -37,50 +35,53 @@ namespace NormeNia.Tests
             using (var set = new BackedUpSet())
             {
                 ArchiveExplorerView view = OpenExplorer(set);
-                var main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
-                var tree = BackedUpSet.Field<TreeView>(main, "tree");
-                var grid = BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid");
+                var main = Harness.Field<ExplorerMainControl>(view, "mainControl");
+                var tree = Harness.Field<TreeView>(main, "tree");
+                var grid = Harness.Field<ExplorerFilesGridView>(main, "treeGrid");
                 string version = set.Set.GetLatestBackupId();
 
                 Assert.Equal(a.Messages.TitlePrefix() + set.Set.Name, view.Text);
-                Assert.Equal(version, BackedUpSet.Field<ComboBox>(view, "cbLoadBackup").SelectedItem);
-                Assert.False(BackedUpSet.Field<Button>(view, "loadArchiveButton").Enabled);
-                Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), BackedUpSet.Field<Control>(view, "closeMessageLabel").Text);
+                Assert.Equal(version, Harness.Field<ComboBox>(view, "cbLoadBackup").SelectedItem);
+                Assert.False(Harness.Field<Button>(view, "loadArchiveButton").Enabled);
+                Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), Harness.Field<Control>(view, "closeMessageLabel").Text);
 
                 TreeNode docs = FindNode(tree.Nodes, node => node.Text.StartsWith("docs"));
                 Assert.Equal("docs (2)", docs.Text);
                 Assert.Equal(version + " (3)", tree.Nodes[0].Text);
                 tree.SelectedNode = docs;
-                BackedUpSet.Pump();
+                Harness.Pump();
                 Assert.Equal(2, grid.GetRowCount());
 
-                BackedUpSet.Field<CheckBox>(view, "TreeSearchCheckbox").Checked = false;
+                Harness.Field<CheckBox>(view, "TreeSearchCheckbox").Checked = false;
                 Assert.Equal("docs", docs.Text);
 
                 // Ticking: the check column shows, all files are ticked and given as the selection.
-                BackedUpSet.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
-                BackedUpSet.Field<CheckBox>(view, "optTreeSearch").Checked = true;
+                Harness.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
+                Harness.Field<CheckBox>(view, "optTreeSearch").Checked = true;
                 grid.SetAllChecked(true);
                 Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, main.GetSelectedItems().Select(entry => Path.GetFileName(entry.crg)).OrderBy(name => name, StringComparer.Ordinal));
                 view.Close();
 
                 view = OpenExplorer(set, true);
-                main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
-                Assert.Equal(3, BackedUpSet.Field<ExplorerFilesFlatGridView>(main, "flatGrid").GetRowCount());
+                main = Harness.Field<ExplorerMainControl>(view, "mainControl");
+                Assert.Equal(3, Harness.Field<ExplorerFilesFlatGridView>(main, "flatGrid").GetRowCount());
                 view.Close();
             }
         }
 
-        private static ArchiveExplorerView OpenAndTickDocs(BackedUpSet set, out ExplorerMainControl main)
+        /// <summary>
+        /// Opens the explorer on the set and ticks the two files of its docs folder.
+        /// </summary>
+        internal static ArchiveExplorerView OpenAndTickDocs(BackedUpSet set, out ExplorerMainControl main)
         {
             ArchiveExplorerView view = OpenExplorer(set);
-            main = BackedUpSet.Field<ExplorerMainControl>(view, "mainControl");
-            var tree = BackedUpSet.Field<TreeView>(main, "tree");
+            main = Harness.Field<ExplorerMainControl>(view, "mainControl");
+            var tree = Harness.Field<TreeView>(main, "tree");
             tree.SelectedNode = FindNode(tree.Nodes, node => node.Text.StartsWith("docs"));
-            BackedUpSet.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
-            BackedUpSet.Field<CheckBox>(view, "optTreeSearch").Checked = true;
-            BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid").SetAllChecked(true);
-            BackedUpSet.Pump();
+            Harness.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
+            Harness.Field<CheckBox>(view, "optTreeSearch").Checked = true;
+            Harness.Field<ExplorerFilesGridView>(main, "treeGrid").SetAllChecked(true);
+            Harness.Pump();
             return view;
         }
 
@@ -100,16 +101,16 @@ namespace NormeNia.Tests
                 ArchiveExplorerView view = OpenAndTickDocs(set, out main);
 
                 // The warning's default answer is the safety policy: the existing file is skipped.
-                using (BackedUpSet.Answer<RestoreFileWarningDialog>(dialog => BackedUpSet.Field<Button>(dialog, "okButton").PerformClick()))
+                using (Harness.AnswerEvery<RestoreFileWarningDialog>(dialog => Harness.Field<Button>(dialog, "okButton").PerformClick()))
                 {
-                    BackedUpSet.Field<Button>(view, "deleteFilesButton").PerformClick();
-                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                    Harness.Field<Button>(view, "deleteFilesButton").PerformClick();
+                    Harness.WaitWhile(() => view.IsBusy());
                 }
 
                 Assert.Equal("report", File.ReadAllText(Path.Combine(docs, "report_12.docx")));
                 Assert.Equal("changed", File.ReadAllText(Path.Combine(docs, "Report_x.txt")));
                 Assert.Contains(a.Messages.kru() + Path.Combine(docs, "Report_x.txt"), log.ToString());
-                Assert.Contains(string.Format(a.Messages.ksi(), 1, "").Split(' ')[0], BackedUpSet.Field<Control>(view, "closeMessageLabel").Text);
+                Assert.Contains(string.Format(a.Messages.ksi(), 1, "").Split(' ')[0], Harness.Field<Control>(view, "closeMessageLabel").Text);
                 view.Close();
             }
         }
@@ -125,15 +126,15 @@ namespace NormeNia.Tests
                 ExplorerMainControl main;
                 ArchiveExplorerView view = OpenAndTickDocs(set, out main);
                 int asked = 0;
-                using (BackedUpSet.Answer<RestoreFileToDialog>(dialog =>
+                using (Harness.AnswerEvery<RestoreFileToDialog>(dialog =>
                 {
                     asked++;
-                    BackedUpSet.Field<TextBox>(dialog, "destFolder").Text = output;
-                    BackedUpSet.Field<Button>(dialog, "completeButton").PerformClick();
+                    Harness.Field<TextBox>(dialog, "destFolder").Text = output;
+                    Harness.Field<Button>(dialog, "completeButton").PerformClick();
                 }))
                 {
-                    BackedUpSet.Field<Button>(view, "endActionButton").PerformClick();
-                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                    Harness.Field<Button>(view, "endActionButton").PerformClick();
+                    Harness.WaitWhile(() => view.IsBusy());
                 }
 
                 Assert.Equal(2, asked);
@@ -153,14 +154,14 @@ namespace NormeNia.Tests
                 string output = Path.Combine(set.Root, "extracted");
                 ExplorerMainControl main;
                 ArchiveExplorerView view = OpenAndTickDocs(set, out main);
-                using (BackedUpSet.Answer<ExplorerTargetFolderDialog>(dialog =>
+                using (Harness.AnswerEvery<ExplorerTargetFolderDialog>(dialog =>
                 {
-                    BackedUpSet.Field<TextBox>(dialog, "targetBox").Text = output;
-                    BackedUpSet.Field<Button>(dialog, "okButton").PerformClick();
+                    Harness.Field<TextBox>(dialog, "targetBox").Text = output;
+                    Harness.Field<Button>(dialog, "okButton").PerformClick();
                 }))
                 {
-                    BackedUpSet.Field<Button>(view, "stillAltpropHelpCenter").PerformClick();
-                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                    Harness.Field<Button>(view, "stillAltpropHelpCenter").PerformClick();
+                    Harness.WaitWhile(() => view.IsBusy());
                 }
 
                 Assert.Equal("report", File.ReadAllText(Path.Combine(output, "report_12.docx")));
@@ -176,7 +177,7 @@ namespace NormeNia.Tests
             {
                 ExplorerMainControl main;
                 ArchiveExplorerView view = OpenAndTickDocs(set, out main);
-                BackedUpSet.Field<Button>(view, "extractFilesButton").PerformClick();
+                Harness.Field<Button>(view, "extractFilesButton").PerformClick();
                 string text = Clipboard.GetText();
                 Assert.Contains(Path.Combine(set.Source, "docs", "report_12.docx"), text);
                 Assert.Contains(Path.Combine(set.Source, "docs", "Report_x.txt"), text);
@@ -184,7 +185,7 @@ namespace NormeNia.Tests
                 var output = new MemoryStream();
                 using (var writer = new StreamWriter(output))
                 {
-                    BackedUpSet.Field<ExplorerFilesGridView>(main, "treeGrid").ExportRowsTo(writer);
+                    Harness.Field<ExplorerFilesGridView>(main, "treeGrid").ExportRowsTo(writer);
                 }
                 string[] lines = System.Text.Encoding.UTF8.GetString(output.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                 // A header line, then one line per listed file with the tick column first.

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using App.Archiving;
-using NormeNia;
 using Scheduling;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
@@ -19,117 +17,60 @@ namespace NormeNia.Tests
     /// </summary>
     public class FilterDialogTests
     {
-        private static T Get<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         private static void Call(object owner, string name, object sender = null)
         {
             owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { sender ?? owner, EventArgs.Empty });
         }
 
-        private static void PumpUntil(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            Application.DoEvents();
-        }
-
         /// <summary>
-        /// Every string the box holds, so the message of a message box can be read.
+        /// Runs the action while each box the dialog opens is answered: the answer callback gets
+        /// the box and closes it. Returns the texts of the boxes met.
         /// </summary>
-        private static string TextsOf(Form box)
-        {
-            List<string> texts = new List<string> { box.Text };
-            for (Type type = box.GetType(); type != typeof(Form); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (field.FieldType == typeof(string))
-                    {
-                        texts.Add((string)field.GetValue(box));
-                    }
-                }
-            }
-            return string.Join("|", texts);
-        }
-
-        /// <summary>
-        /// Runs the action while a timer answers each box the dialog opens: the answer callback
-        /// gets the box and closes it. Returns the texts of the boxes met.
-        /// </summary>
-        private static List<string> Answering(EditExcludesDialog dialog, Action<Form> answer, Action action)
+        private static List<string> Answering(Action<Form> answer, Action action)
         {
             List<string> met = new List<string>();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer() { Interval = 100 };
-            timer.Tick += (sender, e) =>
+            using (Harness.AnswerEvery<Form>(box =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (box.Visible && (box is RenameDialog || box is FileExcludeExtraColumnsDialog || box.GetType().Name == "MessageBoxForm"))
-                    {
-                        met.Add(TextsOf(box));
-                        answer(box);
-                    }
-                }
-            };
-            timer.Start();
-            try
+                met.Add(Harness.MessageText(box));
+                answer(box);
+            }, box => box is RenameDialog || box is FileExcludeExtraColumnsDialog || box.GetType().Name == "MessageBoxForm"))
             {
                 action();
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
             }
             return met;
         }
 
         private static void WithDialog(Action<EditExcludesDialog, string> test)
         {
-            string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "nn-fltdlg-" + Guid.NewGuid().ToString("N"))).FullName;
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-            File.WriteAllBytes(Path.Combine(source, "big.bin"), new byte[4096]);
-            File.WriteAllBytes(Path.Combine(source, "small.bin"), new byte[10]);
-            AppContext.Initialize();
-            MainForm main = new MainForm();
-            try
+            using (var program = new TestProgram())
+            using (MainForm main = new MainForm())
             {
+                string source = program.Folder("source");
+                File.WriteAllBytes(Path.Combine(source, "big.bin"), new byte[4096]);
+                File.WriteAllBytes(Path.Combine(source, "small.bin"), new byte[10]);
                 BackupSet set = AppContext.backupManager.GetBackupSets().First();
                 set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
                 using (EditExcludesDialog dialog = new EditExcludesDialog() { Backup = set })
                 {
                     dialog.Show(main);
                     Application.DoEvents();
-                    Get<CheckBox>(dialog, "cbOnlyIncludes").Checked = true;
-                    Get<Button>(dialog, "btnShowPreview").PerformClick();
-                    test(dialog, root);
+                    Harness.Field<CheckBox>(dialog, "cbOnlyIncludes").Checked = true;
+                    Harness.Field<Button>(dialog, "btnShowPreview").PerformClick();
+                    test(dialog, program.Root);
                     dialog.Close();
                 }
-            }
-            finally
-            {
-                main.Dispose();
-                AppContext.Shutdown(true);
             }
         }
 
         private static FileExcludeCandidateGridView Calculate(EditExcludesDialog dialog, string formula, List<string> boxes)
         {
-            Get<TextBox>(dialog, "tbIncludes").Text = formula;
-            boxes.AddRange(Answering(dialog, box => box.Close(), () =>
+            Harness.Field<TextBox>(dialog, "tbIncludes").Text = formula;
+            boxes.AddRange(Answering(box => box.Close(), () =>
             {
-                Get<Button>(dialog, "btnCalculateCandidates").PerformClick();
-                PumpUntil(() => !Get<ArchiveStorage.FileCollector>(dialog, "collector").IsRunning());
+                Harness.Field<Button>(dialog, "btnCalculateCandidates").PerformClick();
+                Harness.WaitWhile(() => Harness.Field<ArchiveStorage.FileCollector>(dialog, "collector").IsRunning());
             }));
-            return Get<FileExcludeCandidateGridView>(dialog, "gridFileExcludePreview");
+            return Harness.Field<FileExcludeCandidateGridView>(dialog, "gridFileExcludePreview");
         }
 
         [Fact]
@@ -137,12 +78,12 @@ namespace NormeNia.Tests
         {
             WithDialog((dialog, root) =>
             {
-                Answering(dialog, box =>
+                Answering(box =>
                 {
                     CheckedListBox offered = box.Controls.OfType<FileExcludeExtraColumnsControl>().Single().Controls.OfType<CheckedListBox>().Single();
                     offered.SetItemChecked(offered.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf("$modified"), true);
                     box.DialogResult = DialogResult.OK;
-                }, () => Get<Button>(dialog, "btnExtraColumns").PerformClick());
+                }, () => Harness.Field<Button>(dialog, "btnExtraColumns").PerformClick());
                 List<string> boxes = new List<string>();
 
                 FileExcludeCandidateGridView grid = Calculate(dialog, "$size / 1024 > 2", boxes);
@@ -182,15 +123,15 @@ namespace NormeNia.Tests
                 {
                     File.WriteAllBytes(Path.Combine(many, i + ".bin"), new byte[0]);
                 }
-                ArchiveStorage.FileCollector collector = Get<ArchiveStorage.FileCollector>(dialog, "collector");
-                Get<TextBox>(dialog, "tbIncludes").Text = "$size < 0";
+                ArchiveStorage.FileCollector collector = Harness.Field<ArchiveStorage.FileCollector>(dialog, "collector");
+                Harness.Field<TextBox>(dialog, "tbIncludes").Text = "$size < 0";
 
-                Get<Button>(dialog, "btnCalculateCandidates").PerformClick();
-                Get<Button>(dialog, "btnStop").PerformClick();
-                PumpUntil(() => !collector.IsRunning());
+                Harness.Field<Button>(dialog, "btnCalculateCandidates").PerformClick();
+                Harness.Field<Button>(dialog, "btnStop").PerformClick();
+                Harness.WaitWhile(() => collector.IsRunning());
 
                 Assert.True(collector.ScannedCount < 3000);
-                Assert.EndsWith(string.Format(a.Messages.kco(), a.Messages.kcm(), collector.ScannedCount, 0), Get<TextBox>(dialog, "tbCandidatesStatus").Text);
+                Assert.EndsWith(string.Format(a.Messages.kco(), a.Messages.kcm(), collector.ScannedCount, 0), Harness.Field<TextBox>(dialog, "tbCandidatesStatus").Text);
             });
         }
 
@@ -201,27 +142,27 @@ namespace NormeNia.Tests
             {
                 string folder = AppContext.settingsFolder;
                 File.WriteAllText(Path.Combine(folder, "MyDocs.flt"), "$size > 1");
-                ComboBox filters = Get<ComboBox>(dialog, "cmboFilters");
-                TextBox includes = Get<TextBox>(dialog, "tbIncludes");
+                ComboBox filters = Harness.Field<ComboBox>(dialog, "cmboFilters");
+                TextBox includes = Harness.Field<TextBox>(dialog, "tbIncludes");
                 Call(dialog, "cmboFilters_DropDown", filters);
                 filters.SelectedItem = "MyDocs";
                 Assert.Equal("$size > 1", includes.Text);
 
                 includes.Text = "$size > 2";
-                Assert.True(Get<Label>(dialog, "lblSaveChanges").Visible);
+                Assert.True(Harness.Field<Label>(dialog, "lblSaveChanges").Visible);
                 Call(dialog, "OnSaveClick");
                 Assert.Equal("$size > 2", File.ReadAllText(Path.Combine(folder, "MyDocs.flt")));
 
-                Answering(dialog, box =>
+                Answering(box =>
                 {
-                    Get<TextBox>(box, "_newNameTextBox").Text = "Docs";
+                    Harness.Field<TextBox>(box, "_newNameTextBox").Text = "Docs";
                     box.DialogResult = DialogResult.OK;
                 }, () => Call(dialog, "OnRenameFilter"));
                 Assert.Equal("Docs", filters.SelectedItem);
                 Assert.True(File.Exists(Path.Combine(folder, "Docs.flt")));
                 Assert.False(File.Exists(Path.Combine(folder, "MyDocs.flt")));
 
-                Answering(dialog, box => box.DialogResult = DialogResult.Yes, () => Call(dialog, "OnDeleteFilter"));
+                Answering(box => box.DialogResult = DialogResult.Yes, () => Call(dialog, "OnDeleteFilter"));
                 Assert.False(File.Exists(Path.Combine(folder, "Docs.flt")));
                 Assert.DoesNotContain("Docs", filters.Items.Cast<string>());
             });
@@ -232,12 +173,12 @@ namespace NormeNia.Tests
         {
             WithDialog((dialog, root) =>
             {
-                Get<TextBox>(dialog, "tbExcludes").Text = "*.tmp";
+                Harness.Field<TextBox>(dialog, "tbExcludes").Text = "*.tmp";
                 Call(dialog, "tbExcludes_Leave");
-                Get<TextBox>(dialog, "tbIncludes").Text = "$size   >  100";
+                Harness.Field<TextBox>(dialog, "tbIncludes").Text = "$size   >  100";
                 BackupSet set = dialog.Backup;
 
-                Get<Button>(dialog, "btnOk").PerformClick();
+                Harness.Field<Button>(dialog, "btnOk").PerformClick();
 
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
                 Assert.Equal(new[] { "*.tmp" }, set.ExcludeFilter.ExcludeFileFilters);

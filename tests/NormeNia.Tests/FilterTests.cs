@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using App.Archiving;
 using Nodes;
-using NormeNia;
 using Scheduling;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
@@ -88,22 +87,14 @@ namespace NormeNia.Tests
         [Fact]
         public void FilterIsKeptWithTheSetInTheSessionAndLeavesExcludedFilesOutOfTheBackup()
         {
-            string root = NewFolder("nn-flt-run-");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-            string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
-            File.WriteAllText(Path.Combine(source, "keep.txt"), "kept");
-            File.WriteAllText(Path.Combine(source, "drop.tmp"), "dropped");
-            File.WriteAllText(Path.Combine(source, "tiny.txt"), "t");
-            AppContext.Initialize();
-            try
+            using (var program = new TestProgram())
             {
-                BackupSet set = new BackupSet(AppContext.backupManager) { Name = "filtered" };
-                set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
-                MountTarget resource = BackupManager.ResourceFromPath(target);
-                set.SetMountTarget(resource);
-                set.RelativeStoragePath = target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
-                AppContext.backupManager.AttachBackupSet(set, true);
+                string source = program.Folder("source");
+                string target = program.Folder("target");
+                File.WriteAllText(Path.Combine(source, "keep.txt"), "kept");
+                File.WriteAllText(Path.Combine(source, "drop.tmp"), "dropped");
+                File.WriteAllText(Path.Combine(source, "tiny.txt"), "t");
+                BackupSet set = TestProgram.AttachSet("filtered", BackupSet.ArchiveType.Folder, source, target);
                 AppContext.backupManager.TryAddBackupSet(set);
                 FileExcludeFilter filter = IncludeOnly("$size > 2");
                 filter.AddExcludeFilter("*.tmp");
@@ -113,22 +104,12 @@ namespace NormeNia.Tests
                 Assert.Contains("kept", stored);
                 Assert.DoesNotContain("dropped", stored);
                 Assert.DoesNotContain("t", stored);
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
-            AppContext.Initialize();
-            try
-            {
+
+                program.Restart();
                 FileExcludeFilter kept = AppContext.backupManager.FindBackupSetByName("filtered").ExcludeFilter;
                 Assert.Equal(new[] { "*.tmp" }, kept.ExcludeFileFilters);
                 Assert.Equal("$size > 2", kept.IncludePathFiltersFileName);
                 Assert.True(kept.OnlyIncludeFileFilters);
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
     }

@@ -1,9 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using App.Archiving;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
@@ -19,24 +15,24 @@ namespace NormeNia.Tests
                 AppContext.LogMessage("before-open");
                 var view = (HistoryLogView)new Nodes.HistoryLogViewSettings().CreateView();
                 view.Show();
-                BackedUpSet.Pump();
-                var box = BackedUpSet.Field<TextBoxEx>(view, "logStatusBox");
+                Harness.Pump();
+                var box = Harness.Field<TextBoxEx>(view, "logStatusBox");
                 Assert.Contains("before-open", box.Text);
 
                 AppContext.LogMessage("while-open");
-                BackedUpSet.Pump(200);
+                Harness.Pump(200);
                 Assert.Contains("while-open", box.Text);
 
-                var wrap = BackedUpSet.Field<CheckBox>(view, "wordWrapCheckBox");
+                var wrap = Harness.Field<CheckBox>(view, "wordWrapCheckBox");
                 bool wrapped = !wrap.Checked;
                 wrap.Checked = wrapped;
                 Assert.Equal(wrapped, box.WordWrap);
                 Assert.Equal(wrapped, AppContext.settings.ecj);
 
-                var find = BackedUpSet.Field<FindBarControl>(view, "findBarExtender");
-                BackedUpSet.Field<CheckBox>(view, "findCheckBox").Checked = true;
+                var find = Harness.Field<FindBarControl>(view, "findBarExtender");
+                Harness.Field<CheckBox>(view, "findCheckBox").Checked = true;
                 Assert.True(find.Visible);
-                BackedUpSet.Field<TextBox>(find, "findText").Text = "BEFORE-open";
+                Harness.Field<TextBox>(find, "findText").Text = "BEFORE-open";
                 Assert.Equal("before-open", box.SelectedText);
                 view.Close();
             }
@@ -49,13 +45,13 @@ namespace NormeNia.Tests
             using (var dialog = new EditExcludesDialog() { Backup = set.Set })
             {
                 dialog.Show();
-                BackedUpSet.Pump();
-                BackedUpSet.Field<Button>(dialog, "btnHelp").PerformClick();
-                BackedUpSet.Pump();
+                Harness.Pump();
+                Harness.Field<Button>(dialog, "btnHelp").PerformClick();
+                Harness.Pump();
                 RichTextView help = Application.OpenForms.OfType<RichTextView>().Single();
                 Assert.Equal(a.Messages.lgp(), help.aro);
                 dialog.Close();
-                BackedUpSet.Pump();
+                Harness.Pump();
                 Assert.True(help.IsDisposed);
             }
         }

@@ -1,11 +1,9 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
 using ArchiveStorage;
 using Xunit;
-using AppContext = App.Archiving.AppContext;
 using Messages = a.Messages;
 
 namespace NormeNia.Tests
@@ -26,21 +24,21 @@ namespace NormeNia.Tests
                 set.Set.cxs();
                 Assert.Empty(set.Set.GetArchiveNames());
 
-                DataGridView sets = DialogDriver.Get<DataGridView>(main, "setGrid");
+                DataGridView sets = Harness.Field<DataGridView>(main, "setGrid");
                 sets.CurrentCell = sets.Rows.Cast<DataGridViewRow>().Single(row => row.Tag == set.Set).Cells[0];
-                DialogDriver.Answer(() => DialogDriver.Command(main, Messages.ImportArchivesDialogTitle()), dialog =>
+                Harness.Answer(() => Harness.Command(main, Messages.ImportArchivesDialogTitle()), dialog =>
                 {
-                    ArchiveGridView grid = DialogDriver.Get<ArchiveGridView>(dialog, "UnimportedArchivesDGV");
+                    ArchiveGridView grid = Harness.Field<ArchiveGridView>(dialog, "UnimportedArchivesDGV");
                     Assert.Equal(1, grid.CountSelectableItems());
 
                     grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
                     ArchiveItem chosen = grid.GetSelectableCurrentItem();
-                    DialogDriver.Click(dialog, "btnSelect");
-                    BackedUpSet.WaitWhile(() => set.Set.GetArchiveNames().Count == 0 || DialogDriver.Get<Button>(dialog, "btnCancel").Enabled);
+                    Harness.Click(dialog, "btnSelect");
+                    Harness.WaitWhile(() => set.Set.GetArchiveNames().Count == 0 || Harness.Field<Button>(dialog, "btnCancel").Enabled);
 
                     Assert.Equal(archive, Path.GetFileNameWithoutExtension(chosen.GetFileName()));
                     Assert.Equal(new[] { archive }, set.Set.GetArchiveNames());
-                    DialogDriver.Click(dialog, "btnRefresh");
+                    Harness.Click(dialog, "btnRefresh");
                     Assert.Equal(0, grid.CountSelectableItems());
                     dialog.Close();
                 });

@@ -1,9 +1,7 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
-using NormeNia;
 using Xunit;
 
 namespace NormeNia.Tests
@@ -38,11 +36,7 @@ namespace NormeNia.Tests
                     Assert.Equal(new[] { lost.BaseName }, Enumerable.Range(0, grid.CountSelectableItems()).Select(i => grid.GetCurrentItem().Name));
                     ((Button)dialog.Controls.Find(a.Messages.ImportButtonName(), true).Single()).PerformClick();
                     var cancel = (Button)dialog.Controls.Find(a.Messages.CancelButtonName(), true).Single();
-                    for (int wait = 0; wait < 200 && (fixture.Set.cyv().Count < 2 || cancel.Enabled); wait++)
-                    {
-                        Application.DoEvents();
-                        System.Threading.Thread.Sleep(25);
-                    }
+                    Harness.WaitWhile(() => fixture.Set.cyv().Count < 2 || cancel.Enabled, 5);
                     dialog.Close();
                 }
 

@@ -11,16 +11,9 @@ namespace NormeNia.Tests
 {
     public class ItemTests
     {
-        private static void SelectSet(MainForm main, string name)
-        {
-            DataGridView grid = DialogDriver.Get<DataGridView>(main, "setGrid");
-            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(row => ((BackupSet)row.Tag).Name == name).Cells[0];
-            Application.DoEvents();
-        }
-
         private static BackupItem[] ListedItems(MainForm main)
         {
-            return DialogDriver.Get<BackupListGrid>(main, "itemGrid").Rows.Cast<DataGridViewRow>().Select(row => (BackupItem)row.Tag).ToArray();
+            return Harness.Field<BackupListGrid>(main, "itemGrid").Rows.Cast<DataGridViewRow>().Select(row => (BackupItem)row.Tag).ToArray();
         }
 
         [Fact]
@@ -32,12 +25,12 @@ namespace NormeNia.Tests
                 string file = Path.Combine(source, "a.txt");
                 File.WriteAllText(file, "a");
                 string name = AppContext.backupManager.GetBackupSets().First().Name;
-                SelectSet(program.Main, name);
+                program.SelectSet(name);
 
                 // The folder is chosen in the folder dialog the command opens, then OK.
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.DialogButtonAdd() + Messages.Space + Messages.hmk()), form =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.DialogButtonAdd() + Messages.Space + Messages.hmk()), form =>
                 {
-                    DialogDriver.Get<FolderBrowserDialog>(form, "owner").SelectedPath = source;
+                    Harness.Field<FolderBrowserDialog>(form, "owner").SelectedPath = source;
                     form.DialogResult = DialogResult.OK;
                 });
                 BackupItem item = ListedItems(program.Main).Single(listed => listed.cup() == source);
@@ -45,20 +38,18 @@ namespace NormeNia.Tests
                 Assert.NotNull(item.cux());
                 Assert.Contains(file, AppContext.backupManager.FindBackupSetByName(name).cya());
 
-                AppContext.Shutdown(true);
-                AppContext.Initialize();
+                program.Restart();
                 Assert.Contains(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.cup() == source);
 
                 // The window filled anew shows the items of the set it selects first.
                 program.Main.ReloadSets();
                 Assert.Contains(ListedItems(program.Main), listed => listed.cup() == source);
-                SelectSet(program.Main, name);
-                DialogDriver.Get<BackupListGrid>(program.Main, "itemGrid").SelectItem(ListedItems(program.Main).Single(listed => listed.cup() == source));
-                DialogDriver.Command(program.Main, Messages.DialogButtonRemove());
+                program.SelectSet(name);
+                Harness.Field<BackupListGrid>(program.Main, "itemGrid").SelectItem(ListedItems(program.Main).Single(listed => listed.cup() == source));
+                Harness.Command(program.Main, Messages.DialogButtonRemove());
                 Assert.DoesNotContain(ListedItems(program.Main), listed => listed.cup() == source);
 
-                AppContext.Shutdown(true);
-                AppContext.Initialize();
+                program.Restart();
                 Assert.DoesNotContain(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.cup() == source);
             }
         }

@@ -1,12 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using App.Archiving;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
@@ -14,24 +10,6 @@ namespace NormeNia.Tests
 {
     public class MainWindowTests
     {
-        private static void StartSession()
-        {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "nn-main-" + Guid.NewGuid().ToString("N")));
-            AppContext.Initialize();
-        }
-
-        /// <summary>Ends the session (saving it) and starts it again from the saved file.</summary>
-        private static void RestartSession()
-        {
-            AppContext.Shutdown(true);
-            AppContext.Initialize();
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private static IEnumerable<T> FindAll<T>(Control root) where T : Control
         {
             foreach (Control child in root.Controls)
@@ -41,26 +19,15 @@ namespace NormeNia.Tests
             }
         }
 
-        private static void PumpUntil(Func<bool> done)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 5000)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-        }
-
         private static DataGridViewColumn SetColumn(MainForm form, BackupSetColumns column)
         {
-            return Field<DataGridView>(form, "setGrid").Columns.Cast<DataGridViewColumn>().Single(c => (BackupSetColumns)c.Tag == column);
+            return Harness.Field<DataGridView>(form, "setGrid").Columns.Cast<DataGridViewColumn>().Single(c => (BackupSetColumns)c.Tag == column);
         }
 
         [Fact]
         public void WindowOpensWithTheBackupSetsOfTheSessionAndTheTipsBar()
         {
-            StartSession();
-            try
+            using (new TestProgram())
             {
                 BackupSet set = AppContext.backupManager.GetBackupSets().First();
                 set.Name = "listed-set";
@@ -68,27 +35,22 @@ namespace NormeNia.Tests
                 {
                     form.Show();
                     Application.DoEvents();
-                    DataGridViewRow row = Field<DataGridView>(form, "setGrid").Rows.Cast<DataGridViewRow>().Single(r => r.Tag == set);
+                    DataGridViewRow row = Harness.Field<DataGridView>(form, "setGrid").Rows.Cast<DataGridViewRow>().Single(r => r.Tag == set);
                     Assert.Equal("listed-set", row.Cells[SetColumn(form, BackupSetColumns.BackupSetNameColumn).Index].Value);
                     Assert.True(FindAll<AdBarControl>(form).Single().Visible);
                 }
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 
         [Fact]
         public void ChosenColumnsAreSavedInTheSettingsAndShownAfterARestart()
         {
-            StartSession();
-            try
+            using (var program = new TestProgram())
             {
                 using (MainForm form = new MainForm())
                 {
                     form.Show();
-                    BackupSetColumnsButton button = Field<BackupSetColumnsButton>(form, "columnsButton");
+                    BackupSetColumnsButton button = Harness.Field<BackupSetColumnsButton>(form, "columnsButton");
                     // The popup the button opens, with its items in the button's order; the
                     // button reads the chosen columns back from it.
                     ColumnsPopup popup = new ColumnsPopup();
@@ -106,7 +68,7 @@ namespace NormeNia.Tests
                     Assert.False(SetColumn(form, BackupSetColumns.PathColumn).Visible);
                     Assert.True(SetColumn(form, BackupSetColumns.InfoColumn).Visible);
                 }
-                RestartSession();
+                program.Restart();
                 Assert.Equal(BackupSetColumns.All & ~BackupSetColumns.PathColumn, AppContext.settings.BackupSetColumns);
                 using (MainForm form = new MainForm())
                 {
@@ -116,63 +78,48 @@ namespace NormeNia.Tests
                     Assert.True(SetColumn(form, BackupSetColumns.BackupSetSizeColumn).Visible);
                 }
             }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
         }
 
         [Fact]
         public void LegendColourChosenInTheOptionsIsSavedInTheSettings()
         {
-            StartSession();
-            try
+            using (var program = new TestProgram())
             {
                 Assert.NotEqual(SystemColors.Control.ToArgb(), AppContext.settings.ErrorStyle.BackColor.ToArgb());
                 using (MainForm form = new MainForm())
-                using (Timer user = new Timer() { Interval = 100 })
+                // Acts in the options dialog once it is open: the first legend (errors) gets
+                // the "default to" colour from its menu, then OK.
+                using (Harness.AnswerEvery<Form>(options =>
+                {
+                    Label label = Harness.Field<Label>(FindAll<ColorLegendControl>(options).First(), "label");
+                    label.ContextMenuStrip.Items[3].PerformClick();
+                    ((Button)options.AcceptButton).PerformClick();
+                }, f => f != form && FindAll<ColorLegendControl>(f).Any()))
                 {
                     form.Show();
-                    // Acts in the options dialog once it is open: the first legend (errors) gets
-                    // the "default to" colour from its menu, then OK.
-                    user.Tick += (sender, e) =>
-                    {
-                        Form options = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible && FindAll<ColorLegendControl>(f).Any());
-                        if (options == null) return;
-                        user.Stop();
-                        Label label = Field<Label>(FindAll<ColorLegendControl>(options).First(), "label");
-                        label.ContextMenuStrip.Items[3].PerformClick();
-                        ((Button)options.AcceptButton).PerformClick();
-                    };
-                    user.Start();
                     form.dun();
                 }
                 Assert.Equal(SystemColors.Control.ToArgb(), AppContext.settings.ErrorStyle.BackColor.ToArgb());
-                RestartSession();
+                program.Restart();
                 Assert.Equal(SystemColors.Control.ToArgb(), AppContext.settings.ErrorStyle.BackColor.ToArgb());
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 
         [Fact]
         public void TipsBarChangesTipOnItsTimerAndHidesWhenTheSettingsSaySo()
         {
-            StartSession();
-            try
+            using (new TestProgram())
             {
                 using (MainForm form = new MainForm())
                 {
                     form.Show();
                     AdBarControl bar = FindAll<AdBarControl>(form).Single();
-                    Label tip = Field<Label>(bar, "adLabel");
-                    Timer rotation = Field<Timer>(bar, "rotationTimer");
+                    Label tip = Harness.Field<Label>(bar, "adLabel");
+                    Timer rotation = Harness.Field<Timer>(bar, "rotationTimer");
                     Assert.True(rotation.Enabled);
                     string first = tip.Text;
                     rotation.Interval = 10;
-                    PumpUntil(() => tip.Text != first);
+                    Harness.WaitWhile(() => tip.Text == first);
                     Assert.NotEqual(first, tip.Text);
 
                     AppContext.settings.ecu = false;
@@ -180,10 +127,6 @@ namespace NormeNia.Tests
                     Assert.False(bar.Visible);
                     Assert.False(rotation.Enabled);
                 }
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
     }

@@ -11,14 +11,12 @@ namespace NormeNia.Tests
         [Fact]
         public void LocalFoldersLieOnADriveAndSharesConnectWithTheirLogin()
         {
-            string root = Path.Combine(Path.GetTempPath(), "nn-resources-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            Environment.SetEnvironmentVariable(ShareConnection.RootVariable, Path.Combine(root, "shares"));
-            Directory.CreateDirectory(Path.Combine(root, "shares", "server", "share"));
-            string folder = Directory.CreateDirectory(Path.Combine(root, "local")).FullName;
-            AppContext.Initialize();
+            var program = new TestProgram();
             try
             {
+                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, program.Folder("shares"));
+                Directory.CreateDirectory(Path.Combine(program.Root, "shares", "server", "share"));
+                string folder = program.Folder("local");
                 MountTarget local = AppContext.backupManager.GetOrCreateResource(folder);
                 Assert.IsType<DriveResource>(local);
                 Assert.StartsWith(local.GetPath(), folder);
@@ -40,7 +38,7 @@ namespace NormeNia.Tests
             }
             finally
             {
-                AppContext.Shutdown(true);
+                program.Dispose();
                 ShareConnection.Disconnect(@"\\server\share");
                 Environment.SetEnvironmentVariable(ShareConnection.RootVariable, null);
             }

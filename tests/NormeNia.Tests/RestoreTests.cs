@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
 using ArchiveStorage;
-using NormeNia;
 using Xunit;
 
 namespace NormeNia.Tests
@@ -24,11 +23,7 @@ namespace NormeNia.Tests
         private static void RunToEnd(RestoreWorker worker, Action start)
         {
             start();
-            for (int wait = 0; wait < 400 && worker.IsRunning(); wait++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(25);
-            }
+            Harness.WaitWhile(worker.IsRunning, 10);
             Assert.False(worker.IsRunning());
         }
 
@@ -64,26 +59,23 @@ namespace NormeNia.Tests
         {
             using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip, "a.txt", "b.txt"))
             using (var form = new MainForm())
-            using (var answer = new Timer { Interval = 50 })
             {
                 form.Show();
                 BackupArchive run = fixture.Run("20240101_100000", false);
                 File.WriteAllText(fixture.PathOf("a.txt"), "changed");
                 File.Delete(fixture.PathOf("b.txt"));
                 var asked = new List<string>();
-                answer.Tick += (sender, e) =>
-                {
-                    foreach (RestoreFileWarningDialog dialog in Application.OpenForms.OfType<RestoreFileWarningDialog>().ToList())
-                    {
-                        asked.Add(dialog.Item.TargetPath);
-                        ((RadioButton)dialog.Controls.Find(overwrite ? "rdoLegacyOnce" : "rdoLegacyAll", true)[0]).Checked = true;
-                        ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
-                    }
-                };
-                answer.Start();
                 var worker = new RestoreWorker();
 
-                RunToEnd(worker, () => worker.Prepare(WholeRun(run), false));
+                using (Harness.AnswerEvery<RestoreFileWarningDialog>(dialog =>
+                {
+                    asked.Add(dialog.Item.TargetPath);
+                    Harness.Field<RadioButton>(dialog, overwrite ? "rdoLegacyOnce" : "rdoLegacyAll").Checked = true;
+                    Harness.Click(dialog, "okButton");
+                }))
+                {
+                    RunToEnd(worker, () => worker.Prepare(WholeRun(run), false));
+                }
 
                 Assert.Equal(new[] { fixture.PathOf("a.txt") }, asked);
                 Assert.Equal(overwrite ? "a.txt-1" : "changed", File.ReadAllText(fixture.PathOf("a.txt")));

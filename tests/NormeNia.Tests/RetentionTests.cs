@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using App.Archiving;
-using NormeNia;
 using Xunit;
 
 namespace NormeNia.Tests
@@ -44,10 +42,7 @@ namespace NormeNia.Tests
                 fixture.Set.RetentionRule = RuleOf(kind);
 
                 BackupCoordinator.QueueCleanup(fixture.Set);
-                for (int wait = 0; wait < 200 && fixture.Set.IsRunning(); wait++)
-                {
-                    Thread.Sleep(50);
-                }
+                Harness.WaitWhile(fixture.Set.IsRunning, 10);
 
                 Assert.Equal(names.Skip(3 - kept), fixture.Set.cyv());
                 Assert.Equal(kept == 2, !Directory.Exists(runs[0].ArchivePath()));

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using App.Archiving;
 using ArchiveStorage;
-using NormeNia;
 using Scheduling;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
@@ -18,11 +17,6 @@ namespace NormeNia.Tests
         // 2030-01-16 is a Wednesday.
         private static readonly DateTime Wednesday = new DateTime(2030, 1, 16);
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         private static TaskSchedule Weekly(TimeSpan start, params DayOfWeek[] days)
         {
             var weekly = new WeeklyRecurrence();
@@ -33,27 +27,13 @@ namespace NormeNia.Tests
         /// <summary>
         /// A set with one source file and a folder destination, attached to the manager.
         /// </summary>
-        private static BackupSet NewSet(string root, string name)
+        private static BackupSet NewSet(TestProgram program, string name)
         {
-            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-            string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
+            string source = program.Folder("source");
             File.WriteAllText(Path.Combine(source, "a.txt"), "alpha");
-            BackupSet set = new BackupSet(AppContext.backupManager) { Name = name };
-            set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
-            MountTarget resource = BackupManager.ResourceFromPath(target);
-            set.SetMountTarget(resource);
-            set.RelativeStoragePath = target.Substring(resource.GetPath().Length).TrimStart(Path.DirectorySeparatorChar);
-            AppContext.backupManager.AttachBackupSet(set, true);
+            BackupSet set = TestProgram.AttachSet(name, BackupSet.ArchiveType.Folder, source, program.Folder("target"));
             Assert.True(AppContext.backupManager.TryAddBackupSet(set));
             return set;
-        }
-
-        private static string StartData()
-        {
-            string root = Path.Combine(Path.GetTempPath(), "nn-schedule-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            AppContext.Initialize();
-            return root;
         }
 
         /// <summary>
@@ -67,62 +47,60 @@ namespace NormeNia.Tests
         [Fact]
         public void SchedulesEditedInTheSetEditorAreSavedWithTheSetAndReadBack()
         {
-            string root = StartData();
-            List<string> saved;
             DateTime onceDate = DateTime.Today.AddDays(3);
-            try
+            using (var program = new TestProgram())
             {
-                BackupSet set = NewSet(root, "edit");
+                BackupSet set = NewSet(program, "edit");
                 using (var dialog = new EditBackupSetDialog() { Backup = set })
                 {
                     dialog.Show();
                     Application.DoEvents();
-                    var schedules = Field<SchedulesControl>(dialog, "schedulesControl");
-                    var panel = Field<SchedulePanel>(schedules, "panel");
-                    var grid = Field<SchedulersGridView>(schedules, "grid");
-                    var add = Field<Button>(schedules, "buttonAdd");
-                    var kind = Field<ComboBox>(panel, "cboTaskType");
-                    var start = Field<TimePicker>(panel, "conditionTimeTimePicker");
+                    var schedules = Harness.Field<SchedulesControl>(dialog, "schedulesControl");
+                    var panel = Harness.Field<SchedulePanel>(schedules, "panel");
+                    var grid = Harness.Field<SchedulersGridView>(schedules, "grid");
+                    var add = Harness.Field<Button>(schedules, "buttonAdd");
+                    var kind = Harness.Field<ComboBox>(panel, "cboTaskType");
+                    var start = Harness.Field<TimePicker>(panel, "conditionTimeTimePicker");
 
                     // Daily at 21:30, every hour until 23:00.
                     add.PerformClick();
-                    Field<CheckBox>(panel, "chkTaskEnabled").Checked = true;
+                    Harness.Field<CheckBox>(panel, "chkTaskEnabled").Checked = true;
                     kind.SelectedIndex = 0;
                     start.SetTarget(new TimeSpan(21, 30, 0));
                     LeavePicker(panel);
-                    Field<CheckBox>(panel, "chkRunScheduledOncePerDay").Checked = true;
-                    Field<TimePicker>(panel, "startTimeTimePicker").SetTarget(TimeSpan.FromHours(1));
-                    Field<TimePicker>(panel, "endTimeTimePicker").SetTarget(new TimeSpan(23, 0, 0));
+                    Harness.Field<CheckBox>(panel, "chkRunScheduledOncePerDay").Checked = true;
+                    Harness.Field<TimePicker>(panel, "startTimeTimePicker").SetTarget(TimeSpan.FromHours(1));
+                    Harness.Field<TimePicker>(panel, "endTimeTimePicker").SetTarget(new TimeSpan(23, 0, 0));
                     LeavePicker(panel);
 
                     // Weekly on Monday and Friday.
                     add.PerformClick();
                     kind.SelectedIndex = 1;
-                    var weekdays = Field<CheckedListBox>(panel, "weekdaysCheckedListBox");
+                    var weekdays = Harness.Field<CheckedListBox>(panel, "weekdaysCheckedListBox");
                     weekdays.SetItemChecked(weekdays.Items.IndexOf(DayOfWeek.Monday.ToString()), true);
                     weekdays.SetItemChecked(weekdays.Items.IndexOf(DayOfWeek.Friday.ToString()), true);
 
                     // Monthly on the 1st and the 15th, then removed again.
                     add.PerformClick();
                     kind.SelectedIndex = 2;
-                    Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(0, true);
-                    Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(14, true);
+                    Harness.Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(0, true);
+                    Harness.Field<CheckedListBox>(panel, "monthsCheckedListBox").SetItemChecked(14, true);
                     TaskSchedule monthly = grid.GetCurrentItem();
                     Assert.Equal(new[] { 1, 15 }, ((MonthlyRecurrence)monthly.Frequency).DaysOfMonth);
 
                     // Once, in three days at 06:15.
                     add.PerformClick();
                     kind.SelectedIndex = 3;
-                    Field<DateTimePicker>(panel, "dateTimePintDate").Value = onceDate;
+                    Harness.Field<DateTimePicker>(panel, "dateTimePintDate").Value = onceDate;
                     start.SetTarget(new TimeSpan(6, 15, 0));
                     LeavePicker(panel);
 
                     grid.SelectItem(monthly);
-                    Field<Button>(schedules, "buttonRemove").PerformClick();
+                    Harness.Field<Button>(schedules, "buttonRemove").PerformClick();
 
                     // Change the weekly one to incremental.
                     grid.SelectItem(set.Schedules[1]);
-                    Field<RadioButton>(panel, "radioConditionStart").Checked = true;
+                    Harness.Field<RadioButton>(panel, "radioConditionStart").Checked = true;
                     Application.DoEvents();
                 }
                 Assert.Equal(3, set.Schedules.Count);
@@ -136,23 +114,12 @@ namespace NormeNia.Tests
                 Assert.True(set.Schedules[1].Incremental);
                 Assert.Equal(onceDate, ((OneTimeRecurrence)set.Schedules[2].Frequency).Date);
                 Assert.Equal(new TimeSpan(6, 15, 0), set.Schedules[2].StartTime);
-                saved = set.Schedules.Select(schedule => schedule.Serialize()).ToList();
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
+                List<string> saved = set.Schedules.Select(schedule => schedule.Serialize()).ToList();
 
-            AppContext.Initialize();
-            try
-            {
+                program.Restart();
                 BackupSet read = AppContext.backupManager.FindBackupSetByName("edit");
                 Assert.Equal(saved, read.Schedules.Select(schedule => schedule.Serialize()).ToList());
                 Assert.Equal(new[] { typeof(DailyRecurrence), typeof(WeeklyRecurrence), typeof(OneTimeRecurrence) }, read.Schedules.Select(schedule => schedule.Frequency.GetType()));
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 
@@ -191,10 +158,9 @@ namespace NormeNia.Tests
         [Fact]
         public void FutureRunsListShowsTheRunsOfTheNext64Days()
         {
-            string root = StartData();
-            try
+            using (var program = new TestProgram())
             {
-                BackupSet set = NewSet(root, "future");
+                BackupSet set = NewSet(program, "future");
                 TaskSchedule weekly = Weekly(new TimeSpan(21, 30, 0), DayOfWeek.Monday, DayOfWeek.Friday);
                 // Repeating ends at the start time, so the interval shows but adds no runs.
                 weekly.RepeatEnabled = true;
@@ -221,35 +187,20 @@ namespace NormeNia.Tests
                     Assert.Equal(weekly.RepeatEveryInterval.ToString(), grid.Rows[0].Cells[interval.Index].FormattedValue as string);
                 }
             }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
         }
-            private static void WaitFor(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-        }
-
         [Fact]
         public void DueScheduleQueuesTheBackupOnce()
         {
-            string root = StartData();
             var heard = new System.Text.StringBuilder();
-            try
+            using (var program = new TestProgram())
             {
-                BackupSet set = NewSet(root, "due");
+                BackupSet set = NewSet(program, "due");
                 // Due half a minute ago; the check looks back two minutes.
                 set.Schedules.Add(new TaskSchedule(DateTime.Now.AddSeconds(-30).TimeOfDay) { Enabled = true, AskToRun = false });
                 AppContext.AddLogListener((sender, e) => { lock (heard) heard.AppendLine(e.GetMessage()); });
 
                 Assert.True(AppContext.CheckScheduledBackups());
-                WaitFor(() => set.cxw().Count == 1 && !set.IsRunning());
+                Harness.WaitWhile(() => set.cxw().Count != 1 || set.IsRunning(), 30);
                 Assert.Single(set.cxw());
                 Assert.False(set.cxw()[0].IsPending);
                 // The run logs its summary with the set name.
@@ -257,10 +208,6 @@ namespace NormeNia.Tests
 
                 // The same slot does not fire a second time.
                 Assert.False(AppContext.CheckScheduledBackups());
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 
@@ -271,31 +218,27 @@ namespace NormeNia.Tests
         [InlineData(RunScheduleDialog.RunOption.RunLater)]
         public void DueScheduleThatAsksFirstObeysTheAnswer(RunScheduleDialog.RunOption answer)
         {
-            string root = StartData();
-            try
+            using (var program = new TestProgram())
             {
-                BackupSet set = NewSet(root, "ask");
+                BackupSet set = NewSet(program, "ask");
                 // The dialog's owner is the main window; a test before may have left a closed one.
                 MainForm.Instance = null;
                 TaskSchedule due = new TaskSchedule(DateTime.Now.AddSeconds(-30).TimeOfDay) { Enabled = true, WakeToRun = true, Incremental = true };
                 set.Schedules.Add(due);
                 bool asked = false;
-                var answering = new Timer() { Interval = 100 };
-                answering.Tick += (sender, e) =>
+                DateTime asking;
+                bool queued;
+                using (Harness.AnswerEvery<RunScheduleDialog>(dialog =>
                 {
-                    RunScheduleDialog dialog = Application.OpenForms.OfType<RunScheduleDialog>().FirstOrDefault();
-                    if (dialog == null || !dialog.Visible) return;
-                    answering.Stop();
                     asked = true;
                     string radio = answer == RunScheduleDialog.RunOption.RunNow ? "chkRunNow" : answer == RunScheduleDialog.RunOption.DontRun ? "chkDontRun" : answer == RunScheduleDialog.RunOption.AskLater ? "chkAskLater" : "chkRunLater";
-                    Field<RadioButton>(dialog, radio).Checked = true;
-                    Field<Button>(dialog, "btnOK").PerformClick();
-                };
-                answering.Start();
-                DateTime asking = DateTime.Now;
-
-                bool queued = AppContext.CheckScheduledBackups();
-                answering.Dispose();
+                    Harness.Field<RadioButton>(dialog, radio).Checked = true;
+                    Harness.Field<Button>(dialog, "btnOK").PerformClick();
+                }))
+                {
+                    asking = DateTime.Now;
+                    queued = AppContext.CheckScheduledBackups();
+                }
                 Assert.True(asked);
                 Assert.Equal(answer == RunScheduleDialog.RunOption.RunNow, queued);
                 List<TaskSchedule> later = set.Schedules.Where(schedule => schedule != due).ToList();
@@ -314,11 +257,7 @@ namespace NormeNia.Tests
                 {
                     Assert.Empty(later);
                 }
-                WaitFor(() => !set.IsRunning());
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
+                Harness.WaitWhile(() => set.IsRunning(), 30);
             }
         }
     }

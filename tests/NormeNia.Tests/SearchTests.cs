@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using App.Archiving;
-using NormeNia;
 using Scheduling;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
@@ -35,10 +33,7 @@ namespace NormeNia.Tests
                 search.ItemCompleted += (sender, e) => reported = e.GetText();
 
                 search.Search(groups, text, matchCase, (ExplorerSearchType)Enum.Parse(typeof(ExplorerSearchType), typeName));
-                for (int wait = 0; wait < 200 && search.IsRunning(); wait++)
-                {
-                    Thread.Sleep(25);
-                }
+                Harness.WaitWhile(search.IsRunning, 5);
 
                 error = reported;
                 return Enumerable.Range(0, search.matchIndexes.Count).Select(i => search.GetMatchAt(i).crk()).OrderBy(name => name).ToList();

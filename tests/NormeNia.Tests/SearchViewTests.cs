@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using App.Archiving;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
@@ -14,12 +13,12 @@ namespace NormeNia.Tests
     {
         private static List<string> Search(SearchFilesView view, string text, ExplorerSearchType type, bool matchCase)
         {
-            BackedUpSet.Field<ComboBox>(view, "searchTypeBox").SelectedItem = type;
-            BackedUpSet.Field<CheckBox>(view, "matchCaseBox").Checked = matchCase;
-            BackedUpSet.Field<ComboBox>(view, "searchBox").Text = text;
+            Harness.Field<ComboBox>(view, "searchTypeBox").SelectedItem = type;
+            Harness.Field<CheckBox>(view, "matchCaseBox").Checked = matchCase;
+            Harness.Field<ComboBox>(view, "searchBox").Text = text;
             typeof(SearchFilesView).GetMethod("OnSearchBoxKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, new KeyEventArgs(Keys.Enter) });
-            BackedUpSet.WaitWhile(() => view.IsBusy());
-            var grid = BackedUpSet.Field<ExplorerFilesSearchGridView>(view, "grid");
+            Harness.WaitWhile(() => view.IsBusy());
+            var grid = Harness.Field<ExplorerFilesSearchGridView>(view, "grid");
             return Enumerable.Range(0, grid.GetRowCount()).Select(row => { grid.CurrentCell = grid.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible); return Path.GetFileName(grid.GetCurrentFile().crg); }).OrderBy(name => name, StringComparer.Ordinal).ToList();
         }
 
@@ -31,7 +30,7 @@ namespace NormeNia.Tests
                 var settings = new Nodes.SearchFilesViewSettings();
                 var view = (SearchFilesView)settings.CreateView();
                 view.Show();
-                BackedUpSet.Pump();
+                Harness.Pump();
 
                 Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, Search(view, "REPORT", ExplorerSearchType.Normal, false));
                 Assert.Empty(Search(view, "REPORT", ExplorerSearchType.Normal, true));
@@ -39,14 +38,14 @@ namespace NormeNia.Tests
                 Assert.Equal(new[] { "report_12.docx" }, Search(view, @"report_\d+", ExplorerSearchType.Regex, true));
 
                 Assert.Contains(@"report_\d+", AppContext.searchHistories[(int)ExplorerSearchType.Regex].Cast<string>());
-                Assert.Contains(@"report_\d+", BackedUpSet.Field<ComboBox>(view, "searchBox").Items.Cast<string>());
+                Assert.Contains(@"report_\d+", Harness.Field<ComboBox>(view, "searchBox").Items.Cast<string>());
                 Assert.Equal(@"report_\d+", settings.QueryName);
 
                 var messages = new List<string>();
-                using (BackedUpSet.AnswerMessages(messages))
+                using (Harness.AnswerMessages(messages))
                 {
                     Search(view, "report_(", ExplorerSearchType.Regex, false);
-                    BackedUpSet.WaitWhile(() => messages.Count == 0, 5);
+                    Harness.WaitWhile(() => messages.Count == 0, 5);
                 }
                 Assert.Contains(a.Messages.InvalidRegularExpression(), Assert.Single(messages));
                 view.Close();
@@ -60,37 +59,29 @@ namespace NormeNia.Tests
             {
                 var settings = Scheduling.RestoreService.GetSettings(() => new Nodes.SearchFilesViewSettings());
                 Scheduling.RestoreService.OpenView(settings);
-                BackedUpSet.Pump();
-                return BackedUpSet.Field<ExplorerFilesSearchGridView>(settings.CurrentView, "grid");
+                Harness.Pump();
+                return Harness.Field<ExplorerFilesSearchGridView>(settings.CurrentView, "grid");
             };
             using (var set = new BackedUpSet())
             {
                 ExplorerFilesSearchGridView grid = openGrid();
                 Assert.True(grid.Columns[grid.columnIndexCreationDate].Visible);
-                DialogDriver.Answer(() => DialogDriver.Click(grid.FindForm(), "columnsButton"), dialog =>
+                Harness.Answer(() => Harness.Click(grid.FindForm(), "columnsButton"), dialog =>
                 {
-                    var boxes = DialogDriver.Get<FlowLayoutPanel>(DialogDriver.Get<FileSearchExtraColumnsControl>(dialog, "filterVariablesControl"), "boxPanel").Controls.OfType<CheckBox>().ToList();
+                    var boxes = Harness.Field<FlowLayoutPanel>(Harness.Field<FileSearchExtraColumnsControl>(dialog, "filterVariablesControl"), "boxPanel").Controls.OfType<CheckBox>().ToList();
                     Assert.Equal(7, boxes.Count(box => box.Checked));
                     boxes.ForEach(box => box.Checked = box == boxes[1]);
-                    DialogDriver.Click(dialog, "cancelButton");
+                    Harness.Click(dialog, "cancelButton");
                 });
                 Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
                 Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
                 Assert.False(grid.Columns[grid.columnIndexCloudFile].Visible);
-            }
 
-            foreach (Form form in Application.OpenForms.OfType<View>().ToList()) form.Close();
-            AppContext.Initialize();
-            try
-            {
-                ExplorerFilesSearchGridView grid = openGrid();
+                set.Restart();
+                grid = openGrid();
                 Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
                 Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
                 grid.FindForm().Close();
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
     }

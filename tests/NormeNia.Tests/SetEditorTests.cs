@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using App.Archiving;
 using Xunit;
@@ -12,34 +11,23 @@ namespace NormeNia.Tests
 {
     public class SetEditorTests
     {
-        private static T Field<T>(object owner, string name)
-        {
-            return DialogDriver.Get<T>(owner, name);
-        }
-
         /// <summary>
         /// Types a path into the editor's storage path box and leaves the box, which resolves the
         /// storage of the path.
         /// </summary>
         private static void TypeStoragePath(Form editor, string path)
         {
-            FileStoragePathControl control = Field<FileStoragePathControl>(editor, "storagePathControl");
-            TextBox box = Field<TextBox>(control, "txtPath");
+            FileStoragePathControl control = Harness.Field<FileStoragePathControl>(editor, "storagePathControl");
+            TextBox box = Harness.Field<TextBox>(control, "txtPath");
             box.Focus();
             box.Text = path;
-            Field<TextBox>(editor, "textBoxName").Focus();
+            Harness.Field<TextBox>(editor, "textBoxName").Focus();
             Application.DoEvents();
         }
 
         private static string[] ListedSets(MainForm main)
         {
-            return Field<DataGridView>(main, "setGrid").Rows.Cast<DataGridViewRow>().Select(row => ((BackupSet)row.Tag).Name).ToArray();
-        }
-
-        private static void SelectSet(MainForm main, string name)
-        {
-            DataGridView grid = Field<DataGridView>(main, "setGrid");
-            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(row => ((BackupSet)row.Tag).Name == name).Cells[0];
+            return Harness.Field<DataGridView>(main, "setGrid").Rows.Cast<DataGridViewRow>().Select(row => ((BackupSet)row.Tag).Name).ToArray();
         }
 
         /// <summary>
@@ -47,21 +35,21 @@ namespace NormeNia.Tests
         /// </summary>
         private static void EditSet(RunningProgram program, string name, Action<Form> answer)
         {
-            SelectSet(program.Main, name);
-            DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.DialogButtonEdit()), editor =>
+            program.SelectSet(name);
+            Harness.Answer(() => Harness.Command(program.Main, Messages.DialogButtonEdit()), editor =>
             {
-                Assert.Equal(name, Field<TextBox>(editor, "textBoxName").Text);
+                Assert.Equal(name, Harness.Field<TextBox>(editor, "textBoxName").Text);
                 answer(editor);
             });
         }
 
         private static BackupSet AddSet(RunningProgram program, string name, string target)
         {
-            DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.DialogButtonAdd()), editor =>
+            Harness.Answer(() => Harness.Command(program.Main, Messages.DialogButtonAdd()), editor =>
             {
-                Field<TextBox>(editor, "textBoxName").Text = name;
+                Harness.Field<TextBox>(editor, "textBoxName").Text = name;
                 TypeStoragePath(editor, target);
-                Field<Button>(editor, "buttonOk").PerformClick();
+                Harness.Field<Button>(editor, "buttonOk").PerformClick();
             });
             return AppContext.backupManager.FindBackupSetByName(name);
         }
@@ -72,23 +60,23 @@ namespace NormeNia.Tests
             using (var program = new RunningProgram())
             {
                 string target = program.Folder("target");
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.DialogButtonAdd()), editor =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.DialogButtonAdd()), editor =>
                 {
-                    Field<TextBox>(editor, "textBoxName").Text = "Docs";
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = "Docs";
                     TypeStoragePath(editor, target);
-                    Field<RadioButton>(editor, "radioZip").Checked = true;
-                    Field<RadioButton>(editor, "radioFull").Checked = true;
-                    ArchiveRetentionPanel retention = Field<ArchiveRetentionPanel>(editor, "retentionPanel");
-                    Field<RadioButton>(retention, "countRadioButton").Checked = true;
-                    Field<NumericUpDown>(retention, "countUpDown").Value = 5;
-                    Field<CheckBox>(editor, "checkSpaceLimit").Checked = true;
-                    Field<NumericUpDown>(editor, "numericSpaceLimit").Value = 2;
-                    Field<ComboBox>(editor, "comboUnit").SelectedIndex = 1;
-                    Field<CheckBox>(editor, "checkWarnOnSize").Checked = true;
-                    Field<CheckBox>(editor, "checkShowLog").Checked = true;
-                    Field<CheckBox>(editor, "checkSimpleMode").Checked = true;
-                    Field<CheckBox>(editor, "checkAllowMove").Checked = true;
-                    Field<Button>(editor, "buttonOk").PerformClick();
+                    Harness.Field<RadioButton>(editor, "radioZip").Checked = true;
+                    Harness.Field<RadioButton>(editor, "radioFull").Checked = true;
+                    ArchiveRetentionPanel retention = Harness.Field<ArchiveRetentionPanel>(editor, "retentionPanel");
+                    Harness.Field<RadioButton>(retention, "countRadioButton").Checked = true;
+                    Harness.Field<NumericUpDown>(retention, "countUpDown").Value = 5;
+                    Harness.Field<CheckBox>(editor, "checkSpaceLimit").Checked = true;
+                    Harness.Field<NumericUpDown>(editor, "numericSpaceLimit").Value = 2;
+                    Harness.Field<ComboBox>(editor, "comboUnit").SelectedIndex = 1;
+                    Harness.Field<CheckBox>(editor, "checkWarnOnSize").Checked = true;
+                    Harness.Field<CheckBox>(editor, "checkShowLog").Checked = true;
+                    Harness.Field<CheckBox>(editor, "checkSimpleMode").Checked = true;
+                    Harness.Field<CheckBox>(editor, "checkAllowMove").Checked = true;
+                    Harness.Field<Button>(editor, "buttonOk").PerformClick();
                 });
 
                 Assert.Contains("Docs", ListedSets(program.Main));
@@ -116,15 +104,15 @@ namespace NormeNia.Tests
                 BackupSet set = AddSet(program, "Docs", program.Folder("target"));
                 EditSet(program, "Docs", editor =>
                 {
-                    ArchiveRetentionPanel retention = Field<ArchiveRetentionPanel>(editor, "retentionPanel");
-                    Field<RadioButton>(retention, kind + "RadioButton").Checked = true;
-                    if (kind == "time") Field<NumericUpDown>(retention, "daysUpDown").Value = 30;
+                    ArchiveRetentionPanel retention = Harness.Field<ArchiveRetentionPanel>(editor, "retentionPanel");
+                    Harness.Field<RadioButton>(retention, kind + "RadioButton").Checked = true;
+                    if (kind == "time") Harness.Field<NumericUpDown>(retention, "daysUpDown").Value = 30;
                     if (kind == "space")
                     {
-                        Field<NumericUpDown>(retention, "spaceUpDown").Value = 700;
-                        Field<ComboBox>(retention, "spaceUnitComboBox").SelectedIndex = 0;
+                        Harness.Field<NumericUpDown>(retention, "spaceUpDown").Value = 700;
+                        Harness.Field<ComboBox>(retention, "spaceUnitComboBox").SelectedIndex = 0;
                     }
-                    Field<Button>(editor, "buttonOk").PerformClick();
+                    Harness.Field<Button>(editor, "buttonOk").PerformClick();
                 });
                 string saved = set.RetentionRule.Serialize();
                 if (kind == "time") Assert.Equal(30, Assert.IsType<TimeArchiveRetentionRule>(set.RetentionRule).Days);
@@ -138,7 +126,7 @@ namespace NormeNia.Tests
 
                 EditSet(program, "Docs", editor =>
                 {
-                    Field<Button>(editor, "buttonOk").PerformClick();
+                    Harness.Field<Button>(editor, "buttonOk").PerformClick();
                 });
                 Assert.Equal(saved, set.RetentionRule.Serialize());
             }
@@ -156,9 +144,9 @@ namespace NormeNia.Tests
 
                 EditSet(program, "Docs", editor =>
                 {
-                    Field<TextBox>(editor, "textBoxName").Text = "Papers";
-                    Field<RadioButton>(editor, "radioSilo").Checked = true;
-                    Field<Button>(editor, "buttonCancel").PerformClick();
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = "Papers";
+                    Harness.Field<RadioButton>(editor, "radioSilo").Checked = true;
+                    Harness.Field<Button>(editor, "buttonCancel").PerformClick();
                 });
                 Assert.Equal("Docs", set.Name);
                 Assert.Equal(BackupSet.ArchiveType.Folder, set.StorageType);
@@ -166,8 +154,8 @@ namespace NormeNia.Tests
 
                 EditSet(program, "Docs", editor =>
                 {
-                    Field<TextBox>(editor, "textBoxName").Text = "Papers";
-                    Field<Button>(editor, "buttonOk").PerformClick();
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = "Papers";
+                    Harness.Field<Button>(editor, "buttonOk").PerformClick();
                 });
                 Assert.Equal("Papers", set.Name);
                 Assert.Equal(new[] { "Papers" }, ListedSets(program.Main).Where(name => name == "Papers" || name == "Docs"));
@@ -188,11 +176,11 @@ namespace NormeNia.Tests
                 BackupSet other = AddSet(program, "Photos", target);
                 EditSet(program, "Photos", editor =>
                 {
-                    Button ok = Field<Button>(editor, "buttonOk");
-                    Field<TextBox>(editor, "textBoxName").Text = " ";
-                    DialogDriver.Answer(() => ok.PerformClick(), DialogDriver.MessageBox(Messages.NameEmptyError(), DialogResult.OK));
-                    Field<TextBox>(editor, "textBoxName").Text = "DOCS";
-                    DialogDriver.Answer(() => ok.PerformClick(), DialogDriver.MessageBox(Messages.NameExistsError(), DialogResult.OK));
+                    Button ok = Harness.Field<Button>(editor, "buttonOk");
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = " ";
+                    Harness.Answer(() => ok.PerformClick(), Harness.MessageBox(Messages.NameEmptyError(), DialogResult.OK));
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = "DOCS";
+                    Harness.Answer(() => ok.PerformClick(), Harness.MessageBox(Messages.NameExistsError(), DialogResult.OK));
                     Assert.True(editor.Visible);
                     editor.Close();
                 });
@@ -218,7 +206,7 @@ namespace NormeNia.Tests
                 EditSet(program, "Docs", editor =>
                 {
                     TypeStoragePath(editor, second);
-                    DialogDriver.Answer(() => Field<Button>(editor, "buttonOk").PerformClick(), DialogDriver.MessageBox(Messages.AskMoveData(), DialogResult.Yes));
+                    Harness.Answer(() => Harness.Field<Button>(editor, "buttonOk").PerformClick(), Harness.MessageBox(Messages.AskMoveData(), DialogResult.Yes));
                 });
                 Assert.Equal(Path.Combine(second, "Docs"), set.GetArchiveDirectory());
                 Assert.Equal(archived, Directory.GetFiles(set.GetArchiveDirectory(), "*", SearchOption.AllDirectories).Select(path => path.Substring(second.Length)).ToArray());

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using App.Archiving;
-using NormeNia;
 using Xunit;
 using AppContext = App.Archiving.AppContext;
 
@@ -13,36 +12,23 @@ namespace NormeNia.Tests
         [Fact]
         public void SessionIsSavedAtShutdownAndReadAtTheNextStartAndTheLogIsWritten()
         {
-            string data = Path.Combine(Path.GetTempPath(), "nn-start-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             var heard = new System.Text.StringBuilder();
-            AppContext.Initialize();
-            try
+            using (var program = new TestProgram())
             {
-                Assert.StartsWith(data, AppContext.BaseFolder());
+                Assert.StartsWith(Path.Combine(program.Root, "data"), AppContext.BaseFolder());
                 BackupSet set = AppContext.backupManager.GetBackupSets().First();
                 set.Name = "kept-set";
                 AppContext.searchHistories[0].Add("kept-search");
                 AppContext.AddLogListener((sender, e) => heard.AppendLine(e.GetMessage()));
                 AppContext.LogMessage("log-line");
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
-            Assert.Contains("log-line", heard.ToString());
-            Assert.Contains("log-line", File.ReadAllText(AppContext.logFilePath));
+                program.Shutdown();
+                Assert.Contains("log-line", heard.ToString());
+                Assert.Contains("log-line", File.ReadAllText(AppContext.logFilePath));
 
-            AppContext.searchHistories[0].Clear();
-            AppContext.Initialize();
-            try
-            {
+                AppContext.searchHistories[0].Clear();
+                program.Start();
                 Assert.NotNull(AppContext.backupManager.FindBackupSetByName("kept-set"));
                 Assert.Contains("kept-search", AppContext.searchHistories[0].Cast<string>());
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 
@@ -55,15 +41,11 @@ namespace NormeNia.Tests
         [Fact]
         public void EveryKindOfSessionLineIsReadBackAsItWasWritten()
         {
-            string root = Path.Combine(Path.GetTempPath(), "nn-session-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            string source = Directory.CreateDirectory(Path.Combine(root, "source")).FullName;
-            string target = Directory.CreateDirectory(Path.Combine(root, "target")).FullName;
             foreach (var history in AppContext.searchHistories) history.Clear();
-            AppContext.Initialize();
-            string first;
-            try
+            using (var program = new TestProgram())
             {
+                string source = program.Folder("source");
+                string target = program.Folder("target");
                 BackupSet set = AppContext.backupManager.GetBackupSets().First();
                 set.Name = "round-trip";
                 set.StorageType = BackupSet.ArchiveType.Zip;
@@ -106,18 +88,12 @@ namespace NormeNia.Tests
                 AppContext.searchHistories[(int)ExplorerSearchType.Normal].Add("plain");
                 AppContext.searchHistories[(int)ExplorerSearchType.WildCards].Add("*.txt");
                 AppContext.searchHistories[(int)ExplorerSearchType.Regex].Add("^a.+z$");
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
-            first = SessionText();
+                program.Shutdown();
+                string first = SessionText();
 
-            foreach (var history in AppContext.searchHistories) history.Clear();
-            AppContext.Initialize();
-            try
-            {
-                BackupSet set = AppContext.backupManager.FindBackupSetByName("round-trip");
+                foreach (var history in AppContext.searchHistories) history.Clear();
+                program.Start();
+                set = AppContext.backupManager.FindBackupSetByName("round-trip");
                 Assert.Equal(source, set.Sources.Single().cup());
                 Assert.Equal(target, set.ArchivesFolder().Substring(0, target.Length));
                 Assert.True(set.Schedules.Single().Incremental);
@@ -128,12 +104,9 @@ namespace NormeNia.Tests
                 var geometry = Scheduling.RestoreService.GetSettings(() => new Nodes.HistoryLogViewSettings()).Geometry;
                 Assert.Equal(new System.Drawing.Rectangle(11, 22, 640, 480), new System.Drawing.Rectangle(geometry.Location, geometry.Size));
                 Assert.Contains("^a.+z$", AppContext.searchHistories[(int)ExplorerSearchType.Regex].Cast<string>());
+                program.Shutdown();
+                Assert.Equal(first, SessionText());
             }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
-            Assert.Equal(first, SessionText());
         }
 
         [Theory]
@@ -141,34 +114,21 @@ namespace NormeNia.Tests
         [InlineData(false)]
         public void ADamagedSessionFileFallsBackToTheNewestBackupCopy(bool badLine)
         {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "nn-damaged-" + Guid.NewGuid().ToString("N")));
-            AppContext.Initialize();
-            string sessionFile;
-            try
+            using (var program = new TestProgram())
             {
                 AppContext.backupManager.GetBackupSets().First().Name = "good-set";
-                sessionFile = Path.Combine(AppContext.BaseFolder(), a.Messages.SessionFolderName(), a.Messages.SessionFileName());
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
-            }
-            string text = File.ReadAllText(sessionFile);
-            // A set line whose value the BackupSet constructor cannot read, or a file cut short
-            // before its end marker.
-            File.WriteAllText(sessionFile, badLine
-                ? text.Replace(a.Messages.grp() + "name=good-set|enabled=True", a.Messages.grp() + "name=bad-set|enabled=maybe")
-                : text.Substring(0, text.IndexOf(a.Messages.grp())));
+                string sessionFile = Path.Combine(AppContext.BaseFolder(), a.Messages.SessionFolderName(), a.Messages.SessionFileName());
+                program.Shutdown();
+                string text = File.ReadAllText(sessionFile);
+                // A set line whose value the BackupSet constructor cannot read, or a file cut short
+                // before its end marker.
+                File.WriteAllText(sessionFile, badLine
+                    ? text.Replace(a.Messages.grp() + "name=good-set|enabled=True", a.Messages.grp() + "name=bad-set|enabled=maybe")
+                    : text.Substring(0, text.IndexOf(a.Messages.grp())));
 
-            AppContext.Initialize();
-            try
-            {
+                program.Start();
                 Assert.Equal(new[] { "good-set" }, AppContext.backupManager.GetBackupSets().Select(set => set.Name));
                 if (badLine) Assert.Contains(a.Messages.SessionLineErrorPrefix() + a.Messages.grp() + "name=bad-set", File.ReadAllText(AppContext.logFilePath));
-            }
-            finally
-            {
-                AppContext.Shutdown(true);
             }
         }
 

@@ -14,7 +14,7 @@ namespace NormeNia.Tests
     {
         private static DataGridView Grid(Form dialog)
         {
-            return DialogDriver.Get<DataGridView>(dialog, "FileStorageGrid");
+            return Harness.Field<DataGridView>(dialog, "FileStorageGrid");
         }
 
         private static MountTarget[] Listed(Form dialog)
@@ -51,44 +51,44 @@ namespace NormeNia.Tests
                     AppContext.backupManager.RemoveResource(known);
                 }
 
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
                 {
                     Assert.Empty(Listed(dialog));
 
                     string volume = null;
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAddVolume"), add =>
+                    Harness.Answer(() => Harness.Click(dialog, "btnAddVolume"), add =>
                     {
-                        ListBox volumes = DialogDriver.Get<ListBox>(add, "volumeList");
+                        ListBox volumes = Harness.Field<ListBox>(add, "volumeList");
                         Assert.NotEmpty(volumes.Items);
                         volume = volumes.SelectedItem.ToString();
-                        DialogDriver.Click(add, "okButton");
+                        Harness.Click(add, "okButton");
                     });
                     MountTarget addedVolume = Assert.Single(Listed(dialog));
                     Assert.IsType<DriveResource>(addedVolume);
                     Assert.StartsWith(addedVolume.GetPath(), volume);
 
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAddNetworkShare"), add =>
+                    Harness.Answer(() => Harness.Click(dialog, "btnAddNetworkShare"), add =>
                     {
-                        DialogDriver.Get<TextBox>(add, "pathBox").Text = @"\\nas\backup";
-                        DialogDriver.Click(add, "okButton");
+                        Harness.Field<TextBox>(add, "pathBox").Text = @"\\nas\backup";
+                        Harness.Click(add, "okButton");
                     });
                     NetworkShare share = Assert.IsType<NetworkShare>(Listed(dialog).Last());
                     Assert.Equal(@"\\nas\backup", share.GetPath());
-                    Assert.Same(share, DialogDriver.Get<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
+                    Assert.Same(share, Harness.Field<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
 
-                    DialogDriver.Answer(() => DoubleClickRow(dialog, addedVolume), edit =>
+                    Harness.Answer(() => DoubleClickRow(dialog, addedVolume), edit =>
                     {
-                        DialogDriver.Get<RadioButton>(edit, "EditDriveNoLabelRadio").Checked = true;
-                        DialogDriver.Get<TextBox>(edit, "EditDriveLabelText").Text = "Disk-A";
-                        DialogDriver.Click(edit, "EditDriveOKButton");
+                        Harness.Field<RadioButton>(edit, "EditDriveNoLabelRadio").Checked = true;
+                        Harness.Field<TextBox>(edit, "EditDriveLabelText").Text = "Disk-A";
+                        Harness.Click(edit, "EditDriveOKButton");
                     });
                     Assert.Equal("Disk-A", addedVolume.GetDisplayName());
                     Assert.Equal("Disk-A", Grid(dialog).Rows[0].Cells[0].Value);
 
-                    DialogDriver.Answer(() => DoubleClickRow(dialog, share), edit =>
+                    Harness.Answer(() => DoubleClickRow(dialog, share), edit =>
                     {
-                        DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Nas";
-                        DialogDriver.Click(edit, "NetworkShareOKButton");
+                        Harness.Field<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Nas";
+                        Harness.Click(edit, "NetworkShareOKButton");
                     });
                     Assert.Equal("Nas", share.GetDisplayName());
 
@@ -98,16 +98,16 @@ namespace NormeNia.Tests
                     AppContext.backupManager.AttachBackupSet(set, false);
                     AppContext.backupManager.backupSets.Add(set);
 
-                    DialogDriver.Click(dialog, "btnRefresh");
-                    Assert.Same(share, DialogDriver.Get<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
+                    Harness.Click(dialog, "btnRefresh");
+                    Assert.Same(share, Harness.Field<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
 
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("on-nas", DialogResult.OK));
+                    Harness.Answer(() => Harness.Click(dialog, "btnAdd"), Harness.MessageBox("on-nas", DialogResult.OK));
                     Assert.Contains(share, Listed(dialog));
 
                     SelectRow(dialog, addedVolume);
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("Disk-A", DialogResult.Cancel));
+                    Harness.Answer(() => Harness.Click(dialog, "btnAdd"), Harness.MessageBox("Disk-A", DialogResult.Cancel));
                     Assert.Contains(addedVolume, Listed(dialog));
-                    DialogDriver.Answer(() => DialogDriver.Click(dialog, "btnAdd"), DialogDriver.MessageBox("Disk-A", DialogResult.OK));
+                    Harness.Answer(() => Harness.Click(dialog, "btnAdd"), Harness.MessageBox("Disk-A", DialogResult.OK));
                     Assert.Equal(new MountTarget[] { share }, Listed(dialog));
                     Assert.Equal(new MountTarget[] { share }, AppContext.backupManager.GetResources());
                     dialog.Close();
@@ -127,23 +127,23 @@ namespace NormeNia.Tests
                 set.SetMountTarget(share);
                 AppContext.backupManager.backupSets.Add(set);
 
-                DialogDriver.Answer(() => DialogDriver.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
+                Harness.Answer(() => Harness.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
                 {
-                    DialogDriver.Answer(() => DoubleClickRow(dialog, drive), edit =>
+                    Harness.Answer(() => DoubleClickRow(dialog, drive), edit =>
                     {
                         Assert.IsType<EditMappedDriveDialog>(edit);
-                        DialogDriver.Get<TextBox>(edit, "EditMappedCustomRemotePathTextBox").Text = "Zed";
-                        DialogDriver.Get<CheckBox>(edit, "ReconnectCheckBox").Checked = true;
-                        DialogDriver.Click(edit, "EditMappedDriveOKButton");
+                        Harness.Field<TextBox>(edit, "EditMappedCustomRemotePathTextBox").Text = "Zed";
+                        Harness.Field<CheckBox>(edit, "ReconnectCheckBox").Checked = true;
+                        Harness.Click(edit, "EditMappedDriveOKButton");
                     });
                     Assert.Equal("Zed", drive.GetDisplayName());
                     Assert.True(drive.ReconnectAtLogin);
                     Assert.Contains("Zed", Grid(dialog).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value));
 
-                    DialogDriver.Answer(() => DoubleClickRow(dialog, share), edit =>
+                    Harness.Answer(() => DoubleClickRow(dialog, share), edit =>
                     {
-                        DialogDriver.Get<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Data";
-                        DialogDriver.Answer(() => DialogDriver.Click(edit, "NetworkShareOKButton"), DialogDriver.MessageBox(Messages.ERR_EditObjectFailed1(), DialogResult.OK));
+                        Harness.Field<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Data";
+                        Harness.Answer(() => Harness.Click(edit, "NetworkShareOKButton"), Harness.MessageBox(Messages.ERR_EditObjectFailed1(), DialogResult.OK));
                     });
                     Assert.Equal(@"\\nas\data", share.GetDisplayName());
                     dialog.Close();

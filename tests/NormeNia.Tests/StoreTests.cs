@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
 using App.Archiving;
 using Scheduling;
 using Xunit;

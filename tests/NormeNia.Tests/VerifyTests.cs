@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using App.Archiving;
-using NormeNia;
 using Nodes;
 using Xunit;
 
@@ -33,10 +31,7 @@ namespace NormeNia.Tests
                 var task = new VerifyBackupSetsTask();
 
                 task.Start(new List<FileGroup> { new FileGroup(run, new List<int> { 0, 1, 2 }) });
-                for (int wait = 0; wait < 200 && task.IsRunning(); wait++)
-                {
-                    Thread.Sleep(50);
-                }
+                Harness.WaitWhile(task.IsRunning, 10);
 
                 FileCatalog saved = run.LoadCatalogFile();
                 Assert.Equal(

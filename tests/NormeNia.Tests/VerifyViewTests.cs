@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
 using Xunit;
-using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia.Tests
 {
@@ -22,21 +21,21 @@ namespace NormeNia.Tests
                 File.WriteAllText(Path.Combine(set.Source, "docs", "report_12.docx"), "changed report");
                 var view = (VerifyFilesView)new Nodes.VerifyFilesViewSettings().CreateView();
                 view.Show();
-                BackedUpSet.Pump();
-                var sets = BackedUpSet.Field<VerifyBackupSetsGridView>(view, "setsGrid");
-                var files = BackedUpSet.Field<FileVerifyRecordCollectionGridView>(view, "filesGrid");
+                Harness.Pump();
+                var sets = Harness.Field<VerifyBackupSetsGridView>(view, "setsGrid");
+                var files = Harness.Field<FileVerifyRecordCollectionGridView>(view, "filesGrid");
                 Assert.True(sets.SelectSet(set.Set));
-                BackedUpSet.Pump();
+                Harness.Pump();
                 Assert.Equal(3, files.RowCount);
 
                 var messages = new List<string>();
-                using (BackedUpSet.AnswerMessages(messages))
+                using (Harness.AnswerMessages(messages))
                 {
                     files.SetAllChecked(true);
-                    BackedUpSet.Field<Button>(view, "verifyButton").PerformClick();
-                    BackedUpSet.WaitWhile(() => view.IsBusy());
+                    Harness.Field<Button>(view, "verifyButton").PerformClick();
+                    Harness.WaitWhile(() => view.IsBusy());
                 }
-                Console.WriteLine("messages: " + string.Join(" | ", messages) + " status " + BackedUpSet.Field<Control>(view, "statusLabel").Text);
+                Console.WriteLine("messages: " + string.Join(" | ", messages) + " status " + Harness.Field<Control>(view, "statusLabel").Text);
 
                 BackupArchive archive = set.Set.cxw().Single();
                 archive.Acquire(true);
@@ -60,7 +59,7 @@ namespace NormeNia.Tests
 
                 files.CurrentCell = files.Rows[0].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
                 files.ShowInMainForm();
-                BackedUpSet.Pump();
+                Harness.Pump();
                 ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
                 Assert.Equal(a.Messages.TitlePrefix() + set.Set.Name, explorer.Text);
                 explorer.Close();

@@ -208,7 +208,7 @@ namespace App.Archiving
             // from startup with true.
             foreach (Credential ex in Scheduling.ListCopier<Credential>.CopyListLocked(AppContext.backupManager.credentials))
             {
-                ex.Validate();
+                ex.TestLogin();
                 if (e) NormeNia.SplashScreen.ShowStatus(a.Messages.CheckingCredentialPrefix() + ex.Name + a.Messages.CheckingCredentialSuffix());
             }
         }
@@ -217,7 +217,7 @@ namespace App.Archiving
         {
             foreach (NormeNia.BackupSet bs in AppContext.backupManager.backupSets)
             {
-                if (bs.HasDestination() && bs.GetDestination() == e)
+                if (bs.HasDestination() && bs.GetMountTarget() == e)
                 {
                     return true;
                 }
@@ -885,11 +885,11 @@ namespace App.Archiving
                                     {
                                         //check we have access first
                                         bs.CheckAccess();
-                                        if (bs.IsReady())
+                                        if (bs.GetAccess())
                                         {
                                             // The run is prepared with e formatted as a file
                                             // timestamp and the schedule's incremental flag.
-                                            bs.PrepareRun(e.ToString(a.Messages.FileTimestampFormat()), tvr.Incremental, run_date);
+                                            bs.StampTimeStart(e.ToString(a.Messages.FileTimestampFormat()), tvr.Incremental, run_date);
                                             ready.Add(bs);
                                         }
                                         else
@@ -904,7 +904,7 @@ namespace App.Archiving
                                     }
                                     catch (Exception)
                                     {
-                                        LogMessage(a.Messages.ScheduledBackupPrefix() + bs.Name + a.Messages.ScheduledAtText() + Scheduling.DateFormatter.FormatDateTime(run_date) + a.Messages.LocationUnavailableText() + bs.GetLocationText() + a.Messages.LocationUnavailableSuffix());
+                                        LogMessage(a.Messages.ScheduledBackupPrefix() + bs.Name + a.Messages.ScheduledAtText() + Scheduling.DateFormatter.FormatDateTime(run_date) + a.Messages.LocationUnavailableText() + bs.GetArchiveDirectory() + a.Messages.LocationUnavailableSuffix());
                                     }
                                 }
                                 // Only the first due schedule of a set is handled per check,

@@ -205,15 +205,6 @@ namespace App.Archiving
             }
         }
 
-        internal static void RaiseShareRequested()
-        {
-            EventHandler handler = shareRequested;
-            if (handler != null)
-            {
-                handler(null, EventArgs.Empty);
-            }
-        }
-
         /// <summary>A text set in the settings.</summary>
         internal class Notice
         {

@@ -109,17 +109,17 @@ namespace App.Archiving
             // under its own base name.
             if (IsIncremental)
             {
-                archiveName = backupSet.cxt();
+                archiveName = backupSet.GetLatestBackupId();
                 if (string.IsNullOrEmpty(archiveName))
                 {
                     IsIncremental = false;
-                    AppLog.cke(Messages.hlc() + backupSet.cvb + Messages.hld());
+                    AppContext.LogMessage(Messages.hlc() + backupSet.cvb + Messages.hld());
                 }
                 else if (backupSet.cxe(archiveName).ArchiveKind != ArchiveKind)
                 {
                     IsIncremental = false;
                     archiveName = string.Empty;
-                    AppLog.cke(Messages.hlc() + backupSet.cvb + Messages.hle());
+                    AppContext.LogMessage(Messages.hlc() + backupSet.cvb + Messages.hle());
                 }
             }
 
@@ -146,18 +146,6 @@ namespace App.Archiving
         internal long TotalFileSize = -(1);
         internal long ExpectedSize = -(1);
         internal long ArchiveSpaceInBytes = -(1);
-
-        // The base name, from which the run's date is read
-        internal string cng
-        {
-            get { return BaseName; }
-        }
-
-        // The loaded index
-        internal ArchiveSource cnq
-        {
-            get { return Index; }
-        }
 
         /// <summary>
         /// The items that failed in the run; items read back from a stored summary are rebuilt
@@ -198,7 +186,7 @@ namespace App.Archiving
         {
             // Zip and Silo archives get an extension added to the name, while Folder archives use
             // the bare name as a directory.
-            string path = Path.Combine(BackupSet.cyl(), ArchiveName);
+            string path = Path.Combine(BackupSet.GetArchiveDirectory(), ArchiveName);
             if (ArchiveKind == BackupSet.ArchiveType.Zip)
             {
                 path += Messages.grz();
@@ -445,7 +433,7 @@ namespace App.Archiving
             catch (Exception ex)
             {
                 index = null;
-                AppLog.cke(Messages.hme() + path + Messages.hmf() + ex.Message);
+                AppContext.LogMessage(Messages.hme() + path + Messages.hmf() + ex.Message);
             }
             finally
             {
@@ -531,7 +519,7 @@ namespace App.Archiving
             catch (Exception)
             {
                 archive = null;
-                AppLog.cke(Messages.hmm() + path + Messages.hmn());
+                AppContext.LogMessage(Messages.hmm() + path + Messages.hmn());
             }
             finally
             {
@@ -592,7 +580,7 @@ namespace App.Archiving
             catch (Exception)
             {
                 summary = string.Empty;
-                AppLog.cke(Messages.hmq() + path + Messages.hmn());
+                AppContext.LogMessage(Messages.hmq() + path + Messages.hmn());
             }
             finally
             {
@@ -655,7 +643,7 @@ namespace App.Archiving
             else
             {
                 index = new ArchiveSource(this);
-                AppLog.ckd(Messages.hmt(), ManifestPath());
+                AppContext.LogFormatted(Messages.hmt(), ManifestPath());
             }
 
             return index;
@@ -691,7 +679,7 @@ namespace App.Archiving
                 }
                 catch (Exception)
                 {
-                    AppLog.cke(Messages.hmu() + archive.SummaryPath() + Messages.hmv());
+                    AppContext.LogMessage(Messages.hmu() + archive.SummaryPath() + Messages.hmv());
                 }
             }
 
@@ -828,7 +816,7 @@ namespace App.Archiving
             catch (Exception ex)
             {
                 catalog = null;
-                AppLog.cke(string.Format(Messages.hnc(), path, ex.Message));
+                AppContext.LogMessage(string.Format(Messages.hnc(), path, ex.Message));
             }
             finally
             {
@@ -1113,7 +1101,7 @@ namespace App.Archiving
                     deleted = IsIncremental ? TryCreateIncrementalArchive() : TryCreateArchive();
                     if (deleted)
                     {
-                        AppLog.cke(Messages.hng() + BackupSet.cvb + Messages.hnh() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
+                        AppContext.LogMessage(Messages.hng() + BackupSet.cvb + Messages.hnh() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
                     }
                 }
                 catch (Exception ex)
@@ -1122,7 +1110,7 @@ namespace App.Archiving
                     // does not fill the log with errors that a later retry clears.
                     if (attempts == 0)
                     {
-                        AppLog.cke(Messages.hnj() + BackupSet.cvb + Messages.hnk() + BaseName + Messages.hnl() + ex.Message + Messages.goz());
+                        AppContext.LogMessage(Messages.hnj() + BackupSet.cvb + Messages.hnk() + BaseName + Messages.hnl() + ex.Message + Messages.goz());
                     }
                 }
 
@@ -1130,7 +1118,7 @@ namespace App.Archiving
                 if (!deleted && attempts > 0)
                 {
                     Thread.Sleep(1000);
-                    AppLog.cke(Messages.hnm() + BackupSet.cvb + Messages.hnn() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
+                    AppContext.LogMessage(Messages.hnm() + BackupSet.cvb + Messages.hnn() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
                 }
             }
 
@@ -1319,13 +1307,13 @@ namespace App.Archiving
             bool exists = false;
             // The parent directory is checked before the file so the log can tell an unreachable
             // location from a missing file.
-            if (!ControlHelper.IsAccessible(Path.GetDirectoryName(path)))
+            if (!ControlHelper.DirectoryExists(Path.GetDirectoryName(path)))
             {
-                AppLog.cke(Messages.hnx() + path + Messages.hny());
+                AppContext.LogMessage(Messages.hnx() + path + Messages.hny());
             }
             else if (!File.Exists(path))
             {
-                AppLog.cke(Messages.hnx() + path + Messages.hnz());
+                AppContext.LogMessage(Messages.hnx() + path + Messages.hnz());
             }
             else
             {
@@ -1385,7 +1373,7 @@ namespace App.Archiving
 
         private void LogMessage(string message)
         {
-            AppLog.cke(message);
+            AppContext.LogMessage(message);
             ReportMessage(message);
         }
 
@@ -1393,7 +1381,7 @@ namespace App.Archiving
         {
             // When the set check fails or the archive file is absent, each result is reported once
             // for the whole group and no per-file work is done.
-            if (!BackupSet.cxi())
+            if (!BackupSet.IsArchiveHere())
             {
                 LogMessage(Messages.hoa() + ArchivePath() + Messages.hob() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hod());
                 ReportVerify(group, new VerifyResultArgs(FileVerifyResult.ArchiveUnavailable));
@@ -1422,7 +1410,7 @@ namespace App.Archiving
                         // the source archive's flag, which DeleteArchiveFiles raises.
                         if (isAborted() || source.IsCancelled)
                         {
-                            AppLog.cke(Messages.hoh() + source.BaseName + Messages.hoc() + source.BackupSet.cvb + Messages.gnq());
+                            AppContext.LogMessage(Messages.hoh() + source.BaseName + Messages.hoc() + source.BackupSet.cvb + Messages.gnq());
                             break;
                         }
 
@@ -1435,14 +1423,14 @@ namespace App.Archiving
                         _ = entry.crg;
                         string directory = Path.GetDirectoryName(filePath);
                         FileVerifyResult result = FileVerifyResult.None;
-                        if (!ControlHelper.IsAccessible(directory))
+                        if (!ControlHelper.DirectoryExists(directory))
                         {
-                            AppLog.cke(Messages.hnx() + filePath + Messages.hny());
+                            AppContext.LogMessage(Messages.hnx() + filePath + Messages.hny());
                             result = FileVerifyResult.SourceUnavailable;
                         }
                         else if (!File.Exists(filePath))
                         {
-                            AppLog.cke(Messages.hnx() + filePath + Messages.hnz());
+                            AppContext.LogMessage(Messages.hnx() + filePath + Messages.hnz());
                             result = FileVerifyResult.SourceMissing;
                         }
                         else
@@ -1485,7 +1473,7 @@ namespace App.Archiving
                     // save settings to disk
                     SaveMetadata();
                     // force reload of in memory version
-                    BackupSet.cwy(this, group.Source.Catalog);
+                    BackupSet.cwy(BaseName, group.Source.Catalog);
                 }
 
                 DateTime finished = DateTime.Now;
@@ -1503,7 +1491,7 @@ namespace App.Archiving
             // An archive exception adds its extra detail to the logged message.
             if (ex is ArchiveException)
                 message = message + Messages.hoq() + ((ArchiveException)ex).dek;
-            AppLog.cke(GetModeLabel(true) + Messages.hor() + BackupSet.cvb + Messages.hos() + message);
+            AppContext.LogMessage(GetModeLabel(true) + Messages.hor() + BackupSet.cvb + Messages.hos() + message);
         }
 
         [System.Runtime.CompilerServices.SpecialName]

@@ -101,14 +101,6 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// The full path of the item, from which its resource is found.
-        /// </summary>
-        internal string cum()
-        {
-            return path;
-        }
-
-        /// <summary>
         /// Sets whether the subfolders of a folder item are backed up too.
         /// </summary>
         internal void cum(bool subfolders)

@@ -452,7 +452,7 @@ namespace App.Archiving
 
         internal void AttachBackupSet(BackupSet backupSet, bool rescanDrives = false)
         {
-            if (!backupSet.cwy())
+            if (!backupSet.HasDestination())
             {
                 backupSet.cwy(ResolveBackupSetResource(backupSet, rescanDrives));
                 if (backupSet.cwz() != null)
@@ -689,8 +689,8 @@ namespace App.Archiving
             {
                 return null;
             }
-            string text = ControlHelper.GetRoot(item.cum());
-            if (!string.IsNullOrEmpty(text) && ControlHelper.IsAccessible(text))
+            string text = ControlHelper.GetRoot(item.cup());
+            if (!string.IsNullOrEmpty(text) && ControlHelper.DirectoryExists(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
             }
@@ -700,13 +700,13 @@ namespace App.Archiving
         internal MountTarget ResolveBackupSetResource(BackupSet backupSet, bool rescanDrives = false)
         {
             string text = backupSet.RelativeStoragePath;
-            if (backupSet.cwy())
+            if (backupSet.HasDestination())
             {
                 return null;
             }
             // When cxh() is false, or the path is a network path, the stored path is taken as an
             // absolute location. Only the remaining case goes on to search all drives.
-            if (!backupSet.cxh() || ControlHelper.fim(text))
+            if (!backupSet.AllowMove || ControlHelper.fim(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
             }

@@ -79,13 +79,5 @@ namespace App.Archiving
                 return false;
             }
         }
-
-        /// <summary>
-        /// Tests the login and keeps the outcome in LoginStatus, LoginMethod and LoginException.
-        /// </summary>
-        internal void Validate()
-        {
-            TestLogin();
-        }
     }
 }

@@ -11,9 +11,11 @@ namespace App.Archiving
         internal FormulaSyntaxException(string message)
             : base(message)
         {
-            Detail = message;
         }
 
-        internal string Detail { get; private set; }
+        internal string Detail
+        {
+            get { return Message; }
+        }
     }
 }

@@ -111,11 +111,11 @@ namespace App.Archiving
 
         internal abstract string GetTypeName();
 
-        protected abstract string GetDefaultName();
+        internal abstract string DefaultName { get; }
 
         internal string GetDisplayName()
         {
-            return string.IsNullOrWhiteSpace(CustomName) ? GetDefaultName() : CustomName;
+            return string.IsNullOrWhiteSpace(CustomName) ? DefaultName : CustomName;
         }
 
         /// <summary>

@@ -29,11 +29,6 @@ namespace App.Archiving
             return includesBelow;
         }
 
-        internal bool dey()
-        {
-            return restricted;
-        }
-
         internal bool IsRestricted
         {
             get { return restricted; }

@@ -37,8 +37,6 @@ namespace App.Archiving
             DefaultVolumeLabel = fields.Dequeue();
         }
 
-        internal abstract string DefaultName { get; }
-
         protected override List<string> GetFields()
         {
             List<string> fields = base.GetFields();
@@ -52,11 +50,6 @@ namespace App.Archiving
         internal override string GetPath()
         {
             return bsy;
-        }
-
-        protected override string GetDefaultName()
-        {
-            return DefaultName;
         }
 
         /// <summary>

@@ -30,9 +30,12 @@ namespace App.Archiving
             return fields;
         }
 
-        protected override string GetDefaultName()
+        internal override string DefaultName
         {
-            return DefaultPath;
+            get
+            {
+                return DefaultPath;
+            }
         }
 
         /// <summary>
