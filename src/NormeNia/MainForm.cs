@@ -69,6 +69,7 @@ namespace NormeNia
             AddCommand(Messages.DialogButtonEdit(), (sender, e) => cmd_EditSet(SelectedSet()));
             AddCommand(Messages.EditExcludesCaptionPrefix(), (sender, e) => EditExcludes());
             AddCommand(Messages.RunNowText(), (sender, e) => RunNow());
+            AddCommand(BackupRunOperation.Cleanup.ToString(), (sender, e) => Cleanup());
             AddCommand(Messages.TitlePrefix(), (sender, e) => OpenBackupBankView());
             AddCommand(RestoreService.GetSettings(() => new SearchFilesViewSettings()).Name(), (sender, e) => OpenSearch());
             AddCommand(RestoreService.GetSettings(() => new VerifyFilesViewSettings()).Name(), (sender, e) => RestoreService.OpenView(RestoreService.GetSettings(() => new VerifyFilesViewSettings())));
@@ -171,10 +172,13 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Fills the list with the backup sets of the backup manager.
+        /// Fills the list with the backup sets of the backup manager; the selected set stays
+        /// selected.
         /// </summary>
         internal void ReloadSets()
         {
+            BackupSet selected = SelectedSet();
+            int column = setGrid.CurrentCell?.ColumnIndex ?? 0;
             setGrid.Rows.Clear();
             if (AppContext.backupManager == null) return;
             foreach (BackupSet set in AppContext.backupManager.GetBackupSets())
@@ -182,6 +186,7 @@ namespace NormeNia
                 int row = setGrid.Rows.Add(set.Name, set.GetArchiveDirectory(), set.GetLastRunDate(),
                     ControlHelper.formatLargeFileSize((long)set.getTotalSize(), 1), set.GetAccess() ? string.Empty : set.GetNotReadyReason(), set.getHashText());
                 setGrid.Rows[row].Tag = set;
+                if (set == selected) setGrid.CurrentCell = setGrid.Rows[row].Cells[column];
             }
             itemGrid.LoadSet(SelectedSet());
         }
@@ -226,6 +231,17 @@ namespace NormeNia
             BackupSet set = SelectedSetOrBeep();
             if (set == null) return;
             BackupCoordinator.QueueBackup(set, BackupRunOperation.Backup);
+        }
+
+        /// <summary>
+        /// Queues the cleanup of the selected set: its archives that the retention rule does not
+        /// keep are deleted.
+        /// </summary>
+        private void Cleanup()
+        {
+            BackupSet set = SelectedSetOrBeep();
+            if (set == null) return;
+            BackupCoordinator.QueueCleanup(set);
         }
 
         private void EditExcludes()

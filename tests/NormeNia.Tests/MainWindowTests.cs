@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using App.Archiving;
 using Xunit;
+using Messages = a.Messages;
 using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia.Tests
@@ -127,6 +131,62 @@ namespace NormeNia.Tests
                     Assert.False(bar.Visible);
                     Assert.False(rotation.Enabled);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A set of one small file, kept in its own folder, listed in the main window.
+        /// </summary>
+        private static BackupSet ListedSet(RunningProgram program, string name)
+        {
+            string source = program.Folder(name);
+            File.WriteAllText(Path.Combine(source, "a.txt"), name);
+            BackupSet set = TestProgram.AttachSet(name, BackupSet.ArchiveType.Folder, source, program.Folder(name + "-archives"));
+            AppContext.backupManager.TryAddBackupSet(set);
+            program.Main.ReloadSets();
+            program.SelectSet(name);
+            return set;
+        }
+
+        [Fact]
+        public void CleanupCommandDeletesTheArchivesThatTheSelectedSetsRuleDoesNotKeep()
+        {
+            using (var program = new RunningProgram())
+            {
+                BackupSet set = ListedSet(program, "docs");
+                BackupArchive[] runs = new[] { -4, -3, -2, -1 }.Select(days =>
+                {
+                    set.StampTimeStart(DateTime.Now.AddDays(days).ToString("yyyyMMdd_HHmmss"), false, DateTime.MinValue);
+                    set.BackupVolCom();
+                    return set.cxw().Last();
+                }).ToArray();
+                set.RetentionRule = new CountArchiveRetentionRule { Count = 2 };
+
+                Harness.Command(program.Main, BackupRunOperation.Cleanup.ToString());
+                Harness.WaitWhile(set.IsRunning);
+
+                Assert.Equal(new[] { false, false, true, true }, runs.Select(run => Directory.Exists(run.ArchivePath())));
+            }
+        }
+
+        [Fact]
+        public void RunNowRunsTheChosenSetAgainAfterItsRunEnds()
+        {
+            using (var program = new RunningProgram())
+            {
+                BackupSet first = AppContext.backupManager.GetBackupSets().First();
+                BackupSet docs = ListedSet(program, "docs");
+                Assert.NotSame(first, docs);
+                // The first run under an old name, so the second one's name differs.
+                docs.StampTimeStart(DateTime.Now.AddDays(-1).ToString("yyyyMMdd_HHmmss"), false, DateTime.MinValue);
+                Harness.Command(program.Main, Messages.RunNowText());
+                Harness.WaitWhile(docs.IsRunning);
+
+                Harness.Command(program.Main, Messages.RunNowText());
+                Assert.True(docs.IsRunning());
+                Assert.False(first.IsRunning());
+                Harness.WaitWhile(docs.IsRunning);
+                Assert.Equal(2, docs.cxw().Count);
             }
         }
     }
