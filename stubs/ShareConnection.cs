@@ -1,10 +1,10 @@
 // Stand-in for the operating system's network-share connection (on Windows the WNet API:
 // WNetAddConnection2, WNetCancelConnection2 and WNetGetConnection). It makes no network traffic:
-// a share \\server\share\folder is served by the local folder <root>/server/share/folder, where
-// <root> is the environment variable NORMENIA_SHARE_ROOT or, when it is not set, the folder
-// NormeNiaShares under the temp path. A server exists when its folder exists, a share when its
-// folder exists. There are no accounts, so any user name and password log in. Connections live
-// as long as the process. Status codes are the Windows error codes the WNet calls answer.
+// a share \\server\share\folder is served by the local folder /server/share/folder, the folder that
+// the program's own file access reaches for that path under Mono's path mapping (MONO_IOMAP=all).
+// A server exists when its folder exists, a share when its folder exists. There are no accounts,
+// so any user name and password log in. Connections live as long as the process. Status codes
+// are the Windows error codes the WNet calls answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,15 +27,9 @@ namespace App.Archiving
 
         internal const int NotConnected = 2250;
 
-        internal const string RootVariable = "NORMENIA_SHARE_ROOT";
+        private const string Root = "/";
 
         private static readonly Dictionary<string, string> connections = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
-        internal static string GetRoot()
-        {
-            string root = Environment.GetEnvironmentVariable(RootVariable);
-            return string.IsNullOrEmpty(root) ? Path.Combine(Path.GetTempPath(), "NormeNiaShares") : root;
-        }
 
         /// <summary>
         /// The local folder that serves a remote path, or null when the path names no server.
@@ -47,7 +41,7 @@ namespace App.Archiving
             {
                 return null;
             }
-            return Path.Combine(new string[] { GetRoot() }.Concat(parts).ToArray());
+            return Path.Combine(new string[] { Root }.Concat(parts).ToArray());
         }
 
         /// <summary>
@@ -57,7 +51,7 @@ namespace App.Archiving
         internal static int Connect(string remotePath, string localName, string userName, string password)
         {
             string[] parts = SplitRemotePath(remotePath);
-            if (parts.Length == 0 || !Directory.Exists(Path.Combine(GetRoot(), parts[0])))
+            if (parts.Length == 0 || !Directory.Exists(Path.Combine(Root, parts[0])))
             {
                 return BadNetPath;
             }

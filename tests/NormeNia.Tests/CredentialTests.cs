@@ -38,30 +38,28 @@ namespace NormeNia.Tests
         {
             using (var program = new RunningProgram())
             {
-                string shares = program.Folder("shares");
-                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, shares);
-                Directory.CreateDirectory(Path.Combine(shares, "nas", "backup"));
+                program.Share("nnsrvtest", "backup");
 
                 Harness.Answer(() => Harness.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
                 {
                     var credentials = (NetworkCredentialsDialog)dialog;
-                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonAdd"), FillCredential(@"\\nas\backup", "anna", "secret"));
-                    Assert.Equal(new[] { @"\\nas\backup" }, Listed(credentials));
-                    Assert.Equal("anna", Stored(@"\\nas\backup").UserName);
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonAdd"), FillCredential(@"\\nnsrvtest\backup", "anna", "secret"));
+                    Assert.Equal(new[] { @"\\nnsrvtest\backup" }, Listed(credentials));
+                    Assert.Equal("anna", Stored(@"\\nnsrvtest\backup").UserName);
 
-                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonEdit"), FillCredential(@"\\nas", "bob", "other"));
-                    Assert.Equal(new[] { @"\\nas" }, Listed(credentials));
-                    Assert.Null(Stored(@"\\nas\backup"));
-                    Assert.Equal("other", Stored(@"\\nas").Password);
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonEdit"), FillCredential(@"\\nnsrvtest", "bob", "other"));
+                    Assert.Equal(new[] { @"\\nnsrvtest" }, Listed(credentials));
+                    Assert.Null(Stored(@"\\nnsrvtest\backup"));
+                    Assert.Equal("other", Stored(@"\\nnsrvtest").Password);
 
                     Harness.Click(credentials, "m_netCredDialogButtonTest");
                     string result = Harness.Field<TextBox>(credentials, "m_netCredDialogTestResultBox").Text;
-                    Assert.Equal(Messages.CredentialTestSuccessful1() + @"\\nas" + Messages.CredentialTestSuccessful2() + "bob" + Messages.CredentialTestSuccessful3(), result);
+                    Assert.Equal(Messages.CredentialTestSuccessful1() + @"\\nnsrvtest" + Messages.CredentialTestSuccessful2() + "bob" + Messages.CredentialTestSuccessful3(), result);
 
-                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nas", DialogResult.No));
-                    Assert.NotNull(Stored(@"\\nas"));
-                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nas", DialogResult.Yes));
-                    Assert.Null(Stored(@"\\nas"));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nnsrvtest", DialogResult.No));
+                    Assert.NotNull(Stored(@"\\nnsrvtest"));
+                    Harness.Answer(() => Harness.Click(credentials, "m_netCredDialogButtonRemove"), Harness.MessageBox(@"\\nnsrvtest", DialogResult.Yes));
+                    Assert.Null(Stored(@"\\nnsrvtest"));
                     Assert.Empty(Listed(credentials));
                     credentials.Close();
                 });
@@ -73,7 +71,6 @@ namespace NormeNia.Tests
         {
             using (var program = new RunningProgram())
             {
-                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, program.Folder("shares"));
                 Harness.Answer(() => Harness.Command(program.Main, Messages.NetCredDialogTitle()), dialog =>
                 {
                     Harness.Answer(() => Harness.Click(dialog, "m_netCredDialogButtonAdd"), FillCredential(@"\\nowhere", "anna", "secret"));

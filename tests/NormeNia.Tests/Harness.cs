@@ -220,6 +220,18 @@ namespace NormeNia.Tests
             return Directory.CreateDirectory(Path.Combine(Root, name)).FullName;
         }
 
+        private readonly List<string> servers = new List<string>();
+
+        /// <summary>
+        /// Makes the folder /server/share that serves the share \\server\share; the server's folder
+        /// goes when the program ends.
+        /// </summary>
+        internal string Share(string server, string share)
+        {
+            servers.Add(Path.Combine("/", server));
+            return Directory.CreateDirectory(Path.Combine("/", server, share)).FullName;
+        }
+
         /// <summary>
         /// Starts the program (again) on its data folder.
         /// </summary>
@@ -273,6 +285,7 @@ namespace NormeNia.Tests
             {
                 Shutdown();
             }
+            servers.ForEach(server => Directory.Delete(server, true));
         }
     }
 

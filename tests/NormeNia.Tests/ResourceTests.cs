@@ -14,8 +14,7 @@ namespace NormeNia.Tests
             var program = new TestProgram();
             try
             {
-                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, program.Folder("shares"));
-                Directory.CreateDirectory(Path.Combine(program.Root, "shares", "server", "share"));
+                program.Share("nnsrvtest", "share");
                 string folder = program.Folder("local");
                 MountTarget local = AppContext.backupManager.GetOrCreateResource(folder);
                 Assert.IsType<DriveResource>(local);
@@ -23,24 +22,23 @@ namespace NormeNia.Tests
                 Assert.True(local.xv(false));
                 Assert.Same(local, AppContext.backupManager.FindResourceForPath(folder));
 
-                MountTarget share = AppContext.backupManager.GetOrCreateResource(@"\\server\share");
+                MountTarget share = AppContext.backupManager.GetOrCreateResource(@"\\nnsrvtest\share");
                 Assert.IsType<NetworkShare>(share);
-                Assert.True(ShareConnection.IsConnected(@"\\server\share"));
+                Assert.True(ShareConnection.IsConnected(@"\\nnsrvtest\share"));
 
-                var login = new Credential(Uri.EscapeDataString(@"\\server") + "|user|secret");
+                var login = new Credential(Uri.EscapeDataString(@"\\nnsrvtest") + "|user|secret");
                 Assert.True(AppContext.backupManager.TryAddCredential(login));
                 Assert.True(login.TestLogin());
-                Assert.False(ShareConnection.IsConnected(@"\\server"));
+                Assert.False(ShareConnection.IsConnected(@"\\nnsrvtest"));
 
-                var missing = new Credential(Uri.EscapeDataString(@"\\server\missing") + "|user|secret");
+                var missing = new Credential(Uri.EscapeDataString(@"\\nnsrvtest\missing") + "|user|secret");
                 Assert.False(missing.TestLogin());
                 Assert.Equal(ShareConnection.BadNetName, missing.LoginStatus);
             }
             finally
             {
                 program.Dispose();
-                ShareConnection.Disconnect(@"\\server\share");
-                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, null);
+                ShareConnection.Disconnect(@"\\nnsrvtest\share");
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
@@ -90,6 +91,30 @@ namespace NormeNia.Tests
                 Assert.Equal(2, set.SizeLimit.UnitCount);
                 Assert.Equal(SpaceLimit.SpaceUnit.GB, set.SizeLimit.Unit);
                 Assert.True(set.WarnOnSize && set.ShowLog && set.SimpleMode && set.AllowMove);
+            }
+        }
+
+        [Fact]
+        public void SetStoredOnAShareIsAcceptedAndRunsIntoTheFolderThatServesTheShare()
+        {
+            using (var program = new RunningProgram())
+            {
+                string served = program.Share("nnsrvtest", "docs");
+                string source = program.Folder("source");
+                File.WriteAllText(Path.Combine(source, "a.txt"), "a");
+                BackupSet set = AddSet(program, "OnShare", @"\\nnsrvtest\docs");
+                set.StorageType = BackupSet.ArchiveType.Zip;
+                program.Main.AddItems(set, BackupItemType.Directory, source);
+                program.SelectSet("OnShare");
+
+                Harness.Command(program.Main, Messages.RunNowText());
+                Harness.WaitWhile(set.IsRunning);
+
+                string zip = Assert.Single(Directory.GetFiles(Path.Combine(served, "OnShare"), "*.zip"));
+                using (ZipArchive archive = ZipFile.OpenRead(zip))
+                {
+                    Assert.Contains(archive.Entries, entry => entry.FullName.EndsWith("a.txt"));
+                }
             }
         }
 
@@ -199,7 +224,7 @@ namespace NormeNia.Tests
                 string source = program.Folder("source");
                 File.WriteAllText(Path.Combine(source, "kept.txt"), "kept");
                 BackupSet set = AddSet(program, "Docs", first);
-                set.Sources.Add(new BackupItem(source, BackupItemType.Directory));
+                program.Main.AddItems(set, BackupItemType.Directory, source);
                 set.BackupVolCom();
                 string[] archived = Directory.GetFiles(set.GetArchiveDirectory(), "*", SearchOption.AllDirectories).Select(path => path.Substring(first.Length)).ToArray();
                 Assert.NotEmpty(archived);

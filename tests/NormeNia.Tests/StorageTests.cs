@@ -43,9 +43,7 @@ namespace NormeNia.Tests
         {
             using (var program = new RunningProgram())
             {
-                string shares = program.Folder("shares");
-                Environment.SetEnvironmentVariable(ShareConnection.RootVariable, shares);
-                Directory.CreateDirectory(Path.Combine(shares, "nas", "backup"));
+                program.Share("nnsrvtest", "backup");
                 foreach (MountTarget known in AppContext.backupManager.GetResources())
                 {
                     AppContext.backupManager.RemoveResource(known);
@@ -69,11 +67,15 @@ namespace NormeNia.Tests
 
                     Harness.Answer(() => Harness.Click(dialog, "btnAddNetworkShare"), add =>
                     {
-                        Harness.Field<TextBox>(add, "pathBox").Text = @"\\nas\backup";
+                        // A share whose folder is missing is refused and the dialog stays open.
+                        Harness.Field<TextBox>(add, "pathBox").Text = @"\\nnsrvtest\missing";
+                        Harness.Click(add, "okButton");
+                        Assert.True(add.Visible);
+                        Harness.Field<TextBox>(add, "pathBox").Text = @"\\nnsrvtest\backup";
                         Harness.Click(add, "okButton");
                     });
                     NetworkShare share = Assert.IsType<NetworkShare>(Listed(dialog).Last());
-                    Assert.Equal(@"\\nas\backup", share.GetPath());
+                    Assert.Equal(@"\\nnsrvtest\backup", share.GetPath());
                     Assert.Same(share, Harness.Field<FileStorageGridView>(dialog, "FileStorageGrid").GetStorageFromSelectedRow());
 
                     Harness.Answer(() => DoubleClickRow(dialog, addedVolume), edit =>
