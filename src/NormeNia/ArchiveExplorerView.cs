@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Windows.Forms;
 using System.Linq;
 using App.Archiving;
@@ -310,6 +311,7 @@ public class ArchiveExplorerView : View
     {
         this.defaultToolTip.Active = AppContext.settings.ShowToolTips;
         this.TreeSearchCheckbox.Checked = this.CurrentSettings.ShowFileCounts;
+        this.flatViewCheckbox.Checked = this.CurrentSettings.FlatView;
         this.mainControl.ApplyOptions();
     }
 
@@ -519,6 +521,24 @@ public class ArchiveExplorerView : View
         this.mainControl.RefreshEditToolbarVisibility(this.CurrentSettings.ShowFileCounts);
     }
 
+    void FlatViewCheckbox_CheckedChanged(object sender, EventArgs o)
+    {
+        this.CurrentSettings.FlatView = this.flatViewCheckbox.Checked;
+        this.mainControl.SetSettings(this.CurrentSettings);
+        this.mainControl.RefreshFolders();
+        this.RefreshButtons();
+    }
+
+    void ExportButton_Click(object sender, EventArgs o)
+    {
+        string path = Path.Combine(AppContext.ExportFolder(), DateTime.Now.ToString(Messages.FileTimestampFormat()) + ".txt");
+        using (StreamWriter writer = new StreamWriter(path))
+        {
+            this.mainControl.VisibleGrid.ExportRowsTo(writer);
+        }
+        this.ShowStatusText(path);
+    }
+
     void openBackupBankButton_Click(object sender, EventArgs o)
     {
         MainForm.Instance.OpenBackupBankView();
@@ -682,7 +702,7 @@ public class ArchiveExplorerView : View
         return matches;
     }
 
-    void settingsToolStripMenuItem_Click(object sender, EventArgs o)
+    internal void settingsToolStripMenuItem_Click(object sender, EventArgs o)
     {
         if (!this.RejectIfBusy() && this.RequireFlatView(false))
         {
@@ -738,6 +758,8 @@ public class ArchiveExplorerView : View
     private System.Windows.Forms.Button verifyFilesButton;
     private System.Windows.Forms.Button openBackupUnsaveBankButton;
     private System.Windows.Forms.CheckBox TreeSearchCheckbox;
+    private System.Windows.Forms.CheckBox flatViewCheckbox;
+    private System.Windows.Forms.Button exportButton;
     private System.Windows.Forms.Button endActionButton;
     private System.Windows.Forms.Button deleteFilesButton;
     private System.Windows.Forms.CheckBox optTreeSearch;
@@ -763,6 +785,8 @@ public class ArchiveExplorerView : View
         verifyFilesButton = new System.Windows.Forms.Button();
         openBackupUnsaveBankButton = new System.Windows.Forms.Button();
         TreeSearchCheckbox = new System.Windows.Forms.CheckBox();
+        flatViewCheckbox = new System.Windows.Forms.CheckBox();
+        exportButton = new System.Windows.Forms.Button();
         endActionButton = new System.Windows.Forms.Button();
         deleteFilesButton = new System.Windows.Forms.Button();
         optTreeSearch = new System.Windows.Forms.CheckBox();
@@ -899,6 +923,30 @@ public class ArchiveExplorerView : View
         TreeSearchCheckbox.UseVisualStyleBackColor = true;
         TreeSearchCheckbox.CheckedChanged += TreeSearchCheckbox_CheckedChanged;
         // 
+        // flatViewCheckbox
+        // 
+        flatViewCheckbox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+        flatViewCheckbox.AutoSize = true;
+        flatViewCheckbox.Location = new System.Drawing.Point(603, 5);
+        flatViewCheckbox.Name = "flatViewCheckbox";
+        flatViewCheckbox.Size = new System.Drawing.Size(46, 17);
+        flatViewCheckbox.TabIndex = 13;
+        flatViewCheckbox.Text = System.Windows.Forms.View.List.ToString();
+        flatViewCheckbox.UseVisualStyleBackColor = true;
+        flatViewCheckbox.CheckedChanged += FlatViewCheckbox_CheckedChanged;
+        // 
+        // exportButton
+        // 
+        exportButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+        exportButton.AutoSize = true;
+        exportButton.Location = new System.Drawing.Point(655, 2);
+        exportButton.Name = "exportButton";
+        exportButton.Size = new System.Drawing.Size(89, 23);
+        exportButton.TabIndex = 14;
+        exportButton.Text = Messages.SaveMenuText();
+        exportButton.UseVisualStyleBackColor = true;
+        exportButton.Click += ExportButton_Click;
+        // 
         // endActionButton
         // 
         endActionButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
@@ -1029,6 +1077,8 @@ public class ArchiveExplorerView : View
         // 
         // statusStrip1
         // 
+        statusStrip1.Controls.Add(flatViewCheckbox);
+        statusStrip1.Controls.Add(exportButton);
         statusStrip1.Controls.Add(closeMessageLabel);
         statusStrip1.Dock = System.Windows.Forms.DockStyle.Bottom;
         statusStrip1.Location = new System.Drawing.Point(0, 539);
@@ -1043,7 +1093,7 @@ public class ArchiveExplorerView : View
         closeMessageLabel.AutoEllipsis = true;
         closeMessageLabel.Location = new System.Drawing.Point(7, 3);
         closeMessageLabel.Name = "closeMessageLabel";
-        closeMessageLabel.Size = new System.Drawing.Size(737, 21);
+        closeMessageLabel.Size = new System.Drawing.Size(590, 21);
         closeMessageLabel.TabIndex = 0;
         closeMessageLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
         // 

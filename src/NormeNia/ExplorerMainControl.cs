@@ -101,7 +101,7 @@ namespace NormeNia
             get { return this.settings != null && this.settings.FlatView; }
         }
 
-        private ExplorerFilesSelectionGridView VisibleGrid
+        internal ExplorerFilesSelectionGridView VisibleGrid
         {
             get
             {

@@ -563,7 +563,7 @@ namespace NormeNia
                     // The restore starts only when DoJournalExtractAll returns more than zero.
                     if (backupSet.DoJournalExtractAll(run) > 0)
                     {
-                        RestoreService.Restore(backupSet);
+                        RestoreService.Restore(run);
                     }
 
                     FormBusyScope.EndBusy();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
@@ -21,6 +22,7 @@ namespace NormeNia
         private readonly ComboBox searchTypeBox;
         private readonly CheckBox matchCaseBox;
         private readonly Button columnsButton;
+        private readonly Button exportButton;
         private readonly ExplorerFilesSearchGridView grid;
         private readonly StableLabel statusLabel;
 
@@ -38,6 +40,7 @@ namespace NormeNia
             this.searchTypeBox = new ComboBox();
             this.matchCaseBox = new CheckBox();
             this.columnsButton = new Button();
+            this.exportButton = new Button();
             this.grid = new ExplorerFilesSearchGridView();
             this.statusLabel = new StableLabel();
 
@@ -70,11 +73,18 @@ namespace NormeNia
             this.columnsButton.Text = Messages.BtnExtraColumnsText();
             this.columnsButton.Click += this.OnColumnsButtonClick;
 
+            this.exportButton.Location = new System.Drawing.Point(650, 5);
+            this.exportButton.Size = new System.Drawing.Size(84, 23);
+            this.exportButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.exportButton.Text = Messages.SaveMenuText();
+            this.exportButton.Click += this.OnExportButtonClick;
+
             this.searchPanel.Dock = DockStyle.Top;
             this.searchPanel.Controls.Add(this.searchBox);
             this.searchPanel.Controls.Add(this.searchTypeBox);
             this.searchPanel.Controls.Add(this.matchCaseBox);
             this.searchPanel.Controls.Add(this.columnsButton);
+            this.searchPanel.Controls.Add(this.exportButton);
 
             this.grid.Dock = DockStyle.Fill;
             this.grid.FileSelected += this.OnFileSelected;
@@ -166,6 +176,17 @@ namespace NormeNia
                 this.CurrentSettings.FileColumns = (ExplorerFileColumns)dialog.SelectedVariables.Sum(variable => 1 << Array.IndexOf(names, variable.blo));
                 this.grid.SetVisibleColumns(this.CurrentSettings.FileColumns);
             }
+        }
+
+        private void OnExportButtonClick(object sender, EventArgs e)
+        {
+            string path = Path.Combine(AppContext.ExportFolder(), DateTime.Now.ToString(Messages.FileTimestampFormat()) + ".txt");
+            using (StreamWriter writer = new StreamWriter(path))
+            {
+                this.grid.ExportRowsTo(writer);
+            }
+
+            this.statusLabel.Text = path;
         }
 
         private void OnSearchBoxKeyDown(object sender, KeyEventArgs e)

@@ -75,19 +75,25 @@ namespace Scheduling
         }
 
         /// <summary>
-        /// Opens the archive explorer on the run that holds the entry.
+        /// Opens the archive explorer on the run, with the entry selected when one is given.
         /// </summary>
-        internal static void Restore(App.Archiving.BackupArchive run, App.Archiving.FileEntry entry)
+        internal static NormeNia.ArchiveExplorerView Restore(App.Archiving.BackupArchive run, App.Archiving.FileEntry entry)
         {
-            OpenView(new Nodes.ArchiveExplorerViewSettings { BackupSetName = run.BackupSet.Name, ArchiveTimestamp = run.BaseName });
+            Nodes.ArchiveExplorerViewSettings settings = new Nodes.ArchiveExplorerViewSettings { BackupSetName = run.BackupSet.Name, ArchiveTimestamp = run.BaseName };
+            OpenView(settings);
+            NormeNia.ArchiveExplorerView view = (NormeNia.ArchiveExplorerView)settings.CurrentView;
+            view.NavigateTo(run, entry);
+            return view;
         }
 
         /// <summary>
-        /// Opens the archive explorer on the latest run of the set.
+        /// Opens the archive explorer on the run and restores all its files to their places: the
+        /// explorer selects the run's folder, and its restore of the selected folder takes every
+        /// file under it.
         /// </summary>
-        internal static void Restore(NormeNia.BackupSet backupSet)
+        internal static void Restore(App.Archiving.BackupArchive run)
         {
-            OpenView(new Nodes.ArchiveExplorerViewSettings { BackupSetName = backupSet.Name });
+            Restore(run, null).settingsToolStripMenuItem_Click(null, EventArgs.Empty);
         }
 
         /// <summary>

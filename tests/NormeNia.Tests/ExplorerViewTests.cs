@@ -69,6 +69,28 @@ namespace NormeNia.Tests
             }
         }
 
+        [Fact]
+        public void TheListBoxSwitchesToTheFlatListOfEveryFileOfTheRunAndBack()
+        {
+            using (var set = new BackedUpSet())
+            {
+                ArchiveExplorerView view = OpenExplorer(set);
+                var main = Harness.Field<ExplorerMainControl>(view, "mainControl");
+                var flatGrid = Harness.Field<ExplorerFilesFlatGridView>(main, "flatGrid");
+                var box = Harness.Field<CheckBox>(view, "flatViewCheckbox");
+
+                box.Checked = true;
+                Assert.True(view.CurrentSettings.FlatView);
+                Assert.True(flatGrid.Visible);
+                Assert.Equal(3, flatGrid.GetRowCount());
+
+                box.Checked = false;
+                Assert.False(flatGrid.Visible);
+                Assert.True(Harness.Field<ExplorerFilesGridView>(main, "treeGrid").Visible);
+                view.Close();
+            }
+        }
+
         /// <summary>
         /// Opens the explorer on the set and ticks the two files of its docs folder.
         /// </summary>
@@ -182,12 +204,12 @@ namespace NormeNia.Tests
                 Assert.Contains(Path.Combine(set.Source, "docs", "report_12.docx"), text);
                 Assert.Contains(Path.Combine(set.Source, "docs", "Report_x.txt"), text);
 
-                var output = new MemoryStream();
-                using (var writer = new StreamWriter(output))
-                {
-                    Harness.Field<ExplorerFilesGridView>(main, "treeGrid").ExportRowsTo(writer);
-                }
-                string[] lines = System.Text.Encoding.UTF8.GetString(output.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                // Export writes the listed rows to a file in the export folder and names it in the
+                // status line.
+                Harness.Click(view, "exportButton");
+                string file = Directory.GetFiles(AppContext.ExportFolder()).Single();
+                Assert.EndsWith(file, Harness.Field<Control>(view, "closeMessageLabel").Text);
+                string[] lines = File.ReadAllLines(file);
                 // A header line, then one line per listed file with the tick column first.
                 Assert.Equal(3, lines.Length);
                 Assert.All(lines, line => Assert.Equal(lines[0].Split('\t').Length, line.Split('\t').Length));

@@ -9,6 +9,71 @@ namespace NormeNia.Tests
 {
     public class JournalViewTests
     {
+        /// <summary>
+        /// Backs the set up again, later, with a changed file, and opens the journal on the older
+        /// run.
+        /// </summary>
+        private static BackupJournalView OpenOnOlderRun(BackedUpSet set, out BackupArchive older)
+        {
+            older = set.Set.cxw().Single();
+            File.WriteAllText(Path.Combine(set.Source, "a.txt"), "beta");
+            set.Run(System.DateTime.Now.AddMinutes(1).ToString(a.Messages.FileTimestampFormat()), false);
+            var view = (BackupJournalView)new Nodes.BackupJournalViewSettings().CreateView();
+            view.Show();
+            Harness.Pump();
+            Assert.True(view.TryAddRun(older));
+            Harness.Pump();
+            return view;
+        }
+
+        [Fact]
+        public void ExtractAllOfAnOlderRunOpensTheExplorerOnThatRunWithItsEntrySelected()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                BackupArchive older;
+                BackupJournalView view = OpenOnOlderRun(set, out older);
+                var files = Harness.Field<FileArchiveEntryCollectionGridView>(view, "miFileContentsGrid");
+                files.CurrentCell = files.Rows[2].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
+                FileEntry entry = files.GetCurrentEntry();
+
+                Harness.Click(view, "ceExtractAll");
+                Harness.Pump();
+                ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
+                Assert.Equal(older.ArchiveName, Harness.Field<ComboBox>(explorer, "cbLoadBackup").SelectedItem);
+                Assert.Equal(entry.crj(), Harness.Field<ExplorerMainControl>(explorer, "mainControl").GetSelectedItems().Single().crj());
+                explorer.Close();
+                view.Close();
+            }
+        }
+
+        [Fact]
+        public void RestoreAllOfAnOlderRunAfterYesRestoresAllTheFilesOfThatRun()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                BackupArchive older;
+                BackupJournalView view = OpenOnOlderRun(set, out older);
+                foreach (string file in Directory.GetFiles(set.Source, "*", SearchOption.AllDirectories))
+                {
+                    File.Delete(file);
+                }
+
+                Harness.Answer(() => Harness.Click(view, "miOpenLocation"), Harness.MessageBox(a.Messages.MsgBoxExtractAllPrefix(), DialogResult.Yes));
+                ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
+                Harness.WaitWhile(() => explorer.IsBusy());
+                Assert.Equal(older.ArchiveName, explorer.CurrentSettings.ArchiveTimestamp);
+                Assert.Equal("alpha", File.ReadAllText(Path.Combine(set.Source, "a.txt")));
+                Assert.Equal(3, Directory.GetFiles(set.Source, "*", SearchOption.AllDirectories).Length);
+                explorer.Close();
+                view.Close();
+            }
+        }
+
         [Fact]
         public void JournalListsTheRunsWithTheirFilesUpdatesLiveAndOpensARunForRestore()
         {

@@ -53,6 +53,28 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void ExportWritesTheListedMatchesToAFileInTheExportFolder()
+        {
+            using (var set = new BackedUpSet())
+            {
+                var view = (SearchFilesView)new Nodes.SearchFilesViewSettings().CreateView();
+                view.Show();
+                Harness.Pump();
+                Search(view, "*.txt", ExplorerSearchType.WildCards, false);
+
+                Harness.Click(view, "exportButton");
+                string file = Directory.GetFiles(AppContext.ExportFolder()).Single();
+                Assert.Equal(file, Harness.Field<Control>(view, "statusLabel").Text);
+                string[] lines = File.ReadAllLines(file);
+                // A header line, then one line per listed match.
+                Assert.Equal(3, lines.Length);
+                Assert.Contains(lines, line => line.Contains("\ta.txt\t"));
+                Assert.Contains(lines, line => line.Contains("\tReport_x.txt\t"));
+                view.Close();
+            }
+        }
+
+        [Fact]
         public void ExtraColumnsChosenInTheDialogAreShownAndKeptForTheNextStart()
         {
             Func<ExplorerFilesSearchGridView> openGrid = () =>
