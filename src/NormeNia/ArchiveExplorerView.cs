@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Windows.Forms;
 using System.Linq;
 using App.Archiving;
@@ -531,12 +530,7 @@ public class ArchiveExplorerView : View
 
     void ExportButton_Click(object sender, EventArgs o)
     {
-        string path = Path.Combine(AppContext.ExportFolder(), DateTime.Now.ToString(Messages.FileTimestampFormat()) + ".txt");
-        using (StreamWriter writer = new StreamWriter(path))
-        {
-            this.mainControl.VisibleGrid.ExportRowsTo(writer);
-        }
-        this.ShowStatusText(path);
+        this.ShowStatusText(this.mainControl.VisibleGrid.ExportRows());
     }
 
     void openBackupBankButton_Click(object sender, EventArgs o)

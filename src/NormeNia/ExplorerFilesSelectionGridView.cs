@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using App.Archiving;
+using AppContext = App.Archiving.AppContext;
 
 namespace NormeNia
 {
@@ -47,6 +48,19 @@ namespace NormeNia
         /// given, are in characters and indexed by column.
         /// </summary>
         internal abstract void ExportRowsTo(StreamWriter writer, int[] columnWidths = null);
+
+        /// <summary>
+        /// Writes the rows to a new text file in the export folder and answers the file's path.
+        /// </summary>
+        internal string ExportRows()
+        {
+            string path = Path.Combine(AppContext.ExportFolder(), DateTime.Now.ToString(Messages.FileTimestampFormat()) + ".txt");
+            using (StreamWriter writer = new StreamWriter(path))
+            {
+                ExportRowsTo(writer);
+            }
+            return path;
+        }
 
         /// <summary>
         /// The explorer grids size their columns themselves whenever they are resized, so no

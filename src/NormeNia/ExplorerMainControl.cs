@@ -83,7 +83,6 @@ namespace NormeNia
             this.flatGrid.ContentsChanged += this.OnGridItemsChanged;
             this.flatGrid.RestoreOpenFiles += this.OnGridItemOpened;
             this.flatGrid.FileActivated += this.OnFlatFileActivated;
-            this.flatGrid.Visible = false;
 
             this.split.Panel1.Controls.Add(this.tree);
             this.split.Panel2.Controls.Add(this.treeGrid);

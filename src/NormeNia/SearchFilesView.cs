@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using App.Archiving;
@@ -180,13 +179,7 @@ namespace NormeNia
 
         private void OnExportButtonClick(object sender, EventArgs e)
         {
-            string path = Path.Combine(AppContext.ExportFolder(), DateTime.Now.ToString(Messages.FileTimestampFormat()) + ".txt");
-            using (StreamWriter writer = new StreamWriter(path))
-            {
-                this.grid.ExportRowsTo(writer);
-            }
-
-            this.statusLabel.Text = path;
+            this.statusLabel.Text = this.grid.ExportRows();
         }
 
         private void OnSearchBoxKeyDown(object sender, KeyEventArgs e)
