@@ -9,9 +9,9 @@ namespace ArchiveStorage {
     class FileCollector : BackgroundJob {
         private bool IsLimitReached {
             get {
-                // Without matchOnly the cap counts scanned files and trips after 1000; with it,
-                // matched files and trips at 1000.
-                if (!matchOnly) { return scannedCount > 1000; }
+                // Without matchOnly the cap counts scanned files, with it matched files; both trip
+                // at 1000.
+                if (!matchOnly) { return scannedCount >= 1000; }
                 else { return matchedCount >= 1000; }
             }
         }

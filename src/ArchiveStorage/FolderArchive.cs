@@ -222,8 +222,9 @@ namespace ArchiveStorage
         {
             try
             {
-                // The whole archive folder is deleted recursively; a failure is only logged.
-                System.IO.Directory.Delete(archiveParentDir, true);
+                // A full run's folder is deleted recursively; an incremental run removes only its
+                // own subfolder, since the folder holds the runs it builds on. A failure is only logged.
+                System.IO.Directory.Delete(IsIncremental ? Path.Combine(archiveParentDir, BaseName) : archiveParentDir, true);
             }
             catch (Exception e)
             {

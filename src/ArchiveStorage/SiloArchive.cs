@@ -191,8 +191,8 @@ namespace ArchiveStorage
             string path = ArchivePath();
             try
             {
-                // An archive with a stored record reports zero bytes, presumably because its
-                // content is counted elsewhere.
+                // An archive with a stored record reports zero bytes, because its content is
+                // counted with its container.
                 if (HasStoredRecord())
                 {
                     bytes = 0;

@@ -111,9 +111,7 @@ namespace ArchiveStorage {
                                         string indexLabel = GetIndexLabel();
                                         ZipArchiveEntry entry = archive.CreateEntry(Path.Combine(BaseName, Messages.archiveSetIndexFile()));
                                         using(Stream writeStream = entry.Open()) {
-                                                // The index label is encoded as ASCII, so any
-                                                // non-ASCII character in it is stored as '?'.
-                                                byte[] bytes = Encoding.ASCII.GetBytes(indexLabel);
+                                                byte[] bytes = Encoding.UTF8.GetBytes(indexLabel);
                                                 writeStream.Write(bytes, 0, bytes.Length);
                                         }
                                 }
@@ -218,10 +216,7 @@ namespace ArchiveStorage {
                                         + string.Format(Messages.backupFileCountDetected(), fileList.Count)
                                         + string.Format(Messages.backupFileLimitAllDirectoryFormat(), MAX_ALL_DIRECTORY_FILES)
                                         + Messages.backupReduceFilesOrSplit());
-                                // This test is the opposite of the one in
-                                // checkForTooManyFilesAndBytes: here the error dialog is shown
-                                // when a timestamp is present.
-                                if(!HasNoTimestamp()) {
+                                if(HasNoTimestamp()) {
                                         MainForm.ShowMessage(Messages.backupTooManyChanges()
                                                 + BackupSet.Name + Messages.period() + Environment.NewLine
                                                 + Messages.backupArchiveLimit(), MessageBoxIcon.Error);

@@ -92,9 +92,7 @@ namespace Nodes
                 verifiedFileCount += group.Accumulated;
             }
 
-            // The summary appears only when there is more than one set. A single set gets the
-            // start message but no totals.
-            if (backupJobs.Count > 1)
+            if (backupJobs.Count > 0)
                 RaiseProgressInfoEvent(string.Format(Messages.msg_overallVerifiesResult(), verifiedFileCount, totalFileCount) + string.Format(Messages.msg_overAllBackupFilesSkippedCount(), (totalFileCount - verifiedFileCount)) + Messages.msg_overAllResultElapsedTime() + DateFormatter.toClockedTimerFormat(DateTime.Now - time, true) + Messages.msg_backupElapsedTimeLast());
         }
     }

@@ -777,6 +777,11 @@ namespace NormeNia
             }
             cwy(archive.BaseName, archive.Index);
             cwy(archive.BaseName, archive.Catalog);
+            if (archive.HasStoredRecord())
+            {
+                // The container grew, so its run's cached size is measured again.
+                cxe(archive.ArchiveName).ArchiveSpaceInBytes = -1;
+            }
         }
 
         /// <summary>

@@ -151,5 +151,62 @@ namespace NormeNia.Tests
                 Assert.True(reloaded[1].IsIncremental);
             }
         }
+
+        [Fact]
+        public void AFailedIncrementalFolderRunRemovesOnlyWhatItWrote()
+        {
+            using (var fixture = new BackupFixture(BackupSet.ArchiveType.Folder, "a.txt"))
+            {
+                fixture.Set.DirectoryFormat = BackupSet.ArchiveDirectoryFormat.Indexed;
+                BackupArchive full = fixture.Run("20240101_100000", false);
+                fixture.Write("a.txt", "a.txt-2");
+                // A folder where the run's folder map goes makes the run fail at its end.
+                Directory.CreateDirectory(Path.Combine(full.ArchivePath(), "20240101_110000", a.Messages.khj()));
+
+                fixture.Set.StampTimeStart("20240101_110000", true, DateTime.MinValue);
+                fixture.Set.BackupVolCom();
+
+                Assert.False(Directory.Exists(Path.Combine(full.ArchivePath(), "20240101_110000")));
+                Assert.Equal("a.txt-1", fixture.ReadStored(full)["a.txt"]);
+            }
+        }
+
+        [Fact]
+        public void AZipRunStartedByHandShowsWhyItHasTooManyFiles()
+        {
+            using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip))
+            {
+                // 65537 files, spread over folders so that each stays small.
+                for (int i = 0; i <= 65536; i++)
+                {
+                    File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(fixture.Source, (i / 256).ToString())).FullName, i + ".b"), new byte[0]);
+                }
+                fixture.Set.StampTimeStart("20240101_100000", false, DateTime.MinValue);
+
+                Harness.Answer(fixture.Set.BackupVolCom, Harness.MessageBox(a.Messages.backupTooManyChanges(), System.Windows.Forms.DialogResult.OK));
+                Assert.Empty(fixture.Set.cxw());
+            }
+        }
+
+        [Theory]
+        [InlineData("Folder")]
+        [InlineData("Zip")]
+        [InlineData("Silo")]
+        public void TheSizeOfASetCountsTheContainerOfAFullAndAnIncrementalRunOnce(string kindName)
+        {
+            var kind = (BackupSet.ArchiveType)Enum.Parse(typeof(BackupSet.ArchiveType), kindName);
+            using (var fixture = new BackupFixture(kind, "a.txt"))
+            {
+                fixture.Run("20240101_100000", false);
+                fixture.Set.getTotalSize();
+                fixture.Write("a.txt", "a.txt-2");
+                string container = fixture.Run("20240101_110000", true).ArchivePath();
+
+                long onDisk = kind == BackupSet.ArchiveType.Folder
+                    ? Directory.GetFiles(container, "*", SearchOption.AllDirectories).Sum(file => new FileInfo(file).Length)
+                    : new FileInfo(container).Length;
+                Assert.Equal(onDisk, (long)fixture.Set.getTotalSize());
+            }
+        }
     }
 }

@@ -136,6 +136,21 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void PreviewOfEveryScannedFileStopsAt1000Rows()
+        {
+            WithDialog((dialog, root) =>
+            {
+                for (int i = 0; i < 1008; i++)
+                {
+                    File.WriteAllBytes(Path.Combine(root, "source", i + ".bin"), new byte[0]);
+                }
+                Harness.Field<CheckBox>(dialog, "cbSummarize").Checked = false;
+
+                Assert.Equal(1000, Calculate(dialog, "$size < 0", new List<string>()).RowCount);
+            });
+        }
+
+        [Fact]
         public void FilterLibrarySavesRenamesAndDeletesFilterFilesInTheFilterFolder()
         {
             WithDialog((dialog, root) =>

@@ -47,5 +47,26 @@ namespace NormeNia.Tests
                 Assert.Equal(new[] { fixture.PathOf("a.txt"), fixture.PathOf("b.txt") }, Enumerable.Range(0, 2).Select(i => imported.GetIndex().csg(i).crj()).OrderBy(path => path));
             }
         }
+
+        [Fact]
+        public void AnIndexedZipIsImportedWithItsNonAsciiFolderNames()
+        {
+            using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip))
+            {
+                string folder = Directory.CreateDirectory(fixture.PathOf("dossier-été")).FullName;
+                File.WriteAllText(Path.Combine(folder, "x.txt"), "x");
+                fixture.Set.DirectoryFormat = BackupSet.ArchiveDirectoryFormat.Indexed;
+                BackupArchive run = fixture.Run("20240101_100000", false);
+                foreach (string record in Directory.GetFiles(fixture.Set.cyp(), run.BaseName + "*"))
+                {
+                    File.Delete(record);
+                }
+                fixture.Set.cxs();
+
+                fixture.Set.BackupArchive(Path.GetFileName(run.ArchivePath()));
+
+                Assert.Equal(Path.Combine(folder, "x.txt"), fixture.Set.cxe(run.BaseName).GetIndex().csg(0).crj());
+            }
+        }
     }
 }

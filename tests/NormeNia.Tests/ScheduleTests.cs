@@ -189,6 +189,18 @@ namespace NormeNia.Tests
             }
         }
         [Fact]
+        public void FutureRunsOfAnHourlyScheduleStayWithinTheCap()
+        {
+            using (var program = new TestProgram())
+            {
+                TaskSchedule hourly = new TaskSchedule(TimeSpan.Zero) { Enabled = true, Frequency = new DailyRecurrence(), RepeatEnabled = true, RepeatEveryInterval = TimeSpan.FromHours(1), RepeatUntil = new TimeSpan(23, 59, 0) };
+                NewSet(program, "hourly").Schedules.Add(hourly);
+
+                Assert.InRange(AppContext.GetBackupEntriesInRange(TimeSpan.FromDays(64)).Count, 170, 200);
+            }
+        }
+
+        [Fact]
         public void DueScheduleQueuesTheBackupOnce()
         {
             var heard = new System.Text.StringBuilder();

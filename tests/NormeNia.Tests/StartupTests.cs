@@ -138,5 +138,26 @@ namespace NormeNia.Tests
             ApplicationException refused = Assert.Throws<ApplicationException>(() => AppContext.GetValidLicense());
             Assert.Equal(a.Messages.LicenseMissingMessage(), refused.Message);
         }
+
+        [Fact]
+        public void TheBackupCopyBringsBackTheViewLayoutsAndSearchHistoryToo()
+        {
+            using (var program = new TestProgram())
+            {
+                var logView = Scheduling.RestoreService.GetSettings(() => new Nodes.HistoryLogViewSettings());
+                Scheduling.RestoreService.OpenView(logView);
+                logView.CurrentView.Bounds = new System.Drawing.Rectangle(210, 120, 700, 480);
+                logView.CurrentView.Close();
+                AppContext.searchHistories[0].Add("copied-search");
+                program.Shutdown();
+                File.WriteAllText(Path.Combine(AppContext.BaseFolder(), a.Messages.SessionFolderName(), a.Messages.SessionFileName()), string.Empty);
+
+                AppContext.searchHistories[0].Clear();
+                program.Start();
+                var geometry = Scheduling.RestoreService.GetSettings(() => new Nodes.HistoryLogViewSettings()).Geometry;
+                Assert.Equal(new System.Drawing.Rectangle(210, 120, 700, 480), new System.Drawing.Rectangle(geometry.Location, geometry.Size));
+                Assert.Contains("copied-search", AppContext.searchHistories[0].Cast<string>());
+            }
+        }
     }
 }

@@ -39,5 +39,22 @@ namespace NormeNia.Tests
                     new[] { "a.txt", "b.txt", "c.txt" }.Select(name => saved.crw(paths.IndexOf(fixture.PathOf(name))).ctq.ToString()));
             }
         }
+
+        [Fact]
+        public void VerifyOfOneSetEndsWithTheOverallResult()
+        {
+            using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip, "a.txt"))
+            {
+                BackupArchive run = fixture.Run("20240101_100000", false);
+                var task = new VerifyBackupSetsTask();
+                var lines = new List<string>();
+                task.ItemChanged += (sender, e) => lines.Add(e.GetValue());
+
+                task.Start(new List<FileGroup> { new FileGroup(run, new List<int> { 0 }) });
+                Harness.WaitWhile(task.IsRunning, 10);
+
+                Assert.StartsWith(string.Format(a.Messages.msg_overallVerifiesResult(), 1, 1), lines.Last());
+            }
+        }
     }
 }

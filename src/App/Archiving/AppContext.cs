@@ -299,12 +299,12 @@ namespace App.Archiving
                     //class instances that we need to know about
                     foreach (string s in sessiontext.Split(new[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        // The backup parse knows only file version, splash and settings lines.
-                        // View-manager and search-history lines fall through to LoadEntry.
                         if (string.IsNullOrWhiteSpace(s)) continue;
                         if (s.StartsWith(a.Messages.FileVersionPrefix())) Scheduling.KeyValueParser.GetValue(s, a.Messages.FileVersionPrefix());
                         else if (s.StartsWith(a.Messages.SplashScreenPrefix())) NormeNia.SplashScreen.RestoreState(Scheduling.KeyValueParser.GetValue(s, a.Messages.SplashScreenPrefix()));
                         else if (s.StartsWith(a.Messages.ProgramSettingsPrefix())) AppContext.settings = new AppEvents(Scheduling.KeyValueParser.GetValue(s, a.Messages.ProgramSettingsPrefix()));
+                        else if (s.StartsWith(a.Messages.ViewManagerPrefix())) Scheduling.RestoreService.LoadState(Scheduling.KeyValueParser.GetValue(s, a.Messages.ViewManagerPrefix()));
+                        else if (s.StartsWith(a.Messages.ExplorerSearchPrefix())) AppContext.LoadSearchHistory(Scheduling.KeyValueParser.GetValue(s, a.Messages.ExplorerSearchPrefix()));
                         else AppContext.backupManager.LoadEntry(s);
                     }
                     // This is true only when non-empty backup text parsed without an exception.
@@ -754,7 +754,7 @@ namespace App.Archiving
         {
             // This is a binary search over day counts. hi_count stays above m, and low_count stays
             // at or below m. For example, with e=16 and m=200, counts of 500, 150, 250, 190 and
-            // 210 at 16, 8, 12, 10 and 11 end with low 10, hi 11, and 11 days returned.
+            // 210 at 16, 8, 12, 10 and 11 end with low 10, hi 11, and 10 days returned.
             int low_val = 0;
             int hi_val = e;
 
@@ -778,7 +778,7 @@ namespace App.Archiving
                 }
             }
 
-            if (low_count > m)
+            if (hi_count > m)
             {
                 //is still too high
                 hi_val = low_val;

@@ -221,7 +221,9 @@ namespace App.Archiving
         [System.Runtime.CompilerServices.SpecialName]
         internal bool HasStoredRecord()
         {
-            return BackupSet.cxd(ArchiveName);
+            // An incremental run is stored in the container of the run named ArchiveName, whose
+            // size counts it.
+            return ArchiveName != BaseName;
         }
 
         // <method qualifier="Public" name="Backup Completed">
