@@ -621,7 +621,7 @@ public class ArchiveExplorerView : View
     /// When the checkbox is ticked, the groups are rebased onto the control's root groups before
     /// counting. An empty selection shows a message instead of starting the worker.
     /// </summary>
-    void WithCheckExecuteTargetActionAsync(List<FileGroup> groups, bool isRightClickEvent)
+    internal void WithCheckExecuteTargetActionAsync(List<FileGroup> groups, bool isRightClickEvent)
     {
         if (this.initiallyInjectSelectionOnTargetViewLoad.Checked)
         {

@@ -41,9 +41,9 @@ namespace NormeNia
 
     public BetterTreeView()
       {
-      // OwnerDrawAll makes OnDrawNode responsible for drawing the whole node, background and text
-      // alike.
-      DrawMode = TreeViewDrawMode.OwnerDrawAll;
+      // OwnerDrawText leaves lines, glyphs and indentation to the tree; OnDrawNode draws the
+      // label's background and text.
+      DrawMode = TreeViewDrawMode.OwnerDrawText;
       }
 
 
@@ -57,7 +57,7 @@ namespace NormeNia
 
       bool selected = (e.State & TreeNodeStates.Selected) == TreeNodeStates.Selected;
 
-      bool treeViewHasFocus = !e.Node.TreeView.Focused;
+      bool treeViewHasFocus = e.Node.TreeView.Focused;
 
       if (selected)
         e.Graphics.FillRectangle(treeViewHasFocus ? SystemBrushes.Highlight : _SelectedBrush, e.Bounds);

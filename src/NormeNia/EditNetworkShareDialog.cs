@@ -58,9 +58,9 @@ namespace NormeNia
 
 			NetworkShareReconnectCheckBox.Checked = Share.ReconnectAtLogin;
 
-			NetworkShareCredentialsControl.SetResourceName( Share.RemoteCredentialsResourceName );
-
 			NetworkShareCredentialsControl.SetResourceName( Share.DefaultPath );
+
+			NetworkShareCredentialsControl.SetResourceName( Share.RemoteCredentialsResourceName );
 
 			NetworkSharePermanentSiloLabel.Text = Share.DefaultPath;
 

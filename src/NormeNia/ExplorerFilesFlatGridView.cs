@@ -460,9 +460,7 @@ namespace NormeNia
                 DateTime loadedModified = ControlHelper.ParseTimeStamp(arti.crb.BaseName);
                 AppendColumnValue(line, columnModified, DateTimeExtensions.ToIsoTimestamp(loadedModified), cols, true);
                 AppendColumnValue(line, columnName, arti.crk(), cols, true);
-                // The export writes only the final segment of the path, unlike the grid cell,
-                // which shows GetPath().
-                AppendColumnValue(line, columnPath, Path.GetFileName(arti.crj()), cols, true);
+                AppendColumnValue(line, columnPath, arti.crm(), cols, true);
                 string tip = ControlHelper.formatLargeFileSize((double)arti.crd, 1);
                 AppendColumnValue(line, columnSize, tip, cols, true);
                 AppendColumnValue(line, columnDate, DateFormatter.Format(arti.crf), cols, false);

@@ -534,7 +534,7 @@ namespace NormeNia
                 else if (e.ColumnIndex == recordedSizeColumn)
                 {
                     long size = (long)e.Value;
-                    e.Value = ControlHelper.formatLargeFileSize(size, 1);
+                    e.Value = size < 0 ? string.Empty : ControlHelper.formatLargeFileSize(size, 1);
                 }
                 else if (e.ColumnIndex == recordedDateColumn)
                 {

@@ -501,6 +501,12 @@ namespace NormeNia
             {
                 AppContext.BeepOnWarning(true);
             }
+            else
+            {
+                // The explorer opens on the entry's run and restores that one file to its place.
+                FileEntry entry = this.miFileContentsGrid.GetCurrentEntry();
+                RestoreService.Restore(entry.crb, entry).WithCheckExecuteTargetActionAsync(FileGroup.GroupByArchive(new System.Collections.Generic.List<FileEntry> { entry }), false);
+            }
         }
 
         /// <summary>

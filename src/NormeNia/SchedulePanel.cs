@@ -159,18 +159,15 @@ namespace NormeNia
                 conditionTimeTimePicker.Enabled = true;
                 conditionTimeTimePicker.SetTarget(schedule.StartTime);
 
-                // The repeat pickers are refreshed only when this panel is shown, so a
-                // non-recurring schedule keeps whatever values the pickers last held.
+                // The repeat pickers are loaded for every schedule, since an edit writes them back
+                // into it; their panel is shown only for recurring ones.
                 panelRunMultipleTimesPerDay.Visible = schedule.Frequency.IsRecurring;
                 panelRunOnceAt.Visible = schedule.Frequency is OneTimeRecurrence;
 
-                if (panelRunMultipleTimesPerDay.Visible)
-                {
-                    startTimeTimePicker.SetTarget(schedule.RepeatEveryInterval);
-                    endTimeTimePicker.SetTarget(schedule.RepeatUntil);
-                    chkRunScheduledOncePerDay.Enabled = true;
-                    chkRunScheduledOncePerDay.Checked = schedule.RepeatEnabled;
-                }
+                startTimeTimePicker.SetTarget(schedule.RepeatEveryInterval);
+                endTimeTimePicker.SetTarget(schedule.RepeatUntil);
+                chkRunScheduledOncePerDay.Enabled = true;
+                chkRunScheduledOncePerDay.Checked = schedule.RepeatEnabled;
 
                 // Setting the index below is ignored by cboTaskType_SelectedIndexChanged while
                 // suppressed, so each branch sets the list and panel visibility itself.
