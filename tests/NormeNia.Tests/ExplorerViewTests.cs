@@ -217,5 +217,18 @@ namespace NormeNia.Tests
                 view.Close();
             }
         }
+
+        [Fact]
+        public void FlatExportWritesTheFolderShownInThePathColumn()
+        {
+            using (var set = new BackedUpSet())
+            {
+                ArchiveExplorerView view = OpenExplorer(set, true);
+                Harness.Click(view, "exportButton");
+                string line = File.ReadAllLines(Directory.GetFiles(AppContext.ExportFolder()).Single()).Single(text => text.Contains("Report_x.txt"));
+                Assert.Contains(Path.Combine(set.Source, "docs"), line.Split('\t'));
+                view.Close();
+            }
+        }
     }
 }

@@ -75,6 +75,34 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void RestoreOneRestoresTheSelectedFileOfTheRunAndLeavesItsNeighbours()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                BackupArchive older;
+                BackupJournalView view = OpenOnOlderRun(set, out older);
+                var files = Harness.Field<FileArchiveEntryCollectionGridView>(view, "miFileContentsGrid");
+                string report = Path.Combine(set.Source, "docs", "Report_x.txt");
+                for (int row = 0; files.GetCurrentEntry()?.crj() != report; row++)
+                {
+                    files.CurrentCell = files.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
+                }
+                File.Delete(report);
+                File.Delete(Path.Combine(set.Source, "docs", "report_12.docx"));
+
+                Harness.Click(view, "miExtractSelected");
+                ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
+                Harness.WaitWhile(() => explorer.IsBusy());
+                Assert.Equal("other", File.ReadAllText(report));
+                Assert.False(File.Exists(Path.Combine(set.Source, "docs", "report_12.docx")));
+                explorer.Close();
+                view.Close();
+            }
+        }
+
+        [Fact]
         public void JournalListsTheRunsWithTheirFilesUpdatesLiveAndOpensARunForRestore()
         {
             using (var set = new BackedUpSet())
