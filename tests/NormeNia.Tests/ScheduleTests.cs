@@ -124,6 +124,35 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void OnceScheduleEditedAfterARepeatingOneKeepsNoRepeat()
+        {
+            DateTime onceDate = DateTime.Today.AddDays(3);
+            using (var program = new TestProgram())
+            {
+                BackupSet set = NewSet(program, "once");
+                var daily = new TaskSchedule(new TimeSpan(8, 0, 0)) { Enabled = true, RepeatEnabled = true, RepeatEveryInterval = TimeSpan.FromHours(2), RepeatUntil = new TimeSpan(20, 0, 0) };
+                var once = new TaskSchedule(new TimeSpan(9, 0, 0)) { Enabled = true, Frequency = new OneTimeRecurrence() { Date = DateTime.Today.AddDays(2) } };
+                set.Schedules.Add(daily);
+                set.Schedules.Add(once);
+                using (var dialog = new EditBackupSetDialog() { Backup = set })
+                {
+                    dialog.Show();
+                    Application.DoEvents();
+                    var schedules = Harness.Field<SchedulesControl>(dialog, "schedulesControl");
+                    var grid = Harness.Field<SchedulersGridView>(schedules, "grid");
+                    grid.SelectItem(daily);
+                    grid.SelectItem(once);
+                    Harness.Field<DateTimePicker>(Harness.Field<SchedulePanel>(schedules, "panel"), "dateTimePintDate").Value = onceDate;
+                    Application.DoEvents();
+                }
+                Assert.Equal(onceDate, ((OneTimeRecurrence)once.Frequency).Date);
+                Assert.False(once.RepeatEnabled);
+                // Past its start the one-time schedule has no further run that day.
+                Assert.Equal(DateTime.MaxValue, once.GetNextRunTime(onceDate.AddHours(9)));
+            }
+        }
+
+        [Fact]
         public void NextRunTimeFollowsEachRecurrenceKind()
         {
             var daily = new TaskSchedule(new TimeSpan(8, 0, 0)) { Enabled = true, RepeatEnabled = true, RepeatUntil = new TimeSpan(23, 0, 0) };

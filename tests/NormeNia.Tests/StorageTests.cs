@@ -117,6 +117,30 @@ namespace NormeNia.Tests
             }
         }
         [Fact]
+        public void ShareKeepsItsChosenLoginWhenALoginIsNamedLikeItsPath()
+        {
+            using (var program = new RunningProgram())
+            {
+                program.Share("nnsrvtest", "data");
+                Assert.True(AppContext.backupManager.TryAddCredential(new Credential("office|user|secret")));
+                Assert.True(AppContext.backupManager.TryAddCredential(new Credential(Uri.EscapeDataString(@"\\nnsrvtest\data") + "|user|secret")));
+                NetworkShare share = new NetworkShare { DefaultPath = @"\\nnsrvtest\data", RemoteCredentialsResourceName = "office" };
+                AppContext.backupManager.AddResource(share);
+
+                Harness.Answer(() => Harness.Command(program.Main, Messages.text_ManageDrivesDialog), dialog =>
+                {
+                    Harness.Answer(() => DoubleClickRow(dialog, share), edit =>
+                    {
+                        Assert.IsType<EditNetworkShareDialog>(edit);
+                        Harness.Click(edit, "NetworkShareOKButton");
+                    });
+                    dialog.Close();
+                });
+                Assert.Equal("office", share.RemoteCredentialsResourceName);
+            }
+        }
+
+        [Fact]
         public void MappedDriveIsEditedAndAStorageASetUsesIsNotEdited()
         {
             using (var program = new RunningProgram())

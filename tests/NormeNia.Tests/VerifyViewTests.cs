@@ -66,5 +66,33 @@ namespace NormeNia.Tests
                 view.Close();
             }
         }
+
+        [Fact]
+        public void RecordedSizeOfAMissingSourceIsBlank()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                File.Delete(Path.Combine(set.Source, "a.txt"));
+                var view = (VerifyFilesView)new Nodes.VerifyFilesViewSettings().CreateView();
+                view.Show();
+                Harness.Pump();
+                var files = Harness.Field<FileVerifyRecordCollectionGridView>(view, "filesGrid");
+                Assert.True(Harness.Field<VerifyBackupSetsGridView>(view, "setsGrid").SelectSet(set.Set));
+                Harness.Pump();
+                using (Harness.AnswerMessages(new List<string>()))
+                {
+                    files.SetAllChecked(true);
+                    Harness.Field<Button>(view, "verifyButton").PerformClick();
+                    Harness.WaitWhile(() => view.IsBusy());
+                }
+
+                DataGridViewRow row = files.Rows.Cast<DataGridViewRow>().Single(candidate => candidate.Cells.Cast<DataGridViewCell>().Any(cell => "a.txt".Equals(cell.Value)));
+                Assert.Equal(ky.fkl(FileVerifyResult.SourceMissing), row.Cells[Harness.Field<int>(files, "resultColumn")].FormattedValue);
+                Assert.Equal(string.Empty, row.Cells[Harness.Field<int>(files, "recordedSizeColumn")].FormattedValue);
+                view.Close();
+            }
+        }
     }
 }
