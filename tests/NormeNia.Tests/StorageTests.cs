@@ -116,6 +116,7 @@ namespace NormeNia.Tests
                 });
             }
         }
+
         [Fact]
         public void ShareKeepsItsChosenLoginWhenALoginIsNamedLikeItsPath()
         {
