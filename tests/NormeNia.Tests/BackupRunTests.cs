@@ -175,11 +175,15 @@ namespace NormeNia.Tests
         public void AZipRunStartedByHandShowsWhyItHasTooManyFiles()
         {
             using (var fixture = new BackupFixture(BackupSet.ArchiveType.Zip))
+            using (var form = new MainForm())
             {
-                // 65537 files, spread over folders so that each stays small.
+                form.Show();
+                // 65537 files, one more than a zip of the full layout may hold.
                 for (int i = 0; i <= 65536; i++)
                 {
-                    File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(fixture.Source, (i / 256).ToString())).FullName, i + ".b"), new byte[0]);
+                    string folder = Path.Combine(fixture.Source, (i / 256).ToString());
+                    if (i % 256 == 0) Directory.CreateDirectory(folder);
+                    File.Create(Path.Combine(folder, i + ".b")).Dispose();
                 }
                 fixture.Set.StampTimeStart("20240101_100000", false, DateTime.MinValue);
 
