@@ -79,11 +79,13 @@ namespace NormeNia
 
         /// <summary>
         /// A click on a fully checked box unchecks every item; any other state checks them all.
-        /// The state is then read back from the list.
+        /// The state is then read back from the list. The Click handlers run first, so a list
+        /// that they load again keeps the ticks set here.
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
             bool checkAll = this.CheckState != CheckState.Checked;
+            base.OnClick(e);
 
             if (this.SelectItems != null)
             {
@@ -95,8 +97,6 @@ namespace NormeNia
                 this.CheckState = checkAll ? CheckState.Checked : CheckState.Unchecked;
                 this.ShowStateText();
             }
-
-            base.OnClick(e);
         }
     }
 }

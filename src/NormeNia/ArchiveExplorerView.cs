@@ -133,6 +133,7 @@ public class ArchiveExplorerView : View
 
         selectAllCheckBox.GetNumItemsSelected = LeftHandler_SelectAll_Function;
         selectAllCheckBox.GetNumItems = () => LeftHandler_SelectAll_Function() + RightHandler_SelectAll_Function();
+        selectAllCheckBox.SelectItems = isChecked => this.mainControl.VisibleGrid.SetAllChecked(isChecked);
         selectAllCheckBox.Click += ParentCheckOn;
         selectAllCheckBox.TextWhenChecked = Messages.SelectAllText();
 

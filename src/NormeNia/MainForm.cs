@@ -366,7 +366,7 @@ namespace NormeNia
             VerifyFilesViewSettings settings = RestoreService.GetSettings(() => new VerifyFilesViewSettings());
             RestoreService.OpenView(settings);
             VerifyFilesView view = settings.CurrentView as VerifyFilesView;
-            if (view != null) view.Verify(FileGroup.GroupByArchive(items));
+            if (view != null) view.Verify(FileGroup.GroupByArchive(items), true);
         }
 
         /// <summary>

@@ -140,14 +140,20 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Starts verifying the groups; their per-file results are shown as they come.
+        /// Starts verifying the groups; their per-file results are shown as they come. With
+        /// listFirstGroup the file list shows the archive of the first group.
         /// </summary>
-        internal void Verify(List<FileGroup> groups)
+        internal void Verify(List<FileGroup> groups, bool listFirstGroup = false)
         {
             if (this.task.IsRunning() || groups.Count == 0)
             {
                 AppContext.BeepOnWarning(true);
                 return;
+            }
+
+            if (listFirstGroup)
+            {
+                this.filesGrid.SetRecordCollection(groups[0].Source);
             }
 
             this.verifiedArchives = groups.Select(group => group.Source).Distinct().ToList();

@@ -108,6 +108,37 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void SelectAllTicksTheListedFilesSoDeleteFileRestoresThemAndASecondClickUnticksThem()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string docs = Path.Combine(set.Source, "docs");
+                Directory.Delete(docs, true);
+                ExplorerMainControl main;
+                ArchiveExplorerView view = OpenAndTickDocs(set, out main);
+                var box = Harness.Field<CheckBox>(view, "allItemsCheckBox");
+                Action click = () => typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+
+                // The click presses Refresh Folders, which clears the ticks; Select All then ticks
+                // every listed file.
+                click();
+                Harness.Pump();
+                Assert.Equal(CheckState.Checked, box.CheckState);
+                Harness.Field<Button>(view, "deleteFilesButton").PerformClick();
+                Harness.WaitWhile(() => view.IsBusy());
+                Assert.Equal("report", File.ReadAllText(Path.Combine(docs, "report_12.docx")));
+                Assert.Equal("other", File.ReadAllText(Path.Combine(docs, "Report_x.txt")));
+
+                click();
+                Assert.Equal(CheckState.Unchecked, box.CheckState);
+                Assert.Empty(main.GetSelectedItems());
+                view.Close();
+            }
+        }
+
+        [Fact]
         public void RestoreToTheOriginalPlaceRestoresTheTickedFilesAndKeepsAnExistingOneWhenWarned()
         {
             using (var set = new BackedUpSet())

@@ -68,6 +68,32 @@ namespace NormeNia.Tests
         }
 
         [Fact]
+        public void FilesVerifiedFromTheExplorerAreListedWithTheirResults()
+        {
+            using (var set = new BackedUpSet())
+            using (var form = new MainForm())
+            {
+                form.Show();
+                File.WriteAllText(Path.Combine(set.Source, "docs", "report_12.docx"), "changed report");
+                ExplorerMainControl main;
+                ArchiveExplorerView explorer = ExplorerViewTests.OpenAndTickDocs(set, out main);
+                using (Harness.AnswerMessages(new List<string>()))
+                {
+                    Harness.Field<Button>(explorer, "verifyFilesButton").PerformClick();
+                    VerifyFilesView view = Application.OpenForms.OfType<VerifyFilesView>().Single();
+                    Harness.WaitWhile(() => view.IsBusy());
+                }
+
+                var files = Harness.Field<FileVerifyRecordCollectionGridView>(Application.OpenForms.OfType<VerifyFilesView>().Single(), "filesGrid");
+                Func<string, object> resultOf = name => files.Rows.Cast<DataGridViewRow>().Single(row => row.Cells.Cast<DataGridViewCell>().Any(cell => name.Equals(cell.Value))).Cells[Harness.Field<int>(files, "resultColumn")].FormattedValue;
+                Assert.Equal(ky.fkl(FileVerifyResult.Success), resultOf("Report_x.txt"));
+                Assert.NotEqual(ky.fkl(FileVerifyResult.None), resultOf("report_12.docx"));
+                Assert.NotEqual(ky.fkl(FileVerifyResult.Success), resultOf("report_12.docx"));
+                explorer.Close();
+            }
+        }
+
+        [Fact]
         public void RecordedSizeOfAMissingSourceIsBlank()
         {
             using (var set = new BackedUpSet())
