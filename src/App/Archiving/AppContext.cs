@@ -353,7 +353,7 @@ namespace App.Archiving
             BackupCoordinator.Shutdown();
 
             //write out session
-            SaveSystemReport();
+            if (HasBeenInitialized) SaveSystemReport();
 
             // The handlers are removed only after the session is saved, so messages raised while
             // saving are still logged.
