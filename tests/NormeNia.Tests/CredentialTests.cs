@@ -51,6 +51,7 @@ namespace NormeNia.Tests
                     Assert.Equal(new[] { @"\\nnsrvtest" }, Listed(credentials));
                     Assert.Null(Stored(@"\\nnsrvtest\backup"));
                     Assert.Equal("other", Stored(@"\\nnsrvtest").Password);
+                    Assert.Null(AppContext.backupManager.FindCredentialByPrefix(@"\\nnsrvtest2\backup"));
 
                     Harness.Click(credentials, "m_netCredDialogButtonTest");
                     string result = Harness.Field<TextBox>(credentials, "m_netCredDialogTestResultBox").Text;

@@ -336,7 +336,7 @@ namespace App.Archiving
                     // so a login saved for a specific share folder takes precedence over one saved
                     // for the server as a whole. With prefixes "\\srv" and "\\srv\data", the path
                     // "\\srv\data\x" picks the second.
-                    if (path.StartsWith(dha, true, System.Globalization.CultureInfo.CurrentCulture) && num < dha.Length)
+                    if (path.StartsWith(dha, true, System.Globalization.CultureInfo.CurrentCulture) && (path.Length == dha.Length || dha.Length == 0 || dha.EndsWith("\\") || dha.EndsWith("/") || path[dha.Length] == '\\' || path[dha.Length] == '/') && num < dha.Length)
                     {
                         num = dha.Length;
                         result = current;
