@@ -355,33 +355,38 @@ namespace App.Archiving
                 if (lockTaken) System.Threading.Monitor.Exit(m);
             }
 
-            // Value depends on action
-            if (set.BackupOperation == NormeNia.BackupRunOperation.Backup)
-			{
-				set.BackupVolCom();
-			}
-			else 
-			if (set.BackupOperation == NormeNia.BackupRunOperation.Cleanup)
-			{
-				set.CleanupVolCom();
-			}
-
-            // The set is removed from the active list before the status handler is detached, so
-            // ActiveBackups never lists a set that has stopped reporting.
-            m = activeSets;
-            lockTaken = false;
             try
             {
-                System.Threading.Monitor.Enter(m, ref lockTaken);
-                activeSets.Remove(set);
+                // Value depends on action
+                if (set.BackupOperation == NormeNia.BackupRunOperation.Backup)
+				{
+					set.BackupVolCom();
+				}
+				else 
+				if (set.BackupOperation == NormeNia.BackupRunOperation.Cleanup)
+				{
+					set.CleanupVolCom();
+				}
             }
             finally
             {
-                if (lockTaken) System.Threading.Monitor.Exit(m);
-            }
+                // The set is removed from the active list before the status handler is detached, so
+                // ActiveBackups never lists a set that has stopped reporting.
+                m = activeSets;
+                lockTaken = false;
+                try
+                {
+                    System.Threading.Monitor.Enter(m, ref lockTaken);
+                    activeSets.Remove(set);
+                }
+                finally
+                {
+                    if (lockTaken) System.Threading.Monitor.Exit(m);
+                }
 
-            // Remove event handler
-            set.OnStatusChanged -= HandleStatusChanged;
+                // Remove event handler
+                set.OnStatusChanged -= HandleStatusChanged;
+            }
 		}
 
 		/// <summary>
@@ -899,7 +904,14 @@ namespace App.Archiving
 							}
 
 							// Execute
-							func(item);
+							try
+							{
+								func(item);
+							}
+							catch (System.Exception)
+							{
+								// A failed item does not end the worker; the steps below still run.
+							}
 
 							// Remove
 							lock(runningItems)
