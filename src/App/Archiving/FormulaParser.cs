@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ArchiveStorage;
 using Nodes;
 using Scheduling;
@@ -326,9 +327,9 @@ namespace App.Archiving
         }
       else if (tokens[0].Kind == TokenKind.TT_CONSTANT)
         {
-        // double.Parse uses the current culture, so the meaning of '.' can depend on locale
-        // settings.
-        output = new ConstantNode(double.Parse(tokens[0].Text));
+        // double.Parse uses the invariant culture, so '.' is always the decimal separator
+        // regardless of locale settings.
+        output = new ConstantNode(double.Parse(tokens[0].Text, CultureInfo.InvariantCulture));
         tokens.Remove(tokens[0]);
         }
       else
