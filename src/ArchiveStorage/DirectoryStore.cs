@@ -217,7 +217,9 @@ namespace ArchiveStorage {
 
         internal override bool Exists(string rootId) {
             // does this id exist with files
-            return ControlHelper.IsGuid(rootId) && LoadFolderMap(rootId).Count > 0;
+            return ControlHelper.IsGuid(rootId) && (LoadFolderMap(rootId).Count > 0
+                || (ControlHelper.DirectoryExists(Path.Combine(rootPath, rootId))
+                    && Directory.EnumerateFiles(Path.Combine(rootPath, rootId), Messages.AllFilesPattern(), SearchOption.AllDirectories).Any()));
         }
 
         /// <summary>
