@@ -101,7 +101,7 @@ namespace ArchiveStorage {
                                     }
                                 }
                                 else if (string.Compare(filepath, relativeId, true) == 0
-                                    || TextFormatter.IndexOfAny(filepath, true, new string[] { relativeId + Messages.PathSeparator() }) >= 0) {
+                                    || TextFormatter.IndexOfAny(filepath, true, new string[] { relativeId + Messages.PathSeparator() }) == 0) {
                                     foreach (var file in fileList) {
                                         yield return new ArchiveEntry(rootFolderId, file);
                                     }
