@@ -104,7 +104,7 @@ namespace ArchiveStorage
 
 								// Replaced only when both prefixes are set and the path starts
 								// with the source prefix; other paths keep their place.
-								if (restore.HasPathMapping() && path.StartsWith(restore.SourcePrefix))
+								if (restore.HasPathMapping() && path.StartsWith(restore.SourcePrefix) && (path.Length == restore.SourcePrefix.Length || path[restore.SourcePrefix.Length] == System.IO.Path.DirectorySeparatorChar))
 									path = restore.TargetPrefix + path.Substring(restore.SourcePrefix.Length);
 
 								bool proceedWithItem;

@@ -44,6 +44,14 @@ namespace NormeNia.Tests
 
                 Assert.Equal(new[] { "a.txt-1", "b.txt-1" }, new[] { "a.txt", "b.txt" }.Select(name => File.ReadAllText(Path.Combine(other, name))));
                 Assert.Equal("a.txt-1", File.ReadAllText(fixture.PathOf("a.txt")));
+
+                // A file whose name only begins with the source folder's name is not under it: it
+                // goes back to its own place.
+                File.Delete(fixture.PathOf("a.txt"));
+                File.Delete(fixture.PathOf("b.txt"));
+                worker = new RestoreWorker();
+                RunToEnd(worker, () => worker.Prepare(WholeRun(run), fixture.PathOf("a"), other));
+                Assert.Equal("a.txt-1", File.ReadAllText(fixture.PathOf("a.txt")));
             }
         }
 
