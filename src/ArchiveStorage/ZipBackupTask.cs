@@ -125,8 +125,13 @@ namespace ArchiveStorage {
                                 base.LogError(error);
                                 IsPending = true;
                         } finally {
-                                // archive is only nulled here, not disposed. If an exception
-                                // leaves it open, it stays open until it is collected.
+                                // If an exception leaves the archive open, it is disposed here
+                                // before the reference is cleared.
+                                try {
+                                        closeArchive(archive);
+                                } catch(Exception closeError) {
+                                        base.LogError(closeError);
+                                }
                                 archive = null;
                         }
 
