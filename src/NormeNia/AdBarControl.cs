@@ -43,8 +43,8 @@ namespace NormeNia
             }
         }
         /// <summary>
-        /// Stays -1 until the first successful pick; OnAdClick indexes entries with it, so a click
-        /// before any pick would throw.
+        /// Stays -1 until the first successful pick; OnAdClick indexes entries with it and ignores
+        /// a click made before any pick.
         /// </summary>
         private int currentIndex = -1;
         private Random random = new Random();
@@ -269,6 +269,10 @@ namespace NormeNia
         /// </summary>
         private void OnAdClick(object sender, EventArgs e)
         {
+            if (currentIndex < 0)
+            {
+                return;
+            }
             AdBarControl.AdBarEntry entry = entries[currentIndex];
             string url = a.Messages.gyw() + categoryPages[(int)entry.Category];
             // Any failure to launch the page is swallowed so a click never raises an error to the
