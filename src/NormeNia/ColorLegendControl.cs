@@ -110,9 +110,8 @@ namespace NormeNia
     internal void SetItem(LegendItem legendItem)
       {
       CurrentItem = legendItem;
-      // CurrentItem is dereferenced here, before the null check below, so a null item throws at
-      // this point.
-      string tooltip = CurrentItem.ToolTipText;
+      // CurrentItem is read here only when it is set, so a null item gives no item tooltip text.
+      string tooltip = CurrentItem != null ? CurrentItem.ToolTipText : null;
 
       if (!string.IsNullOrWhiteSpace(tooltip))
         tooltip += Environment.NewLine;
