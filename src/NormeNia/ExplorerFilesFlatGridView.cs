@@ -113,9 +113,9 @@ namespace NormeNia
                     // columns take up no space.
                     if(IsCheckColumnVisible())
                     {
-                        usedWidth += Columns[columnChecked].Width = modifWidth;
+                        usedWidth += Columns[columnChecked].Width;
                     }
-                    usedWidth += Columns[columnModified].Width = dateWidth;
+                    usedWidth += Columns[columnModified].Width = modifWidth;
                     usedWidth += Columns[columnContainer].Width;
                     usedWidth += Columns[columnSize].Width = sizeWidth;
                     usedWidth += Columns[columnDate].Width = dateWidth;
@@ -655,9 +655,9 @@ namespace NormeNia
             }
             // We have to manually search for the entry
             string container = path[0];
-            // The archive name is cut off the raw key, so any separator before it is left over and
-            // then removed by Trim.
-            string fileName = key.Substring(container.Length).Trim(Path.DirectorySeparatorChar);
+            // Leading separators are removed before the archive name is cut off the key, and any
+            // separator left after it is then removed by Trim.
+            string fileName = key.TrimStart(Path.DirectorySeparatorChar).Substring(container.Length).Trim(Path.DirectorySeparatorChar);
             foreach (int index in filteredFileIndexes)
             {
                 var file = GetLoadedFile(index);
