@@ -582,8 +582,8 @@ namespace NormeNia
 
       /// <summary>
       /// Sorts the item indexes with a stable OrderBy, so items with equal keys keep their previous
-      /// relative order. The result is a new list that replaces matchIndexes instead of reordering
-      /// the old one in place.
+      /// relative order. The sorted result is copied back into matchIndexes in place, so the
+      /// list object used as the lock target stays the same.
       /// </summary>
       private void SortSearchResults(Func<int, IComparable> keySelector)
       {
@@ -592,9 +592,11 @@ namespace NormeNia
          {
             // keySelector runs once per item here, under the lock. The key methods look files up
             // by item index, not by row position.
-            groupOfSearchResults.matchIndexes = groupOfSearchResults.matchIndexes
+            List<int> sortedIndexes = groupOfSearchResults.matchIndexes
                .OrderBy(itemIndex => keySelector(itemIndex))
                .ToList();
+            groupOfSearchResults.matchIndexes.Clear();
+            groupOfSearchResults.matchIndexes.AddRange(sortedIndexes);
          }
          if (thresholdExceeded)
          {
@@ -727,7 +729,7 @@ namespace NormeNia
       /// </summary>
       private void RefreshColumns()
       {
-         if (Columns.Count > 0 && Columns.Count > 0)
+         if (Columns.Count > 0 && Columns.Count > columnIndexCloudFile)
          {
             int clientWidth = ClientRectangle.Width;
             // A width of zero, as when the control is minimised or not yet laid out, skips
