@@ -332,9 +332,8 @@ namespace NormeNia
 
         FileEntry GetRecord(int row)
         {
-            // The test uses '>', so row == rowOrder.Count gets past this guard and fails on the
-            // index.
-            if (!HasRecords() || (row < 0) || (row > rowOrder.Count))
+            // Rows outside rowOrder, including the trailing extra row, return null.
+            if (!HasRecords() || (row < 0) || (row >= rowOrder.Count))
             {
                 return null;
             }
