@@ -115,7 +115,7 @@ namespace NormeNia
 
         private void ProcLooper_ShowResult(ItemResultEventArgs e)
         {
-            if (e.GetSucceeded()) {
+            if (!e.GetSucceeded()) {
                 HasFailures = true;
             }
 
