@@ -60,9 +60,7 @@ namespace NormeNia
                 ? Messages.title_ManageDrivesDialog_Select
                 : Messages.title_ManageDrivesDialog_Manage;
 
-            btnOk.Text = (_isSelection)
-                ? Messages.ok
-                : Messages.close;
+            btnOk.Text = Messages.close;
 
             btnSelectAll.Visible = _isSelection;
 
