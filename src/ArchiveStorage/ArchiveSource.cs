@@ -52,9 +52,9 @@ namespace ArchiveStorage
                 {
                     string[] fields = reader.ReadLine().Split(new[] { FieldSeparator }, 3);
                     var entry = new FileEntry();
-                    entry.crf = new DateTime(long.Parse(fields[0]));
-                    entry.crd = long.Parse(fields[1]);
-                    entry.crg = fields[2];
+                    entry.LastWriteTime = new DateTime(long.Parse(fields[0]));
+                    entry.Size = long.Parse(fields[1]);
+                    entry.StoredName = fields[2];
                     Add(entry);
                 }
             });
@@ -111,7 +111,7 @@ namespace ArchiveStorage
                 {
                     foreach (FileEntry entry in entries)
                     {
-                        entry.crb = value;
+                        entry.Archive = value;
                     }
                 }
             }
@@ -279,10 +279,10 @@ namespace ArchiveStorage
                 }
 
                 var entry = new FileEntry();
-                entry.crb = owner;
-                entry.crg = owner.BaseName + Messages.gsm() + sourcePath;
-                entry.crf = zipEntry.LastWriteTime.LocalDateTime;
-                entry.crd = zipEntry.Length;
+                entry.Archive = owner;
+                entry.StoredName = owner.BaseName + Messages.gsm() + sourcePath;
+                entry.LastWriteTime = zipEntry.LastWriteTime.LocalDateTime;
+                entry.Size = zipEntry.Length;
                 entry.CompressedSize = zipEntry.CompressedLength;
                 csh(entry);
             }
@@ -302,16 +302,16 @@ namespace ArchiveStorage
                 foreach (FileEntry entry in entries)
                 {
                     writer.WriteLine();
-                    writer.Write(entry.crf.Ticks.ToString() + FieldSeparator + entry.crd.ToString() + FieldSeparator + entry.crg);
+                    writer.Write(entry.LastWriteTime.Ticks.ToString() + FieldSeparator + entry.Size.ToString() + FieldSeparator + entry.StoredName);
                 }
             }
         }
 
         private void Add(FileEntry entry)
         {
-            entry.crc = entries.Count;
+            entry.IndexPosition = entries.Count;
             entries.Add(entry);
-            positionByPath[entry.crj()] = entry.crc;
+            positionByPath[entry.GetSourcePath()] = entry.IndexPosition;
         }
 
         private void AddDirectory(int index, string directory)

@@ -353,7 +353,7 @@ namespace ArchiveStorage
                 string fullP = Path.Combine(ArchivePath(), iP);
                 if (ControlHelper.existsFile(fullP, 1000))
                 {
-                    using (FileStream bS = new FileStream(item.crj(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                    using (FileStream bS = new FileStream(item.GetSourcePath(), FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
                         using (FileStream dS = new FileStream(fullP, FileMode.Open, FileAccess.Read, FileShare.Read))
                         {

@@ -100,7 +100,7 @@ namespace ArchiveStorage
 						{
 							try
 							{
-								string path = node.crj();
+								string path = node.GetSourcePath();
 
 								// Replaced only when both prefixes are set and the path starts
 								// with the source prefix; other paths keep their place.
@@ -166,10 +166,10 @@ namespace ArchiveStorage
 
 								if (proceedWithItem)
 								{
-									node.crh(path, false);
+									node.RestoreTo(path, false);
 
 									// The group's counter and the restored total move only after
-									// crh returns.
+									// RestoreTo returns.
 									selectedItem.Accumulate(1);
 									restoredFiles++;
 								}
@@ -179,11 +179,11 @@ namespace ArchiveStorage
 							}
 							catch (Exception ex)
 							{
-								string owner = node.cro();
-								string path = node.crj();
+								string owner = node.GetRoot();
+								string path = node.GetSourcePath();
 
 								RaiseProgressInfoEvent(a.Messages.krz() + System.IO.Path.GetFileName(path) + a.Messages.ksa());
-								App.Archiving.AppContext.LogMessage(a.Messages.ksb() + node.crb.BackupSet.cvb + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
+								App.Archiving.AppContext.LogMessage(a.Messages.ksb() + node.Archive.BackupSet.cvb + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
 
 								finishedCurrentSearch = true;
 

@@ -254,8 +254,8 @@ namespace ArchiveStorage
         /// <param name="destination">The location to save the written file.</param>
         internal override void ArchiveFile(FileEntry item, string destination, bool unlock = true)
         {
-            string archLoc = item.cro();
-            string itemPath = item.crj();
+            string archLoc = item.GetRoot();
+            string itemPath = item.GetSourcePath();
             PackArchive zipReader = null;
             try
             {
@@ -321,9 +321,9 @@ namespace ArchiveStorage
             // called first; a missing original file throws from the FileStream.
             if (_zipReader != null)
             {
-                using (FileStream sStream = new FileStream(item.crj(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (FileStream sStream = new FileStream(item.GetSourcePath(), FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    res = _zipReader.fak(sStream, item.cro(), item.crj());
+                    res = _zipReader.fak(sStream, item.GetRoot(), item.GetSourcePath());
                 }
             }
             return res;

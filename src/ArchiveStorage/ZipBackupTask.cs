@@ -361,7 +361,7 @@ namespace ArchiveStorage {
                                                 // onto an existing output file throws.
                                                 entry.ExtractToFile(outputPath, false);
                                                 if(AppContext.settings.showDebugInfo) {
-                                                        AppContext.LogMessage(Messages.zipRestoreDebug() + item.crj() + Messages.fromPath() + outputPath 
+                                                        AppContext.LogMessage(Messages.zipRestoreDebug() + item.GetSourcePath() + Messages.fromPath() + outputPath 
                                                                 + Messages.archivePathIs() + entryPath + Messages.inArchive() + ArchivePath() + Messages.period());
                                                 }
                                         }
@@ -393,14 +393,14 @@ namespace ArchiveStorage {
                                 result = FileVerifyResult.ArchiveFileMissing;
                                 // The entry path is rebuilt from the item's own set and its
                                 // archive timestamp, so it matches the path used by TryWriteEntry.
-                                string entryPath = item.crb.BuildItemPath(item.cro(), item.crj());
+                                string entryPath = item.Archive.BuildItemPath(item.GetRoot(), item.GetSourcePath());
                                 if(!string.IsNullOrEmpty(entryPath)) {
                                         ZipArchiveEntry entry = ZipArchiveExtensions.FindEntry(restoreArchive, entryPath);
                                         if(entry != null) {
                                                 // Opening the source throws if it was deleted or is
                                                 // locked for reading. That exception is not caught
                                                 // here.
-                                                using(FileStream sourceStream = new FileStream(item.crj(), FileMode.Open, FileAccess.Read, FileShare.Read)) {
+                                                using(FileStream sourceStream = new FileStream(item.GetSourcePath(), FileMode.Open, FileAccess.Read, FileShare.Read)) {
                                                         using(Stream entryStream = entry.Open()) {
                                                                 // Different lengths are reported as SourceChanged
                                                                 // without reading any content. Only files of equal

@@ -801,7 +801,7 @@ namespace NormeNia
                         for (int i = 0; i < count; i++)
                         {
                             var entry = index.csg(i);
-                            entries[entry.crj()] = Tuple.Create((long)entry.crd, (DateTime)entry.crf);
+                            entries[entry.GetSourcePath()] = Tuple.Create((long)entry.Size, (DateTime)entry.LastWriteTime);
                         }
                     }
                 }

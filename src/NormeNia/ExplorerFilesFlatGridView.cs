@@ -253,13 +253,13 @@ namespace NormeNia
                 int artiIndex = 0;
                 foreach (BackupArchive cont in filteredContainers)
                 {
-                    if (cont == arti.crb)
+                    if (cont == arti.Archive)
                     {
                         break;
                     }
                     artiIndex += cont.Index.csl();
                 }
-                artiIndex += arti.crc;
+                artiIndex += arti.IndexPosition;
                 // A file that does not map to any current row is silently ignored.
                 if (filteredFileRows.ContainsKey(artiIndex))
                 {
@@ -327,13 +327,13 @@ namespace NormeNia
             {
                 // The backup time is not stored on the entry; it is parsed from the archive's
                 // BaseName.
-                DateTime modified = ControlHelper.ParseTimeStamp(arti.crb.BaseName);
+                DateTime modified = ControlHelper.ParseTimeStamp(arti.Archive.BaseName);
                 e.Value = DateTimeExtensions.ToIsoTimestamp(modified);
                 return;
             }
             if (e.ColumnIndex == columnName)
             {
-                e.Value = arti.crk();
+                e.Value = arti.GetFileName();
             }
             else if (e.ColumnIndex == columnContainer)
             {
@@ -341,17 +341,17 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == columnPath)
             {
-                e.Value = arti.crm();
+                e.Value = arti.GetFolder();
             }
             else if (e.ColumnIndex == columnSize)
             {
                 // Raw values are returned here so that OnCellFormatting can format them; the size
                 // is unboxed there as a long.
-                e.Value = arti.crd;
+                e.Value = arti.Size;
             }
             else if (e.ColumnIndex == columnDate)
             {
-                e.Value = arti.crf;
+                e.Value = arti.LastWriteTime;
             }
         }
 
@@ -425,7 +425,7 @@ namespace NormeNia
             FileEntry arti = GetLoadedFileByRow(e.RowIndex);
             if (e.ColumnIndex == columnModified)
             {
-                e.ToolTipText = arti.crb.Description();
+                e.ToolTipText = arti.Archive.Description();
             }
             else if (e.ColumnIndex == columnContainer)
             {
@@ -433,11 +433,11 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == columnSize)
             {
-                e.ToolTipText = arti.crd.ToString(Messages.SizeTooltipFormat()) + Messages.BytesSuffix();
+                e.ToolTipText = arti.Size.ToString(Messages.SizeTooltipFormat()) + Messages.BytesSuffix();
             }
             else if (e.ColumnIndex == columnDate)
             {
-                e.ToolTipText = arti.crf.ToString(Messages.DateTooltipFormat());
+                e.ToolTipText = arti.LastWriteTime.ToString(Messages.DateTooltipFormat());
             }
             base.OnCellToolTipTextNeeded(e);
         }
@@ -457,13 +457,13 @@ namespace NormeNia
                     bool isChecked = IsChecked(artiIndex);
                     AppendColumnValue(line, columnChecked, isChecked.ToString(), cols, true);
                 }
-                DateTime loadedModified = ControlHelper.ParseTimeStamp(arti.crb.BaseName);
+                DateTime loadedModified = ControlHelper.ParseTimeStamp(arti.Archive.BaseName);
                 AppendColumnValue(line, columnModified, DateTimeExtensions.ToIsoTimestamp(loadedModified), cols, true);
-                AppendColumnValue(line, columnName, arti.crk(), cols, true);
-                AppendColumnValue(line, columnPath, arti.crm(), cols, true);
-                string tip = ControlHelper.formatLargeFileSize((double)arti.crd, 1);
+                AppendColumnValue(line, columnName, arti.GetFileName(), cols, true);
+                AppendColumnValue(line, columnPath, arti.GetFolder(), cols, true);
+                string tip = ControlHelper.formatLargeFileSize((double)arti.Size, 1);
                 AppendColumnValue(line, columnSize, tip, cols, true);
-                AppendColumnValue(line, columnDate, DateFormatter.Format(arti.crf), cols, false);
+                AppendColumnValue(line, columnDate, DateFormatter.Format(arti.LastWriteTime), cols, false);
                 writer.WriteLine(line.ToString());
             }
         }
@@ -661,8 +661,8 @@ namespace NormeNia
             foreach (int index in filteredFileIndexes)
             {
                 var file = GetLoadedFile(index);
-                if (file.crb.BaseName == container
-                    && file.crk().StartsWith(fileName, true, CultureInfo.CurrentCulture))
+                if (file.Archive.BaseName == container
+                    && file.GetFileName().StartsWith(fileName, true, CultureInfo.CurrentCulture))
                 {
                     SelectRow(filteredFileRows[index]);
                     successPos = true;
@@ -708,7 +708,7 @@ namespace NormeNia
         private IComparable CheckedSort(int filteredIndex)
         {
             bool isChecked = IsChecked(filteredIndex);
-            string name = GetLoadedFile(filteredIndex).crj().ToLower();
+            string name = GetLoadedFile(filteredIndex).GetSourcePath().ToLower();
             return isChecked.ToString() + name;
         }
         #endregion
@@ -716,28 +716,28 @@ namespace NormeNia
         #region FILENAME SORTING
         private IComparable FilenameSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).crk().ToLower();
+            return GetLoadedFile(filteredIndex).GetFileName().ToLower();
         }
         #endregion
 
         #region FILE PATH
         private IComparable PathSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).crm().ToLower();
+            return GetLoadedFile(filteredIndex).GetFolder().ToLower();
         }
         #endregion
 
         #region CONTAINER SORTING
         private IComparable ContainerSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).crl().ToLower();
+            return GetLoadedFile(filteredIndex).GetExtension().ToLower();
         }
         #endregion
 
         #region SIZE SORTING
         private IComparable SizeSort(int filteredIndex)
         {
-            return GetLoadedFile(filteredIndex).crd;
+            return GetLoadedFile(filteredIndex).Size;
         }
         #endregion
 
@@ -745,7 +745,7 @@ namespace NormeNia
         private IComparable DateSort(int filteredIndex)
         {
             // Ticks are returned so that dates sort as numbers.
-            return GetLoadedFile(filteredIndex).crf.Ticks;
+            return GetLoadedFile(filteredIndex).LastWriteTime.Ticks;
         }
         #endregion
 
@@ -753,7 +753,7 @@ namespace NormeNia
         private IComparable ModifiedSort(int filteredIndex)
         {
             // Backup times are sorted by the BaseName text itself, without parsing it.
-            return GetLoadedFile(filteredIndex).crb.BaseName;
+            return GetLoadedFile(filteredIndex).Archive.BaseName;
         }
         #endregion
     }

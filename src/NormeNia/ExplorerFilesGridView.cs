@@ -177,8 +177,8 @@ namespace NormeNia {
 
         internal override void SelectFile(FileEntry fileVisItem) {
             // Ignored when the item belongs to another source or is not listed now.
-            if (fileVisItem != null && source == fileVisItem.crb.Index && indexByRow.ContainsKey(fileVisItem.crc)) {
-                ScrollToSelectedRow(indexByRow[fileVisItem.crc]);
+            if (fileVisItem != null && source == fileVisItem.Archive.Index && indexByRow.ContainsKey(fileVisItem.IndexPosition)) {
+                ScrollToSelectedRow(indexByRow[fileVisItem.IndexPosition]);
             }
         }
 
@@ -226,7 +226,7 @@ namespace NormeNia {
         }
 
         /// <summary>
-        /// Matches on crg, not reference, so an equal item from another lookup is found; a null
+        /// Matches on StoredName, not reference, so an equal item from another lookup is found; a null
         /// curSelFile throws once a row exists.
         /// </summary>
         internal bool SelectItem(FileEntry curSelFile) {
@@ -235,7 +235,7 @@ namespace NormeNia {
             }
             for (int i = 0; i < visibleIndexes.Count; i++) {
                 FileEntry fileVisItem = GetRowItem(i);
-                if (fileVisItem.crg == curSelFile.crg) {
+                if (fileVisItem.StoredName == curSelFile.StoredName) {
                     this.CurrentCell = Rows[i].Cells[nameColumn];
                     ddp(true);
                     return true;
@@ -282,15 +282,15 @@ namespace NormeNia {
                 e.Value = GridColumns.GetColumnInfo(this, fileVisItem)?.Thumbnail;
             }
             else if (e.ColumnIndex == nameColumn) { //file name
-                e.Value = fileVisItem.crk();
+                e.Value = fileVisItem.GetFileName();
             }
             else if (e.ColumnIndex == sizeColumn) { //file size
                 // Raw value kept here; OnCellFormatting turns it into display text, which keeps
                 // the size a long for formatting.
-                e.Value = fileVisItem.crd;
+                e.Value = fileVisItem.Size;
             }
             else if (e.ColumnIndex == modifiedColumn) { //timestamp
-                e.Value = fileVisItem.crf;
+                e.Value = fileVisItem.LastWriteTime;
             }
         }
 
@@ -303,10 +303,10 @@ namespace NormeNia {
                 e.ToolTipText = GridColumns.GetColumnInfo(this, fileVisItem)?.Label;
             }
             else if (e.ColumnIndex == sizeColumn) {
-                e.ToolTipText = fileVisItem.crd.ToString(a.Messages.hun()) + a.Messages.kbg();
+                e.ToolTipText = fileVisItem.Size.ToString(a.Messages.hun()) + a.Messages.kbg();
             }
             else if (e.ColumnIndex == modifiedColumn) {
-                e.ToolTipText = fileVisItem.crf.ToString(a.Messages.jlr());
+                e.ToolTipText = fileVisItem.LastWriteTime.ToString(a.Messages.jlr());
             }
             base.OnCellToolTipTextNeeded(e);
         }
@@ -327,7 +327,7 @@ namespace NormeNia {
         private IComparable GetFileExclusionSortObject(FileEntry fileVisItem) {
             // Key is the check state as text followed by the lower-case name, so checked and
             // unchecked rows group together and sort by name within each group.
-            return IsExplicitlySelectedIndex(fileVisItem.crc).ToString() + fileVisItem.crk().ToLower();
+            return IsExplicitlySelectedIndex(fileVisItem.IndexPosition).ToString() + fileVisItem.GetFileName().ToLower();
         }
 
         ///<summary>Occurs when a column's header is clicked.</summary>
@@ -349,16 +349,16 @@ namespace NormeNia {
                 SortFileListVisibilities(GetFileExclusionSortObject);
             }
             else if (e.ColumnIndex == titleColumn) {
-                SortFileListVisibilities(f => f.crl().ToLower());
+                SortFileListVisibilities(f => f.GetExtension().ToLower());
             }
             else if (e.ColumnIndex == nameColumn) {
-                SortFileListVisibilities(f => f.crk().ToLower());
+                SortFileListVisibilities(f => f.GetFileName().ToLower());
             }
             else if (e.ColumnIndex == sizeColumn) {
-                SortFileListVisibilities(f => f.crd);
+                SortFileListVisibilities(f => f.Size);
             }
             else if (e.ColumnIndex == modifiedColumn) {
-                SortFileListVisibilities(f => f.crf.Ticks);
+                SortFileListVisibilities(f => f.LastWriteTime.Ticks);
             }
             else { return; }
 
@@ -440,7 +440,7 @@ namespace NormeNia {
             if (e.Value != null) {
                 if (!IsValidIndices(e.RowIndex, e.ColumnIndex)) { return; }
                 if (e.ColumnIndex == sizeColumn) {
-                    // Cast via long because the value is a boxed long from crd; a direct double
+                    // Cast via long because the value is a boxed long from Size; a direct double
                     // cast of the box would throw.
                     e.Value = ControlHelper.formatLargeFileSize((double)(long)e.Value, 1);
                     e.FormattingApplied = true;
@@ -483,7 +483,7 @@ namespace NormeNia {
         }
 
         /// <summary>
-        /// Rows are written in display order; the name column holds only the file name part of crg.
+        /// Rows are written in display order; the name column holds only the file name part of StoredName.
         /// </summary>
         internal override void ExportRowsTo(StreamWriter sw, int[] exportIndices = null) {
             ExportColumnHeaders(sw, exportIndices);
@@ -492,11 +492,11 @@ namespace NormeNia {
                 FileEntry fileVisItem = GetRowItem(rowIndex);
                 int fileListIndex = visibleIndexes[rowIndex];
                 if (IsCheckColumnVisible()) { AppendColumnValue(strBuild, checkColumn, IsExplicitlySelectedIndex(fileListIndex).ToString(), exportIndices, true); }
-                AppendColumnValue(strBuild, nameColumn, Path.GetFileName(fileVisItem.crg), exportIndices, true);
-                string fileSize = ControlHelper.formatLargeFileSize((double)fileVisItem.crd, 1);
+                AppendColumnValue(strBuild, nameColumn, Path.GetFileName(fileVisItem.StoredName), exportIndices, true);
+                string fileSize = ControlHelper.formatLargeFileSize((double)fileVisItem.Size, 1);
                 AppendColumnValue(strBuild, sizeColumn, fileSize, exportIndices, true);
                 // The last column passes false, unlike the others.
-                AppendColumnValue(strBuild, modifiedColumn, DateFormatter.fgm(fileVisItem.crf), exportIndices, false);
+                AppendColumnValue(strBuild, modifiedColumn, DateFormatter.fgm(fileVisItem.LastWriteTime), exportIndices, false);
                 sw.WriteLine(strBuild.ToString());
             }
         }

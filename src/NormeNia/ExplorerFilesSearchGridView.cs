@@ -227,7 +227,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexOrder)
             {
-               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.BaseName);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.Archive.BaseName);
                e.Value = DateTimeExtensions.ToIsoTimestamp(localTime);
 
                return;
@@ -235,7 +235,7 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexAccessDate)
             {
-               e.Value = file.crm();
+               e.Value = file.GetFolder();
 
                return;
             }
@@ -249,21 +249,21 @@ namespace NormeNia
 
             if (e.ColumnIndex == columnIndexFileFolder)
             {
-               e.Value = file.crk();
+               e.Value = file.GetFileName();
 
                return;
             }
 
             if (e.ColumnIndex == columnIndexFileSize)
             {
-               e.Value = file.crd;
+               e.Value = file.Size;
 
                return;
             }
 
             if (e.ColumnIndex == columnIndexCloudFile)
             {
-               e.Value = file.crf;
+               e.Value = file.LastWriteTime;
             }
          }
       }
@@ -290,13 +290,13 @@ namespace NormeNia
                   AppendColumnValue(row, columnIndexSelection, selected.ToString(), columnWidthsCharacters);
                }
 
-               DateTime localTime = ControlHelper.ParseTimeStamp(file.crb.BaseName);
+               DateTime localTime = ControlHelper.ParseTimeStamp(file.Archive.BaseName);
                AppendColumnValue(row, columnIndexOrder, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexAccessDate, file.crm(), columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.crg), columnWidthsCharacters);
-               string size = ControlHelper.formatLargeFileSize((double)file.crd, 1);
+               AppendColumnValue(row, columnIndexAccessDate, file.GetFolder(), columnWidthsCharacters);
+               AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.StoredName), columnWidthsCharacters);
+               string size = ControlHelper.formatLargeFileSize((double)file.Size, 1);
                AppendColumnValue(row, columnIndexFileSize, size, columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexCloudFile, FormatDate(file.crf), columnWidthsCharacters, false);
+               AppendColumnValue(row, columnIndexCloudFile, FormatDate(file.LastWriteTime), columnWidthsCharacters, false);
 
                // add a line to the exported text file
                fileStreamWriter.WriteLine(row.ToString());
@@ -409,7 +409,7 @@ namespace NormeNia
             if (forFile != null)
             {
                int atItemIndex = groupOfSearchResults.OffsetOf(
-                  forFile.crb, forFile.crc);
+                  forFile.Archive, forFile.IndexPosition);
                if (groupIndexToSearchResultRowIndex.ContainsKey(atItemIndex))
                {
                   SelectRow(groupIndexToSearchResultRowIndex[atItemIndex]);
@@ -476,12 +476,12 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == columnIndexFileSize)
             {
-               e.ToolTipText = file.crd.ToString(a.Messages.hun()) +
+               e.ToolTipText = file.Size.ToString(a.Messages.hun()) +
                   a.Messages.kbg();
             }
             else if (e.ColumnIndex == columnIndexCloudFile)
             {
-               e.ToolTipText = file.crf.ToString(a.Messages.jlr());
+               e.ToolTipText = file.LastWriteTime.ToString(a.Messages.jlr());
             }
          }
 
@@ -830,38 +830,38 @@ namespace NormeNia
       private IComparable GetSelectionAndFileName(int itemIndex)
       {
          return (IsFileInFavourites(itemIndex).ToString() +
-            GetFileByItemIndex(itemIndex).crg.ToLower());
+            GetFileByItemIndex(itemIndex).StoredName.ToLower());
       }
 
       private IComparable GetDateCreated(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crb.BaseName;
+         return GetFileByItemIndex(itemIndex).Archive.BaseName;
       }
 
       private IComparable GetDateAccessed(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crm().ToLower();
+         return GetFileByItemIndex(itemIndex).GetFolder().ToLower();
       }
 
       private IComparable GetFolderFile(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crl().ToLower();
+         return GetFileByItemIndex(itemIndex).GetExtension().ToLower();
       }
 
       private IComparable GetFileNameFolder(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crk().ToLower();
+         return GetFileByItemIndex(itemIndex).GetFileName().ToLower();
       }
 
       private IComparable GetFileSize(int itemIndex)
       {
-         return GetFileByItemIndex(itemIndex).crd;
+         return GetFileByItemIndex(itemIndex).Size;
       }
 
       private IComparable GetUIDFileInCloud(int itemIndex)
       {
          // Ticks turns the date into a long, which is compared as a number.
-         return GetFileByItemIndex(itemIndex).crf.Ticks;
+         return GetFileByItemIndex(itemIndex).LastWriteTime.Ticks;
       }
    }
 }

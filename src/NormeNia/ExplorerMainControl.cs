@@ -168,7 +168,7 @@ namespace NormeNia
             }
             else
             {
-                TreeNode node = entry != null ? this.FindFolderNode(entry.crb, entry.crm()) : null;
+                TreeNode node = entry != null ? this.FindFolderNode(entry.Archive, entry.GetFolder()) : null;
                 if (node == null)
                 {
                     node = this.tree.Nodes.Cast<TreeNode>().FirstOrDefault(root => ((FolderInfo)root.Tag).Archive.BaseName == path);
@@ -396,7 +396,7 @@ namespace NormeNia
                 int count = archive.Index == null ? 0 : archive.Index.csl();
                 for (int position = 0; position < count; position++)
                 {
-                    string directory = archive.Index.csg(position).crm();
+                    string directory = archive.Index.csg(position).GetFolder();
                     TreeNode node = string.IsNullOrEmpty(directory) ? root : this.GetFolderNode(root, nodes, directory);
                     ((FolderInfo)node.Tag).Files.Add(position);
                 }

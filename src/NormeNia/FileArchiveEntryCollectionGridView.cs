@@ -181,7 +181,7 @@ namespace NormeNia
 
                 // GetEntryByRowIndex returns a non-null entry here only if the archive returns one
                 // for every listed index. Matching is by Id, not by reference.
-                if (entryInCollection.crg == entry.crg)
+                if (entryInCollection.StoredName == entry.StoredName)
                 {
                     // The extension cell is made current so that setting CurrentCell also moves
                     // the row into view.
@@ -262,7 +262,7 @@ namespace NormeNia
             // Name
             if (e.ColumnIndex == this.nameColumnIndex)
             {
-                e.Value = entry.crk();
+                e.Value = entry.GetFileName();
             }
             // Path
             else if (e.ColumnIndex == this.pathColumnIndex)
@@ -272,14 +272,14 @@ namespace NormeNia
             // Extension
             else if (e.ColumnIndex == this.extensionColumnIndex)
             {
-                e.Value = entry.crl();
+                e.Value = entry.GetExtension();
             }
             // Size
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
                 // The raw long is stored here so that OnCellFormatting can cast it back; the
                 // formatting step depends on this column always holding a long.
-                e.Value = entry.crd;
+                e.Value = entry.Size;
             }
             // CompressedSize
             else if (e.ColumnIndex == this.compressedSizeColumnIndex)
@@ -291,7 +291,7 @@ namespace NormeNia
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
                 // Must stay a DateTime for the cast in OnCellFormatting.
-                e.Value = entry.crf;
+                e.Value = entry.LastWriteTime;
             }
         }
 
@@ -311,12 +311,12 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
-                e.ToolTipText = entry.crd.ToString(Messages.FileSizeBytesFormat())
+                e.ToolTipText = entry.Size.ToString(Messages.FileSizeBytesFormat())
                                 + Messages.Bytes();
             }
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
-                e.ToolTipText = entry.crf.ToString(Messages.LastModifiedTooltipFormat());
+                e.ToolTipText = entry.LastWriteTime.ToString(Messages.LastModifiedTooltipFormat());
             }
 
             // The base call runs after the text is set so that it sees the tooltip chosen here.
@@ -370,19 +370,19 @@ namespace NormeNia
             {
                 // Keys are lower-cased so name sorting ignores case; ToLower uses the current
                 // culture.
-                this.SortBySelector((FileEntry i) => i.crk().ToLower());
+                this.SortBySelector((FileEntry i) => i.GetFileName().ToLower());
             }
             else if (e.ColumnIndex == this.pathColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.crj().ToLower());
+                this.SortBySelector((FileEntry i) => i.GetSourcePath().ToLower());
             }
             else if (e.ColumnIndex == this.extensionColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.crl().ToLower());
+                this.SortBySelector((FileEntry i) => i.GetExtension().ToLower());
             }
             else if (e.ColumnIndex == this.sizeColumnIndex)
             {
-                this.SortBySelector((FileEntry i) => i.crd);
+                this.SortBySelector((FileEntry i) => i.Size);
             }
             else if (e.ColumnIndex == this.compressedSizeColumnIndex)
             {
@@ -391,7 +391,7 @@ namespace NormeNia
             else if (e.ColumnIndex == this.dateColumnIndex)
             {
                 // Ticks give a plain long key, so dates compare as numbers.
-                this.SortBySelector((FileEntry i) => i.crf.Ticks);
+                this.SortBySelector((FileEntry i) => i.LastWriteTime.Ticks);
             }
             else
             {

@@ -406,7 +406,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == folderColumn)
             {
-                e.Value = record.crm();
+                e.Value = record.GetFolder();
             }
             else if (e.ColumnIndex == pathColumn)
             {
@@ -414,26 +414,26 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == nameColumn)
             {
-                e.Value = record.crk();
+                e.Value = record.GetFileName();
             }
             else if (e.ColumnIndex == sizeColumn)
             {
-                e.Value = record.crd;
+                e.Value = record.Size;
             }
             else if (e.ColumnIndex == addedColumn)
             {
-                e.Value = record.crf;
+                e.Value = record.LastWriteTime;
             }
             else if (e.ColumnIndex == recordedSizeColumn)
             {
                 // The recorded-size and recorded-date columns parse the record text only if the
                 // check with 100 passes; otherwise -1 and MinValue stand for no value, and
                 // formatting turns the date into an empty string.
-                e.Value = ControlHelper.existsFile(record.crj(), 100) ? ControlHelper.GetFileSize(record.crj()) : -1L;
+                e.Value = ControlHelper.existsFile(record.GetSourcePath(), 100) ? ControlHelper.GetFileSize(record.GetSourcePath()) : -1L;
             }
             else if (e.ColumnIndex == recordedDateColumn)
             {
-                e.Value = ControlHelper.existsFile(record.crj(), 100) ? ControlHelper.fhn(record.crj()) : DateTime.MinValue;
+                e.Value = ControlHelper.existsFile(record.GetSourcePath(), 100) ? ControlHelper.fhn(record.GetSourcePath()) : DateTime.MinValue;
             }
             else if (e.ColumnIndex == resultColumn)
             {
@@ -455,10 +455,10 @@ namespace NormeNia
             var record = GetRecord(e.RowIndex);
 
             if (e.ColumnIndex == pathColumn) { e.ToolTipText = GridColumns.GetColumnInfo(this, record)?.Label; }
-            else if (e.ColumnIndex == sizeColumn) { e.ToolTipText = record.crd.ToString(a.Messages.hun()) + a.Messages.kbg(); }
-            else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.crf.ToString(a.Messages.jlr()); }
-            else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.crj(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.crj()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
-            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.crj(), 100)) { e.ToolTipText = ControlHelper.fhn(record.crj()).ToString(a.Messages.jlr()); } }
+            else if (e.ColumnIndex == sizeColumn) { e.ToolTipText = record.Size.ToString(a.Messages.hun()) + a.Messages.kbg(); }
+            else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.LastWriteTime.ToString(a.Messages.jlr()); }
+            else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.GetSourcePath()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
+            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.fhn(record.GetSourcePath()).ToString(a.Messages.jlr()); } }
             else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).ctr.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == resultColumn) { e.ToolTipText = ky.fkm(GetRowResult(e.RowIndex).ctq); }
 
@@ -604,23 +604,23 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == folderColumn)
             {
-                SortByRecord(record => record.crm().ToLower());
+                SortByRecord(record => record.GetFolder().ToLower());
             }
             else if (e.ColumnIndex == pathColumn)
             {
-                SortByRecord(record => record.crl().ToLower());
+                SortByRecord(record => record.GetExtension().ToLower());
             }
             else if (e.ColumnIndex == nameColumn)
             {
-                SortByRecord(record => record.crk().ToLower());
+                SortByRecord(record => record.GetFileName().ToLower());
             }
             else if (e.ColumnIndex == sizeColumn)
             {
-                SortByRecord(record => (IComparable)(long)record.crd);
+                SortByRecord(record => (IComparable)(long)record.Size);
             }
             else if (e.ColumnIndex == addedColumn)
             {
-                SortByRecord(record => (IComparable)record.crf);
+                SortByRecord(record => (IComparable)record.LastWriteTime);
             }
             else if (e.ColumnIndex == recordedSizeColumn)
             {
@@ -682,14 +682,14 @@ namespace NormeNia
 
         IComparable RecordedDateSortKey(int recordIndex)
         {
-            var text = GetIndex().csg(recordIndex).crj();
+            var text = GetIndex().csg(recordIndex).GetSourcePath();
 
             return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.fhn(text) : DateTime.MinValue);
         }
 
         IComparable RecordedSizeSortKey(int recordIndex)
         {
-            var text = GetIndex().csg(recordIndex).crj();
+            var text = GetIndex().csg(recordIndex).GetSourcePath();
 
             return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.GetFileSize(text) : -1L);
         }

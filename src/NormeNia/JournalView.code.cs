@@ -505,7 +505,7 @@ namespace NormeNia
             {
                 // The explorer opens on the entry's run and restores that one file to its place.
                 FileEntry entry = this.miFileContentsGrid.GetCurrentEntry();
-                RestoreService.Restore(entry.crb, entry).WithCheckExecuteTargetActionAsync(FileGroup.GroupByArchive(new System.Collections.Generic.List<FileEntry> { entry }), false);
+                RestoreService.Restore(entry.Archive, entry).WithCheckExecuteTargetActionAsync(FileGroup.GroupByArchive(new System.Collections.Generic.List<FileEntry> { entry }), false);
             }
         }
 
@@ -527,7 +527,7 @@ namespace NormeNia
         {
             // Short-circuit: the entry is selected only when the run was selected, so at most one
             // failure is signalled.
-            if (this.TryAddRun(entry.crb) && !this.miFileContentsGrid.SelectEntry(entry))
+            if (this.TryAddRun(entry.Archive) && !this.miFileContentsGrid.SelectEntry(entry))
             {
                 AppContext.BeepOnWarning(true);
             }

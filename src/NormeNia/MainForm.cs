@@ -374,7 +374,7 @@ namespace NormeNia
         /// </summary>
         internal void dth(FileEntry entry)
         {
-            RestoreService.Restore(entry.crb, entry);
+            RestoreService.Restore(entry.Archive, entry);
         }
 
         /// <summary>

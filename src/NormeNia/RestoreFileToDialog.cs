@@ -54,16 +54,16 @@ namespace NormeNia
             // restores beside it.
             this.destFolder.Text = Path.GetDirectoryName(this.SourceItem.TargetPath);
             FileEntry myInf = this.SourceItem.FileEntry;
-            this.destFileInfo_fileName.Text = myInf.crk();
+            this.destFileInfo_fileName.Text = myInf.GetFileName();
             // These calls' results are discarded; only the creation date and modified text are
             // kept.
-            myInf.cro();
-            DateTime FileCreatedDate = myInf.crp();
-            myInf.crj();
-            this.destFileInfo_modifiedDate.Text = myInf.crk();
-            this.destFileInfo_size.Text = GetSize(myInf.crd);
-            this.destFileInfo_directoryPath.Text = myInf.crm();
-            this.destFileInfo_accessDate.Text = GetReadableDate(myInf.crf);
+            myInf.GetRoot();
+            DateTime FileCreatedDate = myInf.GetRunTime();
+            myInf.GetSourcePath();
+            this.destFileInfo_modifiedDate.Text = myInf.GetFileName();
+            this.destFileInfo_size.Text = GetSize(myInf.Size);
+            this.destFileInfo_directoryPath.Text = myInf.GetFolder();
+            this.destFileInfo_accessDate.Text = GetReadableDate(myInf.LastWriteTime);
             this.destFileInfo_createDate.Text = GetReadableDate(FileCreatedDate);
             // The keep-folders option is hidden for previews, but CreateOptions still reads its
             // Checked state.

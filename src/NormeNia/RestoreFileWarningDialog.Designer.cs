@@ -450,14 +450,14 @@ namespace NormeNia
             lblSrcFileSize.Text = FormatFileSize(length);
             lblSrcFileModified.Text = FormatDate(time);
             var tf = Item.FileEntry;
-            lblSrcFileDirectory.Text = tf.crm();
-            tf.cro();
-            DateTime odc = tf.crp();
-            tf.crj();
-            lblDestFileDate.Text = tf.crk();
-            lblSrcTorrentSize.Text = FormatFileSize(tf.crd);
-            lblSrcFileDate.Text = tf.crm();
-            lblTorrentCreated.Text = FormatFileSize(tf.crd);
+            lblSrcFileDirectory.Text = tf.GetFolder();
+            tf.GetRoot();
+            DateTime odc = tf.GetRunTime();
+            tf.GetSourcePath();
+            lblDestFileDate.Text = tf.GetFileName();
+            lblSrcTorrentSize.Text = FormatFileSize(tf.Size);
+            lblSrcFileDate.Text = tf.GetFolder();
+            lblTorrentCreated.Text = FormatFileSize(tf.Size);
             lblTorrentModified.Text = FormatDate(odc);
             chkApplySafetyToAll.Visible = !Item.IsPreview;
         }

@@ -754,7 +754,7 @@ namespace Scheduling
         /// </summary>
         internal static bool fgw(FileEntry entry)
         {
-            return fii(entry.crj());
+            return fii(entry.GetSourcePath());
         }
 
         /// <summary>
@@ -762,7 +762,7 @@ namespace Scheduling
         /// </summary>
         internal static bool IsEntryReady(FileEntry entry)
         {
-            return entry.crb != null && entry.crb.HasArchiveFile();
+            return entry.Archive != null && entry.Archive.HasArchiveFile();
         }
 
         /// <summary>
@@ -776,7 +776,7 @@ namespace Scheduling
             {
                 foreach (FileEntry entry in entries)
                 {
-                    paths.Add(entry.crj());
+                    paths.Add(entry.GetSourcePath());
                 }
             }
 

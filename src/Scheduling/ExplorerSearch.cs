@@ -134,7 +134,7 @@ namespace Scheduling
                 int index = group.GetIndex(i);
                 // The match is recorded by the entry's position in the archive index, not by i;
                 // the item list may be a subset of the index.
-                string name = archive.Index.csg(index).crk();
+                string name = archive.Index.csg(index).GetFileName();
                 string pattern = searchText;
                 if (!caseSensitive)
                 {

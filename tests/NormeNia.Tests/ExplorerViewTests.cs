@@ -59,7 +59,7 @@ namespace NormeNia.Tests
                 Harness.Field<CheckBox>(view, "recoveryCheckbox").Checked = true;
                 Harness.Field<CheckBox>(view, "optTreeSearch").Checked = true;
                 grid.SetAllChecked(true);
-                Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, main.GetSelectedItems().Select(entry => Path.GetFileName(entry.crg)).OrderBy(name => name, StringComparer.Ordinal));
+                Assert.Equal(new[] { "Report_x.txt", "report_12.docx" }, main.GetSelectedItems().Select(entry => Path.GetFileName(entry.StoredName)).OrderBy(name => name, StringComparer.Ordinal));
                 view.Close();
 
                 view = OpenExplorer(set, true);

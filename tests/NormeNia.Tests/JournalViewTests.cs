@@ -43,7 +43,7 @@ namespace NormeNia.Tests
                 Harness.Pump();
                 ArchiveExplorerView explorer = Application.OpenForms.OfType<ArchiveExplorerView>().Single();
                 Assert.Equal(older.ArchiveName, Harness.Field<ComboBox>(explorer, "cbLoadBackup").SelectedItem);
-                Assert.Equal(entry.crj(), Harness.Field<ExplorerMainControl>(explorer, "mainControl").GetSelectedItems().Single().crj());
+                Assert.Equal(entry.GetSourcePath(), Harness.Field<ExplorerMainControl>(explorer, "mainControl").GetSelectedItems().Single().GetSourcePath());
                 explorer.Close();
                 view.Close();
             }
@@ -85,7 +85,7 @@ namespace NormeNia.Tests
                 BackupJournalView view = OpenOnOlderRun(set, out older);
                 var files = Harness.Field<FileArchiveEntryCollectionGridView>(view, "miFileContentsGrid");
                 string report = Path.Combine(set.Source, "docs", "Report_x.txt");
-                for (int row = 0; files.GetCurrentEntry()?.crj() != report; row++)
+                for (int row = 0; files.GetCurrentEntry()?.GetSourcePath() != report; row++)
                 {
                     files.CurrentCell = files.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible);
                 }

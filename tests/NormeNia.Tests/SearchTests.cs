@@ -36,7 +36,7 @@ namespace NormeNia.Tests
                 Harness.WaitWhile(search.IsRunning, 5);
 
                 error = reported;
-                return Enumerable.Range(0, search.matchIndexes.Count).Select(i => search.GetMatchAt(i).crk()).OrderBy(name => name).ToList();
+                return Enumerable.Range(0, search.matchIndexes.Count).Select(i => search.GetMatchAt(i).GetFileName()).OrderBy(name => name).ToList();
             }
         }
 

@@ -19,7 +19,7 @@ namespace NormeNia.Tests
             typeof(SearchFilesView).GetMethod("OnSearchBoxKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, new KeyEventArgs(Keys.Enter) });
             Harness.WaitWhile(() => view.IsBusy());
             var grid = Harness.Field<ExplorerFilesSearchGridView>(view, "grid");
-            return Enumerable.Range(0, grid.GetRowCount()).Select(row => { grid.CurrentCell = grid.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible); return Path.GetFileName(grid.GetCurrentFile().crg); }).OrderBy(name => name, StringComparer.Ordinal).ToList();
+            return Enumerable.Range(0, grid.GetRowCount()).Select(row => { grid.CurrentCell = grid.Rows[row].Cells.Cast<DataGridViewCell>().First(cell => cell.Visible); return Path.GetFileName(grid.GetCurrentFile().StoredName); }).OrderBy(name => name, StringComparer.Ordinal).ToList();
         }
 
         [Fact]

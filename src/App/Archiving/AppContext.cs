@@ -377,9 +377,9 @@ namespace App.Archiving
             bool result = false;
             // Only a non-null entry whose archive is not initialized is opened. Any other entry
             // leaves result false and beeps at the end.
-            if (e != null && !e.crb.IsInitialized)
+            if (e != null && !e.Archive.IsInitialized)
             {
-                BackupArchive ent = e.crb;
+                BackupArchive ent = e.Archive;
                 NormeNia.BackupSet bset = ent.BackupSet;
                 try
                 {

@@ -962,13 +962,13 @@ namespace App.Archiving
         {
             // add to table   
             var newEntry = new FileEntry();
-            newEntry.crb = this;
+            newEntry.Archive = this;
             // The stored entry name is the base name, a separator, and then the full source path.
-            newEntry.crg = BaseName + Messages.gsm() + filePath;
+            newEntry.StoredName = BaseName + Messages.gsm() + filePath;
             FileEntry entry = newEntry;
             var info = new FileInfo(filePath);
-            entry.crf = info.LastWriteTime;
-            entry.crd = info.Length;
+            entry.LastWriteTime = info.LastWriteTime;
+            entry.Size = info.Length;
             Index.csh(entry);
             // The totals are recomputed from the index after every insert rather than adjusted
             // step by step, which keeps them consistent with the index itself.
@@ -1188,7 +1188,7 @@ namespace App.Archiving
             string itemPath = string.Empty;
             if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Full)
             {
-                itemPath = entry.crg;
+                itemPath = entry.StoredName;
                 if (ArchiveKind == BackupSet.ArchiveType.Folder)
                 {
                     itemPath = ControlHelper.fig(itemPath);
@@ -1198,7 +1198,7 @@ namespace App.Archiving
             {
                 // Indexed paths are rebuilt through the entry's owning archive, because the
                 // directory index belongs to that archive's index.
-                itemPath = entry.crb.BuildItemPath(entry.cro(), entry.crj());
+                itemPath = entry.Archive.BuildItemPath(entry.GetRoot(), entry.GetSourcePath());
             }
 
             return itemPath;
@@ -1421,8 +1421,8 @@ namespace App.Archiving
                         // and the catalog record are both addressed by the mapped index.
                         int index = group.GetIndex(i);
                         FileEntry entry = source.Index.csg(index);
-                        string filePath = entry.crj();
-                        _ = entry.crg;
+                        string filePath = entry.GetSourcePath();
+                        _ = entry.StoredName;
                         string directory = Path.GetDirectoryName(filePath);
                         FileVerifyResult result = FileVerifyResult.None;
                         if (!ControlHelper.DirectoryExists(directory))

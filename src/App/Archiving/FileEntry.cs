@@ -12,15 +12,15 @@ namespace App.Archiving
     internal class FileEntry
     {
         // Owning archive run
-        internal BackupArchive crb;
+        internal BackupArchive Archive;
         // Position in the owning archive's index
-        internal int crc;
+        internal int IndexPosition;
         // Size in bytes when archived
-        internal long crd;
+        internal long Size;
         // Last write time when archived
-        internal DateTime crf;
+        internal DateTime LastWriteTime;
         // Stored name: the run's base name, the path separator, then the full source path
-        internal string crg = string.Empty;
+        internal string StoredName = string.Empty;
         // Compressed size in a zip archive, read from the zip when the archive is loaded
         internal long CompressedSize;
 
@@ -28,69 +28,69 @@ namespace App.Archiving
         /// Restores this file to the destination through its archive; with openArchive false the
         /// archive's shared reader is used.
         /// </summary>
-        internal void crh(string destination, bool openArchive)
+        internal void RestoreTo(string destination, bool openArchive)
         {
-            crb.ArchiveFile(this, destination, openArchive);
+            Archive.ArchiveFile(this, destination, openArchive);
         }
 
         /// <summary>
         /// The full source path the file was archived from.
         /// </summary>
-        internal string crj()
+        internal string GetSourcePath()
         {
-            int separator = crg.IndexOf(Messages.gsm());
+            int separator = StoredName.IndexOf(Messages.gsm());
             if (separator < 0)
             {
-                return crg;
+                return StoredName;
             }
 
-            return crg.Substring(separator + Messages.gsm().Length);
+            return StoredName.Substring(separator + Messages.gsm().Length);
         }
 
         /// <summary>
         /// The file name without its folder.
         /// </summary>
-        internal string crk()
+        internal string GetFileName()
         {
-            return Path.GetFileName(crj());
+            return Path.GetFileName(GetSourcePath());
         }
 
         /// <summary>
         /// The file extension, which keys the file-type icon and label.
         /// </summary>
-        internal string crl()
+        internal string GetExtension()
         {
-            return Path.GetExtension(crj());
+            return Path.GetExtension(GetSourcePath());
         }
 
         /// <summary>
         /// The folder the file was archived from.
         /// </summary>
-        internal string crm()
+        internal string GetFolder()
         {
-            return Path.GetDirectoryName(crj());
+            return Path.GetDirectoryName(GetSourcePath());
         }
 
         /// <summary>
         /// The root the file is stored under in its archive, the run's base name.
         /// </summary>
-        internal string cro()
+        internal string GetRoot()
         {
-            int separator = crg.IndexOf(Messages.gsm());
+            int separator = StoredName.IndexOf(Messages.gsm());
             if (separator < 0)
             {
                 return string.Empty;
             }
 
-            return crg.Substring(0, separator);
+            return StoredName.Substring(0, separator);
         }
 
         /// <summary>
         /// The time of the backup run that archived the file.
         /// </summary>
-        internal DateTime crp()
+        internal DateTime GetRunTime()
         {
-            return crb.Timestamp;
+            return Archive.Timestamp;
         }
 
         /// <summary>
@@ -98,12 +98,12 @@ namespace App.Archiving
         /// </summary>
         internal string GetLocation()
         {
-            return crb.ArchivePath();
+            return Archive.ArchivePath();
         }
 
         internal BackupSet.ArchiveType GetArchiveType()
         {
-            return crb.ArchiveKind;
+            return Archive.ArchiveKind;
         }
     }
 }

@@ -41,8 +41,8 @@ internal class FileGroup
         var groups = new List<FileGroup>();
         foreach (FileEntry entry in entries)
         {
-            BackupArchive archive = entry.crb;
-            int position = entry.crc;
+            BackupArchive archive = entry.Archive;
+            int position = entry.IndexPosition;
             var found = false;
             foreach (FileGroup group in groups)
             {
@@ -72,7 +72,7 @@ internal class FileGroup
             var moved = new List<int>();
             foreach (int position in group.Indices)
             {
-                string name = group.Source.Index.csg(position).crj();
+                string name = group.Source.Index.csg(position).GetSourcePath();
                 foreach (BackupArchive candidate in newestFirst)
                 {
                     BackupArchive archive = candidate;
@@ -83,11 +83,11 @@ internal class FileGroup
                     if (entry == null) { continue; }
                     moved.Add(position);
                     FileGroup target = result.Find(item => item.Source == archive);
-                    if (target == null) { result.Add(new FileGroup(archive, new List<int> { entry.crc })); break; }
+                    if (target == null) { result.Add(new FileGroup(archive, new List<int> { entry.IndexPosition })); break; }
                     // A duplicate is not added again, but the source position was already marked
                     // as moved, so it is still taken out of its group.
-                    if (target.Indices.Contains(entry.crc)) { break; }
-                    target.Indices.Add(entry.crc);
+                    if (target.Indices.Contains(entry.IndexPosition)) { break; }
+                    target.Indices.Add(entry.IndexPosition);
                     break;
                 }
             }

@@ -109,5 +109,5 @@ internal static class GridColumns
     /// <summary>
     /// The grid argument is not used; the lookup goes only through AppContext.
     /// </summary>
-    internal static FileTypeInfo GetColumnInfo(this BetterGridView grid, FileEntry entry) { return AppContext.iconCache.GetEntry(entry.crl()); }
+    internal static FileTypeInfo GetColumnInfo(this BetterGridView grid, FileEntry entry) { return AppContext.iconCache.GetEntry(entry.GetExtension()); }
 }
