@@ -6,12 +6,12 @@ namespace NormeNia
     public partial class ExplorerFilesSearchGridView
     {
         internal int columnIndexSelection;
-        internal int columnIndexOrder;
-        internal int columnIndexAccessDate;
-        internal int columnIndexCreationDate;
-        internal int columnIndexFileFolder;
+        internal int columnIndexRunTime;
+        internal int columnIndexFolder;
+        internal int columnIndexFileType;
+        internal int columnIndexFileName;
         internal int columnIndexFileSize;
-        internal int columnIndexCloudFile;
+        internal int columnIndexModified;
         internal int defaultColumnIndexSort;
         internal ExplorerSearch groupOfSearchResults;
         internal Dictionary<int, int> groupIndexToSearchResultRowIndex;

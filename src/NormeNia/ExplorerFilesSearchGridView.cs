@@ -46,15 +46,15 @@ namespace NormeNia
          Rows.Clear();
          Columns.Clear();
          CreateColumns();
-         GridColumns.AddLockedColumn(this, ref columnIndexOrder);
-         GridColumns.AddCountColumn(this, ref columnIndexAccessDate, true);
-         GridColumns.AddSelectorColumn(this, ref columnIndexCreationDate);
-         GridColumns.AddVisibilityColumn(this, ref columnIndexFileFolder, true);
-         // The file/folder column is the fallback target whenever the current cell must leave a
+         GridColumns.AddLockedColumn(this, ref columnIndexRunTime);
+         GridColumns.AddCountColumn(this, ref columnIndexFolder, true);
+         GridColumns.AddSelectorColumn(this, ref columnIndexFileType);
+         GridColumns.AddVisibilityColumn(this, ref columnIndexFileName, true);
+         // The file name column is the fallback target whenever the current cell must leave a
          // hidden or unspecified column.
-         defaultColumnIndexSort = columnIndexFileFolder;
+         defaultColumnIndexSort = columnIndexFileName;
          GridColumns.AddStatusColumn(this, ref columnIndexFileSize);
-         GridColumns.AddFixedColumn(this, ref columnIndexCloudFile);
+         GridColumns.AddFixedColumn(this, ref columnIndexModified);
          ddq(true);
          RefreshColumns();
          activated = true;
@@ -225,7 +225,7 @@ namespace NormeNia
                return;
             }
 
-            if (e.ColumnIndex == columnIndexOrder)
+            if (e.ColumnIndex == columnIndexRunTime)
             {
                DateTime localTime = ControlHelper.ParseTimeStamp(file.Archive.BaseName);
                e.Value = DateTimeExtensions.ToIsoTimestamp(localTime);
@@ -233,21 +233,21 @@ namespace NormeNia
                return;
             }
 
-            if (e.ColumnIndex == columnIndexAccessDate)
+            if (e.ColumnIndex == columnIndexFolder)
             {
                e.Value = file.GetFolder();
 
                return;
             }
 
-            if (e.ColumnIndex == columnIndexCreationDate)
+            if (e.ColumnIndex == columnIndexFileType)
             {
                e.Value = GridColumns.GetColumnInfo(this, file)?.Thumbnail;
 
                return;
             }
 
-            if (e.ColumnIndex == columnIndexFileFolder)
+            if (e.ColumnIndex == columnIndexFileName)
             {
                e.Value = file.GetFileName();
 
@@ -261,7 +261,7 @@ namespace NormeNia
                return;
             }
 
-            if (e.ColumnIndex == columnIndexCloudFile)
+            if (e.ColumnIndex == columnIndexModified)
             {
                e.Value = file.LastWriteTime;
             }
@@ -291,12 +291,12 @@ namespace NormeNia
                }
 
                DateTime localTime = ControlHelper.ParseTimeStamp(file.Archive.BaseName);
-               AppendColumnValue(row, columnIndexOrder, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexAccessDate, file.GetFolder(), columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexFileFolder, Path.GetFileName(file.StoredName), columnWidthsCharacters);
+               AppendColumnValue(row, columnIndexRunTime, DateTimeExtensions.ToIsoTimestamp(localTime), columnWidthsCharacters);
+               AppendColumnValue(row, columnIndexFolder, file.GetFolder(), columnWidthsCharacters);
+               AppendColumnValue(row, columnIndexFileName, Path.GetFileName(file.StoredName), columnWidthsCharacters);
                string size = ControlHelper.formatLargeFileSize((double)file.Size, 1);
                AppendColumnValue(row, columnIndexFileSize, size, columnWidthsCharacters);
-               AppendColumnValue(row, columnIndexCloudFile, FormatDate(file.LastWriteTime), columnWidthsCharacters, false);
+               AppendColumnValue(row, columnIndexModified, FormatDate(file.LastWriteTime), columnWidthsCharacters, false);
 
                // add a line to the exported text file
                fileStreamWriter.WriteLine(row.ToString());
@@ -470,7 +470,7 @@ namespace NormeNia
          {
             FileEntry file = groupOfSearchResults.GetMatchAt(e.RowIndex);
 
-            if (e.ColumnIndex == columnIndexCreationDate)
+            if (e.ColumnIndex == columnIndexFileType)
             {
                e.ToolTipText = GridColumns.GetColumnInfo(this, file)?.Label;
             }
@@ -479,7 +479,7 @@ namespace NormeNia
                e.ToolTipText = file.Size.ToString(a.Messages.hun()) +
                   a.Messages.kbg();
             }
-            else if (e.ColumnIndex == columnIndexCloudFile)
+            else if (e.ColumnIndex == columnIndexModified)
             {
                e.ToolTipText = file.LastWriteTime.ToString(a.Messages.jlr());
             }
@@ -522,29 +522,29 @@ namespace NormeNia
             {
                SortSearchResults((int itemIndex) => GetSelectionAndFileName(itemIndex));
             }
-            else if (e.ColumnIndex == columnIndexOrder)
+            else if (e.ColumnIndex == columnIndexRunTime)
             {
-               SortSearchResults((int itemIndex) => GetDateCreated(itemIndex));
+               SortSearchResults((int itemIndex) => GetRunName(itemIndex));
             }
-            else if (e.ColumnIndex == columnIndexAccessDate)
+            else if (e.ColumnIndex == columnIndexFolder)
             {
-               SortSearchResults((int itemIndex) => GetDateAccessed(itemIndex));
+               SortSearchResults((int itemIndex) => GetFolderName(itemIndex));
             }
-            else if (e.ColumnIndex == columnIndexCreationDate)
+            else if (e.ColumnIndex == columnIndexFileType)
             {
-               SortSearchResults((int itemIndex) => GetFolderFile(itemIndex));
+               SortSearchResults((int itemIndex) => GetFileType(itemIndex));
             }
-            else if (e.ColumnIndex == columnIndexFileFolder)
+            else if (e.ColumnIndex == columnIndexFileName)
             {
-               SortSearchResults((int itemIndex) => GetFileNameFolder(itemIndex));
+               SortSearchResults((int itemIndex) => GetFileName(itemIndex));
             }
             else if (e.ColumnIndex == columnIndexFileSize)
             {
                SortSearchResults((int itemIndex) => GetFileSize(itemIndex));
             }
-            else if (e.ColumnIndex == columnIndexCloudFile)
+            else if (e.ColumnIndex == columnIndexModified)
             {
-               SortSearchResults((int itemIndex) => GetUIDFileInCloud(itemIndex));
+               SortSearchResults((int itemIndex) => GetModified(itemIndex));
             }
             else
             {
@@ -608,7 +608,7 @@ namespace NormeNia
       internal void ShowDateColumn(bool isVisible)
       {
          needToShowFileExtension = isVisible;
-         Columns[columnIndexOrder].Visible = needToShowFileExtension;
+         Columns[columnIndexRunTime].Visible = needToShowFileExtension;
          RefreshColumns();
       }
 
@@ -722,14 +722,14 @@ namespace NormeNia
 
       /// <summary>
       /// Fixed columns get widths measured from message texts. The remaining width is split so the
-      /// file/folder column gets a third and the access-date column gets the rest. For example,
+      /// file name column gets a third and the folder column gets the rest. For example,
       /// with clientWidth 800, totalWidth 300, a 17-pixel scroll bar and 8 columns: 800 - 300 - 17
-      /// - 8 + 4 = 479, so the file/folder column gets 159 and the access-date column gets 320. The
+      /// - 8 + 4 = 479, so the file name column gets 159 and the folder column gets 320. The
       /// remainder of the integer division goes to the second column.
       /// </summary>
       private void RefreshColumns()
       {
-         if (Columns.Count > 0 && Columns.Count > columnIndexCloudFile)
+         if (Columns.Count > 0 && Columns.Count > columnIndexModified)
          {
             int clientWidth = ClientRectangle.Width;
             // A width of zero, as when the control is minimised or not yet laid out, skips
@@ -756,14 +756,14 @@ namespace NormeNia
                {
                   totalWidth += Columns[columnIndexSelection].Width = wOrder;
                }
-               if (Columns[columnIndexOrder].Visible)
+               if (Columns[columnIndexRunTime].Visible)
                {
-                  totalWidth += Columns[columnIndexOrder].Width = wAccess;
+                  totalWidth += Columns[columnIndexRunTime].Width = wAccess;
                }
 
-               totalWidth += SetColumnAndWidthSetting(columnIndexCreationDate, Columns[columnIndexCreationDate].Width, ExplorerFileColumns.Type);
+               totalWidth += SetColumnAndWidthSetting(columnIndexFileType, Columns[columnIndexFileType].Width, ExplorerFileColumns.Type);
                totalWidth += SetColumnAndWidthSetting(columnIndexFileSize, wCreation, ExplorerFileColumns.Size);
-               totalWidth += SetColumnAndWidthSetting(columnIndexCloudFile, wAccess, ExplorerFileColumns.Modified);
+               totalWidth += SetColumnAndWidthSetting(columnIndexModified, wAccess, ExplorerFileColumns.Modified);
 
                VScrollBar verticalScrollBar = Controls.OfType<
                   VScrollBar>().First();
@@ -773,8 +773,8 @@ namespace NormeNia
                int remain = clientWidth - totalWidth -
                   (isVerticalScrollBarVisible ? SystemInformation.VerticalScrollBarWidth : 0)
                   - Columns.Count + 4;
-               SetColumnWidth(columnIndexFileFolder, remain / 3);
-               SetColumnWidth(columnIndexAccessDate, remain - Columns[columnIndexFileFolder].Width);
+               SetColumnWidth(columnIndexFileName, remain / 3);
+               SetColumnWidth(columnIndexFolder, remain - Columns[columnIndexFileName].Width);
             }
          }
       }
@@ -807,7 +807,7 @@ namespace NormeNia
                   return;
                }
 
-               if (e.ColumnIndex == columnIndexCloudFile)
+               if (e.ColumnIndex == columnIndexModified)
                {
                   DateTime dateTimeUnzipped = (DateTime)e.Value;
                   e.Value = FormatDate(dateTimeUnzipped);
@@ -833,22 +833,22 @@ namespace NormeNia
             GetFileByItemIndex(itemIndex).StoredName.ToLower());
       }
 
-      private IComparable GetDateCreated(int itemIndex)
+      private IComparable GetRunName(int itemIndex)
       {
          return GetFileByItemIndex(itemIndex).Archive.BaseName;
       }
 
-      private IComparable GetDateAccessed(int itemIndex)
+      private IComparable GetFolderName(int itemIndex)
       {
          return GetFileByItemIndex(itemIndex).GetFolder().ToLower();
       }
 
-      private IComparable GetFolderFile(int itemIndex)
+      private IComparable GetFileType(int itemIndex)
       {
          return GetFileByItemIndex(itemIndex).GetExtension().ToLower();
       }
 
-      private IComparable GetFileNameFolder(int itemIndex)
+      private IComparable GetFileName(int itemIndex)
       {
          return GetFileByItemIndex(itemIndex).GetFileName().ToLower();
       }
@@ -858,7 +858,7 @@ namespace NormeNia
          return GetFileByItemIndex(itemIndex).Size;
       }
 
-      private IComparable GetUIDFileInCloud(int itemIndex)
+      private IComparable GetModified(int itemIndex)
       {
          // Ticks turns the date into a long, which is compared as a number.
          return GetFileByItemIndex(itemIndex).LastWriteTime.Ticks;

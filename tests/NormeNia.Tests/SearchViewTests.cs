@@ -87,7 +87,7 @@ namespace NormeNia.Tests
             using (var set = new BackedUpSet())
             {
                 ExplorerFilesSearchGridView grid = openGrid();
-                Assert.True(grid.Columns[grid.columnIndexCreationDate].Visible);
+                Assert.True(grid.Columns[grid.columnIndexFileType].Visible);
                 Harness.Answer(() => Harness.Click(grid.FindForm(), "columnsButton"), dialog =>
                 {
                     var boxes = Harness.Field<FlowLayoutPanel>(Harness.Field<FileSearchExtraColumnsControl>(dialog, "filterVariablesControl"), "boxPanel").Controls.OfType<CheckBox>().ToList();
@@ -96,13 +96,13 @@ namespace NormeNia.Tests
                     Harness.Click(dialog, "cancelButton");
                 });
                 Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
-                Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
-                Assert.False(grid.Columns[grid.columnIndexCloudFile].Visible);
+                Assert.False(grid.Columns[grid.columnIndexFileType].Visible);
+                Assert.False(grid.Columns[grid.columnIndexModified].Visible);
 
                 set.Restart();
                 grid = openGrid();
                 Assert.True(grid.Columns[grid.columnIndexFileSize].Visible);
-                Assert.False(grid.Columns[grid.columnIndexCreationDate].Visible);
+                Assert.False(grid.Columns[grid.columnIndexFileType].Visible);
                 grid.FindForm().Close();
             }
         }
