@@ -120,7 +120,7 @@ namespace ArchiveStorage
         /// <summary>
         /// The entry at a position.
         /// </summary>
-        internal FileEntry csg(int position)
+        internal FileEntry GetEntry(int position)
         {
             lock (entries)
             {
@@ -131,7 +131,7 @@ namespace ArchiveStorage
         /// <summary>
         /// Adds an entry at the next position.
         /// </summary>
-        internal FileEntry csh(FileEntry entry)
+        internal FileEntry AddEntry(FileEntry entry)
         {
             lock (entries)
             {
@@ -144,7 +144,7 @@ namespace ArchiveStorage
         /// <summary>
         /// The entry archived from a source path, or null.
         /// </summary>
-        internal FileEntry csh(string sourcePath)
+        internal FileEntry FindEntry(string sourcePath)
         {
             lock (entries)
             {
@@ -160,7 +160,7 @@ namespace ArchiveStorage
         /// <summary>
         /// The folder map of the Indexed layout, one "number,folder" line per folder.
         /// </summary>
-        internal string csj()
+        internal string GetFolderMap()
         {
             var lines = new List<string>();
             lock (entries)
@@ -180,15 +180,15 @@ namespace ArchiveStorage
         /// <summary>
         /// The number of entries, as the archive's file count.
         /// </summary>
-        internal long csk()
+        internal long GetFileCount()
         {
-            return csl();
+            return EntryCount();
         }
 
         /// <summary>
         /// The number of entries.
         /// </summary>
-        internal int csl()
+        internal int EntryCount()
         {
             lock (entries)
             {
@@ -200,7 +200,7 @@ namespace ArchiveStorage
         /// The number of a source folder in the Indexed layout; a folder not seen before gets the
         /// next number.
         /// </summary>
-        internal int csl(string directory)
+        internal int GetFolderNumber(string directory)
         {
             lock (entries)
             {
@@ -267,7 +267,7 @@ namespace ArchiveStorage
                     }
                 }
 
-                FileEntry known = sourcePath == null ? null : csh(sourcePath);
+                FileEntry known = sourcePath == null ? null : FindEntry(sourcePath);
                 if (known != null)
                 {
                     known.CompressedSize = zipEntry.CompressedLength;
@@ -284,7 +284,7 @@ namespace ArchiveStorage
                 entry.LastWriteTime = zipEntry.LastWriteTime.LocalDateTime;
                 entry.Size = zipEntry.Length;
                 entry.CompressedSize = zipEntry.CompressedLength;
-                csh(entry);
+                AddEntry(entry);
             }
         }
 

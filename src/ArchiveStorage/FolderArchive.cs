@@ -106,7 +106,7 @@ namespace ArchiveStorage
                     }
                 }
                 //Create directory map.
-                if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Indexed && Index.csl() > 0)
+                if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Indexed && Index.EntryCount() > 0)
                 {
                     string amText = GetIndexLabel();
                     File.WriteAllText(Path.Combine(archiveParentDir, BaseName, a.Messages.khj()), amText);

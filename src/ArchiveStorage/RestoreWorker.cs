@@ -91,7 +91,7 @@ namespace ArchiveStorage
 
 						int nodeID = selectedItem.GetIndex(nodeIndex);
 
-						FileEntry node = selectedRepo.Index.csg(nodeID);
+						FileEntry node = selectedRepo.Index.GetEntry(nodeID);
 
 						bool finishedCurrentSearch = false;
 						// Runs once per entry; each pass sets finishedCurrentSearch, so nothing is

@@ -107,7 +107,7 @@ namespace ArchiveStorage {
                                 // The index entry is written into the final reopened archive under
                                 // BaseName. It is written only for the Indexed directory format,
                                 // and only when the index has items.
-                                if((DirectoryFormat == NormeNia.BackupSet.ArchiveDirectoryFormat.Indexed) && (Index.csl() > 0)) {
+                                if((DirectoryFormat == NormeNia.BackupSet.ArchiveDirectoryFormat.Indexed) && (Index.EntryCount() > 0)) {
                                         string indexLabel = GetIndexLabel();
                                         ZipArchiveEntry entry = archive.CreateEntry(Path.Combine(BaseName, Messages.archiveSetIndexFile()));
                                         using(Stream writeStream = entry.Open()) {

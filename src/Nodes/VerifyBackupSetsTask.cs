@@ -39,7 +39,7 @@ namespace Nodes
         {
             // Each change reported by an archive adds its length to the job's work total for
             // progress.
-            incrementWork(((BackupArchive)o).Index.csl());
+            incrementWork(((BackupArchive)o).Index.EntryCount());
         }
 
         private bool _shouldStop()

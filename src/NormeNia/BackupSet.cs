@@ -727,7 +727,7 @@ namespace NormeNia
         /// </summary>
         internal int DoJournalExtractAll(BackupArchive run)
         {
-            return (int)run.GetIndex().csk();
+            return (int)run.GetIndex().GetFileCount();
         }
 
         /// <summary>
@@ -753,8 +753,8 @@ namespace NormeNia
             }
             archive.DirectoryFormat = DirectoryFormat;
             archive.OnLoaded();
-            archive.FileCount = archive.Index.csk();
-            archive.TotalFileSize = archive.Index.csl();
+            archive.FileCount = archive.Index.GetFileCount();
+            archive.TotalFileSize = archive.Index.EntryCount();
             archive.ExpectedSize = archive.TotalFileSize;
             Register(archive);
             return (int)archive.FileCount;
@@ -797,10 +797,10 @@ namespace NormeNia
                     if (archive.ArchiveName == archiveName)
                     {
                         ArchiveSource index = archive.GetIndex();
-                        int count = (int)index.csk();
+                        int count = (int)index.GetFileCount();
                         for (int i = 0; i < count; i++)
                         {
-                            var entry = index.csg(i);
+                            var entry = index.GetEntry(i);
                             entries[entry.GetSourcePath()] = Tuple.Create((long)entry.Size, (DateTime)entry.LastWriteTime);
                         }
                     }

@@ -48,13 +48,13 @@ namespace NormeNia
             int currentRow = row;
             foreach (BackupArchive cont in filteredContainers)
             {
-                if (currentRow >= cont.Index.csl())
+                if (currentRow >= cont.Index.EntryCount())
                 {
-                    currentRow -= cont.Index.csl();
+                    currentRow -= cont.Index.EntryCount();
                 }
                 else
                 {
-                    return cont.Index.csg(currentRow);
+                    return cont.Index.GetEntry(currentRow);
                 }
             }
 
@@ -257,7 +257,7 @@ namespace NormeNia
                     {
                         break;
                     }
-                    artiIndex += cont.Index.csl();
+                    artiIndex += cont.Index.EntryCount();
                 }
                 artiIndex += arti.IndexPosition;
                 // A file that does not map to any current row is silently ignored.
@@ -594,12 +594,12 @@ namespace NormeNia
             {
                 // Logical indexes are consecutive across archives: an archive's files are numbered
                 // starting from the total file count of the archives before it.
-                for (int i = 0; i < cont.Index.csl(); ++i)
+                for (int i = 0; i < cont.Index.EntryCount(); ++i)
                 {
                     this.filteredFileIndexes.Add(i + containerOffset);
                 }
 
-                containerOffset += cont.Index.csl();
+                containerOffset += cont.Index.EntryCount();
             }
 
             if (this.filteredFileIndexes.Count > 0)

@@ -158,7 +158,7 @@ namespace NormeNia {
             List<FileEntry> selFileList = new List<FileEntry>();
             foreach (int fileListIndex in visibleIndexes) {
                 if (IsExplicitlySelectedIndex(fileListIndex)) {
-                    selFileList.Add(source.csg(fileListIndex));
+                    selFileList.Add(source.GetEntry(fileListIndex));
                 }
             }
             return selFileList;
@@ -204,7 +204,7 @@ namespace NormeNia {
         internal bool ToggleCurrentItem() {
             int listIndex = GetItemListIndexOfCurHighlightedFileVis();
             // With no current row the call to ckg still runs and false is returned.
-            if (listIndex >= 0) { return App.Archiving.AppContext.RunBackupEntry(source.csg(listIndex)); }
+            if (listIndex >= 0) { return App.Archiving.AppContext.RunBackupEntry(source.GetEntry(listIndex)); }
             else {
                 App.Archiving.AppContext.BeepOnWarning(true);
                 return false;
@@ -221,7 +221,7 @@ namespace NormeNia {
             }
             else {
                 int fileListIndex = visibleIndexes[rowIndex];
-                return source.csg(fileListIndex);
+                return source.GetEntry(fileListIndex);
             }
         }
 
@@ -317,7 +317,7 @@ namespace NormeNia {
             // Visibility is read before sorting so the redraw only happens if the grid was shown.
             bool isGridVisible = ded();
             // LINQ orderby is a stable sort, so equal keys keep their former order.
-            visibleIndexes = (from index in visibleIndexes orderby func(source.csg(index)) select index).ToList();
+            visibleIndexes = (from index in visibleIndexes orderby func(source.GetEntry(index)) select index).ToList();
             if (isGridVisible) {
                 GC.Collect();
                 dee();

@@ -393,10 +393,10 @@ namespace NormeNia
                 TreeNode root = new TreeNode(rootFolder.Name) { Tag = rootFolder };
                 Dictionary<string, TreeNode> nodes = new Dictionary<string, TreeNode>(StringComparer.OrdinalIgnoreCase);
 
-                int count = archive.Index == null ? 0 : archive.Index.csl();
+                int count = archive.Index == null ? 0 : archive.Index.EntryCount();
                 for (int position = 0; position < count; position++)
                 {
-                    string directory = archive.Index.csg(position).GetFolder();
+                    string directory = archive.Index.GetEntry(position).GetFolder();
                     TreeNode node = string.IsNullOrEmpty(directory) ? root : this.GetFolderNode(root, nodes, directory);
                     ((FolderInfo)node.Tag).Files.Add(position);
                 }

@@ -124,7 +124,7 @@ namespace NormeNia
 
             if (entryIndex >= 0)
             {
-                FileEntry entry = this.archive.csg(entryIndex);
+                FileEntry entry = this.archive.GetEntry(entryIndex);
                 return App.Archiving.AppContext.RunBackupEntry(entry);
             }
             else
@@ -165,7 +165,7 @@ namespace NormeNia
             int entryIndex = this.sortedEntryIndexes[rowIndex];
 
             // Return the entry as defined by entryIndex
-            return this.archive.csg(entryIndex);
+            return this.archive.GetEntry(entryIndex);
         }
 
         internal bool SelectEntry(FileEntry entry)
@@ -332,7 +332,7 @@ namespace NormeNia
             // position, so sorting reorders this list and never the archive. OrderBy is a stable
             // sort, so entries with equal keys keep their previous relative order, and clicking a
             // second column sorts within the first.
-            this.sortedEntryIndexes = this.sortedEntryIndexes.OrderBy((int i) => keySelector(this.archive.csg(i))).ToList();
+            this.sortedEntryIndexes = this.sortedEntryIndexes.OrderBy((int i) => keySelector(this.archive.GetEntry(i))).ToList();
 
             // Refresh the tooltips, so they link to the right
             // files
@@ -448,9 +448,9 @@ namespace NormeNia
                 if (displayedEntriesIndexes == null)
                 {
                     // ...all rows will show ordered by display index
-                    this.sortedEntryIndexes = new List<int>(this.archive.csl());
+                    this.sortedEntryIndexes = new List<int>(this.archive.EntryCount());
 
-                    for (int listIndex = 0; listIndex < this.archive.csl(); listIndex++)
+                    for (int listIndex = 0; listIndex < this.archive.EntryCount(); listIndex++)
                     {
                         this.sortedEntryIndexes.Add(listIndex);
                     }
@@ -511,7 +511,7 @@ namespace NormeNia
             lock (this.archive)
             {
                 // If the archive has more entries than rows displayed...
-                int listCount = this.archive.csl();
+                int listCount = this.archive.EntryCount();
 
                 // Only growth is handled: new archive items are assumed to be appended, so
                 // existing row positions stay valid and only the tail is added.
@@ -531,7 +531,7 @@ namespace NormeNia
                     }
 
                     // Fill in the lists of indexes
-                    for (int listIndex = this.sortedEntryIndexes.Count; listIndex < this.archive.csl(); listIndex++)
+                    for (int listIndex = this.sortedEntryIndexes.Count; listIndex < this.archive.EntryCount(); listIndex++)
                     {
                         this.sortedEntryIndexes.Add(listIndex);
                         // New entries go to the end of the sorted list whatever the active sort

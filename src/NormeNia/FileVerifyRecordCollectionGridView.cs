@@ -291,7 +291,7 @@ namespace NormeNia
             if (records != null)
             {
                 records.Acquire(true);
-                var rowCount = GetIndex().csl();
+                var rowCount = GetIndex().EntryCount();
 
                 rowOrder = new List<int>(rowCount);
 
@@ -340,7 +340,7 @@ namespace NormeNia
 
             int recordIndex = rowOrder[row];
 
-            return GetIndex().csg(recordIndex);
+            return GetIndex().GetEntry(recordIndex);
         }
 
         VerifyResultArgs GetRowResult(int row)
@@ -559,7 +559,7 @@ namespace NormeNia
             var suspended = ded();
 
             // OrderBy is a stable sort, so equal keys keep their earlier relative order.
-            rowOrder = rowOrder.OrderBy(index => keySelector(GetIndex().csg(index))).ToList();
+            rowOrder = rowOrder.OrderBy(index => keySelector(GetIndex().GetEntry(index))).ToList();
 
             if (suspended)
             {
@@ -682,14 +682,14 @@ namespace NormeNia
 
         IComparable RecordedDateSortKey(int recordIndex)
         {
-            var text = GetIndex().csg(recordIndex).GetSourcePath();
+            var text = GetIndex().GetEntry(recordIndex).GetSourcePath();
 
             return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.fhn(text) : DateTime.MinValue);
         }
 
         IComparable RecordedSizeSortKey(int recordIndex)
         {
-            var text = GetIndex().csg(recordIndex).GetSourcePath();
+            var text = GetIndex().GetEntry(recordIndex).GetSourcePath();
 
             return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.GetFileSize(text) : -1L);
         }

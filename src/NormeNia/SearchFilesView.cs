@@ -207,7 +207,7 @@ namespace NormeNia
                 {
                     archive.Acquire(false);
                     this.archives.Add(archive);
-                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.csl()).ToList()));
+                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.EntryCount()).ToList()));
                 }
             }
 

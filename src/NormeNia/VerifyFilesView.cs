@@ -184,7 +184,7 @@ namespace NormeNia
                 FileGroup selection = this.filesGrid.GetCheckedSelection();
                 if (selection.Indices == null)
                 {
-                    selection = new FileGroup(selection.Source, Enumerable.Range(0, selection.Source.Index.csl()).ToList());
+                    selection = new FileGroup(selection.Source, Enumerable.Range(0, selection.Source.Index.EntryCount()).ToList());
                 }
 
                 groups.Add(selection);
@@ -196,7 +196,7 @@ namespace NormeNia
                 if (archive != null && !groups.Any(group => group.Source == archive))
                 {
                     archive.Acquire(false);
-                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.csl()).ToList()));
+                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.EntryCount()).ToList()));
                     archive.Release();
                 }
             }

@@ -113,7 +113,7 @@ namespace Scheduling
                 {
                     ScanGroup(group, offset);
                     if (!IsCancelled())
-                        offset += group.Source.Index.csl();
+                        offset += group.Source.Index.EntryCount();
                 }
             }
             catch (Exception)
@@ -134,7 +134,7 @@ namespace Scheduling
                 int index = group.GetIndex(i);
                 // The match is recorded by the entry's position in the archive index, not by i;
                 // the item list may be a subset of the index.
-                string name = archive.Index.csg(index).GetFileName();
+                string name = archive.Index.GetEntry(index).GetFileName();
                 string pattern = searchText;
                 if (!caseSensitive)
                 {
@@ -179,9 +179,9 @@ namespace Scheduling
             foreach (FileGroup group in sources)
             {
                 ArchiveSource index = group.Source.Index;
-                if (remaining < index.csl())
-                    return index.csg(remaining);
-                remaining -= index.csl();
+                if (remaining < index.EntryCount())
+                    return index.GetEntry(remaining);
+                remaining -= index.EntryCount();
             }
             return null;
         }
@@ -204,7 +204,7 @@ namespace Scheduling
                 }
                 else
                 {
-                    offset += group.Source.Index.csl();
+                    offset += group.Source.Index.EntryCount();
                 }
             }
             if (found == true)

@@ -147,7 +147,7 @@ namespace NormeNia.Tests
                 List<BackupArchive> reloaded = fixture.Set.cxw();
                 Assert.Equal(new[] { "20240101_100000", "20240101_110000" }, reloaded.Select(archive => archive.BaseName));
                 Assert.All(reloaded, archive => Assert.True(File.Exists(archive.CatalogPath())));
-                Assert.Equal(new[] { fixture.PathOf("b.txt"), fixture.PathOf("c.txt") }, Enumerable.Range(0, 2).Select(i => reloaded[1].GetIndex().csg(i).GetSourcePath()));
+                Assert.Equal(new[] { fixture.PathOf("b.txt"), fixture.PathOf("c.txt") }, Enumerable.Range(0, 2).Select(i => reloaded[1].GetIndex().GetEntry(i).GetSourcePath()));
                 Assert.True(reloaded[1].IsIncremental);
             }
         }

@@ -44,7 +44,7 @@ namespace NormeNia.Tests
                 fixture.Set.cxk();
                 BackupArchive imported = fixture.Set.cxe(lost.BaseName);
                 Assert.Equal(new[] { "20240101_100000", "20240102_100000" }, fixture.Set.cyv());
-                Assert.Equal(new[] { fixture.PathOf("a.txt"), fixture.PathOf("b.txt") }, Enumerable.Range(0, 2).Select(i => imported.GetIndex().csg(i).GetSourcePath()).OrderBy(path => path));
+                Assert.Equal(new[] { fixture.PathOf("a.txt"), fixture.PathOf("b.txt") }, Enumerable.Range(0, 2).Select(i => imported.GetIndex().GetEntry(i).GetSourcePath()).OrderBy(path => path));
             }
         }
 
@@ -65,7 +65,7 @@ namespace NormeNia.Tests
 
                 fixture.Set.BackupArchive(Path.GetFileName(run.ArchivePath()));
 
-                Assert.Equal(Path.Combine(folder, "x.txt"), fixture.Set.cxe(run.BaseName).GetIndex().csg(0).GetSourcePath());
+                Assert.Equal(Path.Combine(folder, "x.txt"), fixture.Set.cxe(run.BaseName).GetIndex().GetEntry(0).GetSourcePath());
             }
         }
     }

@@ -13,7 +13,7 @@ namespace NormeNia.Tests
     {
         private static List<FileGroup> WholeRun(BackupArchive run)
         {
-            return new List<FileGroup> { new FileGroup(run, Enumerable.Range(0, (int)run.GetIndex().csk()).ToList()) };
+            return new List<FileGroup> { new FileGroup(run, Enumerable.Range(0, (int)run.GetIndex().GetFileCount()).ToList()) };
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace NormeNia.Tests
                 foreach (BackupArchive archive in fixture.Set.cxw())
                 {
                     archive.Acquire(false);
-                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.csl()).ToList()));
+                    groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.EntryCount()).ToList()));
                 }
                 var search = new ExplorerSearch();
                 string reported = null;

@@ -27,7 +27,7 @@ namespace NormeNia.Tests
                 BackupArchive run = fixture.Run("20240101_100000", false);
                 fixture.Write("b.txt", "b.txt-changed");
                 File.Delete(fixture.PathOf("c.txt"));
-                List<string> paths = Enumerable.Range(0, 3).Select(i => run.GetIndex().csg(i).GetSourcePath()).ToList();
+                List<string> paths = Enumerable.Range(0, 3).Select(i => run.GetIndex().GetEntry(i).GetSourcePath()).ToList();
                 var task = new VerifyBackupSetsTask();
 
                 task.Start(new List<FileGroup> { new FileGroup(run, new List<int> { 0, 1, 2 }) });

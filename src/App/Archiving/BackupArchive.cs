@@ -969,11 +969,11 @@ namespace App.Archiving
             var info = new FileInfo(filePath);
             entry.LastWriteTime = info.LastWriteTime;
             entry.Size = info.Length;
-            Index.csh(entry);
+            Index.AddEntry(entry);
             // The totals are recomputed from the index after every insert rather than adjusted
             // step by step, which keeps them consistent with the index itself.
-            TotalFileSize = Index.csl();
-            FileCount = Index.csk();
+            TotalFileSize = Index.EntryCount();
+            FileCount = Index.GetFileCount();
             return entry;
         }
 
@@ -1152,7 +1152,7 @@ namespace App.Archiving
             // "3", then the file name. The Full layout keeps the whole source path under the root.
             if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Indexed)
             {
-                int directoryIndex = GetIndex().csl(Path.GetDirectoryName(filePath));
+                int directoryIndex = GetIndex().GetFolderNumber(Path.GetDirectoryName(filePath));
                 string prefix = result;
                 string indexText = directoryIndex.ToString();
                 separator = Path.DirectorySeparatorChar;
@@ -1208,7 +1208,7 @@ namespace App.Archiving
             string label = string.Empty;
             if (Index != null)
             {
-                label = Index.csj();
+                label = Index.GetFolderMap();
             }
 
             return label;
@@ -1420,7 +1420,7 @@ namespace App.Archiving
                         // The group holds index-table positions, not loop positions, so the entry
                         // and the catalog record are both addressed by the mapped index.
                         int index = group.GetIndex(i);
-                        FileEntry entry = source.Index.csg(index);
+                        FileEntry entry = source.Index.GetEntry(index);
                         string filePath = entry.GetSourcePath();
                         _ = entry.StoredName;
                         string directory = Path.GetDirectoryName(filePath);

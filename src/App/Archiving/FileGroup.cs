@@ -72,14 +72,14 @@ internal class FileGroup
             var moved = new List<int>();
             foreach (int position in group.Indices)
             {
-                string name = group.Source.Index.csg(position).GetSourcePath();
+                string name = group.Source.Index.GetEntry(position).GetSourcePath();
                 foreach (BackupArchive candidate in newestFirst)
                 {
                     BackupArchive archive = candidate;
                     // Archives that are not newer than the source are never considered; the
                     // descending order lets the loop stop at the first one.
                     if (archive.BaseName.CompareTo(group.Source.BaseName) <= 0) { break; }
-                    FileEntry entry = archive.Index.csh(name);
+                    FileEntry entry = archive.Index.FindEntry(name);
                     if (entry == null) { continue; }
                     moved.Add(position);
                     FileGroup target = result.Find(item => item.Source == archive);
