@@ -483,7 +483,7 @@ namespace NormeNia
         /// </summary>
         internal bool ContainsData()
         {
-            return cxw().Count > 0;
+            return GetArchives().Count > 0;
         }
 
         internal string GetNotReadyReason()
@@ -509,7 +509,7 @@ namespace NormeNia
         /// </summary>
         internal void ValidateDescription()
         {
-            foreach (BackupArchive archive in cxw())
+            foreach (BackupArchive archive in GetArchives())
             {
                 if (!File.Exists(archive.MetadataPath()))
                 {
@@ -526,7 +526,7 @@ namespace NormeNia
             if (changed)
             {
                 Directory.CreateDirectory(cyp());
-                foreach (BackupArchive archive in cxw())
+                foreach (BackupArchive archive in GetArchives())
                 {
                     archive.WriteSummary();
                 }
@@ -538,7 +538,7 @@ namespace NormeNia
 
         #region Archives
 
-        internal List<BackupArchive> cxw()
+        internal List<BackupArchive> GetArchives()
         {
             return ListCopier<BackupArchive>.CopyListLocked(archives);
         }
@@ -546,7 +546,7 @@ namespace NormeNia
         /// <summary>
         /// Loads the set's archives from the records in its record folder.
         /// </summary>
-        internal void cxs()
+        internal void LoadArchives()
         {
             List<BackupArchive> found = new List<BackupArchive>();
             string folder = cyp();
@@ -575,7 +575,7 @@ namespace NormeNia
         /// </summary>
         internal List<string> cyv()
         {
-            return cxw().Select(archive => archive.ArchiveName).Distinct().ToList();
+            return GetArchives().Select(archive => archive.ArchiveName).Distinct().ToList();
         }
 
         internal List<string> GetArchiveNames()
@@ -588,7 +588,7 @@ namespace NormeNia
         /// </summary>
         internal string GetLatestBackupId()
         {
-            List<BackupArchive> list = cxw();
+            List<BackupArchive> list = GetArchives();
             return list.Count > 0 ? list[list.Count - 1].ArchiveName : string.Empty;
         }
 
@@ -597,12 +597,12 @@ namespace NormeNia
         /// </summary>
         internal List<string> GetBackupDateTimeStamps(string archiveName, bool includeIncremental)
         {
-            return cxw().Where(archive => archive.ArchiveName == archiveName && (includeIncremental || !archive.IsIncremental)).Select(archive => archive.BaseName).ToList();
+            return GetArchives().Where(archive => archive.ArchiveName == archiveName && (includeIncremental || !archive.IsIncremental)).Select(archive => archive.BaseName).ToList();
         }
 
         internal int CountArchives(string archiveName)
         {
-            return cxw().Count(archive => archive.ArchiveName == archiveName);
+            return GetArchives().Count(archive => archive.ArchiveName == archiveName);
         }
 
         /// <summary>
@@ -610,7 +610,7 @@ namespace NormeNia
         /// </summary>
         internal BackupArchive cxe(string archiveName)
         {
-            List<BackupArchive> list = cxw().Where(archive => archive.ArchiveName == archiveName).ToList();
+            List<BackupArchive> list = GetArchives().Where(archive => archive.ArchiveName == archiveName).ToList();
             return list.Find(archive => !archive.IsIncremental) ?? list.FirstOrDefault();
         }
 
@@ -661,7 +661,7 @@ namespace NormeNia
         {
             int rank = cxa(archiveName);
             long bytes = 0L;
-            foreach (BackupArchive archive in cxw())
+            foreach (BackupArchive archive in GetArchives())
             {
                 if (cxa(archive.ArchiveName) <= rank)
                 {
@@ -674,7 +674,7 @@ namespace NormeNia
         internal object getTotalSize()
         {
             long bytes = 0L;
-            foreach (BackupArchive archive in cxw())
+            foreach (BackupArchive archive in GetArchives())
             {
                 bytes += archive.EnsureArchiveSpace();
             }
@@ -683,7 +683,7 @@ namespace NormeNia
 
         private BackupArchive LatestArchive()
         {
-            List<BackupArchive> list = cxw();
+            List<BackupArchive> list = GetArchives();
             return list.Count > 0 ? list[list.Count - 1] : null;
         }
 
@@ -792,7 +792,7 @@ namespace NormeNia
             if (baseEntries == null || baseEntriesName != archiveName)
             {
                 Dictionary<string, Tuple<long, DateTime>> entries = new Dictionary<string, Tuple<long, DateTime>>(StringComparer.OrdinalIgnoreCase);
-                foreach (BackupArchive archive in cxw())
+                foreach (BackupArchive archive in GetArchives())
                 {
                     if (archive.ArchiveName == archiveName)
                     {
@@ -863,7 +863,7 @@ namespace NormeNia
 
         internal List<BackupArchive> cxl()
         {
-            return cxw().FindAll(archive => cwz(archive));
+            return GetArchives().FindAll(archive => cwz(archive));
         }
 
         internal long cxm()
@@ -914,7 +914,7 @@ namespace NormeNia
 
         internal List<BackupArchive> cxp()
         {
-            return cxw().FindAll(archive => cxc(archive));
+            return GetArchives().FindAll(archive => cxc(archive));
         }
 
         internal long cxo()
@@ -1042,7 +1042,7 @@ namespace NormeNia
         private void DeleteArchive(string archiveName)
         {
             // Incremental runs go before the full run, whose deletion removes the container.
-            foreach (BackupArchive archive in cxw().Where(archive => archive.ArchiveName == archiveName).OrderByDescending(archive => archive.BaseName))
+            foreach (BackupArchive archive in GetArchives().Where(archive => archive.ArchiveName == archiveName).OrderByDescending(archive => archive.BaseName))
             {
                 if (archive.DeleteArchiveFiles())
                 {

@@ -149,7 +149,7 @@ namespace NormeNia
             BackupSet backupSet = this.settings == null ? null : AppContext.backupManager.FindBackupSetByName(this.settings.BackupSetName);
             if (backupSet != null)
             {
-                this.RootGroups = backupSet.cxw().Where(archive => archive.ArchiveName == this.settings.ArchiveTimestamp).ToList();
+                this.RootGroups = backupSet.GetArchives().Where(archive => archive.ArchiveName == this.settings.ArchiveTimestamp).ToList();
                 foreach (BackupArchive archive in this.RootGroups)
                 {
                     archive.Acquire(false);

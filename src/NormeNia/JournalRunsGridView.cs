@@ -86,7 +86,7 @@ namespace NormeNia
             {
                 foreach (BackupSet backupSet in AppContext.backupManager.GetBackupSets())
                 {
-                    list.AddRange(backupSet.cxw().Where(run => !run.IsCancelled));
+                    list.AddRange(backupSet.GetArchives().Where(run => !run.IsCancelled));
                 }
             }
 

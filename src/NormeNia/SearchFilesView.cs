@@ -203,7 +203,7 @@ namespace NormeNia
             List<FileGroup> groups = new List<FileGroup>();
             foreach (BackupSet backupSet in AppContext.backupManager.GetBackupSets())
             {
-                foreach (BackupArchive archive in backupSet.cxw())
+                foreach (BackupArchive archive in backupSet.GetArchives())
                 {
                     archive.Acquire(false);
                     this.archives.Add(archive);

@@ -51,7 +51,7 @@ namespace NormeNia.Tests
         {
             Set.StampTimeStart(baseName, incremental, DateTime.MinValue);
             Set.BackupVolCom();
-            return Set.cxw().Single(archive => archive.BaseName == baseName);
+            return Set.GetArchives().Single(archive => archive.BaseName == baseName);
         }
 
         /// <summary>
@@ -142,9 +142,9 @@ namespace NormeNia.Tests
                 }
 
                 // The side files let the next start find both runs and their indexes again.
-                fixture.Set.cxs();
+                fixture.Set.LoadArchives();
                 fixture.Set.cxk();
-                List<BackupArchive> reloaded = fixture.Set.cxw();
+                List<BackupArchive> reloaded = fixture.Set.GetArchives();
                 Assert.Equal(new[] { "20240101_100000", "20240101_110000" }, reloaded.Select(archive => archive.BaseName));
                 Assert.All(reloaded, archive => Assert.True(File.Exists(archive.CatalogPath())));
                 Assert.Equal(new[] { fixture.PathOf("b.txt"), fixture.PathOf("c.txt") }, Enumerable.Range(0, 2).Select(i => reloaded[1].GetIndex().GetEntry(i).GetSourcePath()));
@@ -188,7 +188,7 @@ namespace NormeNia.Tests
                 fixture.Set.StampTimeStart("20240101_100000", false, DateTime.MinValue);
 
                 Harness.Answer(fixture.Set.BackupVolCom, Harness.MessageBox(a.Messages.backupTooManyChanges(), System.Windows.Forms.DialogResult.OK));
-                Assert.Empty(fixture.Set.cxw());
+                Assert.Empty(fixture.Set.GetArchives());
             }
         }
 

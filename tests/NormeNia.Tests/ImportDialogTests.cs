@@ -21,7 +21,7 @@ namespace NormeNia.Tests
                 // The set forgets its archive: it lies unknown in the set's folder.
                 string archive = Assert.Single(set.Set.GetArchiveNames());
                 Directory.Delete(set.Set.GetTempDirectory(), true);
-                set.Set.cxs();
+                set.Set.LoadArchives();
                 Assert.Empty(set.Set.GetArchiveNames());
 
                 DataGridView sets = Harness.Field<DataGridView>(main, "setGrid");

@@ -24,7 +24,7 @@ namespace NormeNia.Tests
                 {
                     File.Delete(record);
                 }
-                fixture.Set.cxs();
+                fixture.Set.LoadArchives();
                 fixture.Set.cxk();
                 Assert.Equal(new[] { "20240102_100000" }, fixture.Set.cyv());
 
@@ -40,7 +40,7 @@ namespace NormeNia.Tests
                     dialog.Close();
                 }
 
-                fixture.Set.cxs();
+                fixture.Set.LoadArchives();
                 fixture.Set.cxk();
                 BackupArchive imported = fixture.Set.cxe(lost.BaseName);
                 Assert.Equal(new[] { "20240101_100000", "20240102_100000" }, fixture.Set.cyv());
@@ -61,7 +61,7 @@ namespace NormeNia.Tests
                 {
                     File.Delete(record);
                 }
-                fixture.Set.cxs();
+                fixture.Set.LoadArchives();
 
                 fixture.Set.BackupArchive(Path.GetFileName(run.ArchivePath()));
 

@@ -15,7 +15,7 @@ namespace NormeNia.Tests
         /// </summary>
         private static BackupJournalView OpenOnOlderRun(BackedUpSet set, out BackupArchive older)
         {
-            older = set.Set.cxw().Single();
+            older = set.Set.GetArchives().Single();
             File.WriteAllText(Path.Combine(set.Source, "a.txt"), "beta");
             set.Run(System.DateTime.Now.AddMinutes(1).ToString(a.Messages.FileTimestampFormat()), false);
             var view = (BackupJournalView)new Nodes.BackupJournalViewSettings().CreateView();
@@ -114,7 +114,7 @@ namespace NormeNia.Tests
                 Harness.Pump();
                 var runs = Harness.Field<JournalRunsGridView>(view, "gaJournal");
                 var files = Harness.Field<DataGridView>(view, "miFileContentsGrid");
-                BackupArchive first = set.Set.cxw().Single();
+                BackupArchive first = set.Set.GetArchives().Single();
                 Assert.Equal(1, runs.RowCount);
                 Assert.True(view.TryAddRun(first));
                 Harness.Pump();
@@ -126,7 +126,7 @@ namespace NormeNia.Tests
                 File.WriteAllText(Path.Combine(set.Source, "b.txt"), "beta");
                 System.Threading.Thread.Sleep(1100);
                 BackupCoordinator.QueueBackup(set.Set, BackupRunOperation.Backup);
-                Harness.WaitWhile(() => runs.RowCount < 2 || set.Set.cxw().Count < 2 || runs.CountActiveRuns() > 0, 30);
+                Harness.WaitWhile(() => runs.RowCount < 2 || set.Set.GetArchives().Count < 2 || runs.CountActiveRuns() > 0, 30);
                 Assert.Equal(2, runs.RowCount);
 
                 // Restore all of the selected run opens the explorer on it.

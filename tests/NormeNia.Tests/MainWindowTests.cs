@@ -158,7 +158,7 @@ namespace NormeNia.Tests
                 {
                     set.StampTimeStart(DateTime.Now.AddDays(days).ToString("yyyyMMdd_HHmmss"), false, DateTime.MinValue);
                     set.BackupVolCom();
-                    return set.cxw().Last();
+                    return set.GetArchives().Last();
                 }).ToArray();
                 set.RetentionRule = new CountArchiveRetentionRule { Count = 2 };
 
@@ -186,7 +186,7 @@ namespace NormeNia.Tests
                 Assert.True(docs.IsRunning());
                 Assert.False(first.IsRunning());
                 Harness.WaitWhile(docs.IsRunning);
-                Assert.Equal(2, docs.cxw().Count);
+                Assert.Equal(2, docs.GetArchives().Count);
             }
         }
     }

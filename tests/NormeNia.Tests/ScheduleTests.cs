@@ -241,9 +241,9 @@ namespace NormeNia.Tests
                 AppContext.AddLogListener((sender, e) => { lock (heard) heard.AppendLine(e.GetMessage()); });
 
                 Assert.True(AppContext.CheckScheduledBackups());
-                Harness.WaitWhile(() => set.cxw().Count != 1 || set.IsRunning(), 30);
-                Assert.Single(set.cxw());
-                Assert.False(set.cxw()[0].IsPending);
+                Harness.WaitWhile(() => set.GetArchives().Count != 1 || set.IsRunning(), 30);
+                Assert.Single(set.GetArchives());
+                Assert.False(set.GetArchives()[0].IsPending);
                 // The run logs its summary with the set name.
                 lock (heard) Assert.Contains(a.Messages.hnp() + set.Name + a.Messages.hnq(), heard.ToString());
 

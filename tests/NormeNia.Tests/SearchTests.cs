@@ -23,7 +23,7 @@ namespace NormeNia.Tests
                 fixture.Write("Gamma.TXT", "gamma");
                 fixture.Run("20240101_110000", true);
                 var groups = new List<FileGroup>();
-                foreach (BackupArchive archive in fixture.Set.cxw())
+                foreach (BackupArchive archive in fixture.Set.GetArchives())
                 {
                     archive.Acquire(false);
                     groups.Add(new FileGroup(archive, Enumerable.Range(0, archive.Index.EntryCount()).ToList()));

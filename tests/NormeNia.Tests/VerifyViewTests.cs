@@ -37,7 +37,7 @@ namespace NormeNia.Tests
                 }
                 Console.WriteLine("messages: " + string.Join(" | ", messages) + " status " + Harness.Field<Control>(view, "statusLabel").Text);
 
-                BackupArchive archive = set.Set.cxw().Single();
+                BackupArchive archive = set.Set.GetArchives().Single();
                 archive.Acquire(true);
                 try
                 {

@@ -143,7 +143,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    current.cxs();
+                    current.LoadArchives();
                 }
             }
         }
@@ -1106,7 +1106,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current3 in backupSets)
                     {
-                        foreach (BackupArchive current4 in current3.cxw())
+                        foreach (BackupArchive current4 in current3.GetArchives())
                         {
                             if (!current4.IsRegistered())
                             {
@@ -1154,7 +1154,7 @@ namespace App.Archiving
                     // cxk() runs on every set before the candidates are gathered, so the list
                     // reflects each set's state after that call.
                     current.cxk();
-                    list.AddRange(current.cxw());
+                    list.AddRange(current.GetArchives());
                 }
             }
             list = (from si in list
@@ -1212,7 +1212,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current3 in backupSets)
                     {
-                        foreach (BackupArchive current4 in current3.cxw())
+                        foreach (BackupArchive current4 in current3.GetArchives())
                         {
                             if (!current4.IsReferenced())
                             {
@@ -1255,7 +1255,7 @@ namespace App.Archiving
                 foreach (BackupSet current in backupSets)
                 {
                     current.cxq();
-                    list.AddRange(current.cxw());
+                    list.AddRange(current.GetArchives());
                 }
             }
             list = (from si in list
