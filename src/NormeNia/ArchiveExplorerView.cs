@@ -72,7 +72,7 @@ public class ArchiveExplorerView : View
         this.fileTreeHandler.Cancel(false);
     }
 
-    void selectAllButton_Click(object sender, EventArgs o)
+    void searchFilesButton_Click(object sender, EventArgs o)
     {
         MainForm.Instance.OpenSearch();
     }
@@ -737,7 +737,7 @@ public class ArchiveExplorerView : View
     }
 
     private System.ComponentModel.IContainer components;
-    private System.Windows.Forms.Button selectAllButton;
+    private System.Windows.Forms.Button searchFilesButton;
     private BetterToolTip defaultToolTip;
     private ExplorerMainControl mainControl;
     private System.Windows.Forms.Panel statusStrip1;
@@ -770,7 +770,7 @@ public class ArchiveExplorerView : View
     void InitializeComponent()
     {
         components = new System.ComponentModel.Container();
-        selectAllButton = new System.Windows.Forms.Button();
+        searchFilesButton = new System.Windows.Forms.Button();
         defaultToolTip = new BetterToolTip(components);
         cbLoadArchive = new System.Windows.Forms.ComboBox();
         cbLoadBackup = new System.Windows.Forms.ComboBox();
@@ -804,18 +804,18 @@ public class ArchiveExplorerView : View
         recoveryBar.SuspendLayout();
         this.SuspendLayout();
         // 
-        // selectAllButton
+        // searchFilesButton
         // 
-        selectAllButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-        selectAllButton.AutoSize = true;
-        selectAllButton.Location = new System.Drawing.Point(663, 5);
-        selectAllButton.Name = "selectAllButton";
-        selectAllButton.Size = new System.Drawing.Size(82, 23);
-        selectAllButton.TabIndex = 6;
-        selectAllButton.Text = "Search Files";
-        defaultToolTip.SetToolTip(selectAllButton, "Load selected archive");
-        selectAllButton.UseVisualStyleBackColor = true;
-        selectAllButton.Click += selectAllButton_Click;
+        searchFilesButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+        searchFilesButton.AutoSize = true;
+        searchFilesButton.Location = new System.Drawing.Point(663, 5);
+        searchFilesButton.Name = "searchFilesButton";
+        searchFilesButton.Size = new System.Drawing.Size(82, 23);
+        searchFilesButton.TabIndex = 6;
+        searchFilesButton.Text = "Search Files";
+        defaultToolTip.SetToolTip(searchFilesButton, "Load selected archive");
+        searchFilesButton.UseVisualStyleBackColor = true;
+        searchFilesButton.Click += searchFilesButton_Click;
         // 
         // cbLoadArchive
         // 
@@ -1146,7 +1146,7 @@ public class ArchiveExplorerView : View
         // 
         recoveryBar.Controls.Add(recoveryCheckbox);
         recoveryBar.Controls.Add(cbLoadArchive);
-        recoveryBar.Controls.Add(selectAllButton);
+        recoveryBar.Controls.Add(searchFilesButton);
         recoveryBar.Controls.Add(loadArchiveLabel);
         recoveryBar.Controls.Add(TreeSearchCheckbox);
         recoveryBar.Controls.Add(loadBackupLabel);
