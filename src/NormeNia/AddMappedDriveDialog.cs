@@ -17,7 +17,7 @@ namespace NormeNia
         /// <summary>
         /// The storage place added when the dialog closed with OK.
         /// </summary>
-        internal MappedDrive2 AddedDrive;
+        internal MappedDrive AddedDrive;
 
         public AddMappedDriveDialog()
         {
@@ -59,7 +59,7 @@ namespace NormeNia
         private void OnOkClick(object sender, EventArgs e)
         {
             Drive drive = this.drivesGrid.GetCurrentItem();
-            this.AddedDrive = drive == null ? null : AppContext.backupManager.GetOrCreateResource(drive.aib, true) as MappedDrive2;
+            this.AddedDrive = drive == null ? null : AppContext.backupManager.GetOrCreateResource(drive.aib, true) as MappedDrive;
             if (this.AddedDrive == null)
             {
                 AppContext.BeepOnWarning(true);

@@ -20,7 +20,7 @@ namespace NormeNia
 		/// <summary>
 		/// The mapped drive edited by this dialog.
 		/// </summary>
-		internal MappedDrive2 Drive;
+		internal MappedDrive Drive;
 
 		private IContainer components;
 		private Label EditMappedDriveLetterLabel;

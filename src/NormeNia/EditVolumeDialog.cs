@@ -58,7 +58,7 @@ namespace NormeNia
 			// At most one of these casts succeeds, and for other NetworkResource types both are
 			// null and the type-specific settings below are skipped.
 			DriveResource physicalDrive = Volume as DriveResource;
-			RemovableDisk2 virtualDrive = Volume as RemovableDisk2;
+			RemovableDisk virtualDrive = Volume as RemovableDisk;
 
 			//Set the checkbox accordingly
 			if (virtualDrive != null)
@@ -118,7 +118,7 @@ namespace NormeNia
 			bool isSystemDrive = Volume != null && !string.IsNullOrWhiteSpace( windowsDrive ) && char.ToUpper( windowsDrive[0] ) == Volume.DriveLetter;
 
 			//Not offered for the system drive or removable disks
-			EditDriveReconnectCheckBox.Enabled = Volume != null && !isSystemDrive && !( Volume is RemovableDisk2 );
+			EditDriveReconnectCheckBox.Enabled = Volume != null && !isSystemDrive && !( Volume is RemovableDisk );
 			EditDriveLabelText.Enabled = EditDriveNoLabelRadio.Checked;
 			}
 

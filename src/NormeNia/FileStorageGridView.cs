@@ -103,7 +103,7 @@ namespace NormeNia
             {
                 dialog = new EditNetworkShareDialog { Share = share };
             }
-            else if (storage is MappedDrive2 drive)
+            else if (storage is MappedDrive drive)
             {
                 dialog = new EditMappedDriveDialog { Drive = drive };
             }

@@ -90,11 +90,11 @@ namespace NormeNia
                 {
                     returnValue = StorageTypeImageListIndex.NetworkDrive;
                 }
-                else if (storage is MappedDrive2)
+                else if (storage is MappedDrive)
                 {
                     returnValue = StorageTypeImageListIndex.MappedDrive;
                 }
-                else if (storage is RemovableDisk2)
+                else if (storage is RemovableDisk)
                 {
                     returnValue = StorageTypeImageListIndex.RemovableDisk;
                 }

@@ -485,8 +485,8 @@ namespace NormeNia
         /// </summary>
         internal Form GetSelectionFormForStorage(MountTarget resource)
         {
-            if (resource is MappedDrive2)
-                return new EditMappedDriveDialog() { Drive = (MappedDrive2)resource };
+            if (resource is MappedDrive)
+                return new EditMappedDriveDialog() { Drive = (MappedDrive)resource };
             if (resource is NetworkShare)
                 return new EditNetworkShareDialog() { Share = (NetworkShare)resource };
             if (resource is NetworkResource)

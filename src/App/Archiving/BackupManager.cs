@@ -486,7 +486,7 @@ namespace App.Archiving
         {
             foreach (MountTarget current in GetResources())
             {
-                if (current is NetworkResource || current is MappedDrive2)
+                if (current is NetworkResource || current is MappedDrive)
                 {
                     current.xv(false);
                 }
@@ -606,7 +606,7 @@ namespace App.Archiving
                         }
                         if (drive.ail())
                         {
-                            MappedDrive2 mappedDrive = new MappedDrive2
+                            MappedDrive mappedDrive = new MappedDrive
                             {
                                 bto = drive.aig(),
                                 DefaultPath = drive.aie,
@@ -790,7 +790,7 @@ namespace App.Archiving
                         }
                         else if (drive.ail())
                         {
-                            resource = new MappedDrive2
+                            resource = new MappedDrive
                             {
                                 bto = drive.aig(),
                                 DefaultPath = drive.aie,
@@ -839,7 +839,7 @@ namespace App.Archiving
             return resource;
         }
 
-        internal RemovableDisk2 FindFolderResource(Drive drive)
+        internal RemovableDisk FindFolderResource(Drive drive)
         {
             if (drive == null)
             {
@@ -849,8 +849,8 @@ namespace App.Archiving
             {
                 foreach (MountTarget current in resources)
                 {
-                    RemovableDisk2 disk;
-                    if ((disk = (current as RemovableDisk2)) != null && disk.bsp == drive.aic && disk.DefaultVolumeLabel == drive.aid)
+                    RemovableDisk disk;
+                    if ((disk = (current as RemovableDisk)) != null && disk.bsp == drive.aic && disk.DefaultVolumeLabel == drive.aid)
                     {
                         return disk;
                     }
@@ -879,7 +879,7 @@ namespace App.Archiving
             return null;
         }
 
-        internal MappedDrive2 FindDeviceResource(Drive drive)
+        internal MappedDrive FindDeviceResource(Drive drive)
         {
             if (drive == null)
             {
@@ -889,10 +889,10 @@ namespace App.Archiving
             {
                 foreach (MountTarget current in resources)
                 {
-                    MappedDrive2 mappedDrive;
+                    MappedDrive mappedDrive;
                     // Letters must match exactly, but the mapped target is compared without regard
                     // to case.
-                    if ((mappedDrive = (current as MappedDrive2)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.DefaultPath, drive.aie, true) == 0)
+                    if ((mappedDrive = (current as MappedDrive)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.DefaultPath, drive.aie, true) == 0)
                     {
                         return mappedDrive;
                     }

@@ -58,17 +58,17 @@ namespace App.Archiving
             {
                 return new DriveResource(ReadFields(line, DriveResource.Prefix));
             }
-            if (line.StartsWith(RemovableDisk2.Prefix))
+            if (line.StartsWith(RemovableDisk.Prefix))
             {
-                return new RemovableDisk2(ReadFields(line, RemovableDisk2.Prefix));
+                return new RemovableDisk(ReadFields(line, RemovableDisk.Prefix));
             }
             if (line.StartsWith(NetworkShare.Prefix))
             {
                 return new NetworkShare(ReadFields(line, NetworkShare.Prefix));
             }
-            if (line.StartsWith(MappedDrive2.Prefix))
+            if (line.StartsWith(MappedDrive.Prefix))
             {
-                return new MappedDrive2(ReadFields(line, MappedDrive2.Prefix));
+                return new MappedDrive(ReadFields(line, MappedDrive.Prefix));
             }
             return null;
         }

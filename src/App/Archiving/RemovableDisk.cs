@@ -7,15 +7,15 @@ namespace App.Archiving
     /// A removable disk, known by its volume alone, so it is found again under whatever letter it
     /// gets.
     /// </summary>
-    internal class RemovableDisk2 : NetworkResource
+    internal class RemovableDisk : NetworkResource
     {
         internal const string Prefix = "RemovableDisk:";
 
-        internal RemovableDisk2()
+        internal RemovableDisk()
         {
         }
 
-        internal RemovableDisk2(Queue<string> fields)
+        internal RemovableDisk(Queue<string> fields)
             : base(fields)
         {
         }
@@ -53,7 +53,7 @@ namespace App.Archiving
 
         internal override bool xv(MountTarget other)
         {
-            RemovableDisk2 disk = other as RemovableDisk2;
+            RemovableDisk disk = other as RemovableDisk;
             return disk != null && disk.bsp == bsp && disk.DefaultVolumeLabel == DefaultVolumeLabel;
         }
     }

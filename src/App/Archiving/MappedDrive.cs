@@ -8,7 +8,7 @@ namespace App.Archiving
     /// <summary>
     /// A drive letter connected to a network share.
     /// </summary>
-    internal class MappedDrive2 : ResourceContainer
+    internal class MappedDrive : ResourceContainer
     {
         internal const string Prefix = "MappedDrive:";
 
@@ -17,11 +17,11 @@ namespace App.Archiving
         /// </summary>
         internal char bto;
 
-        internal MappedDrive2()
+        internal MappedDrive()
         {
         }
 
-        internal MappedDrive2(Queue<string> fields)
+        internal MappedDrive(Queue<string> fields)
             : base(fields)
         {
             bto = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
@@ -59,7 +59,7 @@ namespace App.Archiving
 
         internal override bool xv(MountTarget other)
         {
-            MappedDrive2 drive = other as MappedDrive2;
+            MappedDrive drive = other as MappedDrive;
             return drive != null && drive.bto == bto && string.Compare(drive.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;
         }
     }
