@@ -437,7 +437,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == resultColumn)
             {
-                e.Value = ky.fkl(verifyResult);
+                e.Value = VerifyResultText.CellText(verifyResult);
             }
             else if (e.ColumnIndex == verifiedDateColumn)
             {
@@ -460,7 +460,7 @@ namespace NormeNia
             else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.GetSourcePath()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
             else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.fhn(record.GetSourcePath()).ToString(a.Messages.jlr()); } }
             else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).ctr.ToString(a.Messages.jlr()); }
-            else if (e.ColumnIndex == resultColumn) { e.ToolTipText = ky.fkm(GetRowResult(e.RowIndex).ctq); }
+            else if (e.ColumnIndex == resultColumn) { e.ToolTipText = VerifyResultText.ToolTip(GetRowResult(e.RowIndex).ctq); }
 
             base.OnCellToolTipTextNeeded(e);
         }
@@ -696,7 +696,7 @@ namespace NormeNia
 
         IComparable ResultSortKey(int recordIndex)
         {
-            return ky.fkl(GetRecordResult(recordIndex).ctq);
+            return VerifyResultText.CellText(GetRecordResult(recordIndex).ctq);
         }
 
         IComparable VerifiedDateSortKey(int recordIndex)

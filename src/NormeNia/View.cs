@@ -170,7 +170,7 @@ namespace NormeNia
             // a bar.
             if (!e.Cancel && this.gas != null && this.WindowState == FormWindowState.Normal)
             {
-                this.gas.Geometry = new Scheduling.mx(this.Size, this.Location);
+                this.gas.Geometry = new Scheduling.WindowGeometry(this.Size, this.Location);
             }
         }
     }

@@ -112,7 +112,7 @@ namespace Scheduling
                     // where it stands now.
                     if (IsOpen(settings) && settings.CurrentView.WindowState == FormWindowState.Normal)
                     {
-                        settings.Geometry = new mx(settings.CurrentView.Size, settings.CurrentView.Location);
+                        settings.Geometry = new WindowGeometry(settings.CurrentView.Size, settings.CurrentView.Location);
                     }
 
                     string text = ViewSettings.GetSettingsName(settings);

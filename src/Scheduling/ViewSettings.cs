@@ -9,7 +9,7 @@ namespace Scheduling
         
         internal NormeNia.View CurrentView;
 
-        internal mx Geometry = new mx(new Size(750, 700), new Point(150, 150));
+        internal WindowGeometry Geometry = new WindowGeometry(new Size(750, 700), new Point(150, 150));
 
         private const string HistoryLogSettingsName = "HistoryLogViewSettings";
 
@@ -127,7 +127,7 @@ namespace Scheduling
                 {
                     if (key == a.Messages.jmi())
                     {
-                        this.Geometry = new mx(value);
+                        this.Geometry = new WindowGeometry(value);
                     }
                 }
             }
@@ -137,7 +137,7 @@ namespace Scheduling
         {
             string result = string.Empty;
 
-            result += a.Messages.jmj() + this.Geometry.gdu();
+            result += a.Messages.jmj() + this.Geometry.ToText();
 
             return result;
         }

@@ -60,9 +60,9 @@ namespace NormeNia.Tests
                 set.Schedules.Add(schedule);
                 set.RetentionRule = new CountArchiveRetentionRule { Count = 7 };
                 AppContext.backupManager.AttachBackupSet(set, true);
-                AppContext.backupManager.AddResource(new RemovableDisk2 { bsy = "/media/stick", DriveLetter = '/', bsp = 4096, DefaultVolumeLabel = "STICK" });
+                AppContext.backupManager.AddResource(new RemovableDisk { bsy = "/media/stick", DriveLetter = '/', bsp = 4096, DefaultVolumeLabel = "STICK" });
                 AppContext.backupManager.AddResource(new NetworkShare { DefaultPath = @"\\server\share", RemoteCredentialsResourceName = @"\\server" });
-                AppContext.backupManager.AddResource(new MappedDrive2 { bto = 'Z', DefaultPath = @"\\server\other", CustomName = "zed" });
+                AppContext.backupManager.AddResource(new MappedDrive { bto = 'Z', DefaultPath = @"\\server\other", CustomName = "zed" });
                 AppContext.backupManager.TryAddCredential(new Credential(@"%5C%5Cserver|user|secret"));
                 AppContext.settings.ecx = 64;
                 AppContext.settings.BeepEnabled = false;
@@ -81,10 +81,10 @@ namespace NormeNia.Tests
                     UseFromFileArchivedTimeFlag = true, UseToFileArchivedTime = true, UseToFileLastWriteTimeFlag = true, FromLengthUnits = 3, MatchAnyFlag = true,
                     SearchPanelHeight = 123, LengthUnits = "units"
                 };
-                new Nodes.BackupJournalViewSettings { Geometry = new Scheduling.mx(new System.Drawing.Size(501, 502), new System.Drawing.Point(3, 4)) };
-                new Nodes.VerifyFilesViewSettings { Geometry = new Scheduling.mx(new System.Drawing.Size(511, 512), new System.Drawing.Point(5, 6)) };
-                new Nodes.RichTextViewSettings { Geometry = new Scheduling.mx(new System.Drawing.Size(521, 522), new System.Drawing.Point(7, 8)) };
-                new Nodes.HelpTextViewSettings { Geometry = new Scheduling.mx(new System.Drawing.Size(531, 532), new System.Drawing.Point(9, 10)) };
+                new Nodes.BackupJournalViewSettings { Geometry = new Scheduling.WindowGeometry(new System.Drawing.Size(501, 502), new System.Drawing.Point(3, 4)) };
+                new Nodes.VerifyFilesViewSettings { Geometry = new Scheduling.WindowGeometry(new System.Drawing.Size(511, 512), new System.Drawing.Point(5, 6)) };
+                new Nodes.RichTextViewSettings { Geometry = new Scheduling.WindowGeometry(new System.Drawing.Size(521, 522), new System.Drawing.Point(7, 8)) };
+                new Nodes.HelpTextViewSettings { Geometry = new Scheduling.WindowGeometry(new System.Drawing.Size(531, 532), new System.Drawing.Point(9, 10)) };
                 AppContext.searchHistories[(int)ExplorerSearchType.Normal].Add("plain");
                 AppContext.searchHistories[(int)ExplorerSearchType.WildCards].Add("*.txt");
                 AppContext.searchHistories[(int)ExplorerSearchType.Regex].Add("^a.+z$");

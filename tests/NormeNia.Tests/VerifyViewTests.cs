@@ -86,9 +86,9 @@ namespace NormeNia.Tests
 
                 var files = Harness.Field<FileVerifyRecordCollectionGridView>(Application.OpenForms.OfType<VerifyFilesView>().Single(), "filesGrid");
                 Func<string, object> resultOf = name => files.Rows.Cast<DataGridViewRow>().Single(row => row.Cells.Cast<DataGridViewCell>().Any(cell => name.Equals(cell.Value))).Cells[Harness.Field<int>(files, "resultColumn")].FormattedValue;
-                Assert.Equal(ky.fkl(FileVerifyResult.Success), resultOf("Report_x.txt"));
-                Assert.NotEqual(ky.fkl(FileVerifyResult.None), resultOf("report_12.docx"));
-                Assert.NotEqual(ky.fkl(FileVerifyResult.Success), resultOf("report_12.docx"));
+                Assert.Equal(VerifyResultText.CellText(FileVerifyResult.Success), resultOf("Report_x.txt"));
+                Assert.NotEqual(VerifyResultText.CellText(FileVerifyResult.None), resultOf("report_12.docx"));
+                Assert.NotEqual(VerifyResultText.CellText(FileVerifyResult.Success), resultOf("report_12.docx"));
                 explorer.Close();
             }
         }
@@ -115,7 +115,7 @@ namespace NormeNia.Tests
                 }
 
                 DataGridViewRow row = files.Rows.Cast<DataGridViewRow>().Single(candidate => candidate.Cells.Cast<DataGridViewCell>().Any(cell => "a.txt".Equals(cell.Value)));
-                Assert.Equal(ky.fkl(FileVerifyResult.SourceMissing), row.Cells[Harness.Field<int>(files, "resultColumn")].FormattedValue);
+                Assert.Equal(VerifyResultText.CellText(FileVerifyResult.SourceMissing), row.Cells[Harness.Field<int>(files, "resultColumn")].FormattedValue);
                 Assert.Equal(string.Empty, row.Cells[Harness.Field<int>(files, "recordedSizeColumn")].FormattedValue);
                 view.Close();
             }

@@ -7,7 +7,7 @@ namespace Scheduling
     /// <summary>
     /// A window's size and position, kept in the view settings as text.
     /// </summary>
-    internal class mx
+    internal class WindowGeometry
     {
         private const char FieldSeparator = ',';
 
@@ -15,23 +15,23 @@ namespace Scheduling
 
         internal Point Location;
 
-        internal mx(Size size, Point location)
+        internal WindowGeometry(Size size, Point location)
         {
             Size = size;
             Location = location;
         }
 
         /// <summary>
-        /// Reads the text written by gdu(): width, height, left and top.
+        /// Reads the text written by ToText(): width, height, left and top.
         /// </summary>
-        internal mx(string text)
+        internal WindowGeometry(string text)
         {
             string[] parts = text.Split(FieldSeparator);
             Size = new Size(int.Parse(parts[0], CultureInfo.InvariantCulture), int.Parse(parts[1], CultureInfo.InvariantCulture));
             Location = new Point(int.Parse(parts[2], CultureInfo.InvariantCulture), int.Parse(parts[3], CultureInfo.InvariantCulture));
         }
 
-        internal string gdu()
+        internal string ToText()
         {
             return string.Join(FieldSeparator.ToString(), new[]
             {

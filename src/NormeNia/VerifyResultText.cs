@@ -3,16 +3,16 @@ namespace NormeNia
     /// <summary>
     /// Cell text and tool tip for a verify result; no result shows nothing.
     /// </summary>
-    internal static class ky
+    internal static class VerifyResultText
     {
-        internal static string fkl(FileVerifyResult result)
+        internal static string CellText(FileVerifyResult result)
         {
             return result == FileVerifyResult.None ? string.Empty : result.ToString();
         }
 
-        internal static string fkm(FileVerifyResult result)
+        internal static string ToolTip(FileVerifyResult result)
         {
-            return fkl(result);
+            return CellText(result);
         }
     }
 }
