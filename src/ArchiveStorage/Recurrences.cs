@@ -68,7 +68,7 @@ namespace ArchiveStorage {
         internal override string Serialize() {
             string Ret = Messages.kyd() + DateFormatter.ToIsoDateString(Date);
             if (EndDate < DateTime.MaxValue) {
-                Ret += Messages.kye() + KeyValueParser.fkq(EndDate);
+                Ret += Messages.kye() + KeyValueParser.FormatDate(EndDate);
             }
             return Ret;
         }
@@ -81,7 +81,7 @@ namespace ArchiveStorage {
                     if (N == Messages.kyf()) {
                         Date = DateFormatter.fgk(A);
                     } else if (N == Messages.kyg()) {
-                        EndDate = KeyValueParser.fkq(A);
+                        EndDate = KeyValueParser.ParseDate(A);
                     }
                 }
             }

@@ -126,7 +126,7 @@ namespace NormeNia
             {
                 if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
-                    value = KeyValueParser.fla(value);
+                    value = KeyValueParser.Unescape(value);
                     if (key == NameKey)
                     {
                         Name = value;
@@ -207,34 +207,34 @@ namespace NormeNia
         {
             List<string> fields = new List<string>
             {
-                KeyValueParser.fkw(NameKey, KeyValueParser.flc(Name)),
-                KeyValueParser.fkw(EnabledKey, Enabled.ToString()),
-                KeyValueParser.fkw(DestinationKey, KeyValueParser.flc(cvd)),
-                KeyValueParser.fkw(PathKey, KeyValueParser.flc(RelativeStoragePath)),
-                KeyValueParser.fkw(ArchiveTypeKey, StorageType.ToString()),
-                KeyValueParser.fkw(DirectoryFormatKey, DirectoryFormat.ToString()),
-                KeyValueParser.fkw(SimpleModeKey, SimpleMode.ToString()),
-                KeyValueParser.fkw(AllowMoveKey, AllowMove.ToString()),
-                KeyValueParser.fkw(WarnOnSizeKey, WarnOnSize.ToString()),
-                KeyValueParser.fkw(ShowLogKey, ShowLog.ToString()),
-                KeyValueParser.fkw(SpaceLimitEnabledKey, SpaceLimitEnabled.ToString()),
-                KeyValueParser.fkw(SizeLimitKey, KeyValueParser.flc(SizeLimit.Serialize())),
-                KeyValueParser.fkw(RetentionRuleKey, KeyValueParser.flc(RetentionRule.Serialize()))
+                KeyValueParser.GetNameValueExpression(NameKey, KeyValueParser.Escape(Name)),
+                KeyValueParser.GetNameValueExpression(EnabledKey, Enabled.ToString()),
+                KeyValueParser.GetNameValueExpression(DestinationKey, KeyValueParser.Escape(cvd)),
+                KeyValueParser.GetNameValueExpression(PathKey, KeyValueParser.Escape(RelativeStoragePath)),
+                KeyValueParser.GetNameValueExpression(ArchiveTypeKey, StorageType.ToString()),
+                KeyValueParser.GetNameValueExpression(DirectoryFormatKey, DirectoryFormat.ToString()),
+                KeyValueParser.GetNameValueExpression(SimpleModeKey, SimpleMode.ToString()),
+                KeyValueParser.GetNameValueExpression(AllowMoveKey, AllowMove.ToString()),
+                KeyValueParser.GetNameValueExpression(WarnOnSizeKey, WarnOnSize.ToString()),
+                KeyValueParser.GetNameValueExpression(ShowLogKey, ShowLog.ToString()),
+                KeyValueParser.GetNameValueExpression(SpaceLimitEnabledKey, SpaceLimitEnabled.ToString()),
+                KeyValueParser.GetNameValueExpression(SizeLimitKey, KeyValueParser.Escape(SizeLimit.Serialize())),
+                KeyValueParser.GetNameValueExpression(RetentionRuleKey, KeyValueParser.Escape(RetentionRule.Serialize()))
             };
             foreach (TaskSchedule schedule in Schedules)
             {
-                fields.Add(KeyValueParser.fkw(ScheduleKey, KeyValueParser.flc(schedule.Serialize())));
+                fields.Add(KeyValueParser.GetNameValueExpression(ScheduleKey, KeyValueParser.Escape(schedule.Serialize())));
             }
             lock (items)
             {
                 foreach (BackupItem item in items)
                 {
-                    fields.Add(KeyValueParser.fkw(ItemKey, KeyValueParser.flc(item.Serialize())));
+                    fields.Add(KeyValueParser.GetNameValueExpression(ItemKey, KeyValueParser.Escape(item.Serialize())));
                 }
             }
             foreach (string line in ExcludeFilter.ToConfigLines())
             {
-                fields.Add(KeyValueParser.fkw(FilterKey, KeyValueParser.flc(line)));
+                fields.Add(KeyValueParser.GetNameValueExpression(FilterKey, KeyValueParser.Escape(line)));
             }
             return string.Join(FieldSeparator.ToString(), fields);
         }

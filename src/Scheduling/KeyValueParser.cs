@@ -42,64 +42,54 @@ namespace Scheduling
             return true;
         }
 
-        internal static string fkp(string name, object value)
-        {
-            return GetNameValueExpression(name, value);
-        }
-
-        internal static string fkw(string name, string value)
-        {
-            return GetNameValueExpression(name, value);
-        }
-
         /// <summary>
-        /// A time of day, read back by fkr(string).
+        /// A time of day, read back by ParseTimeOfDay.
         /// </summary>
-        internal static string fkp(TimeSpan timeOfDay)
+        internal static string FormatTimeOfDay(TimeSpan timeOfDay)
         {
             return timeOfDay.ToString("c", CultureInfo.InvariantCulture);
         }
 
-        internal static TimeSpan fkr(string timeOfDay)
+        internal static TimeSpan ParseTimeOfDay(string timeOfDay)
         {
             return TimeSpan.Parse(timeOfDay, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
         /// A duration as a tick count, so any value (TimeSpan.MinValue included) reads back
-        /// unchanged through fkt.
+        /// unchanged through ParseDuration.
         /// </summary>
-        internal static string fkr(TimeSpan duration)
+        internal static string FormatDuration(TimeSpan duration)
         {
             return duration.Ticks.ToString(CultureInfo.InvariantCulture);
         }
 
-        internal static TimeSpan fkt(string duration)
+        internal static TimeSpan ParseDuration(string duration)
         {
             return TimeSpan.FromTicks(long.Parse(duration, CultureInfo.InvariantCulture));
         }
 
         /// <summary>
-        /// A time zone offset as a sign and hours:minutes, read back by fks.
+        /// A time zone offset as a sign and hours:minutes, read back by ParseOffset.
         /// </summary>
-        internal static string fkq(TimeSpan offset)
+        internal static string FormatOffset(TimeSpan offset)
         {
             string sign = offset < TimeSpan.Zero ? "-" : "+";
             return sign + offset.Duration().ToString(OffsetFormat, CultureInfo.InvariantCulture);
         }
 
-        internal static TimeSpan fks(string offset)
+        internal static TimeSpan ParseOffset(string offset)
         {
             TimeSpan result = TimeSpan.ParseExact(offset.Substring(1), OffsetFormat, CultureInfo.InvariantCulture);
             return offset[0] == '-' ? result.Negate() : result;
         }
 
-        internal static string fkq(DateTime date)
+        internal static string FormatDate(DateTime date)
         {
             return date.ToString(DateTimeFormat, CultureInfo.InvariantCulture);
         }
 
-        internal static DateTime fkq(string date)
+        internal static DateTime ParseDate(string date)
         {
             return DateTime.ParseExact(date, DateTimeFormat, CultureInfo.InvariantCulture);
         }
@@ -119,14 +109,14 @@ namespace Scheduling
 
         /// <summary>
         /// Escapes free text so that it holds none of the separators the surrounding formats
-        /// split on (name/value, field, section, line); fla undoes it.
+        /// split on (name/value, field, section, line); Unescape undoes it.
         /// </summary>
-        internal static string flc(string text)
+        internal static string Escape(string text)
         {
             return Uri.EscapeDataString(text ?? string.Empty);
         }
 
-        internal static string fla(string escaped)
+        internal static string Unescape(string escaped)
         {
             return Uri.UnescapeDataString(escaped);
         }

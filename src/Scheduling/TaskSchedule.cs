@@ -81,18 +81,18 @@ namespace Scheduling {
                     } else if (N == Messages.inv()) {
                         WakeToRun = bool.Parse(A);
                     } else if (N == Messages.inw()) {
-                        StartTime = KeyValueParser.fkr(A);
+                        StartTime = KeyValueParser.ParseTimeOfDay(A);
                     } else if (N == Messages.inx()) {
                         RepeatEnabled = bool.Parse(A);
                     } else if (N == Messages.iny()) {
-                        RepeatEveryInterval = KeyValueParser.fkr(A);
+                        RepeatEveryInterval = KeyValueParser.ParseTimeOfDay(A);
                         // A zero interval would divide by zero when computing repeats, so it is
                         // replaced with one hour.
                         if (RepeatEveryInterval == new TimeSpan(0, 0, 0)) {
                             RepeatEveryInterval = new TimeSpan(1, 0, 0);
                         }
                     } else if (N == Messages.inz()) {
-                        RepeatUntil = KeyValueParser.fkr(A);
+                        RepeatUntil = KeyValueParser.ParseTimeOfDay(A);
                     } else if (N == Messages.ioa()) {
                         Frequency = RecurrencePattern.Parse(A);
                     }
@@ -109,7 +109,7 @@ namespace Scheduling {
                 string.Concat(
                 string.Concat(
                 string.Concat(
-                string.Concat(Messages.hte() + Enabled.ToString(), Messages.iob(), AskToRun.ToString()), Messages.ioc(), Incremental.ToString()), Messages.iod(), WakeToRun.ToString()), Messages.ioe(), KeyValueParser.fkp(StartTime)), Messages.iof(), RepeatEnabled.ToString()), Messages.iog(), KeyValueParser.fkp(RepeatEveryInterval)), Messages.ioh(), KeyValueParser.fkp(RepeatUntil)), Messages.ioi(), Frequency.Serialize());
+                string.Concat(Messages.hte() + Enabled.ToString(), Messages.iob(), AskToRun.ToString()), Messages.ioc(), Incremental.ToString()), Messages.iod(), WakeToRun.ToString()), Messages.ioe(), KeyValueParser.FormatTimeOfDay(StartTime)), Messages.iof(), RepeatEnabled.ToString()), Messages.iog(), KeyValueParser.FormatTimeOfDay(RepeatEveryInterval)), Messages.ioh(), KeyValueParser.FormatTimeOfDay(RepeatUntil)), Messages.ioi(), Frequency.Serialize());
             return Ret;
         }
 

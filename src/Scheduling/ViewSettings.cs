@@ -474,7 +474,7 @@ namespace Nodes
                 {
                     if (key == a.Messages.lfm())
                     {
-                        this.QueryName = Scheduling.KeyValueParser.fla(value).Trim();
+                        this.QueryName = Scheduling.KeyValueParser.Unescape(value).Trim();
                     }
                     else if (key == a.Messages.lfn())
                     {
@@ -498,7 +498,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lfs())
                     {
-                        this.SimpleSearchFilePath = Scheduling.KeyValueParser.fla(value).Trim();
+                        this.SimpleSearchFilePath = Scheduling.KeyValueParser.Unescape(value).Trim();
                     }
                     else if (key == a.Messages.lft())
                     {
@@ -506,7 +506,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lfu())
                     {
-                        this.FromFileLastWriteTime = Scheduling.KeyValueParser.fkq(value);
+                        this.FromFileLastWriteTime = Scheduling.KeyValueParser.ParseDate(value);
                     }
                     else if (key == a.Messages.lfv())
                     {
@@ -514,7 +514,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lfw())
                     {
-                        this.ToFileLastWriteTime = Scheduling.KeyValueParser.fkq(value);
+                        this.ToFileLastWriteTime = Scheduling.KeyValueParser.ParseDate(value);
                     }
                     else if (key == a.Messages.lfx())
                     {
@@ -522,7 +522,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lfy())
                     {
-                        this.FromFileArchivedTime = Scheduling.KeyValueParser.fkq(value);
+                        this.FromFileArchivedTime = Scheduling.KeyValueParser.ParseDate(value);
                     }
                     else if (key == a.Messages.lfz())
                     {
@@ -530,7 +530,7 @@ namespace Nodes
                     }
                     else if (key == a.Messages.lga())
                     {
-                        this.ToFileArchivedTime = Scheduling.KeyValueParser.fkq(value);
+                        this.ToFileArchivedTime = Scheduling.KeyValueParser.ParseDate(value);
                     }
                     else if (key == a.Messages.lgb())
                     {
@@ -564,47 +564,47 @@ namespace Nodes
         {
             return base.Serialize() +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkw(a.Messages.lfm(), Scheduling.KeyValueParser.flc(this.QueryName.Trim())) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfm(), Scheduling.KeyValueParser.Escape(this.QueryName.Trim())) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfn(), this.UseFromFileLastWriteTime) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfn(), this.UseFromFileLastWriteTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfo(), this.UseToFileLastWriteTime) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfo(), this.UseToFileLastWriteTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfp(), this.UseFromFileArchivedTime) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfp(), this.UseFromFileArchivedTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfq(), this.NumericOption) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfq(), this.NumericOption) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfr(), this.UseFromFileLastWriteTimeEnabled) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfr(), this.UseFromFileLastWriteTimeEnabled) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkw(a.Messages.lfs(), Scheduling.KeyValueParser.flc(this.SimpleSearchFilePath.Trim())) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfs(), Scheduling.KeyValueParser.Escape(this.SimpleSearchFilePath.Trim())) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lft(), this.UseFromLength) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lft(), this.UseFromLength) +
                 a.Messages.lgg() +
-                Scheduling.KeyValueParser.fkq(this.FromFileLastWriteTime) +
+                Scheduling.KeyValueParser.FormatDate(this.FromFileLastWriteTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfv(), this.UseToLength) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfv(), this.UseToLength) +
                 a.Messages.lgh() +
-                Scheduling.KeyValueParser.fkq(this.ToFileLastWriteTime) +
+                Scheduling.KeyValueParser.FormatDate(this.ToFileLastWriteTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfx(), this.UseFromFileArchivedTimeFlag) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfx(), this.UseFromFileArchivedTimeFlag) +
                 a.Messages.lgi() +
-                Scheduling.KeyValueParser.fkq(this.FromFileArchivedTime) +
+                Scheduling.KeyValueParser.FormatDate(this.FromFileArchivedTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lfz(), this.UseToFileArchivedTime) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfz(), this.UseToFileArchivedTime) +
                 a.Messages.lgj() +
-                Scheduling.KeyValueParser.fkq(this.ToFileArchivedTime) +
+                Scheduling.KeyValueParser.FormatDate(this.ToFileArchivedTime) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lgb(), this.UseToFileLastWriteTimeFlag) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgb(), this.UseToFileLastWriteTimeFlag) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lgc(), this.FromLengthUnits) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgc(), this.FromLengthUnits) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lgd(), this.MatchAnyFlag) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgd(), this.MatchAnyFlag) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lge(), this.SearchPanelHeight) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lge(), this.SearchPanelHeight) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkw(a.Messages.lgf(), this.LengthUnits) +
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgf(), this.LengthUnits) +
                 a.Messages.hiw() +
-                Scheduling.KeyValueParser.fkp(a.Messages.lgu(), this.FileColumns);
+                Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgu(), this.FileColumns);
         }
     }
 
@@ -688,7 +688,7 @@ namespace Nodes
                 {
                     if (key == a.Messages.lgq())
                     {
-                        this.BackupSetName = Scheduling.KeyValueParser.fla(value);
+                        this.BackupSetName = Scheduling.KeyValueParser.Unescape(value);
                     }
                     else if (key == a.Messages.hlt())
                     {
@@ -721,13 +721,13 @@ namespace Nodes
         internal override string Serialize()
         {
             return base.Serialize() +
-                a.Messages.lgv() + Scheduling.KeyValueParser.flc(this.BackupSetName) +
+                a.Messages.lgv() + Scheduling.KeyValueParser.Escape(this.BackupSetName) +
                 a.Messages.lgw() + this.ArchiveTimestamp +
                 a.Messages.lgx() + this.FlatView.ToString() +
                 a.Messages.lgy() + this.ShowFileCounts.ToString() +
-                a.Messages.hiw() + Scheduling.KeyValueParser.fkp(a.Messages.lgt(), this.SearchType) +
-                a.Messages.hiw() + Scheduling.KeyValueParser.fkp(a.Messages.lfp(), this.MatchCase) +
-                a.Messages.hiw() + Scheduling.KeyValueParser.fkp(a.Messages.lgu(), this.FileColumns)
+                a.Messages.hiw() + Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgt(), this.SearchType) +
+                a.Messages.hiw() + Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lfp(), this.MatchCase) +
+                a.Messages.hiw() + Scheduling.KeyValueParser.GetNameValueExpression(a.Messages.lgu(), this.FileColumns)
                 ;
         }
     }

@@ -199,7 +199,7 @@ namespace NormeNia.Tests
                 Assert.Equal(new[] { "*.tmp" }, set.ExcludeFilter.ExcludeFileFilters);
                 Assert.True(set.ExcludeFilter.OnlyIncludeFileFilters);
                 Assert.Equal("$size > 100", set.ExcludeFilter.IncludePathFiltersFileName);
-                string saved = KeyValueParser.flc("include=$size > 100");
+                string saved = KeyValueParser.Escape("include=$size > 100");
                 Assert.Contains(Directory.GetFiles(Path.Combine(root, "data"), "*", SearchOption.AllDirectories), file => File.ReadAllText(file).Contains(saved));
             });
         }

@@ -111,7 +111,7 @@ namespace App.Archiving
                     else if (key == IncludeExampleFiltersKey) IncludeExampleFilters = bool.Parse(value);
                     else if (key == BackupQueueThreadKey) BackupQueueThread = int.Parse(value, CultureInfo.InvariantCulture);
                     else if (key == LastScheduleIntervalKey) LastScheduleInterval = TimeSpan.FromTicks(long.Parse(value, CultureInfo.InvariantCulture));
-                    else if (key == StartupMessageKey) StartupMessage.Text = Scheduling.KeyValueParser.fla(value);
+                    else if (key == StartupMessageKey) StartupMessage.Text = Scheduling.KeyValueParser.Unescape(value);
                     else if (key == ErrorColorKey) ErrorStyle.BackColor = ParseColor(value);
                     else if (key == WarningColorKey) WarningStyle.BackColor = ParseColor(value);
                     else if (key == SuccessColorKey) edk.BackColor = ParseColor(value);
@@ -131,23 +131,23 @@ namespace App.Archiving
         {
             List<string> fields = new List<string>
             {
-                Scheduling.KeyValueParser.fkw(ShowToolTipsKey, ShowToolTips.ToString()),
-                Scheduling.KeyValueParser.fkw(WordWrapKey, ecj.ToString()),
-                Scheduling.KeyValueParser.fkw(AdBarVisibleKey, ecu.ToString()),
-                Scheduling.KeyValueParser.fkw(CacheSizeKey, ecx.ToString(CultureInfo.InvariantCulture)),
-                Scheduling.KeyValueParser.fkw(ShowDebugInfoKey, showDebugInfo.ToString()),
-                Scheduling.KeyValueParser.fkw(BeepEnabledKey, BeepEnabled.ToString()),
-                Scheduling.KeyValueParser.fkw(JournalShowsFutureKey, JournalShowsFuture.ToString()),
-                Scheduling.KeyValueParser.fkw(IncludeExampleFiltersKey, IncludeExampleFilters.ToString()),
-                Scheduling.KeyValueParser.fkw(BackupQueueThreadKey, BackupQueueThread.ToString(CultureInfo.InvariantCulture)),
-                Scheduling.KeyValueParser.fkw(LastScheduleIntervalKey, LastScheduleInterval.Ticks.ToString(CultureInfo.InvariantCulture)),
-                Scheduling.KeyValueParser.fkw(StartupMessageKey, Scheduling.KeyValueParser.flc(StartupMessage.Text)),
-                Scheduling.KeyValueParser.fkw(ErrorColorKey, FormatColor(ErrorStyle.BackColor)),
-                Scheduling.KeyValueParser.fkw(WarningColorKey, FormatColor(WarningStyle.BackColor)),
-                Scheduling.KeyValueParser.fkw(SuccessColorKey, FormatColor(edk.BackColor)),
-                Scheduling.KeyValueParser.fkw(ReadyColorKey, FormatColor(ReadyStyle.BackColor)),
-                Scheduling.KeyValueParser.fkw(WorkingColorKey, FormatColor(WorkingStyle.BackColor)),
-                Scheduling.KeyValueParser.fkw(BackupSetColumnsKey, ((uint)BackupSetColumns).ToString(CultureInfo.InvariantCulture))
+                Scheduling.KeyValueParser.GetNameValueExpression(ShowToolTipsKey, ShowToolTips.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(WordWrapKey, ecj.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(AdBarVisibleKey, ecu.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(CacheSizeKey, ecx.ToString(CultureInfo.InvariantCulture)),
+                Scheduling.KeyValueParser.GetNameValueExpression(ShowDebugInfoKey, showDebugInfo.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(BeepEnabledKey, BeepEnabled.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(JournalShowsFutureKey, JournalShowsFuture.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(IncludeExampleFiltersKey, IncludeExampleFilters.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(BackupQueueThreadKey, BackupQueueThread.ToString(CultureInfo.InvariantCulture)),
+                Scheduling.KeyValueParser.GetNameValueExpression(LastScheduleIntervalKey, LastScheduleInterval.Ticks.ToString(CultureInfo.InvariantCulture)),
+                Scheduling.KeyValueParser.GetNameValueExpression(StartupMessageKey, Scheduling.KeyValueParser.Escape(StartupMessage.Text)),
+                Scheduling.KeyValueParser.GetNameValueExpression(ErrorColorKey, FormatColor(ErrorStyle.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(WarningColorKey, FormatColor(WarningStyle.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(SuccessColorKey, FormatColor(edk.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(ReadyColorKey, FormatColor(ReadyStyle.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(WorkingColorKey, FormatColor(WorkingStyle.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(BackupSetColumnsKey, ((uint)BackupSetColumns).ToString(CultureInfo.InvariantCulture))
             };
             return string.Join(FieldSeparator.ToString(), fields);
         }

@@ -320,22 +320,22 @@ namespace App.Archiving
             // Fields are joined by the separators that Messages supplies, and the order here has
             // to stay readable by the summary constructor, which matches fields by key rather than
             // by position.
-            summary.Append(KeyValueParser.fkp(Messages.hlf(), ArchiveKind));
-            summary.Append(Messages.hlg() + KeyValueParser.fkp(Messages.hlh(), DirectoryFormat));
+            summary.Append(KeyValueParser.GetNameValueExpression(Messages.hlf(), ArchiveKind));
+            summary.Append(Messages.hlg() + KeyValueParser.GetNameValueExpression(Messages.hlh(), DirectoryFormat));
             summary.Append(Messages.hli() + ArchiveName);
             summary.Append(Messages.hlj() + IsIncremental.ToString());
             summary.Append(Messages.hlk() + locked.ToString());
-            summary.Append(Messages.hll() + KeyValueParser.fkr(ElapsedTime));
+            summary.Append(Messages.hll() + KeyValueParser.FormatDuration(ElapsedTime));
             summary.Append(Messages.hlm() + BaseName);
-            summary.Append(Messages.hln() + KeyValueParser.fkq(TimeZoneOffset));
-            summary.Append(Messages.hlo() + KeyValueParser.fkq(Timestamp));
+            summary.Append(Messages.hln() + KeyValueParser.FormatOffset(TimeZoneOffset));
+            summary.Append(Messages.hlo() + KeyValueParser.FormatDate(Timestamp));
             summary.Append(Messages.hlp() + FileCount.ToString());
             summary.Append(Messages.hlq() + TotalFileSize.ToString());
             summary.Append(Messages.hlr() + ArchiveSpaceInBytes.ToString());
             // Each item is appended as its own field, so the loading constructor can rebuild the
             // items list by adding one record per matching key.
             foreach (ItemRecord item in items)
-                summary.Append(Messages.hls() + KeyValueParser.flc(item.ctm()));
+                summary.Append(Messages.hls() + KeyValueParser.Escape(item.ctm()));
             return summary.ToString();
         }
 
@@ -372,7 +372,7 @@ namespace App.Archiving
                     }
                     else if (key == Messages.hlw())
                     {
-                        ElapsedTime = KeyValueParser.fkt(value);
+                        ElapsedTime = KeyValueParser.ParseDuration(value);
                     }
                     else if (key == Messages.hlx())
                     {
@@ -380,11 +380,11 @@ namespace App.Archiving
                     }
                     else if (key == Messages.hly())
                     {
-                        TimeZoneOffset = KeyValueParser.fks(value);
+                        TimeZoneOffset = KeyValueParser.ParseOffset(value);
                     }
                     else if (key == Messages.hlz())
                     {
-                        Timestamp = KeyValueParser.fkq(value);
+                        Timestamp = KeyValueParser.ParseDate(value);
                     }
                     else if (key == Messages.hma())
                     {
@@ -400,7 +400,7 @@ namespace App.Archiving
                     }
                     else if (key == Messages.hmd())
                     {
-                        items.Add(new ItemRecord(KeyValueParser.fla(value)));
+                        items.Add(new ItemRecord(KeyValueParser.Unescape(value)));
                     }
                 }
             }

@@ -43,7 +43,7 @@ namespace App.Archiving
             {
                 if (KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
-                    value = KeyValueParser.fla(value);
+                    value = KeyValueParser.Unescape(value);
                     if (key == TypeKey)
                     {
                         type = int.Parse(value);
@@ -70,11 +70,11 @@ namespace App.Archiving
 
         internal string Serialize()
         {
-            return KeyValueParser.fkw(TypeKey, type.ToString())
-                + FieldSeparator + KeyValueParser.fkw(PathKey, KeyValueParser.flc(path))
-                + FieldSeparator + KeyValueParser.fkw(SubfoldersKey, includeSubfolders.ToString())
-                + FieldSeparator + KeyValueParser.fkw(OptionKey, cul.ToString())
-                + FieldSeparator + KeyValueParser.fkw(ResourceKey, KeyValueParser.flc(resource != null ? resource.bsl() : cuj));
+            return KeyValueParser.GetNameValueExpression(TypeKey, type.ToString())
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(PathKey, KeyValueParser.Escape(path))
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(SubfoldersKey, includeSubfolders.ToString())
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(OptionKey, cul.ToString())
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(ResourceKey, KeyValueParser.Escape(resource != null ? resource.bsl() : cuj));
         }
 
         /// <summary>
