@@ -58,7 +58,7 @@ namespace ArchiveStorage
                     x.State = ArchiveItem.ItemState.Completed;
                     // The result is reported only after IsBackedUp and Completed are set, so
                     // handlers see the final state.
-                    ReportResult(x, true, Messages.BackedUpPrefix() + TextFormatter.fjz(Messages.FileCountWord(), fileCount) + Messages.FromSeparator() + x.GetFileName() + Messages.ClosingSuffix());
+                    ReportResult(x, true, Messages.BackedUpPrefix() + TextFormatter.CountedWord(Messages.FileCountWord(), fileCount) + Messages.FromSeparator() + x.GetFileName() + Messages.ClosingSuffix());
                 }
                 catch (Exception ex)
                 {

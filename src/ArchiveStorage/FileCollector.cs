@@ -86,9 +86,9 @@ namespace ArchiveStorage {
                     foreach (BackupItem fileCollectionLine in items) {
                         if (fileCollectionLine.cus() == NormeNia.BackupItemType.File) {
                             string filePath = fileCollectionLine.cup();
-                            // The 5000 passed to fhc bounds the lookup; a null result is reported
+                            // The 5000 passed to GetFileInfo bounds the lookup; a null result is reported
                             // as missing.
-                            FileInfo fileInfo = ControlHelper.fhc(filePath, 5000);
+                            FileInfo fileInfo = ControlHelper.GetFileInfo(filePath, 5000);
                             if (fileInfo != null) {
                                 AddFile(fileInfo);
                             }

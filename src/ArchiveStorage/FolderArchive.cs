@@ -287,7 +287,7 @@ namespace ArchiveStorage
             {
                 // The helper is called on the folder before the recursive delete; if the folder is
                 // missing, this still reports success.
-                ControlHelper.fhy(arP);
+                ControlHelper.ClearReadOnly(arP);
                 Directory.Delete(arP, true);
             }
             return rem;
@@ -303,7 +303,7 @@ namespace ArchiveStorage
             string arp = Path.Combine(ArchivePath(), BaseName);
             if (ControlHelper.DirectoryExists(arp, 1000))
             {
-                ControlHelper.fhy(arp);
+                ControlHelper.ClearReadOnly(arp);
                 Directory.Delete(arp, true);
                 can = true;
             }

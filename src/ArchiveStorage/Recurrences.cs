@@ -79,7 +79,7 @@ namespace ArchiveStorage {
                 string N, A;
                 if (KeyValueParser.GetNameValueExpressionParts(V, out N, out A)) {
                     if (N == Messages.kyf()) {
-                        Date = DateFormatter.fgk(A);
+                        Date = DateFormatter.ParseDay(A);
                     } else if (N == Messages.kyg()) {
                         EndDate = KeyValueParser.ParseDate(A);
                     }

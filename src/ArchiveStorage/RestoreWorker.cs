@@ -51,7 +51,7 @@ namespace ArchiveStorage
 		{
 			// The elapsed time in the summary is measured from when RestoreJob was created, not
 			// from here.
-			RaiseProgressInfoEvent(a.Messages.krs() + TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount()) + a.Messages.krt());
+			RaiseProgressInfoEvent(a.Messages.krs() + TextFormatter.CountedWord(a.Messages.gmy(), restore.GetFileCount()) + a.Messages.krt());
 
 			OverwriteDecision restoreToModifier = new OverwriteDecision();
 			DestinationChoice restoreModifier = new DestinationChoice();
@@ -215,7 +215,7 @@ namespace ArchiveStorage
 			if (IsCancelled() || fatalErrorOccurred)
 				RaiseProgressInfoEvent(a.Messages.ksh());
 			else
-				RaiseProgressInfoEvent(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.fjz(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.toClockedTimerFormat(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
+				RaiseProgressInfoEvent(string.Format(a.Messages.ksi(), restoredFiles, TextFormatter.CountedWord(a.Messages.gmy(), restore.GetFileCount())) + a.Messages.ksj() + DateFormatter.toClockedTimerFormat(DateTime.Now - restore.StartTime, true) + a.Messages.gmv());
 		}
 
 		#endregion

@@ -255,7 +255,7 @@ namespace ArchiveStorage
                         {
                             foreach (ZipArchiveEntry zae in _zipArchive.Entries)
                             {
-                                if (ControlHelper.fgx(Path.GetDirectoryName(ZipArchiveExtensions.GetWindowsPath(zae).ToLower()), archiveLocationPath))
+                                if (ControlHelper.IsSamePath(Path.GetDirectoryName(ZipArchiveExtensions.GetWindowsPath(zae).ToLower()), archiveLocationPath))
                                 {
                                     yield return new ZipEntry(aLoc, zae);
                                 }
@@ -386,7 +386,7 @@ namespace ArchiveStorage
                 ZipEntry eG = item as ZipEntry;
                 string iP = ZipArchiveExtensions.GetWindowsPath(eG.zipArchiveEntry);
                 string aLoc = ControlHelper.GetRootId(iP);
-                string wO = ControlHelper.fhi(iP);
+                string wO = ControlHelper.WithoutFirstSegment(iP);
                 if (GetDirectoryAliases(aLoc).Count > 0)
                 {
                     // In indexed form an entry path below the location is "alias\file"; deeper

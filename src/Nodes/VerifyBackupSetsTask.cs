@@ -52,7 +52,7 @@ namespace Nodes
             DateTime time = DateTime.Now;
             int totalFileCount = GroupExtensions.TotalItemCount(backupJobs);
             if (backupJobs.Count > 0)
-                RaiseProgressInfoEvent(Messages.msg_startedVerifies() + TextFormatter.fjz(Messages.msg_filesCount(), totalFileCount) + Messages.msg_overAllBackupFiles() + TextFormatter.fjz(Messages.msg_setsCount(), backupJobs.Count) + Messages.msg_backupSets());
+                RaiseProgressInfoEvent(Messages.msg_startedVerifies() + TextFormatter.CountedWord(Messages.msg_filesCount(), totalFileCount) + Messages.msg_overAllBackupFiles() + TextFormatter.CountedWord(Messages.msg_setsCount(), backupJobs.Count) + Messages.msg_backupSets());
 
             int verifiedFileCount = 0;
 

@@ -23,7 +23,7 @@ namespace NormeNia
         }
         internal override string Description()
         {
-            return a.Messages.jpn() + TextFormatter.fjz(a.Messages.jpo(), Count) + a.Messages.gmv();
+            return a.Messages.jpn() + TextFormatter.CountedWord(a.Messages.jpo(), Count) + a.Messages.gmv();
         }
         internal CountArchiveRetentionRule() { }
         internal override string Serialize()

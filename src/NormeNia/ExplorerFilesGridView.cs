@@ -248,7 +248,7 @@ namespace NormeNia {
             bool success = false;
             FileEntry curFileVisItem = GetCurrentFile();
             if (curFileVisItem != null) {
-                success = ControlHelper.fgw(curFileVisItem);
+                success = ControlHelper.OpenSource(curFileVisItem);
             }
             return success;
         }
@@ -496,7 +496,7 @@ namespace NormeNia {
                 string fileSize = ControlHelper.formatLargeFileSize((double)fileVisItem.Size, 1);
                 AppendColumnValue(strBuild, sizeColumn, fileSize, exportIndices, true);
                 // The last column passes false, unlike the others.
-                AppendColumnValue(strBuild, modifiedColumn, DateFormatter.fgm(fileVisItem.LastWriteTime), exportIndices, false);
+                AppendColumnValue(strBuild, modifiedColumn, DateFormatter.FormatWithSeconds(fileVisItem.LastWriteTime), exportIndices, false);
                 sw.WriteLine(strBuild.ToString());
             }
         }

@@ -819,7 +819,7 @@ namespace NormeNia
 
       private string FormatDate(DateTime dateTime)
       {
-         return DateFormatter.fgm(dateTime);
+         return DateFormatter.FormatWithSeconds(dateTime);
       }
 
       /// <summary>

@@ -80,8 +80,8 @@ namespace NormeNia
 			// duplicate or because blq is set.
 			filterVariable.blr = true;
 
-			// Names are compared through TextFormatter.fjz, so a name already in the list is added
-			// once only.
+			// Names are compared through TextFormatter.AreEqual, ignoring case, so a name already
+			// in the list is added once only.
 			if (FindSelectedVariable(filterVariable.blo) == null && !filterVariable.blq)
 			{
 				SelectedVariables.Add(filterVariable);

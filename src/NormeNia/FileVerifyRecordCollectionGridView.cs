@@ -433,7 +433,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == recordedDateColumn)
             {
-                e.Value = ControlHelper.existsFile(record.GetSourcePath(), 100) ? ControlHelper.fhn(record.GetSourcePath()) : DateTime.MinValue;
+                e.Value = ControlHelper.existsFile(record.GetSourcePath(), 100) ? ControlHelper.GetLastWriteTime(record.GetSourcePath()) : DateTime.MinValue;
             }
             else if (e.ColumnIndex == resultColumn)
             {
@@ -458,7 +458,7 @@ namespace NormeNia
             else if (e.ColumnIndex == sizeColumn) { e.ToolTipText = record.Size.ToString(a.Messages.hun()) + a.Messages.kbg(); }
             else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.LastWriteTime.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.GetSourcePath()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
-            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.fhn(record.GetSourcePath()).ToString(a.Messages.jlr()); } }
+            else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetLastWriteTime(record.GetSourcePath()).ToString(a.Messages.jlr()); } }
             else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).ctr.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == resultColumn) { e.ToolTipText = VerifyResultText.ToolTip(GetRowResult(e.RowIndex).ctq); }
 
@@ -684,7 +684,7 @@ namespace NormeNia
         {
             var text = GetIndex().GetEntry(recordIndex).GetSourcePath();
 
-            return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.fhn(text) : DateTime.MinValue);
+            return (IComparable)(ControlHelper.existsFile(text, 100) ? ControlHelper.GetLastWriteTime(text) : DateTime.MinValue);
         }
 
         IComparable RecordedSizeSortKey(int recordIndex)
@@ -760,7 +760,7 @@ namespace NormeNia
 
         internal void OpenSelected()
         {
-            if (!ControlHelper.fgw(GetCurrentRecord()))
+            if (!ControlHelper.OpenSource(GetCurrentRecord()))
             {
                 App.Archiving.AppContext.BeepOnWarning(true);
             }

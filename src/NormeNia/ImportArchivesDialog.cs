@@ -348,7 +348,7 @@ namespace NormeNia
 
                 // The status text shows the item count, e.g. three items give the count text for
                 // three archives.
-                txtReason.Text = Messages.ImportStartedPrefix() + TextFormatter.fjz(Messages.ArchiveNoun(), items.Count) + Messages.ImportStartedSuffix();
+                txtReason.Text = Messages.ImportStartedPrefix() + TextFormatter.CountedWord(Messages.ArchiveNoun(), items.Count) + Messages.ImportStartedSuffix();
                 GUI_Buttons();
                 return;
             }

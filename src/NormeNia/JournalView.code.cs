@@ -557,7 +557,7 @@ namespace NormeNia
                     if (validArchiveCount > 1)
                     {
                         queryExtractAll = queryExtractAll + System.Environment.NewLine + Messages.MsgBoxExtractAllPrefix4() +
-                            TextFormatter.fjz(Messages.MsgBoxExtractAllPrefix5(), validArchiveCount - 1) +
+                            TextFormatter.CountedWord(Messages.MsgBoxExtractAllPrefix5(), validArchiveCount - 1) +
                             Messages.MsgBoxExtractAllPrefix6();
                     }
                 }

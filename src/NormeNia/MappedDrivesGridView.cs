@@ -152,7 +152,7 @@ namespace NormeNia
          else if (e.ColumnIndex == _spaceCI)
          {
             // Size is formatted with zero decimals and followed by a unit suffix.
-            e.Value = ControlHelper.fgx(mapping.aii(), 0) + Messages.grx();
+            e.Value = ControlHelper.FormatNumber(mapping.aii(), 0) + Messages.grx();
          }
       }
 

@@ -137,11 +137,11 @@ namespace Scheduling {
                         Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.Label;
                     } else {
                         // The handle is kept outside the using block so it can be passed to
-                        // ControlHelper.fgw in finally, even when ToBitmap throws; the bitmap is a
+                        // ControlHelper.FreeIcon in finally, even when ToBitmap throws; the bitmap is a
                         // copy and outlives the disposed icon.
                         System.IntPtr iconHandle = System.IntPtr.Zero;
                         try {
-                            using (System.Drawing.Icon icon = ControlHelper.fgx(iconPath, false, true)) {
+                            using (System.Drawing.Icon icon = ControlHelper.GetIcon(iconPath, false, true)) {
                                 if (icon != null) {
                                     iconHandle = icon.Handle;
                                     ddn(rowIndex, typeIconColumnIndex, icon.ToBitmap());
@@ -153,7 +153,7 @@ namespace Scheduling {
                         }
                         finally {
                             if (iconHandle != System.IntPtr.Zero) {
-                                ControlHelper.fgw(iconHandle);
+                                ControlHelper.FreeIcon(iconHandle);
                             }
                         }
                     }
@@ -199,7 +199,7 @@ namespace Scheduling {
                 }
                 else if ((e.ColumnIndex == nameColumnIndex)) {
                     // When the item cannot be opened, the fallback action runs instead.
-                    if (!ControlHelper.fii(item.cup())) {
+                    if (!ControlHelper.OpenExisting(item.cup())) {
                         App.Archiving.AppContext.BeepOnWarning(true);
                     }
                 }

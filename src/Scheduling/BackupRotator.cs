@@ -78,7 +78,7 @@ namespace Scheduling {
                             // Cuts the body before the checksum line so the stored value is
                             // compared against the same text that was summed.
                             Ret = Ret.Substring(0, Dn);
-                            if (Crc != TextFormatter.fjz(Ret))
+                            if (Crc != TextFormatter.Checksum(Ret))
                                 Error = Messages.gsx();
                         }
                     } else {

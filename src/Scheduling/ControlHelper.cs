@@ -108,7 +108,7 @@ namespace Scheduling
         /// <summary>
         /// The file's details, or null when it does not exist or does not answer in time.
         /// </summary>
-        internal static FileInfo fhc(string path, int milliseconds)
+        internal static FileInfo GetFileInfo(string path, int milliseconds)
         {
             FileInfo info = null;
             if (existsFile(path, milliseconds))
@@ -160,7 +160,7 @@ namespace Scheduling
             return existsFile(path, milliseconds) ? Math.Max(GetFileSize(path), 0L) : 0L;
         }
 
-        internal static DateTime fhn(string path)
+        internal static DateTime GetLastWriteTime(string path)
         {
             return File.GetLastWriteTime(path);
         }
@@ -223,7 +223,7 @@ namespace Scheduling
         /// Clears the read-only flag of every file and folder below the folder, so that a
         /// recursive delete can remove them.
         /// </summary>
-        internal static void fhy(string path)
+        internal static void ClearReadOnly(string path)
         {
             foreach (string entry in Directory.GetFileSystemEntries(path, Messages.AllFilesPattern(), SearchOption.AllDirectories))
             {
@@ -380,7 +380,7 @@ namespace Scheduling
         /// <summary>
         /// The path without its first segment.
         /// </summary>
-        internal static string fhi(string path)
+        internal static string WithoutFirstSegment(string path)
         {
             string[] segments = SplitPath(path);
             return segments.Length > 1
@@ -399,7 +399,7 @@ namespace Scheduling
         /// </summary>
         internal static string GetRoot(string path)
         {
-            if (!string.IsNullOrEmpty(path) && fim(path))
+            if (!string.IsNullOrEmpty(path) && IsNetworkShare(path))
             {
                 // Only Windows knows share roots; elsewhere GetPathRoot gives none.
                 string[] segments = SplitPath(path);
@@ -411,7 +411,7 @@ namespace Scheduling
         /// <summary>
         /// Whether the path names a network share (\\server\share).
         /// </summary>
-        internal static bool fim(string path)
+        internal static bool IsNetworkShare(string path)
         {
             return path.StartsWith(@"\\", StringComparison.Ordinal);
         }
@@ -451,7 +451,7 @@ namespace Scheduling
         /// <summary>
         /// Whether the two paths name the same place, ignoring case and separator style.
         /// </summary>
-        internal static bool fgx(string first, string second)
+        internal static bool IsSamePath(string first, string second)
         {
             return ComparablePath(first) == ComparablePath(second);
         }
@@ -471,7 +471,7 @@ namespace Scheduling
         /// FolderArchive.ToEscapedPath does) and normalises the result; a path already below the
         /// archive root is only normalised.
         /// </summary>
-        internal static string fig(string path)
+        internal static string EscapeRoot(string path)
         {
             return NormalizePath(FolderArchive.ToEscapedPath(path));
         }
@@ -495,7 +495,7 @@ namespace Scheduling
             }
 
             bool drivePath = path.Length >= 3 && char.IsLetter(path[0]) && path[1] == ':' && (path[2] == '\\' || path[2] == '/');
-            bool sharePath = path.Length > 2 && fim(path) && GetRootId(path).Length > 0;
+            bool sharePath = path.Length > 2 && IsNetworkShare(path) && GetRootId(path).Length > 0;
             bool rootedPath = !IsWindows && path[0] == '/';
             return drivePath || sharePath || rootedPath;
         }
@@ -582,7 +582,7 @@ namespace Scheduling
         /// <summary>
         /// Whether the path is a Silo archive file.
         /// </summary>
-        internal static bool fha(string path)
+        internal static bool IsSiloFile(string path)
         {
             return File.Exists(path) && HasExtension(Path.GetExtension(path), new string[] { BackupSet.ArchiveType.Silo.ToFileSuffix() });
         }
@@ -590,7 +590,7 @@ namespace Scheduling
         /// <summary>
         /// Whether the path is a Zip archive file.
         /// </summary>
-        internal static bool fhb(string path)
+        internal static bool IsZipFile(string path)
         {
             return File.Exists(path) && HasExtension(Path.GetExtension(path), new string[] { BackupSet.ArchiveType.Zip.ToFileSuffix() });
         }
@@ -606,7 +606,7 @@ namespace Scheduling
                 return string.IsNullOrEmpty(Path.GetExtension(path));
             }
 
-            return fha(path) || fhb(path);
+            return IsSiloFile(path) || IsZipFile(path);
         }
 
         /// <summary>
@@ -653,7 +653,7 @@ namespace Scheduling
         /// <summary>
         /// A number with thousands grouping and the given number of decimals.
         /// </summary>
-        internal static string fgx(double value, int decimals)
+        internal static string FormatNumber(double value, int decimals)
         {
             return value.ToString("N" + decimals, CultureInfo.CurrentCulture);
         }
@@ -710,7 +710,7 @@ namespace Scheduling
         /// <summary>
         /// The version written on the first line of the archive side files.
         /// </summary>
-        internal static string fha()
+        internal static string GetSideFileVersion()
         {
             return GetAppVersion().ToString();
         }
@@ -744,7 +744,7 @@ namespace Scheduling
         /// <summary>
         /// Opens an existing file or folder.
         /// </summary>
-        internal static bool fii(string path)
+        internal static bool OpenExisting(string path)
         {
             return IsPathAvailable(path) && OpenPath(path);
         }
@@ -752,9 +752,9 @@ namespace Scheduling
         /// <summary>
         /// Opens the source file the entry was backed up from.
         /// </summary>
-        internal static bool fgw(FileEntry entry)
+        internal static bool OpenSource(FileEntry entry)
         {
-            return fii(entry.GetSourcePath());
+            return OpenExisting(entry.GetSourcePath());
         }
 
         /// <summary>
@@ -813,7 +813,7 @@ namespace Scheduling
             }
 
             string host = address.Trim();
-            if (fim(host))
+            if (IsNetworkShare(host))
             {
                 host = GetRootId(host);
             }
@@ -844,9 +844,9 @@ namespace Scheduling
 
         /// <summary>
         /// The icon the system shows for the file, folder or (with fromAttributes) file type. On
-        /// Windows it is the shell's icon, whose handle the caller frees with fgw(IntPtr).
+        /// Windows it is the shell's icon, whose handle the caller frees with FreeIcon.
         /// </summary>
-        internal static Icon fgx(string path, bool largeIcon, bool fromAttributes)
+        internal static Icon GetIcon(string path, bool largeIcon, bool fromAttributes)
         {
             if (IsWindows)
             {
@@ -873,9 +873,9 @@ namespace Scheduling
         }
 
         /// <summary>
-        /// Frees an icon handle that fgx took from the shell.
+        /// Frees an icon handle that GetIcon took from the shell.
         /// </summary>
-        internal static void fgw(IntPtr iconHandle)
+        internal static void FreeIcon(IntPtr iconHandle)
         {
             if (IsWindows)
             {
@@ -885,7 +885,7 @@ namespace Scheduling
 
         internal static Image GetFileIcon(string path, bool largeIcon, bool fromAttributes)
         {
-            Icon icon = fgx(path, largeIcon, fromAttributes);
+            Icon icon = GetIcon(path, largeIcon, fromAttributes);
             if (icon == null)
             {
                 return SystemIcons.Application.ToBitmap();
@@ -894,7 +894,7 @@ namespace Scheduling
             IntPtr handle = icon.Handle;
             Bitmap image = icon.ToBitmap();
             icon.Dispose();
-            fgw(handle);
+            FreeIcon(handle);
             return image;
         }
 

@@ -13,7 +13,7 @@ namespace Scheduling
         /// <summary>
         /// A day as ToIsoDateString writes it (the day of a one-time schedule).
         /// </summary>
-        internal static DateTime fgk(string day)
+        internal static DateTime ParseDay(string day)
         {
             return DateTime.ParseExact(day, DayFormat, CultureInfo.InvariantCulture);
         }
@@ -38,7 +38,7 @@ namespace Scheduling
         /// <summary>
         /// A date and time with seconds, as a file's modified time is shown and exported.
         /// </summary>
-        internal static string fgm(object value)
+        internal static string FormatWithSeconds(object value)
         {
             if (value is DateTime moment)
             {
@@ -48,7 +48,7 @@ namespace Scheduling
             return Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
-        internal static string fgo(DateTime moment)
+        internal static string FormatLong(DateTime moment)
         {
             return moment.ToString("f", CultureInfo.CurrentCulture);
         }

@@ -21,7 +21,7 @@ namespace Scheduling
 
         internal static string ToFriendlyString(this DateTime date)
         {
-            return DateFormatter.fgo(date);
+            return DateFormatter.FormatLong(date);
         }
 
         internal static string ToCompactString(this DateTime date)

@@ -12,7 +12,7 @@ namespace Scheduling
         /// <summary>
         /// The count followed by the word.
         /// </summary>
-        internal static string fjz(string word, long count)
+        internal static string CountedWord(string word, long count)
         {
             return count.ToString(CultureInfo.CurrentCulture) + Messages.Space + word;
         }
@@ -91,7 +91,7 @@ namespace Scheduling
         /// The checksum written on the last line of a rotated settings file and tested when the
         /// file is read back.
         /// </summary>
-        internal static int fjz(string text)
+        internal static int Checksum(string text)
         {
             unchecked
             {

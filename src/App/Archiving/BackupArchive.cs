@@ -708,7 +708,7 @@ namespace App.Archiving
                 stream = new StreamWriter(path);
                 // The format version has to be on the first line; optional lines follow, and the
                 // end marker closes the file, which the readers insist on.
-                stream.WriteLine(Messages.hig() + ControlHelper.fha()); // version number of summary/header format should always appear on first line
+                stream.WriteLine(Messages.hig() + ControlHelper.GetSideFileVersion()); // version number of summary/header format should always appear on first line
                 if (!string.IsNullOrEmpty(description))
                     stream.WriteLine(Messages.hmw() + description); // add optional second line of data
                 stream.Write(name + Messages.hmx());
@@ -888,7 +888,7 @@ namespace App.Archiving
                 try
                 {
                     writer = new StreamWriter(path);
-                    writer.WriteLine(Messages.hig() + ControlHelper.fha()); // version number of summary/header format should always appear on first line
+                    writer.WriteLine(Messages.hig() + ControlHelper.GetSideFileVersion()); // version number of summary/header format should always appear on first line
                     writer.Write(Messages.hnf());
                     catalog.crw(writer);
                     writer.WriteLine(); // force a new line so that the state bit can be included
@@ -1171,7 +1171,7 @@ namespace App.Archiving
                 result += relativePath;
                 if (ArchiveKind == BackupSet.ArchiveType.Folder && DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Full)
                 {
-                    result = ControlHelper.fig(result);
+                    result = ControlHelper.EscapeRoot(result);
                 }
             }
             else // DirectoryRepresentation.None
@@ -1191,7 +1191,7 @@ namespace App.Archiving
                 itemPath = entry.StoredName;
                 if (ArchiveKind == BackupSet.ArchiveType.Folder)
                 {
-                    itemPath = ControlHelper.fig(itemPath);
+                    itemPath = ControlHelper.EscapeRoot(itemPath);
                 }
             }
             else if (DirectoryFormat == BackupSet.ArchiveDirectoryFormat.Indexed)
@@ -1251,7 +1251,7 @@ namespace App.Archiving
 
                 files = changedFiles;
             }
-            LogMessage(Messages.hno() + TextFormatter.fjz(Messages.gmy(), files.Count) + Messages.hnp() + BackupSet.cvb + Messages.hnq() + GetModeLabel(false) + Messages.hnr());
+            LogMessage(Messages.hno() + TextFormatter.CountedWord(Messages.gmy(), files.Count) + Messages.hnp() + BackupSet.cvb + Messages.hnq() + GetModeLabel(false) + Messages.hnr());
             // The verified count is seeded with the number of files selected for processing.
             SetVerifiedCount(files.Count);
             return files;
@@ -1398,7 +1398,7 @@ namespace App.Archiving
             }
 
             int fileIteration = 0;
-            LogMessage(Messages.hof() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+            LogMessage(Messages.hof() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
             DateTime started = DateTime.Now;
             try
             {
@@ -1458,7 +1458,7 @@ namespace App.Archiving
                         ReportVerify(group, new VerifyResultArgs(result), index);
                         // The failure count is the number of items visited minus the successes, so
                         // skipped items after an abort are not counted as failures.
-                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
                     }
                 }
                 finally
@@ -1479,7 +1479,7 @@ namespace App.Archiving
                 }
 
                 DateTime finished = DateTime.Now;
-                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.fjz(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.toClockedTimerFormat(finished - started, true) + Messages.gmv());
+                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.toClockedTimerFormat(finished - started, true) + Messages.gmv());
             }
             catch (Exception ex)
             {

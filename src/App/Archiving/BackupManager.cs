@@ -624,7 +624,7 @@ namespace App.Archiving
                         }
                     }
                 }
-                else if (ControlHelper.fim(text))
+                else if (ControlHelper.IsNetworkShare(text))
                 {
                     NetworkShare share = new NetworkShare
                     {
@@ -706,7 +706,7 @@ namespace App.Archiving
             }
             // When cxh() is false, or the path is a network path, the stored path is taken as an
             // absolute location. Only the remaining case goes on to search all drives.
-            if (!backupSet.AllowMove || ControlHelper.fim(text))
+            if (!backupSet.AllowMove || ControlHelper.IsNetworkShare(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
             }

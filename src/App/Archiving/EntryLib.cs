@@ -71,11 +71,11 @@ namespace App.Archiving
       internal static Source Create(string path)
       {
          Source result = null;
-         if (Scheduling.ControlHelper.fha(path))
+         if (Scheduling.ControlHelper.IsSiloFile(path))
          {
             result = new ArchiveStorage.PackedStore(path);
          }
-         else if (Scheduling.ControlHelper.fhb(path))
+         else if (Scheduling.ControlHelper.IsZipFile(path))
          {
             result = new ArchiveStorage.ZipArchiveStore(path);
          }
