@@ -31,9 +31,9 @@ namespace NormeNia
         /// <summary>
         /// The text box that is searched.
         /// </summary>
-        internal TextBoxEx apj;
+        internal TextBoxEx TargetBox;
 
-        internal DefaultPosition apk = DefaultPosition.Start;
+        internal DefaultPosition StartPosition = DefaultPosition.Start;
 
         public FindBarControl()
         {
@@ -55,7 +55,7 @@ namespace NormeNia
             this.closeButton.Text = "\u2715";
             this.closeButton.Size = new Size(26, 22);
             this.closeButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.closeButton.Click += (sender, e) => this.apy(false);
+            this.closeButton.Click += (sender, e) => this.ShowBar(false);
 
             this.Controls.Add(this.findText);
             this.Controls.Add(this.previousButton);
@@ -65,12 +65,12 @@ namespace NormeNia
             this.closeButton.Location = new Point(this.ClientSize.Width - 29, 1);
         }
 
-        internal void apy(EventHandler visibilityChanged)
+        internal void AddVisibilityChangedHandler(EventHandler visibilityChanged)
         {
             this.VisibleChanged += visibilityChanged;
         }
 
-        internal void apz(EventHandler visibilityChanged)
+        internal void RemoveVisibilityChangedHandler(EventHandler visibilityChanged)
         {
             this.VisibleChanged -= visibilityChanged;
         }
@@ -78,7 +78,7 @@ namespace NormeNia
         /// <summary>
         /// Shows or hides the bar; a shown bar takes the focus for typing.
         /// </summary>
-        internal void apy(bool show)
+        internal void ShowBar(bool show)
         {
             this.Visible = show;
             if (show)
@@ -86,20 +86,20 @@ namespace NormeNia
                 this.findText.Focus();
                 this.findText.SelectAll();
             }
-            else if (this.apj != null)
+            else if (this.TargetBox != null)
             {
-                this.apj.Focus();
+                this.TargetBox.Focus();
             }
         }
 
         /// <summary>
         /// Keys of the host window: Ctrl+F opens the bar, F3 finds again, Escape closes it.
         /// </summary>
-        internal void apy(KeyEventArgs e)
+        internal void HandleKey(KeyEventArgs e)
         {
             if (e.Control && e.KeyCode == Keys.F)
             {
-                this.apy(true);
+                this.ShowBar(true);
                 e.Handled = true;
             }
             else if (e.KeyCode == Keys.F3)
@@ -109,7 +109,7 @@ namespace NormeNia
             }
             else if (e.KeyCode == Keys.Escape && this.Visible)
             {
-                this.apy(false);
+                this.ShowBar(false);
                 e.Handled = true;
             }
         }
@@ -117,21 +117,21 @@ namespace NormeNia
         /// <summary>
         /// Hides the bar.
         /// </summary>
-        internal void apz()
+        internal void HideBar()
         {
-            this.apy(false);
+            this.ShowBar(false);
         }
 
         private void OnFindTextChanged(object sender, EventArgs e)
         {
-            if (this.apj == null)
+            if (this.TargetBox == null)
             {
                 return;
             }
 
             // A changed text is searched again from the default position.
-            int start = this.apk == DefaultPosition.End ? this.apj.TextLength : 0;
-            this.Find(start, this.apk == DefaultPosition.Start);
+            int start = this.StartPosition == DefaultPosition.End ? this.TargetBox.TextLength : 0;
+            this.Find(start, this.StartPosition == DefaultPosition.Start);
         }
 
         private void OnFindTextKeyDown(object sender, KeyEventArgs e)
@@ -143,7 +143,7 @@ namespace NormeNia
             }
             else if (e.KeyCode == Keys.Escape)
             {
-                this.apy(false);
+                this.ShowBar(false);
                 e.SuppressKeyPress = true;
             }
         }
@@ -153,20 +153,20 @@ namespace NormeNia
         /// </summary>
         private void FindNext(bool next)
         {
-            if (this.apj == null)
+            if (this.TargetBox == null)
             {
                 return;
             }
 
-            bool forward = this.apk == DefaultPosition.End ? !next : next;
-            int start = forward ? this.apj.SelectionStart + this.apj.SelectionLength : this.apj.SelectionStart;
+            bool forward = this.StartPosition == DefaultPosition.End ? !next : next;
+            int start = forward ? this.TargetBox.SelectionStart + this.TargetBox.SelectionLength : this.TargetBox.SelectionStart;
             this.Find(start, forward);
         }
 
         private void Find(int start, bool forward)
         {
             string pattern = this.findText.Text;
-            string text = this.apj.Text;
+            string text = this.TargetBox.Text;
             if (pattern.Length == 0 || text.Length == 0)
             {
                 this.findText.BackColor = SystemColors.Window;
@@ -196,9 +196,9 @@ namespace NormeNia
             if (index >= 0)
             {
                 // The match stays marked while the focus is in the find box.
-                this.apj.HideSelection = false;
-                this.apj.Select(index, pattern.Length);
-                this.apj.ScrollToCaret();
+                this.TargetBox.HideSelection = false;
+                this.TargetBox.Select(index, pattern.Length);
+                this.TargetBox.ScrollToCaret();
             }
         }
     }

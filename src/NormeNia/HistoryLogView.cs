@@ -47,24 +47,24 @@ namespace NormeNia
             InitializeView();
 
             var wordWrap = AppContext.settings.ecj;
-            logStatusBox.asy(wordWrap);
+            logStatusBox.SetWordWrap(wordWrap);
             wordWrapCheckBox.Checked = wordWrap;
             logFileLabel.Text = DateFormatter.FormatDateTime(AppContext.startTime);
             toolTip.SetToolTip(logFileLabel, DateTimeExtensions.ToCompactString(AppContext.startTime));
 
-            findBarExtender.apj = logStatusBox;
-            findBarExtender.apk = FindBarControl.DefaultPosition.End;
-            findBarExtender.apy(FindBarVisibilityChanged);
+            findBarExtender.TargetBox = logStatusBox;
+            findBarExtender.StartPosition = FindBarControl.DefaultPosition.End;
+            findBarExtender.AddVisibilityChangedHandler(FindBarVisibilityChanged);
 
-            // asz and ata bracket the bulk load of existing log text.
-            logStatusBox.asz();
+            // BeginBulkLoad and EndBulkLoad bracket the bulk load of existing log text.
+            logStatusBox.BeginBulkLoad();
             // Loading the current text and subscribing happen under one lock so no line is lost or
             // shown twice between them.
             lock (AppContext.logWriter) {
-                logStatusBox.asy(AppContext.logLines);
+                logStatusBox.AddLines(AppContext.logLines);
                 AppContext.AddLogListener(OnLogAppended);
             }
-            logStatusBox.ata();
+            logStatusBox.EndBulkLoad();
 
             // Shown only after loading, then scrolled to the end so the newest lines are visible.
             Visible = true;
@@ -79,7 +79,7 @@ namespace NormeNia
         private void HistoryLogView_FormClosed(object sender, FormClosedEventArgs e)
         {
             AppContext.RemoveLogListener(OnLogAppended);
-            findBarExtender.apz(FindBarVisibilityChanged);
+            findBarExtender.RemoveVisibilityChangedHandler(FindBarVisibilityChanged);
         }
 
         private void FindBarVisibilityChanged(object sender, EventArgs e)
@@ -90,7 +90,7 @@ namespace NormeNia
         override internal void ApplyOptions()
         {
             toolTip.Active = AppContext.settings.ShowToolTips;
-            findBarExtender.apz();
+            findBarExtender.HideBar();
         }
 
         private void OnLogAppended(object sender, LogEventArgs e)
@@ -101,7 +101,7 @@ namespace NormeNia
 
         private void AppendLog(string text)
         {
-            logStatusBox.asy(text);
+            logStatusBox.AddLine(text);
         }
 
         private void OpenLogFileButton_Click(object o, EventArgs e)
@@ -116,7 +116,7 @@ namespace NormeNia
 
         private void HistoryLogView_KeyDown(object sender, KeyEventArgs e)
         {
-            findBarExtender.apy(e);
+            findBarExtender.HandleKey(e);
         }
 
         /// <summary>
@@ -128,13 +128,13 @@ namespace NormeNia
             var value = AppContext.settings.ecj = wordWrapCheckBox.Checked;
             AppContext.SaveSystemReport();
             if (logStatusBox.WordWrap != value) {
-                logStatusBox.asy(value);
+                logStatusBox.SetWordWrap(value);
             }
         }
 
         private void FindCheckBox_CheckedChanged(object s, EventArgs e)
         {
-            findBarExtender.apy(findCheckBox.Checked);
+            findBarExtender.ShowBar(findCheckBox.Checked);
         }
 
         protected override void Dispose(bool disposing)

@@ -16,17 +16,17 @@ namespace NormeNia
         /// <summary>
         /// Switches word wrap; only a wrapped box drops its horizontal scroll bar.
         /// </summary>
-        internal void asy(bool wordWrap)
+        internal void SetWordWrap(bool wordWrap)
         {
             this.WordWrap = wordWrap;
             this.ScrollBars = wordWrap ? ScrollBars.Vertical : ScrollBars.Both;
         }
 
-        internal void asy(IEnumerable<string> lines)
+        internal void AddLines(IEnumerable<string> lines)
         {
             foreach (string line in lines)
             {
-                this.asy(line);
+                this.AddLine(line);
             }
         }
 
@@ -34,7 +34,7 @@ namespace NormeNia
         /// Appends one line. During a bulk load it is only collected; otherwise the view follows
         /// the new line only when the caret was already at the end.
         /// </summary>
-        internal void asy(string line)
+        internal void AddLine(string line)
         {
             if (this.bulkText != null)
             {
@@ -46,9 +46,9 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Starts a bulk load: lines are collected until ata.
+        /// Starts a bulk load: lines are collected until EndBulkLoad.
         /// </summary>
-        internal void asz()
+        internal void BeginBulkLoad()
         {
             this.bulkText = new StringBuilder();
         }
@@ -56,7 +56,7 @@ namespace NormeNia
         /// <summary>
         /// Ends a bulk load and adds the collected lines at once.
         /// </summary>
-        internal void ata()
+        internal void EndBulkLoad()
         {
             StringBuilder text = this.bulkText;
             this.bulkText = null;
