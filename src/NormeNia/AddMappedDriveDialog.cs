@@ -59,7 +59,7 @@ namespace NormeNia
         private void OnOkClick(object sender, EventArgs e)
         {
             Drive drive = this.drivesGrid.GetCurrentItem();
-            this.AddedDrive = drive == null ? null : AppContext.backupManager.GetOrCreateResource(drive.aib, true) as MappedDrive;
+            this.AddedDrive = drive == null ? null : AppContext.backupManager.GetOrCreateResource(drive.RootPath, true) as MappedDrive;
             if (this.AddedDrive == null)
             {
                 AppContext.BeepOnWarning(true);

@@ -49,7 +49,7 @@ namespace NormeNia
         private void OnDialogLoad(object sender, EventArgs e)
         {
             this.volumeList.Items.Clear();
-            foreach (Drive drive in DriveList.ahx().Where(drive => drive.aij() && AppContext.backupManager.FindResourceForPath(drive.aib) == null))
+            foreach (Drive drive in DriveList.ahx().Where(drive => drive.IsLocalVolume() && AppContext.backupManager.FindResourceForPath(drive.RootPath) == null))
             {
                 this.volumeList.Items.Add(new VolumeItem(drive));
             }
@@ -69,7 +69,7 @@ namespace NormeNia
                 return;
             }
 
-            this.AddedVolume = AppContext.backupManager.GetOrCreateResource(item.Drive.aib, true);
+            this.AddedVolume = AppContext.backupManager.GetOrCreateResource(item.Drive.RootPath, true);
             if (this.AddedVolume == null)
             {
                 AppContext.BeepOnWarning(true);
@@ -92,7 +92,7 @@ namespace NormeNia
 
             public override string ToString()
             {
-                return string.IsNullOrEmpty(this.Drive.aid) ? this.Drive.aib : this.Drive.aib + " " + this.Drive.aid;
+                return string.IsNullOrEmpty(this.Drive.VolumeLabel) ? this.Drive.RootPath : this.Drive.RootPath + " " + this.Drive.VolumeLabel;
             }
         }
     }

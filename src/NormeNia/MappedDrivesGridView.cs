@@ -93,11 +93,11 @@ namespace NormeNia
          ReverseColumnSortParams(e.ColumnIndex);
 
          if (e.ColumnIndex == _letterCI)
-            SortMappings(l => l.aig());
+            SortMappings(l => l.GetLetter());
          else if (e.ColumnIndex == _nameCI)
-            SortMappings(l => l.aie);
+            SortMappings(l => l.RemotePath);
          else if (e.ColumnIndex == _spaceCI)
-            SortMappings(l => l.aii());
+            SortMappings(l => l.GetFreeSpace());
          else
             return;
 
@@ -143,16 +143,16 @@ namespace NormeNia
          var mapping = curMappings[e.RowIndex];
          if (e.ColumnIndex == _letterCI)
          {
-            e.Value = mapping.aig();
+            e.Value = mapping.GetLetter();
          }
          else if (e.ColumnIndex == _nameCI)
          {
-            e.Value = mapping.aie;
+            e.Value = mapping.RemotePath;
          }
          else if (e.ColumnIndex == _spaceCI)
          {
             // Size is formatted with zero decimals and followed by a unit suffix.
-            e.Value = ControlHelper.FormatNumber(mapping.aii(), 0) + Messages.grx();
+            e.Value = ControlHelper.FormatNumber(mapping.GetFreeSpace(), 0) + Messages.grx();
          }
       }
 
@@ -182,7 +182,7 @@ namespace NormeNia
 
          // Drives already taken by App.Archiving.AppContext.cir are left out, so only free ones
          // can be picked.
-         curMappings = DriveList.ahx().Where(l => l.ail() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
+         curMappings = DriveList.ahx().Where(l => l.IsNetworkDrive() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
 
          // Suppresses OnSelectionChanged while rows are rebuilt, so the intermediate selections
          // raise no ItemSelected.
@@ -192,7 +192,7 @@ namespace NormeNia
 
          // A fresh fill always starts sorted ascending by letter, whatever order was shown before.
          SetColumnSortParams(_letterCI, true);
-         SortMappings(l => l.aig());
+         SortMappings(l => l.GetLetter());
          AddRows(curMappings.Count);
 
          UpdateRowTbl();
@@ -212,7 +212,7 @@ namespace NormeNia
          if (curMappings != null && curMappings.Count > 0)
          {
             // Picks the highest letter, independent of the current sort order.
-            Drive curMapping = curMappings.OrderByDescending(l => l.aig()).First();
+            Drive curMapping = curMappings.OrderByDescending(l => l.GetLetter()).First();
             this.SelectRow(driveRowTbl[curMapping]);
             isOK = true;
          }
@@ -232,7 +232,7 @@ namespace NormeNia
          var searchChar = char.ToUpper(mappedDriveChar);
 
          // Find returns the drive itself, not a position; its row comes from driveRowTbl.
-         var index = curMappings.Find(l => l.aig() == searchChar);
+         var index = curMappings.Find(l => l.GetLetter() == searchChar);
          var ret = false;
          if (index != null)
          {

@@ -416,14 +416,14 @@ namespace App.Archiving
                     {
                         foreach (Drive current in DriveList.ahz())
                         {
-                            if (text == string.Format(Messages.grv(), current.aig()))
+                            if (text == string.Format(Messages.grv(), current.GetLetter()))
                             {
                                 DriveResource driveResource = new DriveResource
                                 {
-                                    bsy = current.aib,
-                                    DriveLetter = current.aig(),
-                                    bsp = current.aic,
-                                    DefaultVolumeLabel = current.aid,
+                                    bsy = current.RootPath,
+                                    DriveLetter = current.GetLetter(),
+                                    bsp = current.TotalSize,
+                                    DefaultVolumeLabel = current.VolumeLabel,
                                     brz = true
                                 };
                                 try
@@ -573,25 +573,25 @@ namespace App.Archiving
                 });
                 if (text.Contains(Path.VolumeSeparatorChar))
                 {
-                    Drive drive = DriveList.ahu.Find((Drive candidate) => candidate.aig() == char.ToUpperInvariant(text[0]));
+                    Drive drive = DriveList.ahu.Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
                     // A non-short-circuit & is used here, but both sides are plain booleans, so
                     // the outcome is the same. A fresh drive scan happens only when the cached
                     // list lacks the letter and rescanning was requested.
                     if (drive == null & rescanDrives)
                     {
-                        drive = DriveList.ahx().Find((Drive candidate) => candidate.aig() == char.ToUpperInvariant(text[0]));
+                        drive = DriveList.ahx().Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
                     }
                     if (drive != null)
                     {
-                        if (drive.aij())
+                        if (drive.IsLocalVolume())
                         {
                             DriveResource driveResource = new DriveResource
                             {
-                                bsy = drive.aib,
-                                DriveLetter = drive.aig(),
-                                bsp = drive.aic,
-                                DefaultVolumeLabel = drive.aid,
-                                IsRemovable = drive.aia.DriveType == DriveType.Removable,
+                                bsy = drive.RootPath,
+                                DriveLetter = drive.GetLetter(),
+                                bsp = drive.TotalSize,
+                                DefaultVolumeLabel = drive.VolumeLabel,
+                                IsRemovable = drive.Info.DriveType == DriveType.Removable,
                                 brz = true,
                                 brv = DateTime.Now
                             };
@@ -604,12 +604,12 @@ namespace App.Archiving
                             }
                             return driveResource;
                         }
-                        if (drive.ail())
+                        if (drive.IsNetworkDrive())
                         {
                             MappedDrive mappedDrive = new MappedDrive
                             {
-                                bto = drive.aig(),
-                                DefaultPath = drive.aie,
+                                bto = drive.GetLetter(),
+                                DefaultPath = drive.RemotePath,
                                 brz = true,
                                 brv = DateTime.Now
                             };
@@ -741,7 +741,7 @@ namespace App.Archiving
                     // whatever letter it now has.
                     foreach (Drive current in DriveList.ahu)
                     {
-                        string path = Path.Combine(Path.Combine(current.aig().ToString() + Messages.gry(), text3), backupSet.cvb);
+                        string path = Path.Combine(Path.Combine(current.GetLetter().ToString() + Messages.gry(), text3), backupSet.cvb);
                         List<string> list = backupSet.cyv();
                         bool flag = false;
                         // Each probe takes a value of 1000, so an unreachable drive or share
@@ -768,15 +768,15 @@ namespace App.Archiving
                     if (drive != null)
                     {
                         MountTarget resource = null;
-                        if (drive.aij())
+                        if (drive.IsLocalVolume())
                         {
                             resource = new DriveResource
                             {
-                                bsy = drive.aib,
-                                DriveLetter = drive.aig(),
-                                bsp = drive.aic,
-                                DefaultVolumeLabel = drive.aid,
-                                IsRemovable = drive.aia.DriveType == DriveType.Removable,
+                                bsy = drive.RootPath,
+                                DriveLetter = drive.GetLetter(),
+                                bsp = drive.TotalSize,
+                                DefaultVolumeLabel = drive.VolumeLabel,
+                                IsRemovable = drive.Info.DriveType == DriveType.Removable,
                                 brz = true,
                                 brv = DateTime.Now
                             };
@@ -788,12 +788,12 @@ namespace App.Archiving
                             {
                             }
                         }
-                        else if (drive.ail())
+                        else if (drive.IsNetworkDrive())
                         {
                             resource = new MappedDrive
                             {
-                                bto = drive.aig(),
-                                DefaultPath = drive.aie,
+                                bto = drive.GetLetter(),
+                                DefaultPath = drive.RemotePath,
                                 brz = true,
                                 brv = DateTime.Now
                             };
@@ -850,7 +850,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     RemovableDisk disk;
-                    if ((disk = (current as RemovableDisk)) != null && disk.bsp == drive.aic && disk.DefaultVolumeLabel == drive.aid)
+                    if ((disk = (current as RemovableDisk)) != null && disk.bsp == drive.TotalSize && disk.DefaultVolumeLabel == drive.VolumeLabel)
                     {
                         return disk;
                     }
@@ -870,7 +870,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     DriveResource driveResource;
-                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.aib && driveResource.bsp == drive.aic && driveResource.DefaultVolumeLabel == drive.aid)
+                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.RootPath && driveResource.bsp == drive.TotalSize && driveResource.DefaultVolumeLabel == drive.VolumeLabel)
                     {
                         return driveResource;
                     }
@@ -892,7 +892,7 @@ namespace App.Archiving
                     MappedDrive mappedDrive;
                     // Letters must match exactly, but the mapped target is compared without regard
                     // to case.
-                    if ((mappedDrive = (current as MappedDrive)) != null && mappedDrive.bto == drive.aig() && string.Compare(mappedDrive.DefaultPath, drive.aie, true) == 0)
+                    if ((mappedDrive = (current as MappedDrive)) != null && mappedDrive.bto == drive.GetLetter() && string.Compare(mappedDrive.DefaultPath, drive.RemotePath, true) == 0)
                     {
                         return mappedDrive;
                     }

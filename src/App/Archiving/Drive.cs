@@ -11,42 +11,42 @@ namespace App.Archiving
         /// <summary>
         /// The drive as the system reports it.
         /// </summary>
-        internal readonly DriveInfo aia;
+        internal readonly DriveInfo Info;
 
         /// <summary>
         /// Root folder of the drive, such as "C:\" or "/".
         /// </summary>
-        internal readonly string aib;
+        internal readonly string RootPath;
 
         /// <summary>
         /// Capacity in bytes; with the label it tells one volume from another whatever its letter.
         /// 0 when the drive is not ready.
         /// </summary>
-        internal readonly long aic;
+        internal readonly long TotalSize;
 
         /// <summary>
         /// Volume label, empty when the drive is not ready.
         /// </summary>
-        internal readonly string aid = string.Empty;
+        internal readonly string VolumeLabel = string.Empty;
 
         /// <summary>
         /// Remote path a network drive is connected to, empty when unknown.
         /// </summary>
-        internal readonly string aie = string.Empty;
+        internal readonly string RemotePath = string.Empty;
 
         private readonly bool ready;
 
         internal Drive(DriveInfo info)
         {
-            aia = info;
-            aib = info.Name;
+            Info = info;
+            RootPath = info.Name;
             try
             {
                 ready = info.IsReady;
                 if (ready)
                 {
-                    aic = info.TotalSize;
-                    aid = info.VolumeLabel ?? string.Empty;
+                    TotalSize = info.TotalSize;
+                    VolumeLabel = info.VolumeLabel ?? string.Empty;
                 }
             }
             catch (IOException)
@@ -57,28 +57,28 @@ namespace App.Archiving
             {
                 ready = false;
             }
-            if (ail())
+            if (IsNetworkDrive())
             {
-                aie = ShareConnection.GetConnection(aib.TrimEnd(Path.DirectorySeparatorChar)) ?? string.Empty;
+                RemotePath = ShareConnection.GetConnection(RootPath.TrimEnd(Path.DirectorySeparatorChar)) ?? string.Empty;
             }
         }
 
         /// <summary>
         /// The drive letter, upper case ('/' for a root on Linux).
         /// </summary>
-        internal char aig()
+        internal char GetLetter()
         {
-            return char.ToUpperInvariant(aib[0]);
+            return char.ToUpperInvariant(RootPath[0]);
         }
 
         /// <summary>
         /// Free space in bytes, 0 when it cannot be read.
         /// </summary>
-        internal long aii()
+        internal long GetFreeSpace()
         {
             try
             {
-                return aia.AvailableFreeSpace;
+                return Info.AvailableFreeSpace;
             }
             catch (IOException)
             {
@@ -93,17 +93,17 @@ namespace App.Archiving
         /// <summary>
         /// True for a ready local volume, fixed or removable.
         /// </summary>
-        internal bool aij()
+        internal bool IsLocalVolume()
         {
-            return ready && (aia.DriveType == DriveType.Fixed || aia.DriveType == DriveType.Removable);
+            return ready && (Info.DriveType == DriveType.Fixed || Info.DriveType == DriveType.Removable);
         }
 
         /// <summary>
         /// True for a network drive.
         /// </summary>
-        internal bool ail()
+        internal bool IsNetworkDrive()
         {
-            return aia.DriveType == DriveType.Network;
+            return Info.DriveType == DriveType.Network;
         }
     }
 }

@@ -74,7 +74,7 @@ namespace App.Archiving
         /// </summary>
         internal static IEnumerable<Drive> ahz()
         {
-            return drives.Where(drive => drive.aij());
+            return drives.Where(drive => drive.IsLocalVolume());
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace App.Archiving
             lock (scanLock)
             {
                 List<Drive> list = DriveInfo.GetDrives().Select(info => new Drive(info)).ToList();
-                string state = string.Join(Environment.NewLine, list.Select(drive => string.Join("|", drive.aib, drive.aia.DriveType, drive.aij(), drive.aic, drive.aid, drive.aie)));
+                string state = string.Join(Environment.NewLine, list.Select(drive => string.Join("|", drive.RootPath, drive.Info.DriveType, drive.IsLocalVolume(), drive.TotalSize, drive.VolumeLabel, drive.RemotePath)));
                 if (state == scannedState)
                 {
                     return false;

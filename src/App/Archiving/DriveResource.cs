@@ -53,7 +53,7 @@ namespace App.Archiving
 
         protected override bool IsOnDrive(Drive drive)
         {
-            return drive.aib == bsy && drive.aic == bsp && drive.aid == DefaultVolumeLabel;
+            return drive.RootPath == bsy && drive.TotalSize == bsp && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
         internal override bool xv(MountTarget other)

@@ -67,8 +67,8 @@ namespace App.Archiving
             brz = drive != null;
             if (brz)
             {
-                bsy = drive.aib;
-                DriveLetter = drive.aig();
+                bsy = drive.RootPath;
+                DriveLetter = drive.GetLetter();
             }
             return brz;
         }

@@ -48,7 +48,7 @@ namespace App.Archiving
 
         protected override bool IsOnDrive(Drive drive)
         {
-            return drive.aic == bsp && drive.aid == DefaultVolumeLabel;
+            return drive.TotalSize == bsp && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
         internal override bool xv(MountTarget other)
