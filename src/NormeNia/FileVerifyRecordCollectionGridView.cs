@@ -369,7 +369,7 @@ namespace NormeNia
 
             var result = GetCatalog().crw(recordIndex);
 
-            // A record with no stored result shows as None, so callers can read .ctq without
+            // A record with no stored result shows as None, so callers can read .Result without
             // checking for null.
             return result ?? new VerifyResultArgs(FileVerifyResult.None);
         }
@@ -398,7 +398,7 @@ namespace NormeNia
             var result = GetRowResult(e.RowIndex);
             // The result is never null here, since IsValidCell already required records to be
             // present.
-            FileVerifyResult verifyResult = result.ctq;
+            FileVerifyResult verifyResult = result.Result;
 
             if (e.ColumnIndex == selectColumn)
             {
@@ -441,7 +441,7 @@ namespace NormeNia
             }
             else if (e.ColumnIndex == verifiedDateColumn)
             {
-                e.Value = result.ctr;
+                e.Value = result.VerifiedAt;
             }
         }
 
@@ -459,8 +459,8 @@ namespace NormeNia
             else if (e.ColumnIndex == addedColumn) { e.ToolTipText = record.LastWriteTime.ToString(a.Messages.jlr()); }
             else if (e.ColumnIndex == recordedSizeColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetFileSize(record.GetSourcePath()).ToString(a.Messages.hun()) + a.Messages.kbg(); } }
             else if (e.ColumnIndex == recordedDateColumn) { if (ControlHelper.existsFile(record.GetSourcePath(), 100)) { e.ToolTipText = ControlHelper.GetLastWriteTime(record.GetSourcePath()).ToString(a.Messages.jlr()); } }
-            else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).ctr.ToString(a.Messages.jlr()); }
-            else if (e.ColumnIndex == resultColumn) { e.ToolTipText = VerifyResultText.ToolTip(GetRowResult(e.RowIndex).ctq); }
+            else if (e.ColumnIndex == verifiedDateColumn) { e.ToolTipText = GetRowResult(e.RowIndex).VerifiedAt.ToString(a.Messages.jlr()); }
+            else if (e.ColumnIndex == resultColumn) { e.ToolTipText = VerifyResultText.ToolTip(GetRowResult(e.RowIndex).Result); }
 
             base.OnCellToolTipTextNeeded(e);
         }
@@ -498,7 +498,7 @@ namespace NormeNia
                     return;
                 }
 
-                FileVerifyResult result = GetRowResult(e.RowIndex).ctq;
+                FileVerifyResult result = GetRowResult(e.RowIndex).Result;
                 var resource = App.Archiving.AppContext.settings;
                 // Every column gets the row's result colour: the grid background for None, one
                 // colour for Success and another for every other result.
@@ -696,12 +696,12 @@ namespace NormeNia
 
         IComparable ResultSortKey(int recordIndex)
         {
-            return VerifyResultText.CellText(GetRecordResult(recordIndex).ctq);
+            return VerifyResultText.CellText(GetRecordResult(recordIndex).Result);
         }
 
         IComparable VerifiedDateSortKey(int recordIndex)
         {
-            return (IComparable)GetRecordResult(recordIndex).ctr;
+            return (IComparable)GetRecordResult(recordIndex).VerifiedAt;
         }
         #endregion Events
 
@@ -819,12 +819,12 @@ namespace NormeNia
             // Any new notification clears an earlier archive-wide override.
             overrideResult = FileVerifyResult.None;
 
-            if (e != null && e.ctv != null && e.ctv.Source != null && ReferenceEquals(e.ctv.Source, records))
+            if (e != null && e.Group != null && e.Group.Source != null && ReferenceEquals(e.Group.Source, records))
             {
-                // A non-negative ctw names one record: only its row is refreshed and selected.
-                if (e.ctw >= 0)
+                // A non-negative Position names one record: only its row is refreshed and selected.
+                if (e.Position >= 0)
                 {
-                    int row = rowByRecord[e.ctw];
+                    int row = rowByRecord[e.Position];
                     InvalidateRow(row);
                     ddv(row);
 
@@ -832,11 +832,11 @@ namespace NormeNia
                 }
                 else
                 {
-                    // A negative ctw means the result applies to the whole archive; only the
+                    // A negative Position means the result applies to the whole archive; only the
                     // unavailable and missing states are shown across all rows.
-                    if (e.ctx.ctq == FileVerifyResult.ArchiveUnavailable || e.ctx.ctq == FileVerifyResult.ArchiveMissing)
+                    if (e.Result.Result == FileVerifyResult.ArchiveUnavailable || e.Result.Result == FileVerifyResult.ArchiveMissing)
                     {
-                        overrideResult = e.ctx.ctq;
+                        overrideResult = e.Result.Result;
                         Invalidate();
                     }
                 }

@@ -103,12 +103,12 @@ namespace NormeNia
                 if (future != null) {
                     ddp(row, timestampId, DateTimeExtensions.ToFileStamp(future.Date));
                     Rows[row].Cells[timestampId].ToolTipText = future.Date.ToString(Messages.jlr());
-                    ddp(row, fileId, future.daf);
+                    ddp(row, fileId, future.SetName);
                     // The check is shown when the flag is false, so the column reads as the
-                    // inverse of dag.
-                    ddn(row, waitingId, !future.dag);
-                    ddn(row, intervalId, future.dai);
-                    ddp(row, executionsId, future.dah);
+                    // inverse of AskToRun.
+                    ddn(row, waitingId, !future.AskToRun);
+                    ddn(row, intervalId, future.Interval);
+                    ddp(row, executionsId, future.Mode);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace NormeNia
             if (e.RowIndex >= 0) {
                 var future = Rows[e.RowIndex].Tag as BackupRecord;
                 if (future != null) {
-                    var support = AppContext.backupManager.FindBackupSetByName(future.daf);
+                    var support = AppContext.backupManager.FindBackupSetByName(future.SetName);
                     if (support != null) {
                         MainForm.Instance.cmd_EditSet(support);
                         handled = true;

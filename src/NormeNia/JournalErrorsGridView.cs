@@ -127,11 +127,11 @@ namespace NormeNia
                     // Only file entries get a name; other item types keep an empty file cell while
                     // the full path still shows.
                     var fileName = string.Empty;
-                    if (record.ctg == BackupItemType.File)
-                        fileName = Path.GetFileName(record.cth);
+                    if (record.ItemType == BackupItemType.File)
+                        fileName = Path.GetFileName(record.ItemPath);
                     ddp(index, errorFileColumn, fileName);
-                    ddp(index, errorPathColumn, record.cth);
-                    ddp(index, errorMessageColumn, record.cti);
+                    ddp(index, errorPathColumn, record.ItemPath);
+                    ddp(index, errorMessageColumn, record.Reason);
                     ddn(index, AppContext.settings.ErrorStyle.BackColor);
                 }
             }

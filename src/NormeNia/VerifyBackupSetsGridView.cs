@@ -433,9 +433,9 @@ namespace NormeNia
 
         internal void InvalidateRowForStatus(VerifyProgressArgs e)
         {
-            if (e != null && e.ctv != null && e.ctv.Source != null)
+            if (e != null && e.Group != null && e.Group.Source != null)
             {
-                int i = getSetRowIndex(e.ctv.Source.BackupSet);
+                int i = getSetRowIndex(e.Group.Source.BackupSet);
                 if (i >= 0)
                 {
                     InvalidateRow(i);

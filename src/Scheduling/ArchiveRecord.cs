@@ -11,8 +11,8 @@ namespace Scheduling
         internal int FolderId;
         internal string FileName = string.Empty;
         // Last write time
-        internal DateTime fbr;
+        internal DateTime LastWriteTime;
         // Size in bytes
-        internal long fbt;
+        internal long Size;
     }
 }

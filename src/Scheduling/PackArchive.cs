@@ -474,7 +474,7 @@ namespace Scheduling
         {
             if (slot.Record == null)
             {
-                slot.Record = new ArchiveRecord() { FolderId = slot.FolderId, FileName = slot.Name, fbr = slot.Modified, fbt = slot.Length };
+                slot.Record = new ArchiveRecord() { FolderId = slot.FolderId, FileName = slot.Name, LastWriteTime = slot.Modified, Size = slot.Length };
             }
             return slot.Record;
         }

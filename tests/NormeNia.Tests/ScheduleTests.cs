@@ -211,7 +211,7 @@ namespace NormeNia.Tests
                     Application.DoEvents();
                     List<BackupRecord> rows = grid.Rows.Cast<DataGridViewRow>().Select(row => (BackupRecord)row.Tag).ToList();
                     Assert.Equal(expected, rows.Select(row => row.Date).ToList());
-                    Assert.All(rows, row => Assert.Equal("future", row.daf));
+                    Assert.All(rows, row => Assert.Equal("future", row.SetName));
                     DataGridViewColumn interval = grid.Columns.Cast<DataGridViewColumn>().Single(column => column.HeaderText == a.Messages.ick());
                     Assert.Equal(weekly.RepeatEveryInterval.ToString(), grid.Rows[0].Cells[interval.Index].FormattedValue as string);
                 }

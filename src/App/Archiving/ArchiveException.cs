@@ -7,11 +7,11 @@ namespace App.Archiving
     /// </summary>
     internal class ArchiveException : Exception
     {
-        internal readonly string dek;
+        internal readonly string Detail;
 
         internal ArchiveException(string message, string detail) : base(message)
         {
-            dek = detail;
+            Detail = detail;
         }
     }
 }

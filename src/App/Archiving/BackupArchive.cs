@@ -160,7 +160,7 @@ namespace App.Archiving
                 {
                     foreach (ItemRecord item in items)
                     {
-                        records.Add(item as BackupItemRecord ?? new BackupItemRecord(item.ctm()));
+                        records.Add(item as BackupItemRecord ?? new BackupItemRecord(item.GetText()));
                     }
                 }
 
@@ -335,7 +335,7 @@ namespace App.Archiving
             // Each item is appended as its own field, so the loading constructor can rebuild the
             // items list by adding one record per matching key.
             foreach (ItemRecord item in items)
-                summary.Append(Messages.hls() + KeyValueParser.Escape(item.ctm()));
+                summary.Append(Messages.hls() + KeyValueParser.Escape(item.GetText()));
             return summary.ToString();
         }
 
@@ -1492,7 +1492,7 @@ namespace App.Archiving
             string message = Messages.hop() + ex.Message;
             // An archive exception adds its extra detail to the logged message.
             if (ex is ArchiveException)
-                message = message + Messages.hoq() + ((ArchiveException)ex).dek;
+                message = message + Messages.hoq() + ((ArchiveException)ex).Detail;
             AppContext.LogMessage(GetModeLabel(true) + Messages.hor() + BackupSet.cvb + Messages.hos() + message);
         }
 

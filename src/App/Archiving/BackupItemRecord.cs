@@ -9,18 +9,18 @@ namespace App.Archiving
         private const char FieldSeparator = '|';
 
         // Item kind (BackupItemType)
-        internal readonly int ctg;
+        internal readonly int ItemType;
         // Item path
-        internal readonly string cth;
+        internal readonly string ItemPath;
         // Failure reason
-        internal readonly string cti;
+        internal readonly string Reason;
 
         internal BackupItemRecord(int type, string path, string message)
             : base(type.ToString() + FieldSeparator + path + FieldSeparator + message)
         {
-            ctg = type;
-            cth = path;
-            cti = message;
+            ItemType = type;
+            ItemPath = path;
+            Reason = message;
         }
 
         /// <summary>
@@ -31,13 +31,13 @@ namespace App.Archiving
             string[] fields = text.Split(new[] { FieldSeparator }, 3);
             if (fields.Length == 3 && int.TryParse(fields[0], out int type))
             {
-                ctg = type;
-                cth = fields[1];
-                cti = fields[2];
+                ItemType = type;
+                ItemPath = fields[1];
+                Reason = fields[2];
             }
             else
             {
-                cti = text;
+                Reason = text;
             }
         }
     }

@@ -74,7 +74,7 @@ namespace App.Archiving
             {
                 foreach (Credential current in credentials)
                 {
-                    stringBuilder.Append(Environment.NewLine + Messages.gro() + current.dhg());
+                    stringBuilder.Append(Environment.NewLine + Messages.gro() + current.Serialize());
                 }
             }
             lock (resources)

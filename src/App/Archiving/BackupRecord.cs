@@ -12,24 +12,24 @@ namespace App.Archiving
         internal DateTime Date;
 
         /// <summary>Name of the backup set.</summary>
-        internal string daf;
+        internal string SetName;
 
         /// <summary>The schedule asks before it runs.</summary>
-        internal bool dag;
+        internal bool AskToRun;
 
         /// <summary>Full or incremental, as text.</summary>
-        internal string dah;
+        internal string Mode;
 
         /// <summary>The repeat interval; null when the schedule runs once a day.</summary>
-        internal TimeSpan? dai;
+        internal TimeSpan? Interval;
 
         internal BackupRecord(NormeNia.BackupSet backupSet, TaskSchedule schedule, DateTime date)
         {
             Date = date;
-            daf = backupSet.Name;
-            dag = schedule.AskToRun;
-            dah = schedule.FormatIncremental(false);
-            dai = schedule.RepeatEnabled ? schedule.RepeatEveryInterval : (TimeSpan?)null;
+            SetName = backupSet.Name;
+            AskToRun = schedule.AskToRun;
+            Mode = schedule.FormatIncremental(false);
+            Interval = schedule.RepeatEnabled ? schedule.RepeatEveryInterval : (TimeSpan?)null;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace App.Archiving
         internal Exception LoginException;
 
         /// <summary>
-        /// Reads a credential written by dhg().
+        /// Reads a credential written by Serialize().
         /// </summary>
         internal Credential(string value)
         {
@@ -45,7 +45,7 @@ namespace App.Archiving
             Password = fields[2];
         }
 
-        internal string dhg()
+        internal string Serialize()
         {
             return string.Join(FieldSeparator.ToString(), new string[] { Name, UserName, Password }.Select(field => Uri.EscapeDataString(field ?? string.Empty)));
         }

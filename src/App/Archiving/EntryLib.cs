@@ -134,12 +134,12 @@ namespace ArchiveStorage
 
       internal override System.DateTime ModifiedTime
       {
-         get { return catalogRecord.fbr; }
+         get { return catalogRecord.LastWriteTime; }
       }
 
       internal override long Size
       {
-         get { return catalogRecord.fbt; }
+         get { return catalogRecord.Size; }
       }
    } // ArchiveEntry
 

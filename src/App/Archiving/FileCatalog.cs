@@ -55,7 +55,7 @@ namespace App.Archiving
                 foreach (KeyValuePair<int, VerifyResultArgs> record in results)
                 {
                     writer.WriteLine();
-                    writer.Write(record.Key.ToString() + FieldSeparator + record.Value.ctq.ToString() + FieldSeparator + record.Value.ctr.Ticks.ToString());
+                    writer.Write(record.Key.ToString() + FieldSeparator + record.Value.Result.ToString() + FieldSeparator + record.Value.VerifiedAt.Ticks.ToString());
                 }
             }
         }

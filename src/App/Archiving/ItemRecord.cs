@@ -12,7 +12,7 @@ namespace App.Archiving
             this.text = text;
         }
 
-        internal string ctm()
+        internal string GetText()
         {
             return text;
         }

@@ -9,17 +9,17 @@ namespace App.Archiving
     internal class VerifyProgressArgs : EventArgs
     {
         // Group being verified
-        internal readonly FileGroup ctv;
+        internal readonly FileGroup Group;
         // Index position of the file, or -1 for the whole group
-        internal readonly int ctw;
+        internal readonly int Position;
         // Result
-        internal readonly VerifyResultArgs ctx;
+        internal readonly VerifyResultArgs Result;
 
         internal VerifyProgressArgs(FileGroup group, VerifyResultArgs result, int index)
         {
-            ctv = group;
-            ctx = result;
-            ctw = index;
+            Group = group;
+            Result = result;
+            Position = index;
         }
     }
 }

@@ -9,9 +9,9 @@ namespace App.Archiving
     internal class VerifyResultArgs : EventArgs
     {
         // Result
-        internal readonly FileVerifyResult ctq;
+        internal readonly FileVerifyResult Result;
         // Time of the verify; MinValue when the file was never verified
-        internal readonly DateTime ctr;
+        internal readonly DateTime VerifiedAt;
 
         internal VerifyResultArgs(FileVerifyResult result)
             : this(result, result == FileVerifyResult.None ? DateTime.MinValue : DateTime.Now)
@@ -20,8 +20,8 @@ namespace App.Archiving
 
         internal VerifyResultArgs(FileVerifyResult result, DateTime verified)
         {
-            ctq = result;
-            ctr = verified;
+            Result = result;
+            VerifiedAt = verified;
         }
     }
 }
