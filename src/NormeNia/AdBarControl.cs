@@ -223,7 +223,7 @@ namespace NormeNia
             // Tooltip activity and bar visibility both follow application settings and are re-read
             // each time this is called.
             toolTip.Active = App.Archiving.AppContext.settings.ShowToolTips;
-            SetBarVisible(App.Archiving.AppContext.settings.ecu);
+            SetBarVisible(App.Archiving.AppContext.settings.ShowTipBar);
         }
         /// <summary>
         /// Replaces the shown tip with a random non-hidden entry and updates the icon and both

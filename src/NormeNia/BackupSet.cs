@@ -355,7 +355,7 @@ namespace NormeNia
         /// </summary>
         internal string cvd
         {
-            get { return destination != null ? destination.bsl() : destinationName; }
+            get { return destination != null ? destination.GetReferenceName() : destinationName; }
         }
 
         /// <summary>
@@ -366,7 +366,7 @@ namespace NormeNia
             destination = target;
             if (target != null)
             {
-                destinationName = target.bsl();
+                destinationName = target.GetReferenceName();
             }
         }
 

@@ -105,7 +105,7 @@ namespace NormeNia
             ddn(verifiedDateColumn, false);
 
             ddq(true);
-            AppEvents.efd(OnAppEventRaised);
+            AppEvents.AddChangedHandler(OnAppEventRaised);
             ResizeColumns();
         }
 
@@ -116,7 +116,7 @@ namespace NormeNia
                 records.Release();
             }
 
-            AppEvents.efe(OnAppEventRaised);
+            AppEvents.RemoveChangedHandler(OnAppEventRaised);
         }
 
         private void OnAppEventRaised(object sender, EventArgs args) { Invalidate(); }
@@ -511,7 +511,7 @@ namespace NormeNia
                 }
                 else if (result == FileVerifyResult.Success)
                 {
-                    backColor = resource.edk.BackColor;
+                    backColor = resource.SuccessStyle.BackColor;
                 }
                 else
                 {

@@ -46,7 +46,7 @@ namespace NormeNia
 
             InitializeView();
 
-            var wordWrap = AppContext.settings.ecj;
+            var wordWrap = AppContext.settings.LogWordWrap;
             logStatusBox.SetWordWrap(wordWrap);
             wordWrapCheckBox.Checked = wordWrap;
             logFileLabel.Text = DateFormatter.FormatDateTime(AppContext.startTime);
@@ -125,7 +125,7 @@ namespace NormeNia
         /// </summary>
         private void WordWrapCheckBox_CheckedChanged(object o, EventArgs e)
         {
-            var value = AppContext.settings.ecj = wordWrapCheckBox.Checked;
+            var value = AppContext.settings.LogWordWrap = wordWrapCheckBox.Checked;
             AppContext.SaveSystemReport();
             if (logStatusBox.WordWrap != value) {
                 logStatusBox.SetWordWrap(value);

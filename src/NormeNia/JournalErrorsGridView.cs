@@ -55,13 +55,13 @@ namespace NormeNia
             errorMessageColumn = ddn(Messages.kpf(), 100);
             ddp(errorMessageColumn, Messages.kpg());
 
-            AppEvents.efd(OnAppEventsChanged);
+            AppEvents.AddChangedHandler(OnAppEventsChanged);
             ResizeMessageColumn();
         }
 
         internal void DetachRefresh()
         {
-            AppEvents.efe(OnAppEventsChanged);
+            AppEvents.RemoveChangedHandler(OnAppEventsChanged);
         }
 
         /// <summary>

@@ -43,12 +43,12 @@ namespace NormeNia
             GridColumns.AddDurationColumn(this, ref this.durationColumn);
 
             // Option changes (colours, tool tips) repaint the rows.
-            AppEvents.efd(new EventHandler<EventArgs>(this.OnAppEventsChanged));
+            AppEvents.AddChangedHandler(new EventHandler<EventArgs>(this.OnAppEventsChanged));
         }
 
         internal void RemoveEventHandlers()
         {
-            AppEvents.efe(new EventHandler<EventArgs>(this.OnAppEventsChanged));
+            AppEvents.RemoveChangedHandler(new EventHandler<EventArgs>(this.OnAppEventsChanged));
         }
 
         private void OnAppEventsChanged(object sender, EventArgs e)

@@ -385,12 +385,12 @@ namespace NormeNia
         {
             AppEvents settings = AppContext.settings;
             AppEvents defaults = new AppEvents();
-            DataGridViewCellStyle[] styles = { settings.ErrorStyle, settings.WarningStyle, settings.edk, settings.ReadyStyle, settings.WorkingStyle };
+            DataGridViewCellStyle[] styles = { settings.ErrorStyle, settings.WarningStyle, settings.SuccessStyle, settings.ReadyStyle, settings.WorkingStyle };
             LegendItem[] items =
             {
                 new LegendItem(Messages.Failed(), null, defaults.ErrorStyle.BackColor),
                 new LegendItem(MessageBoxIcon.Warning.ToString(), null, defaults.WarningStyle.BackColor),
-                new LegendItem(Messages.Succeeded(), null, defaults.edk.BackColor),
+                new LegendItem(Messages.Succeeded(), null, defaults.SuccessStyle.BackColor),
                 new LegendItem(ArchiveItem.ItemState.Ready.ToString(), null, defaults.ReadyStyle.BackColor),
                 new LegendItem(ArchiveItem.ItemState.Working.ToString(), null, defaults.WorkingStyle.BackColor)
             };

@@ -104,7 +104,7 @@ namespace NormeNia
 
             // Each call adds another handler, so calling BuildColumns more than once triggers a
             // repeat Invalidate on every change.
-            AppEvents.efd(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
+            AppEvents.AddChangedHandler(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
 
             _resetStatusColumnWidth();
         }
@@ -372,7 +372,7 @@ namespace NormeNia
         internal void ReloadRows()
         {
             _setSuppressSelectionChangedEvent = true;
-            AppEvents.efe(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
+            AppEvents.RemoveChangedHandler(new EventHandler<EventArgs>(providerInstance_onWatchVariableChanged));
         }
 
 

@@ -27,7 +27,7 @@ namespace NormeNia.Tests
                 bool wrapped = !wrap.Checked;
                 wrap.Checked = wrapped;
                 Assert.Equal(wrapped, box.WordWrap);
-                Assert.Equal(wrapped, AppContext.settings.ecj);
+                Assert.Equal(wrapped, AppContext.settings.LogWordWrap);
 
                 var find = Harness.Field<FindBarControl>(view, "findBarExtender");
                 Harness.Field<CheckBox>(view, "findCheckBox").Checked = true;

@@ -126,7 +126,7 @@ namespace NormeNia.Tests
                     Harness.WaitWhile(() => tip.Text == first);
                     Assert.NotEqual(first, tip.Text);
 
-                    AppContext.settings.ecu = false;
+                    AppContext.settings.ShowTipBar = false;
                     bar.RefreshSettings();
                     Assert.False(bar.Visible);
                     Assert.False(rotation.Enabled);

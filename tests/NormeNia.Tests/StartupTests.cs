@@ -60,11 +60,11 @@ namespace NormeNia.Tests
                 set.Schedules.Add(schedule);
                 set.RetentionRule = new CountArchiveRetentionRule { Count = 7 };
                 AppContext.backupManager.AttachBackupSet(set, true);
-                AppContext.backupManager.AddResource(new RemovableDisk { bsy = "/media/stick", DriveLetter = '/', bsp = 4096, DefaultVolumeLabel = "STICK" });
+                AppContext.backupManager.AddResource(new RemovableDisk { RootPath = "/media/stick", DriveLetter = '/', TotalSize = 4096, DefaultVolumeLabel = "STICK" });
                 AppContext.backupManager.AddResource(new NetworkShare { DefaultPath = @"\\server\share", RemoteCredentialsResourceName = @"\\server" });
-                AppContext.backupManager.AddResource(new MappedDrive { bto = 'Z', DefaultPath = @"\\server\other", CustomName = "zed" });
+                AppContext.backupManager.AddResource(new MappedDrive { Letter = 'Z', DefaultPath = @"\\server\other", CustomName = "zed" });
                 AppContext.backupManager.TryAddCredential(new Credential(@"%5C%5Cserver|user|secret"));
-                AppContext.settings.ecx = 64;
+                AppContext.settings.CacheSizeMB = 64;
                 AppContext.settings.BeepEnabled = false;
                 AppContext.settings.ErrorStyle.BackColor = System.Drawing.Color.Red;
                 var logView = Scheduling.RestoreService.GetSettings(() => new Nodes.HistoryLogViewSettings());
@@ -100,7 +100,7 @@ namespace NormeNia.Tests
                 Assert.Equal(7, ((CountArchiveRetentionRule)set.RetentionRule).Count);
                 Assert.Equal(4, AppContext.backupManager.GetResources().Count);
                 Assert.Equal("secret", AppContext.backupManager.FindCredentialByExactName(@"\\server").Password);
-                Assert.Equal(64, AppContext.settings.ecx);
+                Assert.Equal(64, AppContext.settings.CacheSizeMB);
                 var geometry = Scheduling.RestoreService.GetSettings(() => new Nodes.HistoryLogViewSettings()).Geometry;
                 Assert.Equal(new System.Drawing.Rectangle(11, 22, 640, 480), new System.Drawing.Rectangle(geometry.Location, geometry.Size));
                 Assert.Contains("^a.+z$", AppContext.searchHistories[(int)ExplorerSearchType.Regex].Cast<string>());

@@ -146,7 +146,7 @@ namespace NormeNia.Tests
         {
             using (var program = new RunningProgram())
             {
-                MappedDrive drive = new MappedDrive { bto = 'Z', DefaultPath = @"\\nas\backup" };
+                MappedDrive drive = new MappedDrive { Letter = 'Z', DefaultPath = @"\\nas\backup" };
                 AppContext.backupManager.AddResource(drive);
                 NetworkShare share = new NetworkShare { DefaultPath = @"\\nas\data" };
                 AppContext.backupManager.AddResource(share);

@@ -50,13 +50,13 @@ namespace App.Archiving
         internal bool ShowToolTips = true;
 
         /// <summary>Word wrap in the log view.</summary>
-        internal bool ecj = false;
+        internal bool LogWordWrap = false;
 
         /// <summary>Whether the tip bar is shown.</summary>
-        internal bool ecu = true;
+        internal bool ShowTipBar = true;
 
         /// <summary>Memory budget of the archive index and catalog caches, in MB.</summary>
-        internal int ecx = 256;
+        internal int CacheSizeMB = 256;
 
         internal bool showDebugInfo = false;
 
@@ -79,7 +79,7 @@ namespace App.Archiving
         internal DataGridViewCellStyle WarningStyle = new DataGridViewCellStyle { BackColor = Color.LemonChiffon };
 
         /// <summary>Rows whose verify result is a success.</summary>
-        internal DataGridViewCellStyle edk = new DataGridViewCellStyle { BackColor = Color.Honeydew };
+        internal DataGridViewCellStyle SuccessStyle = new DataGridViewCellStyle { BackColor = Color.Honeydew };
 
         internal DataGridViewCellStyle ReadyStyle = new DataGridViewCellStyle { BackColor = Color.LightCyan };
 
@@ -102,9 +102,9 @@ namespace App.Archiving
                 if (Scheduling.KeyValueParser.GetNameValueExpressionParts(field, out string key, out string value))
                 {
                     if (key == ShowToolTipsKey) ShowToolTips = bool.Parse(value);
-                    else if (key == WordWrapKey) ecj = bool.Parse(value);
-                    else if (key == AdBarVisibleKey) ecu = bool.Parse(value);
-                    else if (key == CacheSizeKey) ecx = int.Parse(value, CultureInfo.InvariantCulture);
+                    else if (key == WordWrapKey) LogWordWrap = bool.Parse(value);
+                    else if (key == AdBarVisibleKey) ShowTipBar = bool.Parse(value);
+                    else if (key == CacheSizeKey) CacheSizeMB = int.Parse(value, CultureInfo.InvariantCulture);
                     else if (key == ShowDebugInfoKey) showDebugInfo = bool.Parse(value);
                     else if (key == BeepEnabledKey) BeepEnabled = bool.Parse(value);
                     else if (key == JournalShowsFutureKey) JournalShowsFuture = bool.Parse(value);
@@ -114,7 +114,7 @@ namespace App.Archiving
                     else if (key == StartupMessageKey) StartupMessage.Text = Scheduling.KeyValueParser.Unescape(value);
                     else if (key == ErrorColorKey) ErrorStyle.BackColor = ParseColor(value);
                     else if (key == WarningColorKey) WarningStyle.BackColor = ParseColor(value);
-                    else if (key == SuccessColorKey) edk.BackColor = ParseColor(value);
+                    else if (key == SuccessColorKey) SuccessStyle.BackColor = ParseColor(value);
                     else if (key == ReadyColorKey) ReadyStyle.BackColor = ParseColor(value);
                     else if (key == WorkingColorKey) WorkingStyle.BackColor = ParseColor(value);
                     else if (key == BackupSetColumnsKey) BackupSetColumns = (NormeNia.BackupSetColumns)uint.Parse(value, CultureInfo.InvariantCulture);
@@ -132,9 +132,9 @@ namespace App.Archiving
             List<string> fields = new List<string>
             {
                 Scheduling.KeyValueParser.GetNameValueExpression(ShowToolTipsKey, ShowToolTips.ToString()),
-                Scheduling.KeyValueParser.GetNameValueExpression(WordWrapKey, ecj.ToString()),
-                Scheduling.KeyValueParser.GetNameValueExpression(AdBarVisibleKey, ecu.ToString()),
-                Scheduling.KeyValueParser.GetNameValueExpression(CacheSizeKey, ecx.ToString(CultureInfo.InvariantCulture)),
+                Scheduling.KeyValueParser.GetNameValueExpression(WordWrapKey, LogWordWrap.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(AdBarVisibleKey, ShowTipBar.ToString()),
+                Scheduling.KeyValueParser.GetNameValueExpression(CacheSizeKey, CacheSizeMB.ToString(CultureInfo.InvariantCulture)),
                 Scheduling.KeyValueParser.GetNameValueExpression(ShowDebugInfoKey, showDebugInfo.ToString()),
                 Scheduling.KeyValueParser.GetNameValueExpression(BeepEnabledKey, BeepEnabled.ToString()),
                 Scheduling.KeyValueParser.GetNameValueExpression(JournalShowsFutureKey, JournalShowsFuture.ToString()),
@@ -144,7 +144,7 @@ namespace App.Archiving
                 Scheduling.KeyValueParser.GetNameValueExpression(StartupMessageKey, Scheduling.KeyValueParser.Escape(StartupMessage.Text)),
                 Scheduling.KeyValueParser.GetNameValueExpression(ErrorColorKey, FormatColor(ErrorStyle.BackColor)),
                 Scheduling.KeyValueParser.GetNameValueExpression(WarningColorKey, FormatColor(WarningStyle.BackColor)),
-                Scheduling.KeyValueParser.GetNameValueExpression(SuccessColorKey, FormatColor(edk.BackColor)),
+                Scheduling.KeyValueParser.GetNameValueExpression(SuccessColorKey, FormatColor(SuccessStyle.BackColor)),
                 Scheduling.KeyValueParser.GetNameValueExpression(ReadyColorKey, FormatColor(ReadyStyle.BackColor)),
                 Scheduling.KeyValueParser.GetNameValueExpression(WorkingColorKey, FormatColor(WorkingStyle.BackColor)),
                 Scheduling.KeyValueParser.GetNameValueExpression(BackupSetColumnsKey, ((uint)BackupSetColumns).ToString(CultureInfo.InvariantCulture))
@@ -163,7 +163,7 @@ namespace App.Archiving
         }
 
         /// <summary>Adds a handler that runs when the settings or colours change.</summary>
-        internal static void efd(EventHandler<EventArgs> handler)
+        internal static void AddChangedHandler(EventHandler<EventArgs> handler)
         {
             lock (eventLock)
             {
@@ -171,8 +171,8 @@ namespace App.Archiving
             }
         }
 
-        /// <summary>Removes a handler added with efd.</summary>
-        internal static void efe(EventHandler<EventArgs> handler)
+        /// <summary>Removes a handler added with AddChangedHandler.</summary>
+        internal static void RemoveChangedHandler(EventHandler<EventArgs> handler)
         {
             lock (eventLock)
             {

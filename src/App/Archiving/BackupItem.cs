@@ -74,7 +74,7 @@ namespace App.Archiving
                 + FieldSeparator + KeyValueParser.GetNameValueExpression(PathKey, KeyValueParser.Escape(path))
                 + FieldSeparator + KeyValueParser.GetNameValueExpression(SubfoldersKey, includeSubfolders.ToString())
                 + FieldSeparator + KeyValueParser.GetNameValueExpression(OptionKey, cul.ToString())
-                + FieldSeparator + KeyValueParser.GetNameValueExpression(ResourceKey, KeyValueParser.Escape(resource != null ? resource.bsl() : cuj));
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(ResourceKey, KeyValueParser.Escape(resource != null ? resource.GetReferenceName() : cuj));
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace App.Archiving
             resource = target;
             if (target != null)
             {
-                cuj = target.bsl();
+                cuj = target.GetReferenceName();
             }
         }
 

@@ -81,7 +81,7 @@ namespace App.Archiving
             {
                 foreach (MountTarget current2 in resources)
                 {
-                    stringBuilder.Append(Environment.NewLine + current2.bsm());
+                    stringBuilder.Append(Environment.NewLine + current2.ToSessionLine());
                 }
             }
             lock (backupSets)
@@ -420,11 +420,11 @@ namespace App.Archiving
                             {
                                 DriveResource driveResource = new DriveResource
                                 {
-                                    bsy = current.RootPath,
+                                    RootPath = current.RootPath,
                                     DriveLetter = current.GetLetter(),
-                                    bsp = current.TotalSize,
+                                    TotalSize = current.TotalSize,
                                     DefaultVolumeLabel = current.VolumeLabel,
-                                    brz = true
+                                    IsReachable = true
                                 };
                                 try
                                 {
@@ -435,7 +435,7 @@ namespace App.Archiving
                                 catch (Exception)
                                 {
                                 }
-                                driveResource.brv = DateTime.Now;
+                                driveResource.SetUpDate = DateTime.Now;
                                 AddResource(driveResource);
                                 return;
                             }
@@ -498,7 +498,7 @@ namespace App.Archiving
             lock (resources)
             {
                 // Resource names are compared exactly, so case matters. The first match wins.
-                return resources.Find((MountTarget resource) => resource.bsl() == name);
+                return resources.Find((MountTarget resource) => resource.GetReferenceName() == name);
             }
         }
 
@@ -587,13 +587,13 @@ namespace App.Archiving
                         {
                             DriveResource driveResource = new DriveResource
                             {
-                                bsy = drive.RootPath,
+                                RootPath = drive.RootPath,
                                 DriveLetter = drive.GetLetter(),
-                                bsp = drive.TotalSize,
+                                TotalSize = drive.TotalSize,
                                 DefaultVolumeLabel = drive.VolumeLabel,
                                 IsRemovable = drive.Info.DriveType == DriveType.Removable,
-                                brz = true,
-                                brv = DateTime.Now
+                                IsReachable = true,
+                                SetUpDate = DateTime.Now
                             };
                             try
                             {
@@ -608,10 +608,10 @@ namespace App.Archiving
                         {
                             MappedDrive mappedDrive = new MappedDrive
                             {
-                                bto = drive.GetLetter(),
+                                Letter = drive.GetLetter(),
                                 DefaultPath = drive.RemotePath,
-                                brz = true,
-                                brv = DateTime.Now
+                                IsReachable = true,
+                                SetUpDate = DateTime.Now
                             };
                             try
                             {
@@ -629,13 +629,13 @@ namespace App.Archiving
                     NetworkShare share = new NetworkShare
                     {
                         DefaultPath = text,
-                        brv = DateTime.Now,
+                        SetUpDate = DateTime.Now,
                         ReconnectAtLogin = true
                     };
                     // Whether the share is reachable is decided by actually connecting. Shares
                     // that cannot be reached are not returned, so they are never registered.
-                    share.brz = share.xv(true);
-                    if (share.brz)
+                    share.IsReachable = share.xv(true);
+                    if (share.IsReachable)
                     {
                         try
                         {
@@ -772,13 +772,13 @@ namespace App.Archiving
                         {
                             resource = new DriveResource
                             {
-                                bsy = drive.RootPath,
+                                RootPath = drive.RootPath,
                                 DriveLetter = drive.GetLetter(),
-                                bsp = drive.TotalSize,
+                                TotalSize = drive.TotalSize,
                                 DefaultVolumeLabel = drive.VolumeLabel,
                                 IsRemovable = drive.Info.DriveType == DriveType.Removable,
-                                brz = true,
-                                brv = DateTime.Now
+                                IsReachable = true,
+                                SetUpDate = DateTime.Now
                             };
                             try
                             {
@@ -792,10 +792,10 @@ namespace App.Archiving
                         {
                             resource = new MappedDrive
                             {
-                                bto = drive.GetLetter(),
+                                Letter = drive.GetLetter(),
                                 DefaultPath = drive.RemotePath,
-                                brz = true,
-                                brv = DateTime.Now
+                                IsReachable = true,
+                                SetUpDate = DateTime.Now
                             };
                             try
                             {
@@ -850,7 +850,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     RemovableDisk disk;
-                    if ((disk = (current as RemovableDisk)) != null && disk.bsp == drive.TotalSize && disk.DefaultVolumeLabel == drive.VolumeLabel)
+                    if ((disk = (current as RemovableDisk)) != null && disk.TotalSize == drive.TotalSize && disk.DefaultVolumeLabel == drive.VolumeLabel)
                     {
                         return disk;
                     }
@@ -870,7 +870,7 @@ namespace App.Archiving
                 foreach (MountTarget current in resources)
                 {
                     DriveResource driveResource;
-                    if ((driveResource = (current as DriveResource)) != null && driveResource.bsy == drive.RootPath && driveResource.bsp == drive.TotalSize && driveResource.DefaultVolumeLabel == drive.VolumeLabel)
+                    if ((driveResource = (current as DriveResource)) != null && driveResource.RootPath == drive.RootPath && driveResource.TotalSize == drive.TotalSize && driveResource.DefaultVolumeLabel == drive.VolumeLabel)
                     {
                         return driveResource;
                     }
@@ -892,7 +892,7 @@ namespace App.Archiving
                     MappedDrive mappedDrive;
                     // Letters must match exactly, but the mapped target is compared without regard
                     // to case.
-                    if ((mappedDrive = (current as MappedDrive)) != null && mappedDrive.bto == drive.GetLetter() && string.Compare(mappedDrive.DefaultPath, drive.RemotePath, true) == 0)
+                    if ((mappedDrive = (current as MappedDrive)) != null && mappedDrive.Letter == drive.GetLetter() && string.Compare(mappedDrive.DefaultPath, drive.RemotePath, true) == 0)
                     {
                         return mappedDrive;
                     }
@@ -1000,7 +1000,7 @@ namespace App.Archiving
                 }
                 return;
             }
-            container.btl(true, false);
+            container.ApplySettings(true, false);
         }
 
         /// <summary>
@@ -1063,14 +1063,14 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// The cached-index budget is ecx megabytes. For example, ecx = 200 gives 200 * 1024 * 1024
+        /// The cached-index budget is CacheSizeMB megabytes. For example, CacheSizeMB = 200 gives 200 * 1024 * 1024
         /// = 209,715,200 bytes. When the total is over budget, indexes are dropped by ascending
         /// BaseName until the running total falls back within it.
         /// </summary>
         internal void TrimCacheBySize(bool pruneIfUnder)
         {
             long num = TotalManifestSize();
-            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
             if (num > num2)
             {
                 List<BackupArchive> list = new List<BackupArchive>();
@@ -1161,7 +1161,7 @@ namespace App.Archiving
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
             long num = 0L;
-            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
             foreach (BackupArchive current2 in list)
             {
                 num += current2.ManifestStamp;
@@ -1180,7 +1180,7 @@ namespace App.Archiving
         internal void TrimTemporaryCache(bool pruneIfUnder)
         {
             long num = TotalCatalogSize();
-            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
             if (num > num2)
             {
                 List<BackupArchive> list = new List<BackupArchive>();
@@ -1262,7 +1262,7 @@ namespace App.Archiving
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
             long num = 0L;
-            long num2 = (long)AppContext.settings.ecx * 1024L * 1024L;
+            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
             foreach (BackupArchive current2 in list)
             {
                 num += current2.CatalogStamp;

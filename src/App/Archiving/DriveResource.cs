@@ -29,7 +29,7 @@ namespace App.Archiving
         {
             get
             {
-                return bsy;
+                return RootPath;
             }
         }
 
@@ -53,13 +53,13 @@ namespace App.Archiving
 
         protected override bool IsOnDrive(Drive drive)
         {
-            return drive.RootPath == bsy && drive.TotalSize == bsp && drive.VolumeLabel == DefaultVolumeLabel;
+            return drive.RootPath == RootPath && drive.TotalSize == TotalSize && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
         internal override bool xv(MountTarget other)
         {
             DriveResource drive = other as DriveResource;
-            return drive != null && drive.bsy == bsy && drive.bsp == bsp && drive.DefaultVolumeLabel == DefaultVolumeLabel;
+            return drive != null && drive.RootPath == RootPath && drive.TotalSize == TotalSize && drive.DefaultVolumeLabel == DefaultVolumeLabel;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace App.Archiving
         /// <summary>
         /// The drive letter.
         /// </summary>
-        internal char bto;
+        internal char Letter;
 
         internal MappedDrive()
         {
@@ -24,7 +24,7 @@ namespace App.Archiving
         internal MappedDrive(Queue<string> fields)
             : base(fields)
         {
-            bto = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
+            Letter = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
         }
 
         protected override string GetPrefix()
@@ -35,7 +35,7 @@ namespace App.Archiving
         protected override List<string> GetFields()
         {
             List<string> fields = base.GetFields();
-            fields.Add(((int)bto).ToString(CultureInfo.InvariantCulture));
+            fields.Add(((int)Letter).ToString(CultureInfo.InvariantCulture));
             return fields;
         }
 
@@ -54,13 +54,13 @@ namespace App.Archiving
         /// </summary>
         protected override string GetLocalName()
         {
-            return string.Concat(bto, Path.VolumeSeparatorChar);
+            return string.Concat(Letter, Path.VolumeSeparatorChar);
         }
 
         internal override bool xv(MountTarget other)
         {
             MappedDrive drive = other as MappedDrive;
-            return drive != null && drive.bto == bto && string.Compare(drive.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;
+            return drive != null && drive.Letter == Letter && string.Compare(drive.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;
         }
     }
 }

@@ -29,12 +29,12 @@ namespace App.Archiving
         /// <summary>
         /// When the resource was set up.
         /// </summary>
-        internal DateTime brv;
+        internal DateTime SetUpDate;
 
         /// <summary>
         /// True while the resource can be reached.
         /// </summary>
-        internal bool brz;
+        internal bool IsReachable;
 
         protected MountTarget()
         {
@@ -45,8 +45,8 @@ namespace App.Archiving
             CustomName = fields.Dequeue();
             ReconnectAtLogin = bool.Parse(fields.Dequeue());
             CreatedDate = ParseDate(fields.Dequeue());
-            brv = ParseDate(fields.Dequeue());
-            brz = bool.Parse(fields.Dequeue());
+            SetUpDate = ParseDate(fields.Dequeue());
+            IsReachable = bool.Parse(fields.Dequeue());
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace App.Archiving
         /// <summary>
         /// The session line of this resource, prefix included.
         /// </summary>
-        internal string bsm()
+        internal string ToSessionLine()
         {
             return GetPrefix() + string.Join(FieldSeparator.ToString(), GetFields().Select(field => Uri.EscapeDataString(field ?? string.Empty)));
         }
@@ -90,8 +90,8 @@ namespace App.Archiving
                 CustomName,
                 ReconnectAtLogin.ToString(),
                 CreatedDate.Ticks.ToString(CultureInfo.InvariantCulture),
-                brv.Ticks.ToString(CultureInfo.InvariantCulture),
-                brz.ToString()
+                SetUpDate.Ticks.ToString(CultureInfo.InvariantCulture),
+                IsReachable.ToString()
             };
         }
 
@@ -104,7 +104,7 @@ namespace App.Archiving
         /// The name by which sets and items refer to the resource; it does not change when the
         /// user renames the resource.
         /// </summary>
-        internal virtual string bsl()
+        internal virtual string GetReferenceName()
         {
             return GetPath();
         }
@@ -140,7 +140,7 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// Brings brz up to date and returns it; with connect set, a resource that needs a
+        /// Brings IsReachable up to date and returns it; with connect set, a resource that needs a
         /// connection is connected first.
         /// </summary>
         internal abstract bool xv(bool connect);

@@ -13,14 +13,14 @@ namespace App.Archiving
         /// <summary>
         /// Root folder of the volume, such as "E:\".
         /// </summary>
-        internal string bsy = string.Empty;
+        internal string RootPath = string.Empty;
 
         internal char DriveLetter;
 
         /// <summary>
         /// Capacity in bytes; with the label it tells one volume from another.
         /// </summary>
-        internal long bsp;
+        internal long TotalSize;
 
         internal string DefaultVolumeLabel = string.Empty;
 
@@ -31,25 +31,25 @@ namespace App.Archiving
         protected NetworkResource(Queue<string> fields)
             : base(fields)
         {
-            bsy = fields.Dequeue();
+            RootPath = fields.Dequeue();
             DriveLetter = (char)int.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
-            bsp = long.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
+            TotalSize = long.Parse(fields.Dequeue(), CultureInfo.InvariantCulture);
             DefaultVolumeLabel = fields.Dequeue();
         }
 
         protected override List<string> GetFields()
         {
             List<string> fields = base.GetFields();
-            fields.Add(bsy);
+            fields.Add(RootPath);
             fields.Add(((int)DriveLetter).ToString(CultureInfo.InvariantCulture));
-            fields.Add(bsp.ToString(CultureInfo.InvariantCulture));
+            fields.Add(TotalSize.ToString(CultureInfo.InvariantCulture));
             fields.Add(DefaultVolumeLabel);
             return fields;
         }
 
         internal override string GetPath()
         {
-            return bsy;
+            return RootPath;
         }
 
         /// <summary>
@@ -64,13 +64,13 @@ namespace App.Archiving
         internal override bool xv(bool connect)
         {
             Drive drive = DriveList.ahu.Find(IsOnDrive);
-            brz = drive != null;
-            if (brz)
+            IsReachable = drive != null;
+            if (IsReachable)
             {
-                bsy = drive.RootPath;
+                RootPath = drive.RootPath;
                 DriveLetter = drive.GetLetter();
             }
-            return brz;
+            return IsReachable;
         }
     }
 }

@@ -36,9 +36,9 @@ namespace App.Archiving
         /// <summary>
         /// The letter changes from one plug-in to the next, so the volume names the disk.
         /// </summary>
-        internal override string bsl()
+        internal override string GetReferenceName()
         {
-            return DefaultVolumeLabel + FieldSeparator + bsp;
+            return DefaultVolumeLabel + FieldSeparator + TotalSize;
         }
 
         internal override string GetTypeName()
@@ -48,13 +48,13 @@ namespace App.Archiving
 
         protected override bool IsOnDrive(Drive drive)
         {
-            return drive.TotalSize == bsp && drive.VolumeLabel == DefaultVolumeLabel;
+            return drive.TotalSize == TotalSize && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
         internal override bool xv(MountTarget other)
         {
             RemovableDisk disk = other as RemovableDisk;
-            return disk != null && disk.bsp == bsp && disk.DefaultVolumeLabel == DefaultVolumeLabel;
+            return disk != null && disk.TotalSize == TotalSize && disk.DefaultVolumeLabel == DefaultVolumeLabel;
         }
     }
 }

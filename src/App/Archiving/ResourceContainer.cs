@@ -54,25 +54,25 @@ namespace App.Archiving
         internal override bool xv(bool connect)
         {
             string localName = GetLocalName();
-            brz = localName == null ? ShareConnection.IsConnected(DefaultPath) : string.Compare(ShareConnection.GetConnection(localName), DefaultPath.TrimEnd('\\'), true) == 0;
-            if (!brz && connect)
+            IsReachable = localName == null ? ShareConnection.IsConnected(DefaultPath) : string.Compare(ShareConnection.GetConnection(localName), DefaultPath.TrimEnd('\\'), true) == 0;
+            if (!IsReachable && connect)
             {
                 Credential credential = GetCredential();
-                brz = ShareConnection.Connect(DefaultPath, localName, credential?.UserName, credential?.Password) == ShareConnection.Success;
+                IsReachable = ShareConnection.Connect(DefaultPath, localName, credential?.UserName, credential?.Password) == ShareConnection.Success;
             }
-            return brz;
+            return IsReachable;
         }
 
         /// <summary>
         /// Applies changed settings: unless the connection is kept it is dropped, then the share is
         /// connected again with the current settings when connect is set.
         /// </summary>
-        internal void btl(bool connect, bool keepConnection)
+        internal void ApplySettings(bool connect, bool keepConnection)
         {
             if (!keepConnection)
             {
                 ShareConnection.Disconnect(GetLocalName() ?? DefaultPath);
-                brz = false;
+                IsReachable = false;
             }
             xv(connect);
         }
