@@ -49,7 +49,7 @@ namespace ArchiveStorage {
         /// </summary>
         internal static bool blm(string name) {
             string variable = name;
-            return PathRules.xy(ref variable, PathRules.bem) >= 0 && bln(variable);
+            return PathRules.RemoveSuffix(ref variable, PathRules.bem) >= 0 && bln(variable);
         }
     }
 }

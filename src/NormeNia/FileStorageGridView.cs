@@ -65,7 +65,7 @@ namespace NormeNia
         /// </summary>
         internal void SetCurrentRowFromSelectedStorage(MountTarget storage)
         {
-            this.SelectTaggedRow(storage, tag => storage.xv((MountTarget)tag), this.nameColumn);
+            this.SelectTaggedRow(storage, tag => storage.IsSamePlace((MountTarget)tag), this.nameColumn);
         }
 
         /// <summary>

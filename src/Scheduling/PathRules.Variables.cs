@@ -149,7 +149,7 @@ namespace Scheduling {
         /// </summary>
         private static Variable FindVariable(string name, out int unit) {
             string variableName = name;
-            unit = xy(ref variableName, bem);
+            unit = RemoveSuffix(ref variableName, bem);
             Variable variable = FindVariable(variableName);
             return variable == null || (unit >= 0 && !variable.TakesUnit) ? null : variable;
         }
@@ -159,7 +159,7 @@ namespace Scheduling {
         /// </summary>
         private static string FormulaName(string name) {
             string bare = name;
-            int unit = xy(ref bare, bem);
+            int unit = RemoveSuffix(ref bare, bem);
             bare = TrimPrefix(bare);
             foreach (string key in variables.Keys) {
                 if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return VariablePrefix + key + (unit >= 0 ? bem[unit] : string.Empty); }
@@ -170,7 +170,7 @@ namespace Scheduling {
         /// <summary>
         /// Removes the first of the markers found in the text; false when none is there.
         /// </summary>
-        internal static bool xv(ref string text, string[] markers) {
+        internal static bool RemoveMarker(ref string text, string[] markers) {
             foreach (string marker in markers) {
                 int index = string.IsNullOrEmpty(marker) ? -1 : text.IndexOf(marker, StringComparison.OrdinalIgnoreCase);
                 if (index >= 0) {
@@ -184,7 +184,7 @@ namespace Scheduling {
         /// Removes the suffix the text ends with and gives its index in the list; -1 when it ends
         /// with none of them.
         /// </summary>
-        internal static int xy(ref string text, string[] suffixes) {
+        internal static int RemoveSuffix(ref string text, string[] suffixes) {
             for (int i = 0; i < suffixes.Length; i++) {
                 if (text.Length > suffixes[i].Length && text.EndsWith(suffixes[i], StringComparison.OrdinalIgnoreCase)) {
                     text = text.Substring(0, text.Length - suffixes[i].Length);
@@ -254,7 +254,7 @@ namespace Scheduling {
 
         internal string GetToolTipText(ColumnDefinition column) {
             string variableName = column.colName;
-            Variable variable = xy(ref variableName, bem) >= 0 ? null : FindVariable(variableName);
+            Variable variable = RemoveSuffix(ref variableName, bem) >= 0 ? null : FindVariable(variableName);
             if (variable != null && variable.Date != null) { return variable.Date(rFileInfo).ToString(Messages.DateTooltipFormat()); }
             return GetText(column.colName);
         }

@@ -18,15 +18,15 @@ namespace Scheduling {
         internal class PathValidator : PathRuleBase {
             //check for multiple variables somewhere and validate the grammar
             private static void ValidateFilter(string filtStr) {
-                // Works on a copy: xv and xy take it by ref and strip the part they find, and each
-                // recursive call checks the remainder.
+                // Works on a copy: RemoveMarker and RemoveSuffix take it by ref and strip the part
+                // they find, and each recursive call checks the remainder.
                 string varRemovedStr = filtStr;
-                if (PathRules.xv(ref varRemovedStr, new string[] { a.Messages.kay() })) {
+                if (PathRules.RemoveMarker(ref varRemovedStr, new string[] { a.Messages.kay() })) {
                     if (!PathRules.bew(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrq()); }
                     ValidateFilter(varRemovedStr); //recursively find more variable pairs
                     return;
                 }
-                int index = PathRules.xy(ref varRemovedStr, PathRules.bem);
+                int index = PathRules.RemoveSuffix(ref varRemovedStr, PathRules.bem);
                 if (index >= 0) {
                     if (!PathRules.bev(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrr() + PathRules.bem[index] + a.Messages.gmv()); }
                     ValidateFilter(varRemovedStr);

@@ -19,7 +19,7 @@ namespace NormeNia.Tests
                 MountTarget local = AppContext.backupManager.GetOrCreateResource(folder);
                 Assert.IsType<DriveResource>(local);
                 Assert.StartsWith(local.GetPath(), folder);
-                Assert.True(local.xv(false));
+                Assert.True(local.UpdateReachable(false));
                 Assert.Same(local, AppContext.backupManager.FindResourceForPath(folder));
 
                 MountTarget share = AppContext.backupManager.GetOrCreateResource(@"\\nnsrvtest\share");

@@ -34,8 +34,8 @@ namespace App.Archiving
 
         /// <summary>
         /// An entry is a saved set when it carries the set prefix, and a saved login when it
-        /// carries the credential prefix. Anything else is offered to MountTarget.xv, and entries
-        /// it cannot parse return null and are skipped.
+        /// carries the credential prefix. Anything else is offered to MountTarget.FromSessionLine, and
+        /// entries it cannot parse return null and are skipped.
         /// </summary>
         internal void LoadEntry(string entry)
         {
@@ -56,7 +56,7 @@ namespace App.Archiving
                 }
                 return;
             }
-            MountTarget resource = MountTarget.xv(entry);
+            MountTarget resource = MountTarget.FromSessionLine(entry);
             if (resource != null)
             {
                 AddResource(resource);
@@ -488,7 +488,7 @@ namespace App.Archiving
             {
                 if (current is NetworkResource || current is MappedDrive)
                 {
-                    current.xv(false);
+                    current.UpdateReachable(false);
                 }
             }
         }
@@ -634,7 +634,7 @@ namespace App.Archiving
                     };
                     // Whether the share is reachable is decided by actually connecting. Shares
                     // that cannot be reached are not returned, so they are never registered.
-                    share.IsReachable = share.xv(true);
+                    share.IsReachable = share.UpdateReachable(true);
                     if (share.IsReachable)
                     {
                         try
@@ -809,7 +809,7 @@ namespace App.Archiving
                         {
                             // If an equivalent resource is already registered, it is reused, so
                             // two set lookups never register the same volume twice.
-                            MountTarget existing = resource.xv(resources);
+                            MountTarget existing = resource.FindSamePlace(resources);
                             if (existing != null)
                             {
                                 return existing;
@@ -959,7 +959,7 @@ namespace App.Archiving
                 NetworkShare share;
                 if ((share = (current as NetworkShare)) != null)
                 {
-                    share.xv(true);
+                    share.UpdateReachable(true);
                 }
             }
         }
@@ -976,7 +976,7 @@ namespace App.Archiving
                 {
                     if (current is NetworkShare)
                     {
-                        current.xv(false);
+                        current.UpdateReachable(false);
                     }
                 }
             }
@@ -1004,20 +1004,20 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// Resource matching here uses xv(resource), so it can match equivalent resources, not only
-        /// the same instance.
+        /// Resource matching here uses IsSamePlace(resource), so it can match equivalent resources,
+        /// not only the same instance.
         /// </summary>
         internal bool IsResourceInUse(MountTarget resource)
         {
             foreach (BackupSet current in backupSets)
             {
-                if (current.cwz() != null && current.cwz().xv(resource))
+                if (current.cwz() != null && current.cwz().IsSamePlace(resource))
                 {
                     return true;
                 }
                 foreach (BackupItem current2 in current.cvh)
                 {
-                    if (current2.cux() != null && current2.cux().xv(resource))
+                    if (current2.cux() != null && current2.cux().IsSamePlace(resource))
                     {
                         return true;
                     }

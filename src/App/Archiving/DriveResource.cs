@@ -56,7 +56,7 @@ namespace App.Archiving
             return drive.RootPath == RootPath && drive.TotalSize == TotalSize && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
-        internal override bool xv(MountTarget other)
+        internal override bool IsSamePlace(MountTarget other)
         {
             DriveResource drive = other as DriveResource;
             return drive != null && drive.RootPath == RootPath && drive.TotalSize == TotalSize && drive.DefaultVolumeLabel == DefaultVolumeLabel;

@@ -57,7 +57,7 @@ namespace App.Archiving
             return string.Concat(Letter, Path.VolumeSeparatorChar);
         }
 
-        internal override bool xv(MountTarget other)
+        internal override bool IsSamePlace(MountTarget other)
         {
             MappedDrive drive = other as MappedDrive;
             return drive != null && drive.Letter == Letter && string.Compare(drive.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;

@@ -52,7 +52,7 @@ namespace App.Archiving
         /// <summary>
         /// Reads a session line back; null when the line is not a resource line.
         /// </summary>
-        internal static MountTarget xv(string line)
+        internal static MountTarget FromSessionLine(string line)
         {
             if (line.StartsWith(DriveResource.Prefix))
             {
@@ -143,21 +143,21 @@ namespace App.Archiving
         /// Brings IsReachable up to date and returns it; with connect set, a resource that needs a
         /// connection is connected first.
         /// </summary>
-        internal abstract bool xv(bool connect);
+        internal abstract bool UpdateReachable(bool connect);
 
         /// <summary>
         /// True when the other resource is the same place, though maybe another instance.
         /// </summary>
-        internal abstract bool xv(MountTarget other);
+        internal abstract bool IsSamePlace(MountTarget other);
 
         /// <summary>
         /// The first resource of the list that is the same place as this one, or null.
         /// </summary>
-        internal MountTarget xv(List<MountTarget> list)
+        internal MountTarget FindSamePlace(List<MountTarget> list)
         {
             lock (list)
             {
-                return list.Find(candidate => xv(candidate));
+                return list.Find(candidate => IsSamePlace(candidate));
             }
         }
 

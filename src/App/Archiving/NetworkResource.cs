@@ -61,7 +61,7 @@ namespace App.Archiving
         /// Looks for the volume among the drives of the last scan; where it is found, its root and
         /// letter are taken from the drive.
         /// </summary>
-        internal override bool xv(bool connect)
+        internal override bool UpdateReachable(bool connect)
         {
             Drive drive = DriveList.ahu.Find(IsOnDrive);
             IsReachable = drive != null;

@@ -62,7 +62,7 @@ namespace App.Archiving
             return AppContext.backupManager.FindCredentialByExactName(RemoteCredentialsResourceName);
         }
 
-        internal override bool xv(MountTarget other)
+        internal override bool IsSamePlace(MountTarget other)
         {
             NetworkShare share = other as NetworkShare;
             return share != null && string.Compare(share.DefaultPath.TrimEnd('\\'), DefaultPath.TrimEnd('\\'), true) == 0;

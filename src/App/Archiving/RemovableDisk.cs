@@ -51,7 +51,7 @@ namespace App.Archiving
             return drive.TotalSize == TotalSize && drive.VolumeLabel == DefaultVolumeLabel;
         }
 
-        internal override bool xv(MountTarget other)
+        internal override bool IsSamePlace(MountTarget other)
         {
             RemovableDisk disk = other as RemovableDisk;
             return disk != null && disk.TotalSize == TotalSize && disk.DefaultVolumeLabel == DefaultVolumeLabel;

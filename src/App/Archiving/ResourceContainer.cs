@@ -51,7 +51,7 @@ namespace App.Archiving
             return AppContext.backupManager.FindCredentialByPrefix(DefaultPath);
         }
 
-        internal override bool xv(bool connect)
+        internal override bool UpdateReachable(bool connect)
         {
             string localName = GetLocalName();
             IsReachable = localName == null ? ShareConnection.IsConnected(DefaultPath) : string.Compare(ShareConnection.GetConnection(localName), DefaultPath.TrimEnd('\\'), true) == 0;
@@ -74,7 +74,7 @@ namespace App.Archiving
                 ShareConnection.Disconnect(GetLocalName() ?? DefaultPath);
                 IsReachable = false;
             }
-            xv(connect);
+            UpdateReachable(connect);
         }
     }
 }
