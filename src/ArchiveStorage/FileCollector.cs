@@ -86,8 +86,8 @@ namespace ArchiveStorage {
                     foreach (BackupItem fileCollectionLine in items) {
                         if (fileCollectionLine.cus() == NormeNia.BackupItemType.File) {
                             string filePath = fileCollectionLine.cup();
-                            // The 5000 passed to GetFileInfo bounds the lookup; a null result is reported
-                            // as missing.
+                            // The 5000 passed to GetFileInfo bounds the lookup; a null result is
+                            // reported as missing.
                             FileInfo fileInfo = ControlHelper.GetFileInfo(filePath, 5000);
                             if (fileInfo != null) {
                                 AddFile(fileInfo);

@@ -84,7 +84,8 @@ namespace NormeNia
 
             if (this.AddAction)
             {
-                // A credential is read from its stored line, the form Credential.Serialize() writes.
+                // A credential is read from its stored line, the form Credential.Serialize()
+                // writes.
                 Credential credential = new Credential(string.Join("|", new[] { name, this.userBox.Text, this.passwordBox.Text }.Select(Uri.EscapeDataString)));
                 if (!AppContext.backupManager.TryAddCredential(credential))
                 {

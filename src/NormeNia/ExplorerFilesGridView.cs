@@ -226,8 +226,8 @@ namespace NormeNia {
         }
 
         /// <summary>
-        /// Matches on StoredName, not reference, so an equal item from another lookup is found; a null
-        /// curSelFile throws once a row exists.
+        /// Matches on StoredName, not reference, so an equal item from another lookup is found; a
+        /// null curSelFile throws once a row exists.
         /// </summary>
         internal bool SelectItem(FileEntry curSelFile) {
             if (!IsFileListInitialized()) {
@@ -483,7 +483,8 @@ namespace NormeNia {
         }
 
         /// <summary>
-        /// Rows are written in display order; the name column holds only the file name part of StoredName.
+        /// Rows are written in display order; the name column holds only the file name part of
+        /// StoredName.
         /// </summary>
         internal override void ExportRowsTo(StreamWriter sw, int[] exportIndices = null) {
             ExportColumnHeaders(sw, exportIndices);

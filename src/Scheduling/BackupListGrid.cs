@@ -137,8 +137,8 @@ namespace Scheduling {
                         Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.Label;
                     } else {
                         // The handle is kept outside the using block so it can be passed to
-                        // ControlHelper.FreeIcon in finally, even when ToBitmap throws; the bitmap is a
-                        // copy and outlives the disposed icon.
+                        // ControlHelper.FreeIcon in finally, even when ToBitmap throws; the bitmap
+                        // is a copy and outlives the disposed icon.
                         System.IntPtr iconHandle = System.IntPtr.Zero;
                         try {
                             using (System.Drawing.Icon icon = ControlHelper.GetIcon(iconPath, false, true)) {

@@ -34,8 +34,8 @@ namespace App.Archiving
 
         /// <summary>
         /// An entry is a saved set when it carries the set prefix, and a saved login when it
-        /// carries the credential prefix. Anything else is offered to MountTarget.FromSessionLine, and
-        /// entries it cannot parse return null and are skipped.
+        /// carries the credential prefix. Anything else is offered to MountTarget.FromSessionLine,
+        /// and entries it cannot parse return null and are skipped.
         /// </summary>
         internal void LoadEntry(string entry)
         {
@@ -1063,9 +1063,9 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// The cached-index budget is CacheSizeMB megabytes. For example, CacheSizeMB = 200 gives 200 * 1024 * 1024
-        /// = 209,715,200 bytes. When the total is over budget, indexes are dropped by ascending
-        /// BaseName until the running total falls back within it.
+        /// The cached-index budget is CacheSizeMB megabytes. For example, CacheSizeMB = 200 gives
+        /// 200 * 1024 * 1024 = 209,715,200 bytes. When the total is over budget, indexes are
+        /// dropped by ascending BaseName until the running total falls back within it.
         /// </summary>
         internal void TrimCacheBySize(bool pruneIfUnder)
         {
