@@ -84,8 +84,8 @@ namespace ArchiveStorage {
                 try {
                     RaiseProgressInfoEvent(a.Messages.kcl());
                     foreach (BackupItem fileCollectionLine in items) {
-                        if (fileCollectionLine.cus() == NormeNia.BackupItemType.File) {
-                            string filePath = fileCollectionLine.cup();
+                        if (fileCollectionLine.GetItemType() == NormeNia.BackupItemType.File) {
+                            string filePath = fileCollectionLine.GetPath();
                             // The 5000 passed to GetFileInfo bounds the lookup; a null result is
                             // reported as missing.
                             FileInfo fileInfo = ControlHelper.GetFileInfo(filePath, 5000);
@@ -94,11 +94,11 @@ namespace ArchiveStorage {
                             }
                             else { RaiseProgressInfoEvent(a.Messages.hrb() + filePath + a.Messages.hqu()); }
                         }
-                        else if (fileCollectionLine.cus() == NormeNia.BackupItemType.Directory) {
-                            if (Directory.Exists(fileCollectionLine.cup())) {
-                                ScanDirectory(fileCollectionLine.cup());
+                        else if (fileCollectionLine.GetItemType() == NormeNia.BackupItemType.Directory) {
+                            if (Directory.Exists(fileCollectionLine.GetPath())) {
+                                ScanDirectory(fileCollectionLine.GetPath());
                             }
-                            else { RaiseProgressInfoEvent(a.Messages.hrd() + fileCollectionLine.cur() + a.Messages.hqu()); }
+                            else { RaiseProgressInfoEvent(a.Messages.hrd() + fileCollectionLine.GetName() + a.Messages.hqu()); }
                         }
                     }
                 } catch (LookupException) { }

@@ -63,7 +63,7 @@ namespace ArchiveStorage
                 System.IO.Directory.CreateDirectory(archiveParentDir);
                 List<string> filePaths;
                 filePaths = filePaths = GetFilesToProcess();
-                if (BackupSet.cwb)
+                if (BackupSet.ShouldCancel)
                 {
                     //Cancel requested.
                     return false;
@@ -82,7 +82,7 @@ namespace ArchiveStorage
                     {
                         Thread.Sleep(pauseSeconds);
                     }
-                    if (BackupSet.cwb)
+                    if (BackupSet.ShouldCancel)
                     {
                         throw new ApplicationException(a.Messages.hqo());
                     }
@@ -228,7 +228,7 @@ namespace ArchiveStorage
             }
             catch (Exception e)
             {
-                AppContext.LogMessage(a.Messages.klc() + GetModeLabel(true) + a.Messages.hor() + BackupSet.cvb + a.Messages.kld() + e.Message + a.Messages.goz());
+                AppContext.LogMessage(a.Messages.klc() + GetModeLabel(true) + a.Messages.hor() + BackupSet.Name + a.Messages.kld() + e.Message + a.Messages.goz());
             }
         }
 

@@ -77,7 +77,7 @@ namespace ArchiveStorage
 					// A missing archive file ends the whole restore, not just this group.
 					if (!selectedRepo.HasArchiveFile())
 					{
-						RaiseProgressInfoEvent(a.Messages.hoa() + selectedRepo.ArchivePath() + a.Messages.hob() + selectedRepo.BaseName + a.Messages.hoc() + initialBackupSet.cvb + a.Messages.hoe());
+						RaiseProgressInfoEvent(a.Messages.hoa() + selectedRepo.ArchivePath() + a.Messages.hob() + selectedRepo.BaseName + a.Messages.hoc() + initialBackupSet.Name + a.Messages.hoe());
 						fatalErrorOccurred = true;
 						break;
 					}
@@ -183,7 +183,7 @@ namespace ArchiveStorage
 								string path = node.GetSourcePath();
 
 								RaiseProgressInfoEvent(a.Messages.krz() + System.IO.Path.GetFileName(path) + a.Messages.ksa());
-								App.Archiving.AppContext.LogMessage(a.Messages.ksb() + node.Archive.BackupSet.cvb + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
+								App.Archiving.AppContext.LogMessage(a.Messages.ksb() + node.Archive.BackupSet.Name + a.Messages.ksc() + owner + a.Messages.ksd() + path + a.Messages.hnl() + ex.Message + a.Messages.goz());
 
 								finishedCurrentSearch = true;
 
@@ -200,7 +200,7 @@ namespace ArchiveStorage
 				}
 				catch (Exception ex)
 				{
-					App.Archiving.AppContext.LogMessage(a.Messages.kse() + selectedRepo.BaseName + a.Messages.ksf() + selectedRepo.BackupSet.cvb + a.Messages.ksg() + ex.Message);
+					App.Archiving.AppContext.LogMessage(a.Messages.kse() + selectedRepo.BaseName + a.Messages.ksf() + selectedRepo.BackupSet.Name + a.Messages.ksg() + ex.Message);
 				}
 				finally
 				{

@@ -73,7 +73,7 @@ namespace ArchiveStorage
                 List<string> filePaths = GetFilesToProcess();
                 // A cancel before any write returns false without creating the archive file, so
                 // there is nothing to clean up.
-                if (BackupSet.cwb)
+                if (BackupSet.ShouldCancel)
                 {
                     //Cancel requested.
                     return false;
@@ -121,7 +121,7 @@ namespace ArchiveStorage
                     {
                         Thread.Sleep(pauseSeconds);
                     }
-                    if (BackupSet.cwb)
+                    if (BackupSet.ShouldCancel)
                     {
                         throw new ApplicationException(a.Messages.hqo());
                     }

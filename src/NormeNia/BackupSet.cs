@@ -116,7 +116,7 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Reads the text written by cyk(). Unknown keys are skipped; a malformed value throws.
+        /// Reads the text written by ToSessionLine(). Unknown keys are skipped; a malformed value throws.
         /// </summary>
         internal BackupSet(string text, BackupManager manager)
         {
@@ -203,13 +203,13 @@ namespace NormeNia
         /// <summary>
         /// The set as one line of the session file: key/value fields, lists as repeated keys.
         /// </summary>
-        internal string cyk()
+        internal string ToSessionLine()
         {
             List<string> fields = new List<string>
             {
                 KeyValueParser.GetNameValueExpression(NameKey, KeyValueParser.Escape(Name)),
                 KeyValueParser.GetNameValueExpression(EnabledKey, Enabled.ToString()),
-                KeyValueParser.GetNameValueExpression(DestinationKey, KeyValueParser.Escape(cvd)),
+                KeyValueParser.GetNameValueExpression(DestinationKey, KeyValueParser.Escape(ResourceName)),
                 KeyValueParser.GetNameValueExpression(PathKey, KeyValueParser.Escape(RelativeStoragePath)),
                 KeyValueParser.GetNameValueExpression(ArchiveTypeKey, StorageType.ToString()),
                 KeyValueParser.GetNameValueExpression(DirectoryFormatKey, DirectoryFormat.ToString()),
@@ -242,39 +242,23 @@ namespace NormeNia
         /// <summary>
         /// A copy of the set under a name no other set has; archives are not copied.
         /// </summary>
-        internal BackupSet cxj()
+        internal BackupSet Duplicate()
         {
-            BackupSet copy = new BackupSet(cyk(), manager);
+            BackupSet copy = new BackupSet(ToSessionLine(), manager);
             copy.Name = manager.MakeUniqueName(this);
             return copy;
         }
 
         #region Names
 
-        internal string cvb
-        {
-            get { return Name; }
-            set { Name = value; }
-        }
-
         internal string id
         {
             get { return Name; }
         }
 
-        internal bool cwb
-        {
-            get { return ShouldCancel; }
-        }
-
         #endregion
 
         #region Items
-
-        internal List<BackupItem> cvh
-        {
-            get { return items; }
-        }
 
         internal List<BackupItem> Sources
         {
@@ -285,22 +269,22 @@ namespace NormeNia
         /// The files to back up: file items that exist, and the files below folder items, less
         /// what the exclude filter leaves out. Reparse points are not followed.
         /// </summary>
-        internal List<string> cya()
+        internal List<string> CollectFiles()
         {
             List<string> files = new List<string>();
             HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (BackupItem item in ListCopier<BackupItem>.CopyListLocked(items))
             {
-                if (item.cus() == BackupItemType.File)
+                if (item.GetItemType() == BackupItemType.File)
                 {
-                    if (File.Exists(item.cup()))
+                    if (File.Exists(item.GetPath()))
                     {
-                        AddFile(files, seen, new FileInfo(item.cup()));
+                        AddFile(files, seen, new FileInfo(item.GetPath()));
                     }
                 }
-                else if (item.cus() == BackupItemType.Directory && Directory.Exists(item.cup()))
+                else if (item.GetItemType() == BackupItemType.Directory && Directory.Exists(item.GetPath()))
                 {
-                    AddFolder(files, seen, item.cup(), item.cut());
+                    AddFolder(files, seen, item.GetPath(), item.IncludesSubfolders());
                 }
             }
             return files;
@@ -343,7 +327,7 @@ namespace NormeNia
         /// </summary>
         internal void ItemsMissingStatus(Label label)
         {
-            label.Visible = ListCopier<BackupItem>.CopyListLocked(items).Exists(item => !item.cuw());
+            label.Visible = ListCopier<BackupItem>.CopyListLocked(items).Exists(item => !item.Exists());
         }
 
         #endregion
@@ -353,7 +337,7 @@ namespace NormeNia
         /// <summary>
         /// The name of the destination resource.
         /// </summary>
-        internal string cvd
+        internal string ResourceName
         {
             get { return destination != null ? destination.GetReferenceName() : destinationName; }
         }
@@ -361,7 +345,7 @@ namespace NormeNia
         /// <summary>
         /// Binds the set to its destination resource (null unbinds it).
         /// </summary>
-        internal void cwy(MountTarget target)
+        internal void BindResource(MountTarget target)
         {
             destination = target;
             if (target != null)
@@ -370,22 +354,17 @@ namespace NormeNia
             }
         }
 
-        internal MountTarget cwz()
-        {
-            return destination;
-        }
-
         /// <summary>
         /// Drops the resource binding; the saved name stays so the set can be bound again.
         /// </summary>
-        internal void cxe()
+        internal void UnbindResource()
         {
             destination = null;
         }
 
         internal void SetMountTarget(MountTarget target)
         {
-            cwy(target);
+            BindResource(target);
         }
 
         internal MountTarget GetMountTarget()
@@ -427,11 +406,6 @@ namespace NormeNia
         /// <summary>
         /// The local folder of the set's archive records (summary, index, catalog, metadata).
         /// </summary>
-        internal string cyp()
-        {
-            return GetTempDirectory();
-        }
-
         internal string GetTempDirectory()
         {
             return Path.Combine(AppContext.ArchiveFolder(), Name);
@@ -525,7 +499,7 @@ namespace NormeNia
         {
             if (changed)
             {
-                Directory.CreateDirectory(cyp());
+                Directory.CreateDirectory(GetTempDirectory());
                 foreach (BackupArchive archive in GetArchives())
                 {
                     archive.WriteSummary();
@@ -549,7 +523,7 @@ namespace NormeNia
         internal void LoadArchives()
         {
             List<BackupArchive> found = new List<BackupArchive>();
-            string folder = cyp();
+            string folder = GetTempDirectory();
             if (Directory.Exists(folder))
             {
                 string suffix = Messages.hms();
@@ -573,14 +547,9 @@ namespace NormeNia
         /// <summary>
         /// The distinct archive names (one per container), oldest first.
         /// </summary>
-        internal List<string> cyv()
-        {
-            return GetArchives().Select(archive => archive.ArchiveName).Distinct().ToList();
-        }
-
         internal List<string> GetArchiveNames()
         {
-            return cyv();
+            return GetArchives().Select(archive => archive.ArchiveName).Distinct().ToList();
         }
 
         /// <summary>
@@ -608,7 +577,7 @@ namespace NormeNia
         /// <summary>
         /// The archive of that name, its full run first.
         /// </summary>
-        internal BackupArchive cxe(string archiveName)
+        internal BackupArchive FindArchive(string archiveName)
         {
             List<BackupArchive> list = GetArchives().Where(archive => archive.ArchiveName == archiveName).ToList();
             return list.Find(archive => !archive.IsIncremental) ?? list.FirstOrDefault();
@@ -617,7 +586,7 @@ namespace NormeNia
         /// <summary>
         /// True while the named archive is being written, so its size is not final.
         /// </summary>
-        internal bool cxd(string archiveName)
+        internal bool IsArchiveBeingWritten(string archiveName)
         {
             BackupArchive current = CurrentArchive;
             return current != null && current.ArchiveName == archiveName;
@@ -626,7 +595,7 @@ namespace NormeNia
         /// <summary>
         /// True while a backup of the set runs, so the sizes of its archives are not final.
         /// </summary>
-        internal bool cxc()
+        internal bool IsBackingUp()
         {
             return IsRunning() && BackupOperation == BackupRunOperation.Backup;
         }
@@ -641,15 +610,15 @@ namespace NormeNia
         /// </summary>
         internal bool ArchiveIsInUse(string archiveName)
         {
-            return archiveName == GetLatestBackupId() || cxd(archiveName);
+            return archiveName == GetLatestBackupId() || IsArchiveBeingWritten(archiveName);
         }
 
         /// <summary>
         /// The age rank of an archive name: 0 for the newest.
         /// </summary>
-        internal int cxa(string archiveName)
+        internal int GetAgeRank(string archiveName)
         {
-            List<string> names = cyv();
+            List<string> names = GetArchiveNames();
             return names.Count - 1 - names.IndexOf(archiveName);
         }
 
@@ -659,11 +628,11 @@ namespace NormeNia
         /// </summary>
         internal long GetArchiveSpace(string archiveName)
         {
-            int rank = cxa(archiveName);
+            int rank = GetAgeRank(archiveName);
             long bytes = 0L;
             foreach (BackupArchive archive in GetArchives())
             {
-                if (cxa(archive.ArchiveName) <= rank)
+                if (GetAgeRank(archive.ArchiveName) <= rank)
                 {
                     bytes += archive.EnsureArchiveSpace();
                 }
@@ -765,7 +734,7 @@ namespace NormeNia
         /// </summary>
         private void Register(BackupArchive archive)
         {
-            Directory.CreateDirectory(cyp());
+            Directory.CreateDirectory(GetTempDirectory());
             archive.EnsureCatalog();
             archive.SaveIndex();
             archive.SaveCatalog(archive.Catalog);
@@ -775,19 +744,19 @@ namespace NormeNia
                 archives.Add(archive);
                 archives.Sort((first, second) => string.CompareOrdinal(first.BaseName, second.BaseName));
             }
-            cwy(archive.BaseName, archive.Index);
-            cwy(archive.BaseName, archive.Catalog);
+            CacheIndex(archive.BaseName, archive.Index);
+            CacheCatalog(archive.BaseName, archive.Catalog);
             if (archive.HasStoredRecord())
             {
                 // The container grew, so its run's cached size is measured again.
-                cxe(archive.ArchiveName).ArchiveSpaceInBytes = -1;
+                FindArchive(archive.ArchiveName).ArchiveSpaceInBytes = -1;
             }
         }
 
         /// <summary>
         /// True when the file is in the named archive with the same size and write time.
         /// </summary>
-        internal bool cwy(string archiveName, string file)
+        internal bool IsFileInArchive(string archiveName, string file)
         {
             if (baseEntries == null || baseEntriesName != archiveName)
             {
@@ -820,7 +789,7 @@ namespace NormeNia
 
         #region Indexes and catalogs in memory
 
-        internal ArchiveSource cwy(BackupArchive archive)
+        internal ArchiveSource GetCachedIndex(BackupArchive archive)
         {
             lock (indexes)
             {
@@ -829,7 +798,7 @@ namespace NormeNia
             }
         }
 
-        internal void cwy(string baseName, ArchiveSource index)
+        internal void CacheIndex(string baseName, ArchiveSource index)
         {
             lock (indexes)
             {
@@ -837,7 +806,7 @@ namespace NormeNia
             }
         }
 
-        internal bool cwz(BackupArchive archive)
+        internal bool HasCachedIndex(BackupArchive archive)
         {
             lock (indexes)
             {
@@ -845,7 +814,7 @@ namespace NormeNia
             }
         }
 
-        internal void cxa(BackupArchive archive)
+        internal void DropCachedIndex(BackupArchive archive)
         {
             lock (indexes)
             {
@@ -853,7 +822,7 @@ namespace NormeNia
             }
         }
 
-        internal void cxk()
+        internal void ClearCachedIndexes()
         {
             lock (indexes)
             {
@@ -861,17 +830,17 @@ namespace NormeNia
             }
         }
 
-        internal List<BackupArchive> cxl()
+        internal List<BackupArchive> GetArchivesWithCachedIndex()
         {
-            return GetArchives().FindAll(archive => cwz(archive));
+            return GetArchives().FindAll(archive => HasCachedIndex(archive));
         }
 
-        internal long cxm()
+        internal long CachedIndexSize()
         {
-            return cxl().Sum(archive => archive.ManifestStamp);
+            return GetArchivesWithCachedIndex().Sum(archive => archive.ManifestStamp);
         }
 
-        internal FileCatalog cxb(BackupArchive archive)
+        internal FileCatalog GetCachedCatalog(BackupArchive archive)
         {
             lock (catalogs)
             {
@@ -880,7 +849,7 @@ namespace NormeNia
             }
         }
 
-        internal void cwy(string baseName, FileCatalog catalog)
+        internal void CacheCatalog(string baseName, FileCatalog catalog)
         {
             lock (catalogs)
             {
@@ -888,7 +857,7 @@ namespace NormeNia
             }
         }
 
-        internal bool cxc(BackupArchive archive)
+        internal bool HasCachedCatalog(BackupArchive archive)
         {
             lock (catalogs)
             {
@@ -896,7 +865,7 @@ namespace NormeNia
             }
         }
 
-        internal void cxd(BackupArchive archive)
+        internal void DropCachedCatalog(BackupArchive archive)
         {
             lock (catalogs)
             {
@@ -904,7 +873,7 @@ namespace NormeNia
             }
         }
 
-        internal void cxq()
+        internal void ClearCachedCatalogs()
         {
             lock (catalogs)
             {
@@ -912,14 +881,14 @@ namespace NormeNia
             }
         }
 
-        internal List<BackupArchive> cxp()
+        internal List<BackupArchive> GetArchivesWithCachedCatalog()
         {
-            return GetArchives().FindAll(archive => cxc(archive));
+            return GetArchives().FindAll(archive => HasCachedCatalog(archive));
         }
 
-        internal long cxo()
+        internal long CachedCatalogSize()
         {
-            return cxp().Sum(archive => archive.CatalogStamp);
+            return GetArchivesWithCachedCatalog().Sum(archive => archive.CatalogStamp);
         }
 
         #endregion
@@ -1019,7 +988,7 @@ namespace NormeNia
         {
             try
             {
-                List<string> names = cyv();
+                List<string> names = GetArchiveNames();
                 names.Reverse();
                 foreach (string name in names)
                 {
@@ -1050,8 +1019,8 @@ namespace NormeNia
                     {
                         archives.Remove(archive);
                     }
-                    cxa(archive);
-                    cxd(archive);
+                    DropCachedIndex(archive);
+                    DropCachedCatalog(archive);
                 }
             }
         }

@@ -4,8 +4,8 @@ namespace NormeNia
 {
 
     /// <summary>
-    /// Keeps up to Count archives according to the index backupSet.cxa gives, plus any archive for
-    /// which backupSet.cwz holds.
+    /// Keeps up to Count archives according to the index backupSet.GetAgeRank gives, plus any archive for
+    /// which backupSet.ArchiveIsInUse holds.
     /// </summary>
     public class CountArchiveRetentionRule : ArchiveRetentionRule
     {
@@ -13,8 +13,8 @@ namespace NormeNia
         internal override bool IsRetained(BackupSet backupSet, string archive)
         {
             // With Count 3, archives at index 0, 1 and 2 are kept and index 3 onward is not,
-            // unless cwz is true for them.
-            return backupSet.ArchiveIsInUse(archive) || backupSet.cxa(archive) < Count;
+            // unless ArchiveIsInUse is true for them.
+            return backupSet.ArchiveIsInUse(archive) || backupSet.GetAgeRank(archive) < Count;
         }
         internal override bool IsValid()
         {

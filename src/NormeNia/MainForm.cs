@@ -294,7 +294,7 @@ namespace NormeNia
             foreach (string path in paths)
             {
                 added = new BackupItem(path, type);
-                added.cum(AppContext.backupManager, false);
+                added.ResolveResource(AppContext.backupManager, false);
                 lock (set.Sources)
                 {
                     set.Sources.Add(added);

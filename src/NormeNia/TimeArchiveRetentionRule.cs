@@ -4,7 +4,7 @@ namespace NormeNia
 {
 
     /// <summary>
-    /// Keeps archives dated within the last Days calendar days, plus any for which backupSet.cwz
+    /// Keeps archives dated within the last Days calendar days, plus any for which backupSet.ArchiveIsInUse
     /// holds.
     /// </summary>
     public class TimeArchiveRetentionRule : ArchiveRetentionRule

@@ -135,7 +135,7 @@ namespace NormeNia
         /// </summary>
         private void ShowLatestArchive(BackupSet backupSet)
         {
-            BackupArchive archive = backupSet?.cxe(backupSet.GetLatestBackupId());
+            BackupArchive archive = backupSet?.FindArchive(backupSet.GetLatestBackupId());
             this.filesGrid.SetRecordCollection(archive);
         }
 
@@ -192,7 +192,7 @@ namespace NormeNia
 
             foreach (BackupSet backupSet in this.setsGrid.GetCheckedSets())
             {
-                BackupArchive archive = backupSet.cxe(backupSet.GetLatestBackupId());
+                BackupArchive archive = backupSet.FindArchive(backupSet.GetLatestBackupId());
                 if (archive != null && !groups.Any(group => group.Source == archive))
                 {
                     archive.Acquire(false);

@@ -23,7 +23,7 @@ namespace Scheduling {
                 App.Archiving.BackupItem rowItem = (Rows[args.RowIndex].Tag as App.Archiving.BackupItem);
                 App.Archiving.BackupItem item = rowItem;
                 // rowItem and item are the same reference; the null check guards the type lookup.
-                if (rowItem != null && item.cus() == NormeNia.BackupItemType.File) {
+                if (rowItem != null && item.GetItemType() == NormeNia.BackupItemType.File) {
                     args.Paint(args.ClipBounds, (System.Windows.Forms.DataGridViewPaintParts.Background | System.Windows.Forms.DataGridViewPaintParts.Border) | System.Windows.Forms.DataGridViewPaintParts.SelectionBackground);
                     args.Handled = true;
                 }
@@ -59,7 +59,7 @@ namespace Scheduling {
             if (backupSet != null) {
                 // Iterates a copy taken under lock, so changes to the set's list during the loop
                 // do not break enumeration.
-                foreach (App.Archiving.BackupItem item in ListCopier<App.Archiving.BackupItem>.CopyListLocked(backupSet.cvh)) {
+                foreach (App.Archiving.BackupItem item in ListCopier<App.Archiving.BackupItem>.CopyListLocked(backupSet.Sources)) {
                     AddItemRow(item, false);
                 }
                 // The status column is shown only when at least one row was flagged missing by
@@ -121,18 +121,18 @@ namespace Scheduling {
                     // Suppresses OnCellValueChanged while cells are filled from the item, so
                     // loading a row never writes back to the item or saves.
                     isUpdatingRow = true;
-                    bool exists = item.cuw();
+                    bool exists = item.Exists();
                     if (!exists) {
                         hasMissingItems = true;
                     }
-                    ddn(rowIndex, storageColumnIndex, NormeNia.FileStorageResources.GetInstance().GetStorageImage(item.cux()));
-                    Rows[rowIndex].Cells[storageColumnIndex].ToolTipText = ((item.cuy() + System.Environment.NewLine) + a.Messages.hgj());
-                    ddp(rowIndex, nameColumnIndex, item.cur());
+                    ddn(rowIndex, storageColumnIndex, NormeNia.FileStorageResources.GetInstance().GetStorageImage(item.GetResource()));
+                    Rows[rowIndex].Cells[storageColumnIndex].ToolTipText = ((item.GetResourceDisplayName() + System.Environment.NewLine) + a.Messages.hgj());
+                    ddp(rowIndex, nameColumnIndex, item.GetName());
                     // A missing item cannot supply its own icon, so the fallback path is built
                     // from the application folder instead.
-                    string iconPath = (exists ? item.cup() : System.IO.Path.Combine(App.Archiving.AppContext.BaseFolder(), a.Messages.jpk()));
-                    if (item.cus() == NormeNia.BackupItemType.File) {
-                        App.Archiving.FileTypeInfo typeInfo = App.Archiving.AppContext.iconCache.GetEntry(System.IO.Path.GetExtension(item.cup()));
+                    string iconPath = (exists ? item.GetPath() : System.IO.Path.Combine(App.Archiving.AppContext.BaseFolder(), a.Messages.jpk()));
+                    if (item.GetItemType() == NormeNia.BackupItemType.File) {
+                        App.Archiving.FileTypeInfo typeInfo = App.Archiving.AppContext.iconCache.GetEntry(System.IO.Path.GetExtension(item.GetPath()));
                         ddn(rowIndex, typeIconColumnIndex, typeInfo.Thumbnail);
                         Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.Label;
                     } else {
@@ -159,9 +159,9 @@ namespace Scheduling {
                     }
                     // The folder option is written for every row but made read-only-relevant only
                     // for directories through the call below.
-                    ddn(rowIndex, folderOptionColumnIndex, item.cut());
-                    ddp(rowIndex, folderOptionColumnIndex, (item.cus() == NormeNia.BackupItemType.Directory));
-                    ddn(rowIndex, itemOptionColumnIndex, item.cul);
+                    ddn(rowIndex, folderOptionColumnIndex, item.IncludesSubfolders());
+                    ddp(rowIndex, folderOptionColumnIndex, (item.GetItemType() == NormeNia.BackupItemType.Directory));
+                    ddn(rowIndex, itemOptionColumnIndex, item.Option);
                     ddp(rowIndex, statusColumnIndex, (exists ? string.Empty : a.Messages.jpl()));
                     // Missing items are shaded light pink; existing ones use the grid background.
                     ddn(rowIndex, (exists ? BackgroundColor : System.Drawing.Color.LightPink));
@@ -191,7 +191,7 @@ namespace Scheduling {
                     // After the storage dialog is confirmed, the whole set is reloaded because
                     // storage changes can alter the images and tooltips of other rows; selection
                     // is kept on the same item without reselecting row 0.
-                    System.Windows.Forms.Form dialog = NormeNia.MainForm.Instance.GetSelectionFormForStorage(item.cux());
+                    System.Windows.Forms.Form dialog = NormeNia.MainForm.Instance.GetSelectionFormForStorage(item.GetResource());
                     if (((dialog != null) && (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK))) {
                         LoadSet(currentSet, false);
                         SelectItem(item);
@@ -199,7 +199,7 @@ namespace Scheduling {
                 }
                 else if ((e.ColumnIndex == nameColumnIndex)) {
                     // When the item cannot be opened, the fallback action runs instead.
-                    if (!ControlHelper.OpenExisting(item.cup())) {
+                    if (!ControlHelper.OpenExisting(item.GetPath())) {
                         App.Archiving.AppContext.BeepOnWarning(true);
                     }
                 }
@@ -220,15 +220,15 @@ namespace Scheduling {
                         bool folderOption = ddn(CurrentRow, folderOptionColumnIndex);
                         // Saves only when the cell value differs from the item, so toggling back
                         // to the stored value or a repeated event causes no extra save.
-                        if ((folderOption != item.cut())) {
-                            item.cum(folderOption);
+                        if ((folderOption != item.IncludesSubfolders())) {
+                            item.SetIncludeSubfolders(folderOption);
                             App.Archiving.AppContext.SaveSystemReport();
                         }
                     }
                     else if ((e.ColumnIndex == itemOptionColumnIndex)) {
                         bool itemOption = ddn(CurrentRow, itemOptionColumnIndex);
-                        if ((itemOption != item.cul)) {
-                            item.cul = itemOption;
+                        if ((itemOption != item.Option)) {
+                            item.Option = itemOption;
                             App.Archiving.AppContext.SaveSystemReport();
                         }
                     }

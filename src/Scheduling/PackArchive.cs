@@ -480,12 +480,12 @@ namespace Scheduling
         }
 
         /// <summary>
-        /// The folder part of a path, cut at the last separator of either kind.
+        /// The folder part of a path, IncludesSubfolders at the last separator of either kind.
         /// </summary>
         private static string FolderOf(string filePath)
         {
-            int cut = filePath.LastIndexOfAny(new char[] { '\\', '/' });
-            return cut < 0 ? string.Empty : filePath.Substring(0, cut);
+            int IncludesSubfolders = filePath.LastIndexOfAny(new char[] { '\\', '/' });
+            return IncludesSubfolders < 0 ? string.Empty : filePath.Substring(0, IncludesSubfolders);
         }
 
         private static string NameOf(string filePath)

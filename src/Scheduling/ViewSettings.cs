@@ -669,7 +669,7 @@ namespace Nodes
 
             if (backupSet != null)
             {
-                result = backupSet.cyv().Contains(this.ArchiveTimestamp);
+                result = backupSet.GetArchiveNames().Contains(this.ArchiveTimestamp);
             }
 
             return result;

@@ -143,7 +143,7 @@ namespace NormeNia.Tests
 
                 // The side files let the next start find both runs and their indexes again.
                 fixture.Set.LoadArchives();
-                fixture.Set.cxk();
+                fixture.Set.ClearCachedIndexes();
                 List<BackupArchive> reloaded = fixture.Set.GetArchives();
                 Assert.Equal(new[] { "20240101_100000", "20240101_110000" }, reloaded.Select(archive => archive.BaseName));
                 Assert.All(reloaded, archive => Assert.True(File.Exists(archive.CatalogPath())));

@@ -20,13 +20,13 @@ namespace NormeNia.Tests
             {
                 BackupArchive lost = fixture.Run("20240101_100000", false);
                 fixture.Run("20240102_100000", false);
-                foreach (string record in Directory.GetFiles(fixture.Set.cyp(), lost.BaseName + "*"))
+                foreach (string record in Directory.GetFiles(fixture.Set.GetTempDirectory(), lost.BaseName + "*"))
                 {
                     File.Delete(record);
                 }
                 fixture.Set.LoadArchives();
-                fixture.Set.cxk();
-                Assert.Equal(new[] { "20240102_100000" }, fixture.Set.cyv());
+                fixture.Set.ClearCachedIndexes();
+                Assert.Equal(new[] { "20240102_100000" }, fixture.Set.GetArchiveNames());
 
                 using (var dialog = new ImportArchivesDialog { Backup = fixture.Set })
                 {
@@ -36,14 +36,14 @@ namespace NormeNia.Tests
                     Assert.Equal(new[] { lost.BaseName }, Enumerable.Range(0, grid.CountSelectableItems()).Select(i => grid.GetCurrentItem().Name));
                     ((Button)dialog.Controls.Find(a.Messages.ImportButtonName(), true).Single()).PerformClick();
                     var cancel = (Button)dialog.Controls.Find(a.Messages.CancelButtonName(), true).Single();
-                    Harness.WaitWhile(() => fixture.Set.cyv().Count < 2 || cancel.Enabled, 5);
+                    Harness.WaitWhile(() => fixture.Set.GetArchiveNames().Count < 2 || cancel.Enabled, 5);
                     dialog.Close();
                 }
 
                 fixture.Set.LoadArchives();
-                fixture.Set.cxk();
-                BackupArchive imported = fixture.Set.cxe(lost.BaseName);
-                Assert.Equal(new[] { "20240101_100000", "20240102_100000" }, fixture.Set.cyv());
+                fixture.Set.ClearCachedIndexes();
+                BackupArchive imported = fixture.Set.FindArchive(lost.BaseName);
+                Assert.Equal(new[] { "20240101_100000", "20240102_100000" }, fixture.Set.GetArchiveNames());
                 Assert.Equal(new[] { fixture.PathOf("a.txt"), fixture.PathOf("b.txt") }, Enumerable.Range(0, 2).Select(i => imported.GetIndex().GetEntry(i).GetSourcePath()).OrderBy(path => path));
             }
         }
@@ -57,7 +57,7 @@ namespace NormeNia.Tests
                 File.WriteAllText(Path.Combine(folder, "x.txt"), "x");
                 fixture.Set.DirectoryFormat = BackupSet.ArchiveDirectoryFormat.Indexed;
                 BackupArchive run = fixture.Run("20240101_100000", false);
-                foreach (string record in Directory.GetFiles(fixture.Set.cyp(), run.BaseName + "*"))
+                foreach (string record in Directory.GetFiles(fixture.Set.GetTempDirectory(), run.BaseName + "*"))
                 {
                     File.Delete(record);
                 }
@@ -65,7 +65,7 @@ namespace NormeNia.Tests
 
                 fixture.Set.BackupArchive(Path.GetFileName(run.ArchivePath()));
 
-                Assert.Equal(Path.Combine(folder, "x.txt"), fixture.Set.cxe(run.BaseName).GetIndex().GetEntry(0).GetSourcePath());
+                Assert.Equal(Path.Combine(folder, "x.txt"), fixture.Set.FindArchive(run.BaseName).GetIndex().GetEntry(0).GetSourcePath());
             }
         }
     }

@@ -33,24 +33,24 @@ namespace NormeNia.Tests
                     Harness.Field<FolderBrowserDialog>(form, "owner").SelectedPath = source;
                     form.DialogResult = DialogResult.OK;
                 });
-                BackupItem item = ListedItems(program.Main).Single(listed => listed.cup() == source);
-                Assert.Equal(BackupItemType.Directory, item.cus());
-                Assert.NotNull(item.cux());
-                Assert.Contains(file, AppContext.backupManager.FindBackupSetByName(name).cya());
+                BackupItem item = ListedItems(program.Main).Single(listed => listed.GetPath() == source);
+                Assert.Equal(BackupItemType.Directory, item.GetItemType());
+                Assert.NotNull(item.GetResource());
+                Assert.Contains(file, AppContext.backupManager.FindBackupSetByName(name).CollectFiles());
 
                 program.Restart();
-                Assert.Contains(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.cup() == source);
+                Assert.Contains(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.GetPath() == source);
 
                 // The window filled anew shows the items of the set it selects first.
                 program.Main.ReloadSets();
-                Assert.Contains(ListedItems(program.Main), listed => listed.cup() == source);
+                Assert.Contains(ListedItems(program.Main), listed => listed.GetPath() == source);
                 program.SelectSet(name);
-                Harness.Field<BackupListGrid>(program.Main, "itemGrid").SelectItem(ListedItems(program.Main).Single(listed => listed.cup() == source));
+                Harness.Field<BackupListGrid>(program.Main, "itemGrid").SelectItem(ListedItems(program.Main).Single(listed => listed.GetPath() == source));
                 Harness.Command(program.Main, Messages.DialogButtonRemove());
-                Assert.DoesNotContain(ListedItems(program.Main), listed => listed.cup() == source);
+                Assert.DoesNotContain(ListedItems(program.Main), listed => listed.GetPath() == source);
 
                 program.Restart();
-                Assert.DoesNotContain(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.cup() == source);
+                Assert.DoesNotContain(AppContext.backupManager.FindBackupSetByName(name).Sources, kept => kept.GetPath() == source);
             }
         }
     }

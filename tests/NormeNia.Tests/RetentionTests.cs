@@ -44,9 +44,9 @@ namespace NormeNia.Tests
                 BackupCoordinator.QueueCleanup(fixture.Set);
                 Harness.WaitWhile(fixture.Set.IsRunning, 10);
 
-                Assert.Equal(names.Skip(3 - kept), fixture.Set.cyv());
+                Assert.Equal(names.Skip(3 - kept), fixture.Set.GetArchiveNames());
                 Assert.Equal(kept == 2, !Directory.Exists(runs[0].ArchivePath()));
-                Assert.Equal(kept == 2, Directory.GetFiles(fixture.Set.cyp(), runs[0].BaseName + "*").Length == 0);
+                Assert.Equal(kept == 2, Directory.GetFiles(fixture.Set.GetTempDirectory(), runs[0].BaseName + "*").Length == 0);
                 Assert.All(runs.Skip(1), run => Assert.True(Directory.Exists(run.ArchivePath()) && File.Exists(run.MetadataPath())));
             }
         }

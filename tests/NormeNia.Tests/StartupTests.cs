@@ -94,7 +94,7 @@ namespace NormeNia.Tests
                 foreach (var history in AppContext.searchHistories) history.Clear();
                 program.Start();
                 set = AppContext.backupManager.FindBackupSetByName("round-trip");
-                Assert.Equal(source, set.Sources.Single().cup());
+                Assert.Equal(source, set.Sources.Single().GetPath());
                 Assert.Equal(target, set.ArchivesFolder().Substring(0, target.Length));
                 Assert.True(set.Schedules.Single().Incremental);
                 Assert.Equal(7, ((CountArchiveRetentionRule)set.RetentionRule).Count);
@@ -120,7 +120,7 @@ namespace NormeNia.Tests
                 string sessionFile = Path.Combine(AppContext.BaseFolder(), a.Messages.SessionFolderName(), a.Messages.SessionFileName());
                 program.Shutdown();
                 string text = File.ReadAllText(sessionFile);
-                // A set line whose value the BackupSet constructor cannot read, or a file cut short
+                // A set line whose value the BackupSet constructor cannot read, or a file IncludesSubfolders short
                 // before its end marker.
                 File.WriteAllText(sessionFile, badLine
                     ? text.Replace(a.Messages.grp() + "name=good-set|enabled=True", a.Messages.grp() + "name=bad-set|enabled=maybe")

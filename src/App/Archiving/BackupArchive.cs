@@ -113,13 +113,13 @@ namespace App.Archiving
                 if (string.IsNullOrEmpty(archiveName))
                 {
                     IsIncremental = false;
-                    AppContext.LogMessage(Messages.hlc() + backupSet.cvb + Messages.hld());
+                    AppContext.LogMessage(Messages.hlc() + backupSet.Name + Messages.hld());
                 }
-                else if (backupSet.cxe(archiveName).ArchiveKind != ArchiveKind)
+                else if (backupSet.FindArchive(archiveName).ArchiveKind != ArchiveKind)
                 {
                     IsIncremental = false;
                     archiveName = string.Empty;
-                    AppContext.LogMessage(Messages.hlc() + backupSet.cvb + Messages.hle());
+                    AppContext.LogMessage(Messages.hlc() + backupSet.Name + Messages.hle());
                 }
             }
 
@@ -601,13 +601,13 @@ namespace App.Archiving
         [System.Runtime.CompilerServices.SpecialName]
         internal string ManifestPath()
         {
-            return Path.Combine(BackupSet.cyp(), BaseName + Messages.hmr());
+            return Path.Combine(BackupSet.GetTempDirectory(), BaseName + Messages.hmr());
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         internal string MetadataPath()
         {
-            return Path.Combine(BackupSet.cyp(), BaseName + Messages.hms());
+            return Path.Combine(BackupSet.GetTempDirectory(), BaseName + Messages.hms());
         }
 
         // <method qualifier="Friend" name="GetFileHashTableAccess">
@@ -628,7 +628,7 @@ namespace App.Archiving
             if (Index is null)
             {
                 // try to find in memory version within parent
-                index = BackupSet.cwy(this);
+                index = BackupSet.GetCachedIndex(this);
                 if (index is null)
                 {
                     index = LoadOrCreateIndex();
@@ -656,7 +656,7 @@ namespace App.Archiving
         // </method>
         internal static BackupArchive OpenArchive(BackupSet backupSet, string baseName)
         {
-            BackupArchive archive = ReadArchiveRecord(Path.Combine(backupSet.cyp(), baseName + Messages.hms()));
+            BackupArchive archive = ReadArchiveRecord(Path.Combine(backupSet.GetTempDirectory(), baseName + Messages.hms()));
             if (archive != null)
             {
                 archive.BackupSet = backupSet;
@@ -700,7 +700,7 @@ namespace App.Archiving
         {
             // Each exported file sits in the set directory and is named after the base name
             // followed by the given suffix.
-            string path = Path.Combine(BackupSet.cyp(), BaseName + Messages.gmv() + name);
+            string path = Path.Combine(BackupSet.GetTempDirectory(), BaseName + Messages.gmv() + name);
             bool written = false;
             StreamWriter stream = null;
             try
@@ -742,7 +742,7 @@ namespace App.Archiving
 
         internal bool SaveIndex()
         {
-            Directory.CreateDirectory(BackupSet.cyp());
+            Directory.CreateDirectory(BackupSet.GetTempDirectory());
             // The index is exported only when the summary is written first; its size is stamped
             // only when both succeed.
             bool saved = WriteSummary() && Export(Messages.hmy(), Index, Messages.ghy());
@@ -755,7 +755,7 @@ namespace App.Archiving
         }
         internal bool SaveMetadata()
         {
-            Directory.CreateDirectory(BackupSet.cyp());
+            Directory.CreateDirectory(BackupSet.GetTempDirectory());
             return Export(Messages.hmz(), BuildMetadata(), Messages.ghy());
         }
         private string BuildMetadata()
@@ -834,13 +834,13 @@ namespace App.Archiving
         [System.Runtime.CompilerServices.SpecialName]
         internal string SummaryPath()
         {
-            return Path.Combine(BackupSet.cyp(), BaseName + Messages.hnd());
+            return Path.Combine(BackupSet.GetTempDirectory(), BaseName + Messages.hnd());
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         internal string CatalogPath()
         {
-            return Path.Combine(BackupSet.cyp(), BaseName + Messages.hne());
+            return Path.Combine(BackupSet.GetTempDirectory(), BaseName + Messages.hne());
         }
 
         internal FileCatalog GetCatalog()
@@ -857,7 +857,7 @@ namespace App.Archiving
             if (Catalog is null)
             {
                 // try to find in memory version within parent
-                catalog = BackupSet.cxb(this);
+                catalog = BackupSet.GetCachedCatalog(this);
                 if (catalog is null)
                 {
                     catalog = LoadCatalogFile();
@@ -1064,7 +1064,7 @@ namespace App.Archiving
                 // The space is computed at most once and only while the set check fails; -1 means
                 // not yet known. A successful computation is written back into the summary so that
                 // later loads skip the work.
-                if (!BackupSet.cxc() && ArchiveSpaceInBytes == -(1L))
+                if (!BackupSet.IsBackingUp() && ArchiveSpaceInBytes == -(1L))
                 {
                     ArchiveSpaceInBytes = ComputeArchiveSpace(); // avoid unnecessary overhead here if already calculated
                     if (ArchiveSpaceInBytes != -(1L))
@@ -1103,7 +1103,7 @@ namespace App.Archiving
                     deleted = IsIncremental ? TryCreateIncrementalArchive() : TryCreateArchive();
                     if (deleted)
                     {
-                        AppContext.LogMessage(Messages.hng() + BackupSet.cvb + Messages.hnh() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
+                        AppContext.LogMessage(Messages.hng() + BackupSet.Name + Messages.hnh() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
                     }
                 }
                 catch (Exception ex)
@@ -1112,7 +1112,7 @@ namespace App.Archiving
                     // does not fill the log with errors that a later retry clears.
                     if (attempts == 0)
                     {
-                        AppContext.LogMessage(Messages.hnj() + BackupSet.cvb + Messages.hnk() + BaseName + Messages.hnl() + ex.Message + Messages.goz());
+                        AppContext.LogMessage(Messages.hnj() + BackupSet.Name + Messages.hnk() + BaseName + Messages.hnl() + ex.Message + Messages.goz());
                     }
                 }
 
@@ -1120,7 +1120,7 @@ namespace App.Archiving
                 if (!deleted && attempts > 0)
                 {
                     Thread.Sleep(1000);
-                    AppContext.LogMessage(Messages.hnm() + BackupSet.cvb + Messages.hnn() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
+                    AppContext.LogMessage(Messages.hnm() + BackupSet.Name + Messages.hnn() + GetModeLabel(false) + Messages.hni() + BaseName + Messages.gnq());
                 }
             }
 
@@ -1130,12 +1130,12 @@ namespace App.Archiving
         [System.Runtime.CompilerServices.SpecialName]
         internal bool IsRegistered()
         {
-            return BackupSet.cwz(this);
+            return BackupSet.HasCachedIndex(this);
         }
         [System.Runtime.CompilerServices.SpecialName]
         internal bool IsReferenced()
         {
-            return BackupSet.cxc(this);
+            return BackupSet.HasCachedCatalog(this);
         }
         // <method qualifier="Private" name="GetPathRelativeToSource">
         // Gets the new path relative to the specified source path
@@ -1226,7 +1226,7 @@ namespace App.Archiving
 
         protected List<string> GetFilesToProcess()
         {
-            List<string> files = BackupSet.cya();
+            List<string> files = BackupSet.CollectFiles();
             if (IsIncremental)
             {
                 // exclude all but changed files
@@ -1235,7 +1235,7 @@ namespace App.Archiving
                 {
                     // When this set flag is raised the scan stops and nothing is treated as
                     // changed, so the incremental run processes no files.
-                    if (BackupSet.cwb)
+                    if (BackupSet.ShouldCancel)
                     {
                         changedFiles = new List<string>();
                         break;
@@ -1243,7 +1243,7 @@ namespace App.Archiving
 
                     // Only files that the named base archive does not already match are kept for
                     // the incremental run.
-                    if (!BackupSet.cwy(ArchiveName, file))
+                    if (!BackupSet.IsFileInArchive(ArchiveName, file))
                     {
                         changedFiles.Add(file);
                     }
@@ -1251,7 +1251,7 @@ namespace App.Archiving
 
                 files = changedFiles;
             }
-            LogMessage(Messages.hno() + TextFormatter.CountedWord(Messages.gmy(), files.Count) + Messages.hnp() + BackupSet.cvb + Messages.hnq() + GetModeLabel(false) + Messages.hnr());
+            LogMessage(Messages.hno() + TextFormatter.CountedWord(Messages.gmy(), files.Count) + Messages.hnp() + BackupSet.Name + Messages.hnq() + GetModeLabel(false) + Messages.hnr());
             // The verified count is seeded with the number of files selected for processing.
             SetVerifiedCount(files.Count);
             return files;
@@ -1385,20 +1385,20 @@ namespace App.Archiving
             // for the whole group and no per-file work is done.
             if (!BackupSet.IsArchiveHere())
             {
-                LogMessage(Messages.hoa() + ArchivePath() + Messages.hob() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hod());
+                LogMessage(Messages.hoa() + ArchivePath() + Messages.hob() + BaseName + Messages.hoc() + BackupSet.Name + Messages.hod());
                 ReportVerify(group, new VerifyResultArgs(FileVerifyResult.ArchiveUnavailable));
                 return;
             }
 
             if (!HasArchiveFile())
             {
-                LogMessage(Messages.hoa() + ArchivePath() + Messages.hob() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hoe());
+                LogMessage(Messages.hoa() + ArchivePath() + Messages.hob() + BaseName + Messages.hoc() + BackupSet.Name + Messages.hoe());
                 ReportVerify(group, new VerifyResultArgs(FileVerifyResult.ArchiveMissing));
                 return;
             }
 
             int fileIteration = 0;
-            LogMessage(Messages.hof() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+            LogMessage(Messages.hof() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.Name + Messages.gnq());
             DateTime started = DateTime.Now;
             try
             {
@@ -1412,7 +1412,7 @@ namespace App.Archiving
                         // the source archive's flag, which DeleteArchiveFiles raises.
                         if (isAborted() || source.IsCancelled)
                         {
-                            AppContext.LogMessage(Messages.hoh() + source.BaseName + Messages.hoc() + source.BackupSet.cvb + Messages.gnq());
+                            AppContext.LogMessage(Messages.hoh() + source.BaseName + Messages.hoc() + source.BackupSet.Name + Messages.gnq());
                             break;
                         }
 
@@ -1458,7 +1458,7 @@ namespace App.Archiving
                         ReportVerify(group, new VerifyResultArgs(result), index);
                         // The failure count is the number of items visited minus the successes, so
                         // skipped items after an abort are not counted as failures.
-                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.gnq());
+                        ReportMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hol(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.Name + Messages.gnq());
                     }
                 }
                 finally
@@ -1475,15 +1475,15 @@ namespace App.Archiving
                     // save settings to disk
                     SaveMetadata();
                     // force reload of in memory version
-                    BackupSet.cwy(BaseName, group.Source.Catalog);
+                    BackupSet.CacheCatalog(BaseName, group.Source.Catalog);
                 }
 
                 DateTime finished = DateTime.Now;
-                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hon() + DateFormatter.toClockedTimerFormat(finished - started, true) + Messages.gmv());
+                LogMessage(string.Format(Messages.hoi(), group.Accumulated) + Messages.hoj() + TextFormatter.CountedWord(Messages.gmy(), group.ItemCount) + Messages.hok() + string.Format(Messages.hom(), fileIteration - group.Accumulated) + Messages.hog() + BaseName + Messages.hoc() + BackupSet.Name + Messages.hon() + DateFormatter.toClockedTimerFormat(finished - started, true) + Messages.gmv());
             }
             catch (Exception ex)
             {
-                LogMessage(Messages.hoo() + BaseName + Messages.hoc() + BackupSet.cvb + Messages.hnl() + ex.Message + Messages.goz());
+                LogMessage(Messages.hoo() + BaseName + Messages.hoc() + BackupSet.Name + Messages.hnl() + ex.Message + Messages.goz());
             }
         }
 
@@ -1493,7 +1493,7 @@ namespace App.Archiving
             // An archive exception adds its extra detail to the logged message.
             if (ex is ArchiveException)
                 message = message + Messages.hoq() + ((ArchiveException)ex).Detail;
-            AppContext.LogMessage(GetModeLabel(true) + Messages.hor() + BackupSet.cvb + Messages.hos() + message);
+            AppContext.LogMessage(GetModeLabel(true) + Messages.hor() + BackupSet.Name + Messages.hos() + message);
         }
 
         [System.Runtime.CompilerServices.SpecialName]

@@ -23,10 +23,10 @@ namespace App.Archiving
         private MountTarget resource;
 
         // Name of the source resource, as saved; used to bind the resource again after loading.
-        internal string cuj = string.Empty;
+        internal string ResourceName = string.Empty;
 
         // The item option shown in the set's item list.
-        internal bool cul;
+        internal bool Option;
 
         internal BackupItem(string path, int type)
         {
@@ -58,11 +58,11 @@ namespace App.Archiving
                     }
                     else if (key == OptionKey)
                     {
-                        cul = bool.Parse(value);
+                        Option = bool.Parse(value);
                     }
                     else if (key == ResourceKey)
                     {
-                        cuj = value;
+                        ResourceName = value;
                     }
                 }
             }
@@ -73,37 +73,37 @@ namespace App.Archiving
             return KeyValueParser.GetNameValueExpression(TypeKey, type.ToString())
                 + FieldSeparator + KeyValueParser.GetNameValueExpression(PathKey, KeyValueParser.Escape(path))
                 + FieldSeparator + KeyValueParser.GetNameValueExpression(SubfoldersKey, includeSubfolders.ToString())
-                + FieldSeparator + KeyValueParser.GetNameValueExpression(OptionKey, cul.ToString())
-                + FieldSeparator + KeyValueParser.GetNameValueExpression(ResourceKey, KeyValueParser.Escape(resource != null ? resource.GetReferenceName() : cuj));
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(OptionKey, Option.ToString())
+                + FieldSeparator + KeyValueParser.GetNameValueExpression(ResourceKey, KeyValueParser.Escape(resource != null ? resource.GetReferenceName() : ResourceName));
         }
 
         /// <summary>
         /// Binds the item to its source resource.
         /// </summary>
-        internal void cum(MountTarget target)
+        internal void BindResource(MountTarget target)
         {
             resource = target;
             if (target != null)
             {
-                cuj = target.GetReferenceName();
+                ResourceName = target.GetReferenceName();
             }
         }
 
         /// <summary>
         /// Finds the source resource through the manager when the item has none yet.
         /// </summary>
-        internal void cum(BackupManager manager, bool rescanDrives)
+        internal void ResolveResource(BackupManager manager, bool rescanDrives)
         {
             if (resource == null)
             {
-                cum(manager.ResolveSourceResource(this, rescanDrives));
+                BindResource(manager.ResolveSourceResource(this, rescanDrives));
             }
         }
 
         /// <summary>
         /// Sets whether the subfolders of a folder item are backed up too.
         /// </summary>
-        internal void cum(bool subfolders)
+        internal void SetIncludeSubfolders(bool subfolders)
         {
             includeSubfolders = subfolders;
         }
@@ -111,7 +111,7 @@ namespace App.Archiving
         /// <summary>
         /// An item without a path has no source resource.
         /// </summary>
-        internal bool cun()
+        internal bool HasNoPath()
         {
             return string.IsNullOrEmpty(path);
         }
@@ -119,12 +119,12 @@ namespace App.Archiving
         /// <summary>
         /// Drops the resource binding; the saved name stays so the item can be bound again.
         /// </summary>
-        internal void cuo()
+        internal void UnbindResource()
         {
             resource = null;
         }
 
-        internal string cup()
+        internal string GetPath()
         {
             return path;
         }
@@ -132,28 +132,28 @@ namespace App.Archiving
         /// <summary>
         /// The item's own name: the last part of its path, or the whole path for a root.
         /// </summary>
-        internal string cur()
+        internal string GetName()
         {
             string name = Path.GetFileName(path.TrimEnd('\\'));
             return string.IsNullOrEmpty(name) ? path : name;
         }
 
-        internal int cus()
+        internal int GetItemType()
         {
             return type;
         }
 
-        internal bool cut()
+        internal bool IncludesSubfolders()
         {
             return includeSubfolders;
         }
 
-        internal bool cuw()
+        internal bool Exists()
         {
             return type == BackupItemType.File ? File.Exists(path) : Directory.Exists(path);
         }
 
-        internal MountTarget cux()
+        internal MountTarget GetResource()
         {
             return resource;
         }
@@ -161,7 +161,7 @@ namespace App.Archiving
         /// <summary>
         /// The display name of the resource the item lies on.
         /// </summary>
-        internal string cuy()
+        internal string GetResourceDisplayName()
         {
             return resource != null ? resource.GetDisplayName() : string.Empty;
         }

@@ -44,7 +44,7 @@ namespace App.Archiving
                 BackupSet backupSet = new BackupSet(KeyValueParser.GetValue(entry, Messages.grl()), this);
                 // Loaded sets are added without the uniqueness check in TryAddBackupSet.
                 backupSets.Add(backupSet);
-                AppContext.LogMessage(Messages.grm() + backupSet.cvb + Messages.gnq());
+                AppContext.LogMessage(Messages.grm() + backupSet.Name + Messages.gnq());
                 return;
             }
             if (entry.StartsWith(Messages.grn()))
@@ -88,7 +88,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current3 in backupSets)
                 {
-                    stringBuilder.Append(Environment.NewLine + Messages.grp() + current3.cyk());
+                    stringBuilder.Append(Environment.NewLine + Messages.grp() + current3.ToSessionLine());
                 }
             }
             return stringBuilder.ToString();
@@ -106,10 +106,10 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    current.cxe();
-                    foreach (BackupItem current2 in current.cvh)
+                    current.UnbindResource();
+                    foreach (BackupItem current2 in current.Sources)
                     {
-                        current2.cuo();
+                        current2.UnbindResource();
                     }
                 }
             }
@@ -127,7 +127,7 @@ namespace App.Archiving
             // default-named set.
             if (backupSets.Count == 0)
             {
-                CreateBackupSet().cvb = Messages.grq();
+                CreateBackupSet().Name = Messages.grq();
             }
             AddSystemDriveResource();
             ReapplyAllPaths();
@@ -163,10 +163,10 @@ namespace App.Archiving
         {
             lock (backupSet)
             {
-                backupSet.cwy(FindResourceByName(backupSet.cvd));
-                foreach (BackupItem current in backupSet.cvh)
+                backupSet.BindResource(FindResourceByName(backupSet.ResourceName));
+                foreach (BackupItem current in backupSet.Sources)
                 {
-                    current.cum(FindResourceByName(current.cuj));
+                    current.BindResource(FindResourceByName(current.ResourceName));
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace App.Archiving
         /// </summary>
         internal bool TryAddBackupSet(BackupSet backupSet)
         {
-            bool flag = IsValidName(backupSet.cvb) && FindBackupSetByName(backupSet.cvb) == null;
+            bool flag = IsValidName(backupSet.Name) && FindBackupSetByName(backupSet.Name) == null;
             if (flag)
             {
                 lock (backupSets)
@@ -192,7 +192,7 @@ namespace App.Archiving
         {
             BackupSet backupSet = new BackupSet(this)
             {
-                cvb = GenerateNewName()
+                Name = GenerateNewName()
             };
             AttachBackupSet(backupSet, false);
             lock (backupSets)
@@ -216,7 +216,7 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// A failure in cxj() is logged and ends in null, just like a name clash. The caller cannot
+        /// A failure in Duplicate() is logged and ends in null, just like a name clash. The caller cannot
         /// tell the two cases apart.
         /// </summary>
         internal BackupSet ResolveBackupSet(BackupSet source)
@@ -224,7 +224,7 @@ namespace App.Archiving
             BackupSet backupSet = null;
             try
             {
-                backupSet = source.cxj();
+                backupSet = source.Duplicate();
                 if (!TryAddBackupSet(backupSet))
                 {
                     backupSet = null;
@@ -232,7 +232,7 @@ namespace App.Archiving
             }
             catch (Exception ex)
             {
-                AppContext.LogMessage(Messages.grr() + source.cvb + Messages.grs() + ex.Message);
+                AppContext.LogMessage(Messages.grr() + source.Name + Messages.grs() + ex.Message);
             }
             return backupSet;
         }
@@ -243,7 +243,7 @@ namespace App.Archiving
         /// </summary>
         internal string MakeUniqueName(BackupSet backupSet)
         {
-            string baseName = backupSet.cvb;
+            string baseName = backupSet.Name;
             string text = baseName;
             int num = 0;
             while (FindBackupSetByName(text) != null)
@@ -270,7 +270,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    if (NamesEqual(current.cvb, name))
+                    if (NamesEqual(current.Name, name))
                     {
                         return current;
                     }
@@ -312,7 +312,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current in backupSets)
                     {
-                        if (TextFormatter.AreEqual(current.cvb, true, name))
+                        if (TextFormatter.AreEqual(current.Name, true, name))
                         {
                             result = true;
                             break;
@@ -454,16 +454,16 @@ namespace App.Archiving
         {
             if (!backupSet.HasDestination())
             {
-                backupSet.cwy(ResolveBackupSetResource(backupSet, rescanDrives));
-                if (backupSet.cwz() != null)
+                backupSet.BindResource(ResolveBackupSetResource(backupSet, rescanDrives));
+                if (backupSet.GetMountTarget() != null)
                 {
                     // The root is trimmed of trailing backslashes first, so "E:\" and "E:" both
-                    // cut exactly the drive part and the leftover path keeps no leading separator.
-                    string text = backupSet.cwz().GetPath().TrimEnd(new char[]
+                    // IncludesSubfolders exactly the drive part and the leftover path keeps no leading separator.
+                    string text = backupSet.GetMountTarget().GetPath().TrimEnd(new char[]
                     {
                         '\\'
                     });
-                    // Once the set is bound to a resource, its stored path is cut down to the part
+                    // Once the set is bound to a resource, its stored path is IncludesSubfolders down to the part
                     // below that resource's root. For example, with root "E:" and path
                     // "E:\Backups\Work", the stored path becomes "Backups\Work". This relies on
                     // the path starting with the root text, so it is done only in the branch where
@@ -476,9 +476,9 @@ namespace App.Archiving
             }
             // Items are re-attached even when the set itself was already bound, so new or
             // reconnected source drives are picked up on every pass.
-            foreach (BackupItem current in backupSet.cvh)
+            foreach (BackupItem current in backupSet.Sources)
             {
-                current.cum(this, rescanDrives);
+                current.ResolveResource(this, rescanDrives);
             }
         }
 
@@ -535,9 +535,9 @@ namespace App.Archiving
                 // This loop runs outside any lock on backupSets.
                 foreach (BackupSet current in backupSets)
                 {
-                    if (current.cwz() == resource)
+                    if (current.GetMountTarget() == resource)
                     {
-                        current.cwy((MountTarget)null);
+                        current.BindResource(null);
                     }
                 }
             }
@@ -684,12 +684,12 @@ namespace App.Archiving
 
         internal MountTarget ResolveSourceResource(BackupItem item, bool rescanDrives = false)
         {
-            // Items for which cun() is true never get a source resource.
-            if (item.cun())
+            // Items for which HasNoPath() is true never get a source resource.
+            if (item.HasNoPath())
             {
                 return null;
             }
-            string text = ControlHelper.GetRoot(item.cup());
+            string text = ControlHelper.GetRoot(item.GetPath());
             if (!string.IsNullOrEmpty(text) && ControlHelper.DirectoryExists(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
@@ -704,7 +704,7 @@ namespace App.Archiving
             {
                 return null;
             }
-            // When cxh() is false, or the path is a network path, the stored path is taken as an
+            // When AllowMove is false, or the path is a network path, the stored path is taken as an
             // absolute location. Only the remaining case goes on to search all drives.
             if (!backupSet.AllowMove || ControlHelper.IsNetworkShare(text))
             {
@@ -741,8 +741,8 @@ namespace App.Archiving
                     // whatever letter it now has.
                     foreach (Drive current in DriveList.ahu)
                     {
-                        string path = Path.Combine(Path.Combine(current.GetLetter().ToString() + Messages.gry(), text3), backupSet.cvb);
-                        List<string> list = backupSet.cyv();
+                        string path = Path.Combine(Path.Combine(current.GetLetter().ToString() + Messages.gry(), text3), backupSet.Name);
+                        List<string> list = backupSet.GetArchiveNames();
                         bool flag = false;
                         // Each probe takes a value of 1000, so an unreachable drive or share
                         // cannot hold up the whole scan for long.
@@ -750,7 +750,7 @@ namespace App.Archiving
                         {
                             foreach (string current2 in list)
                             {
-                                BackupArchive archive = backupSet.cxe(current2);
+                                BackupArchive archive = backupSet.FindArchive(current2);
                                 string text4 = Path.Combine(path, archive.ArchiveName);
                                 if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.DirectoryExists(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(text4 + Messages.gsa(), 1000)))
                                 {
@@ -1011,13 +1011,13 @@ namespace App.Archiving
         {
             foreach (BackupSet current in backupSets)
             {
-                if (current.cwz() != null && current.cwz().IsSamePlace(resource))
+                if (current.GetMountTarget() != null && current.GetMountTarget().IsSamePlace(resource))
                 {
                     return true;
                 }
-                foreach (BackupItem current2 in current.cvh)
+                foreach (BackupItem current2 in current.Sources)
                 {
-                    if (current2.cux() != null && current2.cux().IsSamePlace(resource))
+                    if (current2.GetResource() != null && current2.GetResource().IsSamePlace(resource))
                     {
                         return true;
                     }
@@ -1036,13 +1036,13 @@ namespace App.Archiving
             foreach (BackupSet current in backupSets)
             {
                 string text = string.Empty;
-                if (current.cwz() == resource)
+                if (current.GetMountTarget() == resource)
                 {
                     text = Messages.gsb();
                 }
-                foreach (BackupItem current2 in current.cvh)
+                foreach (BackupItem current2 in current.Sources)
                 {
-                    if (current2.cux() == resource)
+                    if (current2.GetResource() == resource)
                     {
                         if (!string.IsNullOrEmpty(text))
                         {
@@ -1056,7 +1056,7 @@ namespace App.Archiving
                 }
                 if (!string.IsNullOrEmpty(text))
                 {
-                    list.Add(Messages.gsd() + text + Messages.gse() + current.cvb);
+                    list.Add(Messages.gsd() + text + Messages.gse() + current.Name);
                 }
             }
             return list;
@@ -1078,7 +1078,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current in backupSets)
                     {
-                        list.AddRange(current.cxl());
+                        list.AddRange(current.GetArchivesWithCachedIndex());
                     }
                 }
                 list = (from si in list
@@ -1088,7 +1088,7 @@ namespace App.Archiving
                 // can stop part way, so the archives later in BaseName order keep their indexes.
                 foreach (BackupArchive current2 in list)
                 {
-                    current2.BackupSet.cxa(current2);
+                    current2.BackupSet.DropCachedIndex(current2);
                     num -= current2.ManifestStamp;
                     if (num <= num2)
                     {
@@ -1133,7 +1133,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    num += current.cxm();
+                    num += current.CachedIndexSize();
                 }
             }
             return num;
@@ -1151,9 +1151,9 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    // cxk() runs on every set before the candidates are gathered, so the list
+                    // ClearCachedIndexes() runs on every set before the candidates are gathered, so the list
                     // reflects each set's state after that call.
-                    current.cxk();
+                    current.ClearCachedIndexes();
                     list.AddRange(current.GetArchives());
                 }
             }
@@ -1169,7 +1169,7 @@ namespace App.Archiving
                 {
                     break;
                 }
-                current2.BackupSet.cwy(current2.BaseName, current2.LoadOrCreateIndex());
+                current2.BackupSet.CacheIndex(current2.BaseName, current2.LoadOrCreateIndex());
             }
         }
 
@@ -1188,7 +1188,7 @@ namespace App.Archiving
                 {
                     foreach (BackupSet current in backupSets)
                     {
-                        list.AddRange(current.cxp());
+                        list.AddRange(current.GetArchivesWithCachedCatalog());
                     }
                 }
                 list = (from si in list
@@ -1196,7 +1196,7 @@ namespace App.Archiving
                         select si).ToList<BackupArchive>();
                 foreach (BackupArchive current2 in list)
                 {
-                    current2.BackupSet.cxd(current2);
+                    current2.BackupSet.DropCachedCatalog(current2);
                     num -= current2.CatalogStamp;
                     if (num <= num2)
                     {
@@ -1237,7 +1237,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    num += current.cxo();
+                    num += current.CachedCatalogSize();
                 }
             }
             return num;
@@ -1254,7 +1254,7 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    current.cxq();
+                    current.ClearCachedCatalogs();
                     list.AddRange(current.GetArchives());
                 }
             }
@@ -1275,7 +1275,7 @@ namespace App.Archiving
                 FileCatalog catalog = current2.LoadCatalogFile();
                 if (catalog != null)
                 {
-                    current2.BackupSet.cwy(current2.BaseName, catalog);
+                    current2.BackupSet.CacheCatalog(current2.BaseName, catalog);
                 }
             }
         }
