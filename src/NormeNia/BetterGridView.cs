@@ -101,7 +101,7 @@ namespace NormeNia
 
         /// <summary>
         /// Appends a read-only text column; it fills the free width in proportion to the given
-        /// width until ddn(column, false) fixes it.
+        /// width until SetColumnFill(column, false) fixes it.
         /// </summary>
         private int AddTextColumn(string header, int width, string toolTipText, DataGridViewContentAlignment alignment)
         {
@@ -175,40 +175,15 @@ namespace NormeNia
             this.SetColumnSortParams(-1, true);
         }
 
-        internal void ddo()
-        {
-            this.AddGenericColumns();
-        }
-
-        internal int ddn(string header, int width)
+        internal int AddTextColumn(string header, int width)
         {
             return this.AddTextColumn(header, width, string.Empty, DataGridViewContentAlignment.MiddleLeft);
-        }
-
-        internal int ddn(string header, int width, string toolTipText)
-        {
-            return this.AddColumn(header, width, toolTipText);
-        }
-
-        internal int ddn(string header, int width, DataGridViewContentAlignment alignment)
-        {
-            return this.AddColumn(header, width, alignment);
-        }
-
-        internal int ddn(string header, int width, string toolTipText, DataGridViewContentAlignment alignment)
-        {
-            return this.AddColumn(header, width, toolTipText, alignment);
-        }
-
-        internal int ddn(string header, int width, string toolTipText, bool editable)
-        {
-            return this.AddColumn(header, width, toolTipText, editable);
         }
 
         /// <summary>
         /// Appends an image column.
         /// </summary>
-        internal int ddn(string header, int width, DataGridViewImageCellLayout layout)
+        internal int AddImageCellColumn(string header, int width, DataGridViewImageCellLayout layout)
         {
             DataGridViewImageColumn column = new DataGridViewImageColumn();
             column.ImageLayout = layout;
@@ -221,7 +196,7 @@ namespace NormeNia
         /// <summary>
         /// Appends a right-aligned text column (its one caller shows a repeat interval in it).
         /// </summary>
-        internal int ddp(string header, int width)
+        internal int AddRightAlignedColumn(string header, int width)
         {
             return this.AddTextColumn(header, width, string.Empty, DataGridViewContentAlignment.MiddleRight);
         }
@@ -229,7 +204,7 @@ namespace NormeNia
         /// <summary>
         /// With fill false the column keeps its own width instead of sharing the free width.
         /// </summary>
-        internal void ddn(int column, bool fill)
+        internal void SetColumnFill(int column, bool fill)
         {
             DataGridViewColumn gridColumn = this.Columns[column];
             // A filled column has been given a share of the free width; its own width is kept
@@ -250,11 +225,6 @@ namespace NormeNia
             }
         }
 
-        internal void ddn(int column, DataGridViewAutoSizeColumnMode mode)
-        {
-            this.SetColumnAutoSizeMode(column, mode);
-        }
-
         /// <summary>
         /// Sets a column's width, never below its minimum width (Mono throws for a smaller one);
         /// returns the width set, so a running total can add it.
@@ -267,11 +237,6 @@ namespace NormeNia
         internal void SetColumnToolTip(int column, string toolTipText)
         {
             this.Columns[column].ToolTipText = toolTipText;
-        }
-
-        internal void ddp(int column, string toolTipText)
-        {
-            this.SetColumnToolTip(column, toolTipText);
         }
 
         internal void setColumnHeader(int column, string header)
@@ -296,20 +261,10 @@ namespace NormeNia
             this.Rows[row].Cells[column].Value = value;
         }
 
-        internal void ddn(int row, int column, object value)
-        {
-            this.Set(row, column, value);
-        }
-
-        internal void ddp(int row, int column, object value)
-        {
-            this.Set(row, column, value);
-        }
-
         /// <summary>
         /// A cell the user may edit; the others in its row keep their column's setting.
         /// </summary>
-        internal void ddp(int row, int column, bool editable)
+        internal void SetCellEditable(int row, int column, bool editable)
         {
             this.Rows[row].Cells[column].ReadOnly = !editable;
         }
@@ -323,12 +278,7 @@ namespace NormeNia
             return (value is bool && (bool)value) || (value is CheckState && (CheckState)value == CheckState.Checked);
         }
 
-        internal bool ddn(DataGridViewRow row, int column)
-        {
-            return this.Get(row, column);
-        }
-
-        internal void ddn(int row, Color backColor)
+        internal void SetRowBackColor(int row, Color backColor)
         {
             this.Rows[row].DefaultCellStyle.BackColor = backColor;
         }
@@ -375,11 +325,6 @@ namespace NormeNia
             }
         }
 
-        internal void ddp(bool focus)
-        {
-            this.ScrollToCurrentCell(focus);
-        }
-
         /// <summary>
         /// Makes current and selects the row whose Tag is the item, or else the first row whose
         /// Tag sameItem takes for it; the cell made current is the one of the column given.
@@ -417,11 +362,6 @@ namespace NormeNia
             {
                 this.FirstDisplayedScrollingRowIndex = Math.Max(0, row - shown + 1);
             }
-        }
-
-        internal void ddv(int row)
-        {
-            this.ScrollToRowByIndex(row);
         }
 
         #endregion
@@ -487,11 +427,6 @@ namespace NormeNia
             {
                 this.SetColumnSortParams(this.sortParams.column, this.sortParams.isAscending);
             }
-        }
-
-        internal void ddq(bool enable)
-        {
-            this.EnableColumnSorting(enable);
         }
 
         /// <summary>
@@ -613,11 +548,6 @@ namespace NormeNia
             this.Invalidate();
         }
 
-        internal void ddv(string text)
-        {
-            this.SetStatusText(text);
-        }
-
         #endregion
 
         #region Owner draw
@@ -647,11 +577,6 @@ namespace NormeNia
         internal void SetOwnerDrawCol(int column)
         {
             this.ownerDrawColumns.Add(this.Columns[column]);
-        }
-
-        internal void ddx(int column)
-        {
-            this.SetOwnerDrawCol(column);
         }
 
         private bool IsOwnerDrawColumn(int column)
@@ -712,11 +637,6 @@ namespace NormeNia
             return this.ShowCellToolTips && this.hoverRow >= 0;
         }
 
-        internal bool ded()
-        {
-            return this.IsToolTipVisible();
-        }
-
         /// <summary>
         /// Drops a shown cell tool tip so the next one is asked for again, e.g. after the rows
         /// under the mouse were reordered.
@@ -728,11 +648,6 @@ namespace NormeNia
                 this.ShowCellToolTips = false;
                 this.ShowCellToolTips = true;
             }
-        }
-
-        internal void dee()
-        {
-            this.RefreshEntriesTooltips();
         }
 
         protected override void OnCellMouseEnter(DataGridViewCellEventArgs e)

@@ -84,7 +84,7 @@ namespace NormeNia
             columnBestAction = columnPath;
             GridColumns.AddStatusColumn(this, ref columnSize);
             GridColumns.AddFixedColumn(this, ref columnDate);
-            this.ddq(true);
+            this.EnableColumnSorting(true);
             Resize();
             initialized = true;
         }
@@ -492,12 +492,12 @@ namespace NormeNia
 
         private void SortByProperty(Func<int, IComparable> column)
         {
-            bool ddVisible = ded();
+            bool ddVisible = IsToolTipVisible();
             filteredFileIndexes = filteredFileIndexes.OrderBy(column).ToList();
             if (ddVisible)
             {
                 System.GC.Collect();
-                dee();
+                RefreshEntriesTooltips();
             }
         }
 

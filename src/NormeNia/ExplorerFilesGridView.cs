@@ -57,7 +57,7 @@ namespace NormeNia {
             GridColumns.AddStatusColumn(this, ref sizeColumn);
             GridColumns.AddFixedColumn(this, ref modifiedColumn);
 
-            ddq(true);
+            EnableColumnSorting(true);
             ResizeFileListColumns();
             isLoaded = true;
         }
@@ -101,7 +101,7 @@ namespace NormeNia {
 
         private void InitializeBackupColumn() {
             // The column starts hidden; SetCheckColumnVisible also clears any checks.
-            checkColumn = ddn(a.Messages.hgv(), 30, a.Messages.lhd(), true);
+            checkColumn = AddColumn(a.Messages.hgv(), 30, a.Messages.lhd(), true);
             SetCheckColumnVisible(false);
         }
 
@@ -237,7 +237,7 @@ namespace NormeNia {
                 FileEntry fileVisItem = GetRowItem(i);
                 if (fileVisItem.StoredName == curSelFile.StoredName) {
                     this.CurrentCell = Rows[i].Cells[nameColumn];
-                    ddp(true);
+                    ScrollToCurrentCell(true);
                     return true;
                 }
             }
@@ -315,12 +315,12 @@ namespace NormeNia {
         //sort the visible indexes in place with the supplied ordering function and refresh the grid view if it is shown
         private void SortFileListVisibilities(Func<FileEntry, IComparable> func) {
             // Visibility is read before sorting so the redraw only happens if the grid was shown.
-            bool isGridVisible = ded();
+            bool isGridVisible = IsToolTipVisible();
             // LINQ orderby is a stable sort, so equal keys keep their former order.
             visibleIndexes = (from index in visibleIndexes orderby func(source.GetEntry(index)) select index).ToList();
             if (isGridVisible) {
                 GC.Collect();
-                dee();
+                RefreshEntriesTooltips();
             }
         }
 

@@ -55,7 +55,7 @@ namespace NormeNia
          defaultColumnIndexSort = columnIndexFileName;
          GridColumns.AddStatusColumn(this, ref columnIndexFileSize);
          GridColumns.AddFixedColumn(this, ref columnIndexModified);
-         ddq(true);
+         EnableColumnSorting(true);
          RefreshColumns();
          activated = true;
       }
@@ -106,7 +106,7 @@ namespace NormeNia
 
       private void CreateColumns()
       {
-         columnIndexSelection = ddn(a.Messages.hgv(), 30, a.Messages.joa(), true);
+         columnIndexSelection = AddColumn(a.Messages.hgv(), 30, a.Messages.joa(), true);
          ShowSearchColumn(false);
       }
 
@@ -587,7 +587,7 @@ namespace NormeNia
       /// </summary>
       private void SortSearchResults(Func<int, IComparable> keySelector)
       {
-         bool thresholdExceeded = ded();
+         bool thresholdExceeded = IsToolTipVisible();
          lock (groupOfSearchResults.matchIndexes)
          {
             // keySelector runs once per item here, under the lock. The key methods look files up
@@ -601,7 +601,7 @@ namespace NormeNia
          if (thresholdExceeded)
          {
             GC.Collect();
-            dee();
+            RefreshEntriesTooltips();
          }
       }
 
@@ -636,7 +636,7 @@ namespace NormeNia
       {
          lock (groupOfSearchResults.matchIndexes)
          {
-            ddv(string.Empty);
+            SetStatusText(string.Empty);
             Rows.Clear();
             AddRows(groupOfSearchResults.matchIndexes.Count);
             UpdateIndexMapToSearchResults();
@@ -682,7 +682,7 @@ namespace NormeNia
             row.Selected = true;
             CurrentCell = row.Cells[colIndex >= 0 && Columns[colIndex].Visible ?
                colIndex : defaultColumnIndexSort];
-            ddp(true);
+            ScrollToCurrentCell(true);
          }
       }
 

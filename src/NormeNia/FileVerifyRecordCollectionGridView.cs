@@ -67,7 +67,7 @@ namespace NormeNia
         {
             AllowUserToResizeColumns = true;
             HorizontalScrollBar.Visible = false;
-            ddo();
+            AddGenericColumns();
             VirtualMode = true;
 
             Rows.Clear();
@@ -85,26 +85,26 @@ namespace NormeNia
 
             GridColumns.AddStatusColumn(this, ref sizeColumn);
 
-            addedColumn = ddn(a.Messages.lcj(), 110);
-            ddp(addedColumn, a.Messages.lck());
-            ddn(addedColumn, false);
+            addedColumn = AddTextColumn(a.Messages.lcj(), 110);
+            SetColumnToolTip(addedColumn, a.Messages.lck());
+            SetColumnFill(addedColumn, false);
 
-            recordedSizeColumn = ddn(a.Messages.lcl(), 100, DataGridViewContentAlignment.MiddleCenter);
-            ddp(recordedSizeColumn, a.Messages.lcm());
+            recordedSizeColumn = AddColumn(a.Messages.lcl(), 100, DataGridViewContentAlignment.MiddleCenter);
+            SetColumnToolTip(recordedSizeColumn, a.Messages.lcm());
 
-            recordedDateColumn = ddn(a.Messages.lcn(), 110);
-            ddp(recordedDateColumn, a.Messages.lco());
-            ddn(recordedDateColumn, false);
+            recordedDateColumn = AddTextColumn(a.Messages.lcn(), 110);
+            SetColumnToolTip(recordedDateColumn, a.Messages.lco());
+            SetColumnFill(recordedDateColumn, false);
 
-            resultColumn = ddn(a.Messages.lcp(), 100);
+            resultColumn = AddTextColumn(a.Messages.lcp(), 100);
             Columns[resultColumn].MinimumWidth = 110;
-            ddp(resultColumn, a.Messages.lcq());
+            SetColumnToolTip(resultColumn, a.Messages.lcq());
 
-            verifiedDateColumn = ddn(a.Messages.lcr(), 110);
-            ddp(verifiedDateColumn, a.Messages.lcs());
-            ddn(verifiedDateColumn, false);
+            verifiedDateColumn = AddTextColumn(a.Messages.lcr(), 110);
+            SetColumnToolTip(verifiedDateColumn, a.Messages.lcs());
+            SetColumnFill(verifiedDateColumn, false);
 
-            ddq(true);
+            EnableColumnSorting(true);
             AppEvents.AddChangedHandler(OnAppEventRaised);
             ResizeColumns();
         }
@@ -123,7 +123,7 @@ namespace NormeNia
 
         private void AddSelectColumn()
         {
-            selectColumn = ddn(a.Messages.hgv(), 30, a.Messages.lct(), true);
+            selectColumn = AddColumn(a.Messages.hgv(), 30, a.Messages.lct(), true);
             SetSelectColumnVisible(false);
         }
 
@@ -257,7 +257,7 @@ namespace NormeNia
                 gridRow.Selected = true;
                 CurrentCell = gridRow.Cells[column];
 
-                ddp(true);
+                ScrollToCurrentCell(true);
             }
         }
 
@@ -556,7 +556,7 @@ namespace NormeNia
 
         void SortByRecord(Func<FileEntry, IComparable> keySelector)
         {
-            var suspended = ded();
+            var suspended = IsToolTipVisible();
 
             // OrderBy is a stable sort, so equal keys keep their earlier relative order.
             rowOrder = rowOrder.OrderBy(index => keySelector(GetIndex().GetEntry(index))).ToList();
@@ -564,20 +564,20 @@ namespace NormeNia
             if (suspended)
             {
                 GC.Collect();
-                dee();
+                RefreshEntriesTooltips();
             }
         }
 
         void SortByRowKey(Func<int, IComparable> keySelector)
         {
-            var suspended = ded();
+            var suspended = IsToolTipVisible();
 
             rowOrder = rowOrder.OrderBy(index => keySelector(index)).ToList();
 
             if (suspended)
             {
                 GC.Collect();
-                dee();
+                RefreshEntriesTooltips();
             }
         }
 
@@ -826,7 +826,7 @@ namespace NormeNia
                 {
                     int row = rowByRecord[e.Position];
                     InvalidateRow(row);
-                    ddv(row);
+                    ScrollToRowByIndex(row);
 
                     SelectRow(row);
                 }

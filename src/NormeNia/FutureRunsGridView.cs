@@ -48,24 +48,24 @@ namespace NormeNia
             Rows.Clear();
             Columns.Clear();
 
-            timestampId = ddn(Messages.knz(), 110);
-            ddp(timestampId, Messages.koa());
-            ddn(timestampId, false);
+            timestampId = AddTextColumn(Messages.knz(), 110);
+            SetColumnToolTip(timestampId, Messages.koa());
+            SetColumnFill(timestampId, false);
 
-            fileId = ddn(Messages.kob(), 100);
-            ddp(fileId, Messages.koc());
+            fileId = AddTextColumn(Messages.kob(), 100);
+            SetColumnToolTip(fileId, Messages.koc());
             // The waiting column is a check column whose index comes back through the ref argument
             // rather than a return value.
             GridColumns.AddCheckColumn(this, ref waitingId);
-            ddn(waitingId, false);
+            SetColumnFill(waitingId, false);
 
-            intervalId = ddp(Messages.ick(), 60);
-            ddp(intervalId, Messages.kod());
-            ddn(intervalId, false);
+            intervalId = AddRightAlignedColumn(Messages.ick(), 60);
+            SetColumnToolTip(intervalId, Messages.kod());
+            SetColumnFill(intervalId, false);
 
-            executionsId = ddn(Messages.koe(), 80);
-            ddp(executionsId, Messages.kof());
-            ddn(executionsId, false);
+            executionsId = AddTextColumn(Messages.koe(), 80);
+            SetColumnToolTip(executionsId, Messages.kof());
+            SetColumnFill(executionsId, false);
             
             // Sizes the fixed columns from measured caption text and gives the rest to the file
             // column.
@@ -101,14 +101,14 @@ namespace NormeNia
             if (row > -1) {
                 var future = Rows[row].Tag as BackupRecord;
                 if (future != null) {
-                    ddp(row, timestampId, DateTimeExtensions.ToFileStamp(future.Date));
+                    Set(row, timestampId, DateTimeExtensions.ToFileStamp(future.Date));
                     Rows[row].Cells[timestampId].ToolTipText = future.Date.ToString(Messages.jlr());
-                    ddp(row, fileId, future.SetName);
+                    Set(row, fileId, future.SetName);
                     // The check is shown when the flag is false, so the column reads as the
                     // inverse of AskToRun.
-                    ddn(row, waitingId, !future.AskToRun);
-                    ddn(row, intervalId, future.Interval);
-                    ddp(row, executionsId, future.Mode);
+                    Set(row, waitingId, !future.AskToRun);
+                    Set(row, intervalId, future.Interval);
+                    Set(row, executionsId, future.Mode);
                 }
             }
         }

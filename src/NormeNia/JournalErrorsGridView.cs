@@ -44,16 +44,16 @@ namespace NormeNia
             Rows.Clear();
             Columns.Clear();
 
-            errorFileColumn = ddn(Messages.hkw(), 200);
-            ddp(errorFileColumn, Messages.kpc());
-            ddn(errorFileColumn, false);
+            errorFileColumn = AddTextColumn(Messages.hkw(), 200);
+            SetColumnToolTip(errorFileColumn, Messages.kpc());
+            SetColumnFill(errorFileColumn, false);
 
-            errorPathColumn = ddn(Messages.kpd(), 400);
-            ddp(errorPathColumn, Messages.kpe());
-            ddn(errorPathColumn, false);
+            errorPathColumn = AddTextColumn(Messages.kpd(), 400);
+            SetColumnToolTip(errorPathColumn, Messages.kpe());
+            SetColumnFill(errorPathColumn, false);
 
-            errorMessageColumn = ddn(Messages.kpf(), 100);
-            ddp(errorMessageColumn, Messages.kpg());
+            errorMessageColumn = AddTextColumn(Messages.kpf(), 100);
+            SetColumnToolTip(errorMessageColumn, Messages.kpg());
 
             AppEvents.AddChangedHandler(OnAppEventsChanged);
             ResizeMessageColumn();
@@ -129,10 +129,10 @@ namespace NormeNia
                     var fileName = string.Empty;
                     if (record.ItemType == BackupItemType.File)
                         fileName = Path.GetFileName(record.ItemPath);
-                    ddp(index, errorFileColumn, fileName);
-                    ddp(index, errorPathColumn, record.ItemPath);
-                    ddp(index, errorMessageColumn, record.Reason);
-                    ddn(index, AppContext.settings.ErrorStyle.BackColor);
+                    Set(index, errorFileColumn, fileName);
+                    Set(index, errorPathColumn, record.ItemPath);
+                    Set(index, errorMessageColumn, record.Reason);
+                    SetRowBackColor(index, AppContext.settings.ErrorStyle.BackColor);
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace NormeNia
         /// </summary>
         private void ResizeMessageColumn()
         {
-            ddn(errorMessageColumn, DataGridViewAutoSizeColumnMode.AllCells);
+            SetColumnAutoSizeMode(errorMessageColumn, DataGridViewAutoSizeColumnMode.AllCells);
         }
 
         protected override void OnSizeChanged(EventArgs e)

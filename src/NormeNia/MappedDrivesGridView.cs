@@ -51,13 +51,13 @@ namespace NormeNia
          Rows.Clear();
          Columns.Clear();
 
-         _letterCI = ddn(Messages.hfg(), 50, Messages.keq(),
+         _letterCI = AddColumn(Messages.hfg(), 50, Messages.keq(),
             DataGridViewContentAlignment.MiddleCenter);
-         ddn(_letterCI, false);
+         SetColumnFill(_letterCI, false);
 
-         _nameCI = ddn(Messages.kgz(), 100, Messages.kha());
+         _nameCI = AddColumn(Messages.kgz(), 100, Messages.kha());
 
-         _spaceCI = ddn(Messages.kex(), 100, Messages.key(),
+         _spaceCI = AddColumn(Messages.kex(), 100, Messages.key(),
             DataGridViewContentAlignment.MiddleCenter);
 
          UpdateNameColumnWidth();
@@ -65,7 +65,7 @@ namespace NormeNia
 
       private void UpdateNameColumnWidth()
       {
-         ddn(_nameCI, DataGridViewAutoSizeColumnMode.AllCells);
+         SetColumnAutoSizeMode(_nameCI, DataGridViewAutoSizeColumnMode.AllCells);
       }
 
       protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
@@ -258,7 +258,7 @@ namespace NormeNia
             _fillingGridView = true;
             row.Selected = true;
             CurrentCell = row.Cells[cellIndex];
-            ddp(true);
+            ScrollToCurrentCell(true);
             _fillingGridView = false;
             LogDriveMappingInfo(GetCurrentItem());
          }

@@ -41,12 +41,12 @@ namespace Scheduling {
             Rows.Clear();
             Columns.Clear();
             App.Archiving.GridColumns.AddImageColumn(this, ref storageColumnIndex, ((a.Messages.jpa() + System.Environment.NewLine) + a.Messages.hgj()));
-            nameColumnIndex = ddn(a.Messages.jpb(), 200, a.Messages.jpc());
+            nameColumnIndex = AddColumn(a.Messages.jpb(), 200, a.Messages.jpc());
             App.Archiving.GridColumns.AddSelectorColumn(this, ref typeIconColumnIndex);
-            folderOptionColumnIndex = ddn(a.Messages.jpd(), 60, a.Messages.jpe(), true);
-            itemOptionColumnIndex = ddn(a.Messages.jpf(), 60, (a.Messages.jpg() + System.Environment.NewLine) + a.Messages.jph(), true);
-            statusColumnIndex = ddn(a.Messages.jpi(), 100);
-            ddp(statusColumnIndex, a.Messages.jpj());
+            folderOptionColumnIndex = AddColumn(a.Messages.jpd(), 60, a.Messages.jpe(), true);
+            itemOptionColumnIndex = AddColumn(a.Messages.jpf(), 60, (a.Messages.jpg() + System.Environment.NewLine) + a.Messages.jph(), true);
+            statusColumnIndex = AddTextColumn(a.Messages.jpi(), 100);
+            SetColumnToolTip(statusColumnIndex, a.Messages.jpj());
             ResizeNameColumn();
         }
         internal void LoadSet(NormeNia.BackupSet backupSet, bool selectFirst = true) {
@@ -111,7 +111,7 @@ namespace Scheduling {
                 System.Windows.Forms.DataGridViewRow row = Rows[rowIndex];
                 CurrentCell = row.Cells[nameColumnIndex];
                 row.Selected = true;
-                ddp(true);
+                ScrollToCurrentCell(true);
             }
         }
         private void UpdateRow(int rowIndex) {
@@ -125,15 +125,15 @@ namespace Scheduling {
                     if (!exists) {
                         hasMissingItems = true;
                     }
-                    ddn(rowIndex, storageColumnIndex, NormeNia.FileStorageResources.GetInstance().GetStorageImage(item.GetResource()));
+                    Set(rowIndex, storageColumnIndex, NormeNia.FileStorageResources.GetInstance().GetStorageImage(item.GetResource()));
                     Rows[rowIndex].Cells[storageColumnIndex].ToolTipText = ((item.GetResourceDisplayName() + System.Environment.NewLine) + a.Messages.hgj());
-                    ddp(rowIndex, nameColumnIndex, item.GetName());
+                    Set(rowIndex, nameColumnIndex, item.GetName());
                     // A missing item cannot supply its own icon, so the fallback path is built
                     // from the application folder instead.
                     string iconPath = (exists ? item.GetPath() : System.IO.Path.Combine(App.Archiving.AppContext.BaseFolder(), a.Messages.jpk()));
                     if (item.GetItemType() == NormeNia.BackupItemType.File) {
                         App.Archiving.FileTypeInfo typeInfo = App.Archiving.AppContext.iconCache.GetEntry(System.IO.Path.GetExtension(item.GetPath()));
-                        ddn(rowIndex, typeIconColumnIndex, typeInfo.Thumbnail);
+                        Set(rowIndex, typeIconColumnIndex, typeInfo.Thumbnail);
                         Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = typeInfo.Label;
                     } else {
                         // The handle is kept outside the using block so it can be passed to
@@ -144,7 +144,7 @@ namespace Scheduling {
                             using (System.Drawing.Icon icon = ControlHelper.GetIcon(iconPath, false, true)) {
                                 if (icon != null) {
                                     iconHandle = icon.Handle;
-                                    ddn(rowIndex, typeIconColumnIndex, icon.ToBitmap());
+                                    Set(rowIndex, typeIconColumnIndex, icon.ToBitmap());
                                 }
                             }
                             Rows[rowIndex].Cells[typeIconColumnIndex].ToolTipText = a.Messages.hmk();
@@ -159,12 +159,12 @@ namespace Scheduling {
                     }
                     // The folder option is written for every row but made read-only-relevant only
                     // for directories through the call below.
-                    ddn(rowIndex, folderOptionColumnIndex, item.IncludesSubfolders());
-                    ddp(rowIndex, folderOptionColumnIndex, (item.GetItemType() == NormeNia.BackupItemType.Directory));
-                    ddn(rowIndex, itemOptionColumnIndex, item.Option);
-                    ddp(rowIndex, statusColumnIndex, (exists ? string.Empty : a.Messages.jpl()));
+                    Set(rowIndex, folderOptionColumnIndex, item.IncludesSubfolders());
+                    SetCellEditable(rowIndex, folderOptionColumnIndex, (item.GetItemType() == NormeNia.BackupItemType.Directory));
+                    Set(rowIndex, itemOptionColumnIndex, item.Option);
+                    Set(rowIndex, statusColumnIndex, (exists ? string.Empty : a.Messages.jpl()));
                     // Missing items are shaded light pink; existing ones use the grid background.
-                    ddn(rowIndex, (exists ? BackgroundColor : System.Drawing.Color.LightPink));
+                    SetRowBackColor(rowIndex, (exists ? BackgroundColor : System.Drawing.Color.LightPink));
                     isUpdatingRow = false;
                 }
             }
@@ -172,7 +172,7 @@ namespace Scheduling {
         private void ResizeNameColumn() {
             // Auto-sizing to all cells is reapplied after loads and resizes so the name column
             // fits its longest entry.
-            ddn(nameColumnIndex, System.Windows.Forms.DataGridViewAutoSizeColumnMode.AllCells);
+            SetColumnAutoSizeMode(nameColumnIndex, System.Windows.Forms.DataGridViewAutoSizeColumnMode.AllCells);
         }
         private bool IsValidCell(int rowIndex, int columnIndex) {
             return ((rowIndex >= 0 && (rowIndex < RowCount)) && columnIndex >= 0 && (columnIndex < ColumnCount));
@@ -217,7 +217,7 @@ namespace Scheduling {
                 App.Archiving.BackupItem item;
                 if ((item = (CurrentRow.Tag as App.Archiving.BackupItem)) != null) {
                     if (e.ColumnIndex == folderOptionColumnIndex) {
-                        bool folderOption = ddn(CurrentRow, folderOptionColumnIndex);
+                        bool folderOption = Get(CurrentRow, folderOptionColumnIndex);
                         // Saves only when the cell value differs from the item, so toggling back
                         // to the stored value or a repeated event causes no extra save.
                         if ((folderOption != item.IncludesSubfolders())) {
@@ -226,7 +226,7 @@ namespace Scheduling {
                         }
                     }
                     else if ((e.ColumnIndex == itemOptionColumnIndex)) {
-                        bool itemOption = ddn(CurrentRow, itemOptionColumnIndex);
+                        bool itemOption = Get(CurrentRow, itemOptionColumnIndex);
                         if ((itemOption != item.Option)) {
                             item.Option = itemOption;
                             App.Archiving.AppContext.SaveSystemReport();

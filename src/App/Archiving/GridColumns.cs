@@ -26,13 +26,13 @@ internal static class GridColumns
     /// Each Add method overwrites index with the position returned for the column it just appended,
     /// so the value is only valid until another column is added or removed.
     /// </summary>
-    internal static void AddNameColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hjw(), 200, Messages.hjx()); }
+    internal static void AddNameColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hjw(), 200, Messages.hjx()); }
     /// <summary>
     /// The tooltip is two message lines joined with Environment.NewLine, so it shows on two lines.
     /// </summary>
-    internal static void AddProgressColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hjy(), 85, Messages.hbu() + Environment.NewLine + Messages.hjz(), DataGridViewContentAlignment.MiddleCenter); }
-    internal static void AddTypeColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hka(), 200, Messages.hbu(), DataGridViewContentAlignment.MiddleCenter); }
-    internal static void AddFreeSpaceColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hbp(), 100, Messages.hbq()); }
+    internal static void AddProgressColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hjy(), 85, Messages.hbu() + Environment.NewLine + Messages.hjz(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddTypeColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hka(), 200, Messages.hbu(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddFreeSpaceColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hbp(), 100, Messages.hbq()); }
 
     /// <summary>
     /// Unlike the other Add methods, this builds the column itself so it can return the column
@@ -51,47 +51,47 @@ internal static class GridColumns
     /// The minimum width is set after creation, so it applies only to this column and not to the
     /// shared helper's defaults.
     /// </summary>
-    internal static void AddSizeColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkb(), 200, Messages.hkc()); grid.Columns[index].MinimumWidth = 100; }
+    internal static void AddSizeColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkb(), 200, Messages.hkc()); grid.Columns[index].MinimumWidth = 100; }
     /// <summary>
     /// Resizing is turned off so the column keeps its 100 width.
     /// </summary>
-    internal static void AddFixedColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkd(), 100, Messages.hke()); grid.Columns[index].Resizable = DataGridViewTriState.False; }
+    internal static void AddFixedColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkd(), 100, Messages.hke()); grid.Columns[index].Resizable = DataGridViewTriState.False; }
 
-    internal static void AddStatusColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkf(), 100, Messages.hkg(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddStatusColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkf(), 100, Messages.hkg(), DataGridViewContentAlignment.MiddleCenter); }
 
     /// <summary>
     /// Shares its tooltip message with the status column.
     /// </summary>
-    internal static void AddStateColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkh(), 100, Messages.hkg(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddStateColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkh(), 100, Messages.hkg(), DataGridViewContentAlignment.MiddleCenter); }
 
-    internal static void AddCheckColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hki(), 60, Messages.hkj(), false); }
-    internal static void AddIconColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkk(), 60, Messages.hkl(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddCheckColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hki(), 60, Messages.hkj(), false); }
+    internal static void AddIconColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkk(), 60, Messages.hkl(), DataGridViewContentAlignment.MiddleCenter); }
     /// <summary>
     /// The column is only added when the AppContext check passes; otherwise index keeps whatever
     /// value the caller passed in.
     /// </summary>
-    internal static void AddOptionalColumn(this BetterGridView grid, ref int index) { if (AppContext.IsDebugEnabled) { index = grid.ddn(Messages.hkm(), 60, Messages.hkn(), false); } }
+    internal static void AddOptionalColumn(this BetterGridView grid, ref int index) { if (AppContext.IsDebugEnabled) { index = grid.AddColumn(Messages.hkm(), 60, Messages.hkn(), false); } }
     /// <summary>
     /// The column index is passed on to a second call, and resizing is turned off, after the column
     /// has been appended.
     /// </summary>
-    internal static void AddLockedColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hko(), 110, Messages.hkp()); grid.ddn(index, false); grid.Columns[index].Resizable = DataGridViewTriState.False; }
-    internal static void AddDateColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hkq(), 200, Messages.hkr(), DataGridViewContentAlignment.MiddleCenter); }
-    internal static void AddDurationColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hks(), 100, Messages.hkt(), DataGridViewContentAlignment.MiddleCenter); }
-    internal static void AddButtonColumn(this BetterGridView grid, ref int index) { index = grid.ddn(Messages.hku(), 60, DataGridViewContentAlignment.MiddleCenter); grid.ddp(index, Messages.hkv()); }
+    internal static void AddLockedColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hko(), 110, Messages.hkp()); grid.SetColumnFill(index, false); grid.Columns[index].Resizable = DataGridViewTriState.False; }
+    internal static void AddDateColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hkq(), 200, Messages.hkr(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddDurationColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hks(), 100, Messages.hkt(), DataGridViewContentAlignment.MiddleCenter); }
+    internal static void AddButtonColumn(this BetterGridView grid, ref int index) { index = grid.AddColumn(Messages.hku(), 60, DataGridViewContentAlignment.MiddleCenter); grid.SetColumnToolTip(index, Messages.hkv()); }
 
     internal static void AddVisibilityColumn(this BetterGridView grid, ref int index, bool extended = false)
     {
-        index = grid.ddn(Messages.hkw(), 100);
+        index = grid.AddTextColumn(Messages.hkw(), 100);
         grid.SetTooltip(index, Messages.hkx(), extended);
-        if (extended) { grid.ddx(index); }
+        if (extended) { grid.SetOwnerDrawCol(index); }
     }
 
     /// <summary>
     /// Untitled 20-wide image column whose only description is the tooltip set afterwards.
     /// </summary>
-    internal static void AddSelectorColumn(this BetterGridView grid, ref int index) { index = grid.ddn(string.Empty, 20, DataGridViewImageCellLayout.Normal); grid.ddn(index, false); grid.ddp(index, Messages.hky()); }
-    internal static void AddCountColumn(this BetterGridView grid, ref int index, bool extended = false) { index = grid.ddn(Messages.hkz(), 100); grid.SetTooltip(index, Messages.hla(), extended); if (extended) { grid.ddx(index); } }
+    internal static void AddSelectorColumn(this BetterGridView grid, ref int index) { index = grid.AddImageCellColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal); grid.SetColumnFill(index, false); grid.SetColumnToolTip(index, Messages.hky()); }
+    internal static void AddCountColumn(this BetterGridView grid, ref int index, bool extended = false) { index = grid.AddTextColumn(Messages.hkz(), 100); grid.SetTooltip(index, Messages.hla(), extended); if (extended) { grid.SetOwnerDrawCol(index); } }
 
     /// <summary>
     /// The tooltip is built in order: base text, then an extra part only when extended is true,
@@ -105,7 +105,7 @@ internal static class GridColumns
         column.ToolTipText += Messages.gmv();
     }
 
-    internal static void AddImageColumn(this BetterGridView grid, ref int index, string tooltip) { index = grid.ddn(string.Empty, 20, DataGridViewImageCellLayout.Normal); grid.ddn(index, false); grid.ddp(index, tooltip); }
+    internal static void AddImageColumn(this BetterGridView grid, ref int index, string tooltip) { index = grid.AddImageCellColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal); grid.SetColumnFill(index, false); grid.SetColumnToolTip(index, tooltip); }
     /// <summary>
     /// The grid argument is not used; the lookup goes only through AppContext.
     /// </summary>
