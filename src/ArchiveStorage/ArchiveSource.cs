@@ -33,7 +33,7 @@ namespace ArchiveStorage
         }
 
         /// <summary>
-        /// Reads an index written through Export; the owner is set afterwards through crx. A file
+        /// Reads an index written through Export; the owner is set afterwards through Archive. A file
         /// without the end marker, or with content after it, throws.
         /// </summary>
         internal ArchiveSource(StreamReader reader)
@@ -101,7 +101,7 @@ namespace ArchiveStorage
         /// <summary>
         /// The archive run the index belongs to; setting it also makes it the owner of every entry.
         /// </summary>
-        internal BackupArchive crx
+        internal BackupArchive Archive
         {
             get { return owner; }
             set

@@ -49,7 +49,7 @@ namespace NormeNia
         private void OnDialogLoad(object sender, EventArgs e)
         {
             this.volumeList.Items.Clear();
-            foreach (Drive drive in DriveList.ahx().Where(drive => drive.IsLocalVolume() && AppContext.backupManager.FindResourceForPath(drive.RootPath) == null))
+            foreach (Drive drive in DriveList.Rescan().Where(drive => drive.IsLocalVolume() && AppContext.backupManager.FindResourceForPath(drive.RootPath) == null))
             {
                 this.volumeList.Items.Add(new VolumeItem(drive));
             }

@@ -50,7 +50,7 @@ public class ArchiveExplorerView : View
 
     internal ArchiveExplorerViewSettings CurrentSettings
     {
-        get { return this.gas as ArchiveExplorerViewSettings; }
+        get { return this.Settings as ArchiveExplorerViewSettings; }
     }
 
     string CurrentArchiveName

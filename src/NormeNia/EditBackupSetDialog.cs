@@ -754,7 +754,7 @@ private SchedulesControl schedulesControl;
         // The busy state covers only the drive reload. The set refresh and path reload below run
         // after EndBusy.
         FormBusyScope.BeginBusy(false, false);
-        DriveList.ahx();
+        DriveList.Rescan();
         FormBusyScope.EndBusy();
 
         AppContext.backupManager.AttachBackupSet(Backup, false);

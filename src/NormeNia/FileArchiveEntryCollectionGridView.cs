@@ -476,7 +476,7 @@ namespace NormeNia
                 if (this.RowCount > 0)
                 {
                     // After decompression the last row is selected, otherwise the first.
-                    this.SelectEntryByRowIndex((this.archive.crx.IsInitialized) ? this.RowCount - 1 : 0);
+                    this.SelectEntryByRowIndex((this.archive.Archive.IsInitialized) ? this.RowCount - 1 : 0);
                 }
             }
 

@@ -367,7 +367,7 @@ namespace NormeNia
                 return new VerifyResultArgs(overrideResult);
             }
 
-            var result = GetCatalog().crw(recordIndex);
+            var result = GetCatalog().GetResult(recordIndex);
 
             // A record with no stored result shows as None, so callers can read .Result without
             // checking for null.

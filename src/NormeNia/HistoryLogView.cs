@@ -36,7 +36,7 @@ namespace NormeNia
 
         internal HistoryLogViewSettings GetHost()
         {
-            return gas as HistoryLogViewSettings;
+            return Settings as HistoryLogViewSettings;
         }
 
         private void HistoryLogView_Load(object sender, EventArgs e)

@@ -182,7 +182,7 @@ namespace NormeNia
 
          // Drives already taken by App.Archiving.AppContext.cir are left out, so only free ones
          // can be picked.
-         curMappings = DriveList.ahx().Where(l => l.IsNetworkDrive() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
+         curMappings = DriveList.Rescan().Where(l => l.IsNetworkDrive() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
 
          // Suppresses OnSelectionChanged while rows are rebuilt, so the intermediate selections
          // raise no ItemSelected.

@@ -25,7 +25,7 @@ namespace NormeNia
         /// <summary>
         /// The text shown.
         /// </summary>
-        internal string aro
+        internal string DisplayText
         {
             get { return this.textBox.Text; }
             set

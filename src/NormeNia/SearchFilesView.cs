@@ -110,7 +110,7 @@ namespace NormeNia
 
         private SearchFilesViewSettings CurrentSettings
         {
-            get { return this.gas as SearchFilesViewSettings; }
+            get { return this.Settings as SearchFilesViewSettings; }
         }
 
         private ExplorerSearchType SearchType

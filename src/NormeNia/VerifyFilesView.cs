@@ -111,7 +111,7 @@ namespace NormeNia
 
         private void OnViewLoad(object sender, EventArgs e)
         {
-            this.Text = this.verifyButton.Text = this.gas != null ? this.gas.Name() : string.Empty;
+            this.Text = this.verifyButton.Text = this.Settings != null ? this.Settings.Name() : string.Empty;
 
             this.setsGrid.SetSelectColumnVisible(true);
             this.filesGrid.SetSelectColumnVisible(true);

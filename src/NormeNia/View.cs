@@ -16,7 +16,7 @@ namespace NormeNia
         /// The settings object that created this view; its Geometry is restored on load and
         /// stored again on close.
         /// </summary>
-        internal Scheduling.ViewSettings gas;
+        internal Scheduling.ViewSettings Settings;
 
         public View()
         {
@@ -83,9 +83,9 @@ namespace NormeNia
         /// </summary>
         internal void InitializeView()
         {
-            if (this.gas != null && this.gas.Geometry != null)
+            if (this.Settings != null && this.Settings.Geometry != null)
             {
-                Rectangle bounds = new Rectangle(this.gas.Geometry.Location, this.gas.Geometry.Size);
+                Rectangle bounds = new Rectangle(this.Settings.Geometry.Location, this.Settings.Geometry.Size);
                 bounds.Width = Math.Max(bounds.Width, this.MinimumSize.Width);
                 bounds.Height = Math.Max(bounds.Height, this.MinimumSize.Height);
 
@@ -168,9 +168,9 @@ namespace NormeNia
 
             // Only a normal window has a size worth keeping; a minimised one would be restored as
             // a bar.
-            if (!e.Cancel && this.gas != null && this.WindowState == FormWindowState.Normal)
+            if (!e.Cancel && this.Settings != null && this.WindowState == FormWindowState.Normal)
             {
-                this.gas.Geometry = new Scheduling.WindowGeometry(this.Size, this.Location);
+                this.Settings.Geometry = new Scheduling.WindowGeometry(this.Size, this.Location);
             }
         }
     }

@@ -175,8 +175,8 @@ namespace Nodes
 
             view.Text = a.Messages.lgl();
 
-            view.gas = this;
-            view.aro = a.Messages.lgm();
+            view.Settings = this;
+            view.DisplayText = a.Messages.lgm();
 
             this.CurrentView = view;
 
@@ -210,8 +210,8 @@ namespace Nodes
 
             view.Text = a.Messages.lgo();
 
-            view.gas = this;
-            view.aro = a.Messages.lgp();
+            view.Settings = this;
+            view.DisplayText = a.Messages.lgp();
 
             this.CurrentView = view;
 
@@ -283,7 +283,7 @@ namespace Nodes
         internal override NormeNia.View CreateView()
         {
             this.CurrentView = new NormeNia.HistoryLogView();
-            CurrentView.gas = this;
+            CurrentView.Settings = this;
 
             return CurrentView;
         }
@@ -312,7 +312,7 @@ namespace Nodes
         internal override NormeNia.View CreateView()
         {
             this.CurrentView = new NormeNia.BackupJournalView();
-            CurrentView.gas = this;
+            CurrentView.Settings = this;
 
             return CurrentView;
         }
@@ -341,7 +341,7 @@ namespace Nodes
         internal override NormeNia.View CreateView()
         {
             this.CurrentView = new NormeNia.VerifyFilesView();
-            CurrentView.gas = this;
+            CurrentView.Settings = this;
 
             return CurrentView;
         }
@@ -370,7 +370,7 @@ namespace Nodes
         internal override NormeNia.View CreateView()
         {
             this.CurrentView = new NormeNia.SearchFilesView();
-            CurrentView.gas = this;
+            CurrentView.Settings = this;
 
             return CurrentView;
         }
@@ -651,7 +651,7 @@ namespace Nodes
         internal override NormeNia.View CreateView()
         {
             this.CurrentView = new NormeNia.ArchiveExplorerView();
-            CurrentView.gas = this;
+            CurrentView.Settings = this;
 
             return CurrentView;
         }

@@ -49,7 +49,7 @@ namespace NormeNia.Tests
                 Harness.Field<Button>(dialog, "btnHelp").PerformClick();
                 Harness.Pump();
                 RichTextView help = Application.OpenForms.OfType<RichTextView>().Single();
-                Assert.Equal(a.Messages.lgp(), help.aro);
+                Assert.Equal(a.Messages.lgp(), help.DisplayText);
                 dialog.Close();
                 Harness.Pump();
                 Assert.True(help.IsDisposed);

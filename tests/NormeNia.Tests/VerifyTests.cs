@@ -36,7 +36,7 @@ namespace NormeNia.Tests
                 FileCatalog saved = run.LoadCatalogFile();
                 Assert.Equal(
                     new[] { "Success", changedName, "SourceMissing" },
-                    new[] { "a.txt", "b.txt", "c.txt" }.Select(name => saved.crw(paths.IndexOf(fixture.PathOf(name))).Result.ToString()));
+                    new[] { "a.txt", "b.txt", "c.txt" }.Select(name => saved.GetResult(paths.IndexOf(fixture.PathOf(name))).Result.ToString()));
             }
         }
 

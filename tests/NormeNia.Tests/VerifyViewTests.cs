@@ -44,7 +44,7 @@ namespace NormeNia.Tests
                     Func<string, FileVerifyResult> resultOf = name =>
                     {
                         int index = Enumerable.Range(0, archive.Index.EntryCount()).Single(i => Path.GetFileName(archive.Index.GetEntry(i).GetSourcePath()) == name);
-                        return archive.Catalog.crw(index)?.Result ?? FileVerifyResult.None;
+                        return archive.Catalog.GetResult(index)?.Result ?? FileVerifyResult.None;
                     };
                     Console.WriteLine(resultOf("a.txt") + " " + resultOf("report_12.docx") + " " + resultOf("Report_x.txt"));
                     Assert.Equal(FileVerifyResult.SourceMissing, resultOf("a.txt"));

@@ -641,7 +641,7 @@ namespace App.Archiving
         {
             ArchiveSource index = ReadIndexFile(ManifestPath());
             if (index != null)
-                index.crx = this;
+                index.Archive = this;
             else
             {
                 index = new ArchiveSource(this);
@@ -871,7 +871,7 @@ namespace App.Archiving
         {
             FileCatalog catalog = ReadCatalogFile(CatalogPath());
             if (catalog != null)
-                catalog.crr = this;
+                catalog.Archive = this;
             return catalog;
         }
 
@@ -890,7 +890,7 @@ namespace App.Archiving
                     writer = new StreamWriter(path);
                     writer.WriteLine(Messages.hig() + ControlHelper.GetSideFileVersion()); // version number of summary/header format should always appear on first line
                     writer.Write(Messages.hnf());
-                    catalog.crw(writer);
+                    catalog.WriteTo(writer);
                     writer.WriteLine(); // force a new line so that the state bit can be included
                     writer.WriteLine(Messages.gst()); // mark end of summary
                     writer.Close();
@@ -1454,7 +1454,7 @@ namespace App.Archiving
                             }
                         }
                         // Record state in catalog
-                        source.Catalog.crw(source.Index, index, new VerifyResultArgs(result));
+                        source.Catalog.SetResult(source.Index, index, new VerifyResultArgs(result));
                         ReportVerify(group, new VerifyResultArgs(result), index);
                         // The failure count is the number of items visited minus the successes, so
                         // skipped items after an abort are not counted as failures.

@@ -414,7 +414,7 @@ namespace App.Archiving
                     }).ToUpperInvariant();
                     if (!string.IsNullOrEmpty(text))
                     {
-                        foreach (Drive current in DriveList.ahz())
+                        foreach (Drive current in DriveList.LocalVolumes())
                         {
                             if (text == string.Format(Messages.grv(), current.GetLetter()))
                             {
@@ -573,13 +573,13 @@ namespace App.Archiving
                 });
                 if (text.Contains(Path.VolumeSeparatorChar))
                 {
-                    Drive drive = DriveList.ahu.Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
+                    Drive drive = DriveList.Drives.Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
                     // A non-short-circuit & is used here, but both sides are plain booleans, so
                     // the outcome is the same. A fresh drive scan happens only when the cached
                     // list lacks the letter and rescanning was requested.
                     if (drive == null & rescanDrives)
                     {
-                        drive = DriveList.ahx().Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
+                        drive = DriveList.Rescan().Find((Drive candidate) => candidate.GetLetter() == char.ToUpperInvariant(text[0]));
                     }
                     if (drive != null)
                     {
@@ -729,17 +729,17 @@ namespace App.Archiving
                         '\\'
                     });
                     // The refreshed drive list is not captured here. The loop below reads
-                    // DriveList.ahu, so the rescan has to update that list in place to have any
+                    // DriveList.Drives, so the rescan has to update that list in place to have any
                     // effect.
                     if (rescanDrives)
                     {
-                        DriveList.ahx();
+                        DriveList.Rescan();
                     }
                     // Every known drive is probed for the set folder. The first drive whose folder
                     // holds at least one of the set's archives in its expected form (folder, zip
                     // file or silo file) wins, so a relocated removable disk is found under
                     // whatever letter it now has.
-                    foreach (Drive current in DriveList.ahu)
+                    foreach (Drive current in DriveList.Drives)
                     {
                         string path = Path.Combine(Path.Combine(current.GetLetter().ToString() + Messages.gry(), text3), backupSet.Name);
                         List<string> list = backupSet.GetArchiveNames();
@@ -968,7 +968,7 @@ namespace App.Archiving
         {
             if (refreshDrives)
             {
-                DriveList.ahx();
+                DriveList.Rescan();
             }
             lock (resources)
             {

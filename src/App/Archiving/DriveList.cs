@@ -28,7 +28,7 @@ namespace App.Archiving
         /// <summary>
         /// The drives found by the last scan.
         /// </summary>
-        internal static List<Drive> ahu
+        internal static List<Drive> Drives
         {
             get
             {
@@ -41,7 +41,7 @@ namespace App.Archiving
             Scan();
             if (scanTimer == null)
             {
-                scanTimer = new Timer(state => ahx(), null, ScanInterval, ScanInterval);
+                scanTimer = new Timer(state => Rescan(), null, ScanInterval, ScanInterval);
             }
         }
 
@@ -59,7 +59,7 @@ namespace App.Archiving
         /// Rescans the drives, calls the change handlers when anything changed, and returns the
         /// new list.
         /// </summary>
-        internal static List<Drive> ahx()
+        internal static List<Drive> Rescan()
         {
             if (Scan())
             {
@@ -72,7 +72,7 @@ namespace App.Archiving
         /// <summary>
         /// The ready local volumes.
         /// </summary>
-        internal static IEnumerable<Drive> ahz()
+        internal static IEnumerable<Drive> LocalVolumes()
         {
             return drives.Where(drive => drive.IsLocalVolume());
         }

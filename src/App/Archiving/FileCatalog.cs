@@ -19,15 +19,15 @@ namespace App.Archiving
         private readonly Dictionary<int, VerifyResultArgs> results = new Dictionary<int, VerifyResultArgs>();
 
         // Archive run the catalog belongs to
-        internal BackupArchive crr;
+        internal BackupArchive Archive;
 
         internal FileCatalog(BackupArchive archive)
         {
-            crr = archive;
+            Archive = archive;
         }
 
         /// <summary>
-        /// Reads a catalog written by SaveCatalog; the owner is set afterwards through crr. A file
+        /// Reads a catalog written by SaveCatalog; the owner is set afterwards through Archive. A file
         /// without the end marker, or with content after it, throws.
         /// </summary>
         internal FileCatalog(StreamReader reader)
@@ -47,7 +47,7 @@ namespace App.Archiving
         /// <summary>
         /// Writes the records after the catalog prefix.
         /// </summary>
-        internal void crw(StreamWriter writer)
+        internal void WriteTo(StreamWriter writer)
         {
             lock (results)
             {
@@ -63,7 +63,7 @@ namespace App.Archiving
         /// <summary>
         /// Records the verify result of the file at a position of the index.
         /// </summary>
-        internal void crw(ArchiveSource index, int position, VerifyResultArgs result)
+        internal void SetResult(ArchiveSource index, int position, VerifyResultArgs result)
         {
             lock (results)
             {
@@ -74,7 +74,7 @@ namespace App.Archiving
         /// <summary>
         /// The verify result of the file at a position, or null when it was never verified.
         /// </summary>
-        internal VerifyResultArgs crw(int position)
+        internal VerifyResultArgs GetResult(int position)
         {
             lock (results)
             {

@@ -63,7 +63,7 @@ namespace App.Archiving
         /// </summary>
         internal override bool UpdateReachable(bool connect)
         {
-            Drive drive = DriveList.ahu.Find(IsOnDrive);
+            Drive drive = DriveList.Drives.Find(IsOnDrive);
             IsReachable = drive != null;
             if (IsReachable)
             {
