@@ -33,7 +33,7 @@ namespace ArchiveStorage {
             Start();
         }
         private bool IsExcluded(string filePath) {
-            return filter.bge(filePath);
+            return filter.IsFolderExcluded(filePath);
         }
         private void AddFile(FileInfo fileInfo) {
             // Cancellation and the cap are raised as LookupException so they unwind the whole
@@ -42,8 +42,8 @@ namespace ArchiveStorage {
             if (IsLimitReached) { throw new LookupException(a.Messages.kck()); }
             // A pause every 1000 scanned files to yield to other threads.
             if (scannedCount > 0 && scannedCount % 1000 == 0) { Thread.Sleep(10); }
-            PathRules fileInfoVis = filter.bgf(fileInfo);
-            // Files already seen through another backup item are counted once; a null from bgf
+            PathRules fileInfoVis = filter.GetRules(fileInfo);
+            // Files already seen through another backup item are counted once; a null from GetRules
             // skips the file without counting it.
             if (fileInfoVis != null && !seenPaths.Contains(fileInfo.FullName)) {
                 seenPaths.Add(fileInfo.FullName);

@@ -176,7 +176,7 @@ namespace ArchiveStorage
                 // done.
                 if (!IsIncremental)
                 {
-                    ControlHelper.deleteFile(zipMut.fam(), true);
+                    ControlHelper.deleteFile(zipMut.GetPath(), true);
                 }
             }
         }
@@ -228,14 +228,14 @@ namespace ArchiveStorage
                     // Files of 20 bytes or less, and files whose extension either helper flags,
                     // are stored without compression.
                     bool deflate = new FileInfo(copyPath).Length > 20 && !ControlHelper.isCompressedFile(ext) && !ControlHelper.isMediaFile(ext);
-                    zipMut.fak(archivePath, copyPath, deflate, overwrite);
+                    zipMut.AddFile(archivePath, copyPath, deflate, overwrite);
                     suc = true;
                 }
                 catch (Exception e)
                 {
                     failReason = e.Message;
                     AppContext.LogMessage(a.Messages.kkt() + copyPath + a.Messages.kku() + archivePath + a.Messages.kkv()
-                        + zipMut.fam() + a.Messages.hnl() + e.Message + a.Messages.goz());
+                        + zipMut.GetPath() + a.Messages.hnl() + e.Message + a.Messages.goz());
                 }
                 if (suc)
                 {
@@ -263,7 +263,7 @@ namespace ArchiveStorage
                 // the shared reader from OpenSilo is used and left open, and if OpenSilo was not
                 // called it is null and the call is caught as an error.
                 zipReader = unlock ? new PackArchive(ArchivePath(), PackArchive.OpenMode.Read) : _zipReader;
-                zipReader.fak(archLoc, itemPath, destination);
+                zipReader.ExtractFile(archLoc, itemPath, destination);
                 if (AppContext.settings.showDebugInfo)
                 {
                     AppContext.LogMessage(a.Messages.kkw() + destination + a.Messages.kku() + archLoc + a.Messages.kkx() + itemPath + a.Messages.kky()
@@ -272,7 +272,7 @@ namespace ArchiveStorage
             }
             catch (Exception le)
             {
-                AppContext.LogMessage(a.Messages.kkz() + itemPath + a.Messages.kku() + archLoc + a.Messages.kla() + (zipReader != null ? zipReader.fam() : ArchivePath()) + a.Messages.hnl() + le.Message + a.Messages.goz());
+                AppContext.LogMessage(a.Messages.kkz() + itemPath + a.Messages.kku() + archLoc + a.Messages.kla() + (zipReader != null ? zipReader.GetPath() : ArchivePath()) + a.Messages.hnl() + le.Message + a.Messages.goz());
             }
             finally
             {
@@ -323,7 +323,7 @@ namespace ArchiveStorage
             {
                 using (FileStream sStream = new FileStream(item.GetSourcePath(), FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    res = _zipReader.fak(sStream, item.GetRoot(), item.GetSourcePath());
+                    res = _zipReader.CompareFile(sStream, item.GetRoot(), item.GetSourcePath());
                 }
             }
             return res;

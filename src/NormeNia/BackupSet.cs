@@ -292,7 +292,7 @@ namespace NormeNia
 
         private void AddFolder(List<string> files, HashSet<string> seen, string folder, bool subfolders)
         {
-            if (ExcludeFilter.bge(folder))
+            if (ExcludeFilter.IsFolderExcluded(folder))
             {
                 return;
             }
@@ -315,7 +315,7 @@ namespace NormeNia
 
         private void AddFile(List<string> files, HashSet<string> seen, FileInfo file)
         {
-            PathRules rules = ExcludeFilter.bgf(file);
+            PathRules rules = ExcludeFilter.GetRules(file);
             if (rules != null && rules.bdo && seen.Add(file.FullName))
             {
                 files.Add(file.FullName);

@@ -121,7 +121,7 @@ namespace NormeNia
         /// <summary>
         /// Whether a folder, and so everything below it, is excluded.
         /// </summary>
-        internal bool bge(string folderPath)
+        internal bool IsFolderExcluded(string folderPath)
         {
             return RespectExcludes && IsExcluded(folderPath.TrimEnd(FolderSeparators));
         }
@@ -130,7 +130,7 @@ namespace NormeNia
         /// The file's rules, with bdo telling whether it is backed up (it matches the include
         /// formula, when only includes are backed up); null when an exclude line matches it.
         /// </summary>
-        internal PathRules bgf(FileInfo file)
+        internal PathRules GetRules(FileInfo file)
         {
             if (RespectExcludes && IsExcluded(file.FullName))
             {

@@ -52,7 +52,7 @@ namespace NormeNia
         /// <summary>
         /// Turns the tool tips of the check boxes on or off.
         /// </summary>
-        internal void ehr(bool showToolTips)
+        internal void SetShowToolTips(bool showToolTips)
         {
             this.toolTip.Active = showToolTips;
         }
@@ -60,7 +60,7 @@ namespace NormeNia
         /// <summary>
         /// Adds a check box for the variable; its tool tip repeats the name in full.
         /// </summary>
-        internal void ehr(RuleSetContainer.VariableDefinition variable, bool isChecked)
+        internal void AddVariable(RuleSetContainer.VariableDefinition variable, bool isChecked)
         {
             CheckBox box = new CheckBox();
             box.AutoSize = true;
@@ -74,7 +74,7 @@ namespace NormeNia
         /// <summary>
         /// The variables whose boxes are checked, in the order they were added.
         /// </summary>
-        internal IEnumerable<RuleSetContainer.VariableDefinition> ehs()
+        internal IEnumerable<RuleSetContainer.VariableDefinition> GetCheckedVariables()
         {
             return this.boxPanel.Controls.OfType<CheckBox>().Where(box => box.Checked).Select(box => (RuleSetContainer.VariableDefinition)box.Tag).ToList();
         }

@@ -41,7 +41,7 @@ namespace NormeNia
 
 		void SetUpGroupControlCheckBoxes(FileSearchExtraColumnsControl control, params string[] variableNames)
 		{
-			control.ehr(App.Archiving.AppContext.settings.ShowToolTips);
+			control.SetShowToolTips(App.Archiving.AppContext.settings.ShowToolTips);
 			AddVariableCheckBoxes(control, variableNames);
 		}
 
@@ -53,7 +53,7 @@ namespace NormeNia
 				// A box starts checked only when its variable is already in SelectedVariables, so
 				// the list must be set before the dialog loads.
 				bool shown = FindSelectedVariable(variableName) != null;
-				control.ehr(variable, shown);
+				control.AddVariable(variable, shown);
 			}
 		}
 
@@ -71,7 +71,7 @@ namespace NormeNia
 
 		IEnumerable<RuleSetContainer.VariableDefinition> GetControlVariables()
 		{
-			return filterVariablesControl.ehs();
+			return filterVariablesControl.GetCheckedVariables();
 		}
 
 		void AddSelectedVariable(RuleSetContainer.VariableDefinition filterVariable)

@@ -776,7 +776,7 @@ namespace NormeNia
             var record = GetCurrentRecord();
             if (record != null)
             {
-                MainForm.Instance.dth(record);
+                MainForm.Instance.OpenInExplorer(record);
             }
             else
             {

@@ -96,7 +96,7 @@ namespace NormeNia
         private void OnLogAppended(object sender, LogEventArgs e)
         {
             // Log events may arrive off the UI thread, so appending goes through the dispatcher.
-            UiDispatcher.fmj(this, () => AppendLog(e.GetMessage()));
+            UiDispatcher.RunOrQueue(this, () => AppendLog(e.GetMessage()));
         }
 
         private void AppendLog(string text)
@@ -111,7 +111,7 @@ namespace NormeNia
 
         private void LogSettingsButton_Click(object o, EventArgs e)
         {
-            MainForm.Instance.dun();
+            MainForm.Instance.ShowColorOptions();
         }
 
         private void HistoryLogView_KeyDown(object sender, KeyEventArgs e)

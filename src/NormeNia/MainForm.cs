@@ -372,7 +372,7 @@ namespace NormeNia
         /// <summary>
         /// Opens the archive explorer on the run that holds the entry.
         /// </summary>
-        internal void dth(FileEntry entry)
+        internal void OpenInExplorer(FileEntry entry)
         {
             RestoreService.Restore(entry.Archive, entry);
         }
@@ -381,7 +381,7 @@ namespace NormeNia
         /// Opens the options: the legend colours of the program settings. OK keeps the changed
         /// colours in the settings and saves them.
         /// </summary>
-        internal void dun()
+        internal void ShowColorOptions()
         {
             AppEvents settings = AppContext.settings;
             AppEvents defaults = new AppEvents();
@@ -532,7 +532,7 @@ namespace NormeNia
         /// True when an appended log text need not keep the reader's scroll position: the
         /// window is minimized, so nobody is reading.
         /// </summary>
-        internal static bool dtu()
+        internal static bool IsMinimized()
         {
             return Instance == null || Instance.WindowState == FormWindowState.Minimized;
         }

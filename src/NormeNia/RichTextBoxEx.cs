@@ -47,7 +47,7 @@ namespace NormeNia
             }
             // When this returns true, the text is appended without saving or restoring the
             // selection and scroll position.
-            bool skipViewRestore = MainForm.dtu();
+            bool skipViewRestore = MainForm.IsMinimized();
             if (!skipViewRestore) SuspendRedraw();
             AppendText(text + Messages.inm());
             if (!skipViewRestore) ResumeRedraw();

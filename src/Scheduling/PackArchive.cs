@@ -112,7 +112,7 @@ namespace Scheduling
         /// <summary>
         /// The path of the archive file.
         /// </summary>
-        internal string fam()
+        internal string GetPath()
         {
             return path;
         }
@@ -217,7 +217,7 @@ namespace Scheduling
         /// Adds a file under the given root, keyed by its full path. An entry already there is
         /// kept unless overwrite is set; a replaced entry's old content stays unused in the file.
         /// </summary>
-        internal void fak(string root, string filePath, bool deflate, bool overwrite)
+        internal void AddFile(string root, string filePath, bool deflate, bool overwrite)
         {
             string folder = FolderOf(filePath);
             string name = NameOf(filePath);
@@ -265,7 +265,7 @@ namespace Scheduling
         /// <summary>
         /// Extracts the entry of the given root and path to a new file at destination.
         /// </summary>
-        internal void fak(string root, string itemPath, string destination)
+        internal void ExtractFile(string root, string itemPath, string destination)
         {
             Slot slot = FindSlot(root, FolderOf(itemPath), NameOf(itemPath));
             if (slot == null)
@@ -291,7 +291,7 @@ namespace Scheduling
         /// <summary>
         /// Compares the source file's content with the stored entry of the given root and path.
         /// </summary>
-        internal NormeNia.FileVerifyResult fak(FileStream source, string root, string itemPath)
+        internal NormeNia.FileVerifyResult CompareFile(FileStream source, string root, string itemPath)
         {
             Slot slot = FindSlot(root, FolderOf(itemPath), NameOf(itemPath));
             if (slot == null)

@@ -17,7 +17,7 @@ namespace Scheduling
         /// <summary>
         /// Registers view settings; each ViewSettings registers itself when made new.
         /// </summary>
-        internal static void gbe(ViewSettings settings)
+        internal static void Register(ViewSettings settings)
         {
             lock (views)
             {
@@ -36,7 +36,7 @@ namespace Scheduling
 
         internal static void OpenView(ViewSettings settings)
         {
-            gbe(settings);
+            Register(settings);
             if (IsOpen(settings))
             {
                 settings.CurrentView.Activate();
@@ -132,7 +132,7 @@ namespace Scheduling
             foreach (string part in text.Split(new[] { ViewSeparator }, StringSplitOptions.RemoveEmptyEntries))
             {
                 ViewSettings settings = ViewSettings.Parse(part);
-                if (settings != null) gbe(settings);
+                if (settings != null) Register(settings);
             }
         }
 

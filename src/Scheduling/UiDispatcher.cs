@@ -57,7 +57,7 @@ namespace Scheduling
         /// Runs the action at once on the control's thread; from any other thread it is queued
         /// there without waiting.
         /// </summary>
-        internal static void fmj(Control control, Action action)
+        internal static void RunOrQueue(Control control, Action action)
         {
             if (control.InvokeRequired)
             {

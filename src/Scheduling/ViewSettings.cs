@@ -29,7 +29,7 @@ namespace Scheduling
 
         internal ViewSettings()
         {
-            RestoreService.gbe(this);
+            RestoreService.Register(this);
         }
         
         internal static ViewSettings Parse(string text)

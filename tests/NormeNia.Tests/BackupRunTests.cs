@@ -90,7 +90,7 @@ namespace NormeNia.Tests
                         if (silo.FindRecord(archive.BaseName, file) != null)
                         {
                             string copy = Path.Combine(Root, Guid.NewGuid().ToString("N"));
-                            silo.fak(archive.BaseName, file, copy);
+                            silo.ExtractFile(archive.BaseName, file, copy);
                             stored[Path.GetFileName(file)] = File.ReadAllText(copy);
                         }
                     }

@@ -79,9 +79,9 @@ namespace NormeNia.Tests
             filter.AddExcludeFilter("cache");
             string folder = NewFolder("nn-flt-");
 
-            Assert.True(filter.bge(Path.Combine(folder, "Cache") + Path.DirectorySeparatorChar));
-            Assert.Null(filter.bgf(WriteFile(folder, "x.TMP", 1)));
-            Assert.True(filter.bgf(WriteFile(folder, "x.txt", 1)).bdo);
+            Assert.True(filter.IsFolderExcluded(Path.Combine(folder, "Cache") + Path.DirectorySeparatorChar));
+            Assert.Null(filter.GetRules(WriteFile(folder, "x.TMP", 1)));
+            Assert.True(filter.GetRules(WriteFile(folder, "x.txt", 1)).bdo);
         }
 
         [Fact]

@@ -101,7 +101,7 @@ namespace NormeNia.Tests
                 }, f => f != form && FindAll<ColorLegendControl>(f).Any()))
                 {
                     form.Show();
-                    form.dun();
+                    form.ShowColorOptions();
                 }
                 Assert.Equal(SystemColors.Control.ToArgb(), AppContext.settings.ErrorStyle.BackColor.ToArgb());
                 program.Restart();

@@ -42,7 +42,7 @@ namespace NormeNia.Tests
                 var silo = new PackArchive(path, PackArchive.OpenMode.Create);
                 foreach (string file in files)
                 {
-                    silo.fak(location, file, true, false);
+                    silo.AddFile(location, file, true, false);
                 }
                 silo.Close();
             }
