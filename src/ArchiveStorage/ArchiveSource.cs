@@ -33,8 +33,8 @@ namespace ArchiveStorage
         }
 
         /// <summary>
-        /// Reads an index written through Export; the owner is set afterwards through Archive. A file
-        /// without the end marker, or with content after it, throws.
+        /// Reads an index written through Export; the owner is set afterwards through Archive. A
+        /// file without the end marker, or with content after it, throws.
         /// </summary>
         internal ArchiveSource(StreamReader reader)
         {
@@ -288,7 +288,7 @@ namespace ArchiveStorage
             }
         }
 
-        public void xv(StreamWriter writer)
+        public void WriteTo(StreamWriter writer)
         {
             lock (entries)
             {

@@ -48,8 +48,8 @@ namespace ArchiveStorage {
             if (fileInfoVis != null && !seenPaths.Contains(fileInfo.FullName)) {
                 seenPaths.Add(fileInfo.FullName);
                 ++scannedCount;
-                if (fileInfoVis.bdo) { ++matchedCount; }
-                if (!matchOnly || fileInfoVis.bdo) { OnProgress(fileInfoVis); }
+                if (fileInfoVis.IsBackedUp) { ++matchedCount; }
+                if (!matchOnly || fileInfoVis.IsBackedUp) { OnProgress(fileInfoVis); }
             }
         }
 

@@ -4,20 +4,20 @@ using Scheduling;
 namespace ArchiveStorage {
     abstract partial class RuleSetContainer {
         /// <summary>
-        /// A column variable offered for search results: blo is its name, blq marks a name this
-        /// container does not know, blr marks it as chosen.
+        /// A column variable offered for search results: Name is its name, IsUnknown marks a name this
+        /// container does not know, IsChosen marks it as chosen.
         /// </summary>
         internal class VariableDefinition {
-            internal readonly string blo;
-            internal readonly bool blq;
+            internal readonly string Name;
+            internal readonly bool IsUnknown;
 
             internal VariableDefinition(string name) {
-                blo = name;
-                blq = !bln(name);
+                Name = name;
+                IsUnknown = !IsColumnVariable(name);
             }
-            internal bool blr { get; set; }
+            internal bool IsChosen { get; set; }
             public override string ToString() {
-                return blo;
+                return Name;
             }
         }
 
@@ -34,22 +34,22 @@ namespace ArchiveStorage {
             a.Messages.jxa()
         };
 
-        internal static VariableDefinition ble(string name) {
+        internal static VariableDefinition CreateDefinition(string name) {
             return new VariableDefinition(name);
         }
         /// <summary>
         /// Whether the name, with or without a leading '$', is one of the variables.
         /// </summary>
-        internal static bool bln(string name) {
+        internal static bool IsColumnVariable(string name) {
             string bare = name.StartsWith("$") ? name.Substring(1) : name;
             return Array.Exists(variableNames, variable => string.Equals(variable, bare, StringComparison.OrdinalIgnoreCase));
         }
         /// <summary>
-        /// Whether the name is one of the variables followed by a unit suffix (PathRules.bem).
+        /// Whether the name is one of the variables followed by a unit suffix (PathRules.UnitSuffixes).
         /// </summary>
-        internal static bool blm(string name) {
+        internal static bool IsColumnVariableWithUnit(string name) {
             string variable = name;
-            return PathRules.RemoveSuffix(ref variable, PathRules.bem) >= 0 && bln(variable);
+            return PathRules.RemoveSuffix(ref variable, PathRules.UnitSuffixes) >= 0 && IsColumnVariable(variable);
         }
     }
 }

@@ -11,14 +11,14 @@ namespace ArchiveStorage {
             /// <summary>
             /// The copy keeps both constructor flags.
             /// </summary>
-            internal override NameScope xv() {
-                return new RuleSet(dex(), IsRestricted);
+            internal override NameScope Clone() {
+                return new RuleSet(IncludesBelow(), IsRestricted);
             }
-            internal override bool xy(string input) {
-                return RuleSetContainer.bln(input);
+            internal override bool IsVariable(string input) {
+                return RuleSetContainer.IsColumnVariable(input);
             }
-            internal override bool xv(string input) {
-                return RuleSetContainer.blm(input);
+            internal override bool TakesUnit(string input) {
+                return RuleSetContainer.IsColumnVariableWithUnit(input);
             }
         }
     }

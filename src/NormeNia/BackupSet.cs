@@ -116,7 +116,8 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Reads the text written by ToSessionLine(). Unknown keys are skipped; a malformed value throws.
+        /// Reads the text written by ToSessionLine(). Unknown keys are skipped; a malformed value
+        /// throws.
         /// </summary>
         internal BackupSet(string text, BackupManager manager)
         {
@@ -316,7 +317,7 @@ namespace NormeNia
         private void AddFile(List<string> files, HashSet<string> seen, FileInfo file)
         {
             PathRules rules = ExcludeFilter.GetRules(file);
-            if (rules != null && rules.bdo && seen.Add(file.FullName))
+            if (rules != null && rules.IsBackedUp && seen.Add(file.FullName))
             {
                 files.Add(file.FullName);
             }

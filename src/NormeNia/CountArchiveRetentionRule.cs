@@ -4,8 +4,8 @@ namespace NormeNia
 {
 
     /// <summary>
-    /// Keeps up to Count archives according to the index backupSet.GetAgeRank gives, plus any archive for
-    /// which backupSet.ArchiveIsInUse holds.
+    /// Keeps up to Count archives according to the index backupSet.GetAgeRank gives, plus any
+    /// archive for which backupSet.ArchiveIsInUse holds.
     /// </summary>
     public class CountArchiveRetentionRule : ArchiveRetentionRule
     {

@@ -127,7 +127,7 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// The file's rules, with bdo telling whether it is backed up (it matches the include
+        /// The file's rules, with IsBackedUp telling whether it is backed up (it matches the include
         /// formula, when only includes are backed up); null when an exclude line matches it.
         /// </summary>
         internal PathRules GetRules(FileInfo file)
@@ -137,7 +137,7 @@ namespace NormeNia
                 return null;
             }
             PathRules rules = new PathRules(file);
-            rules.bdo = !OnlyIncludeFileFilters
+            rules.IsBackedUp = !OnlyIncludeFileFilters
                 || (IncludeFilterNode != null && IncludeFilterNode.EvaluateResult(rules).Outcome == FilterResult.FilterOutcome.True);
             return rules;
         }

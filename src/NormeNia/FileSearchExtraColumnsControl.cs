@@ -64,10 +64,10 @@ namespace NormeNia
         {
             CheckBox box = new CheckBox();
             box.AutoSize = true;
-            box.Text = variable.blo;
+            box.Text = variable.Name;
             box.Tag = variable;
             box.Checked = isChecked;
-            this.toolTip.SetToolTip(box, variable.blo);
+            this.toolTip.SetToolTip(box, variable.Name);
             this.boxPanel.Controls.Add(box);
         }
 

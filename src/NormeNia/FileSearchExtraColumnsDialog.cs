@@ -49,7 +49,7 @@ namespace NormeNia
 		{
 			foreach (string variableName in variableNames)
 			{
-				RuleSetContainer.VariableDefinition variable = RuleSetContainer.ble(variableName);
+				RuleSetContainer.VariableDefinition variable = RuleSetContainer.CreateDefinition(variableName);
 				// A box starts checked only when its variable is already in SelectedVariables, so
 				// the list must be set before the dialog loads.
 				bool shown = FindSelectedVariable(variableName) != null;
@@ -77,12 +77,12 @@ namespace NormeNia
 		void AddSelectedVariable(RuleSetContainer.VariableDefinition filterVariable)
 		{
 			// Every variable the control returns is marked, even one that is then skipped as a
-			// duplicate or because blq is set.
-			filterVariable.blr = true;
+			// duplicate or because IsUnknown is set.
+			filterVariable.IsChosen = true;
 
 			// Names are compared through TextFormatter.AreEqual, ignoring case, so a name already
 			// in the list is added once only.
-			if (FindSelectedVariable(filterVariable.blo) == null && !filterVariable.blq)
+			if (FindSelectedVariable(filterVariable.Name) == null && !filterVariable.IsUnknown)
 			{
 				SelectedVariables.Add(filterVariable);
 			}
@@ -90,7 +90,7 @@ namespace NormeNia
 
 		RuleSetContainer.VariableDefinition FindSelectedVariable(string variableName)
 		{
-			return SelectedVariables.Find(x => TextFormatter.AreEqual(x.blo, true, variableName));
+			return SelectedVariables.Find(x => TextFormatter.AreEqual(x.Name, true, variableName));
 		}
 	}
 }

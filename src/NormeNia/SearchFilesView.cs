@@ -170,9 +170,9 @@ namespace NormeNia
             using (FileSearchExtraColumnsDialog dialog = new FileSearchExtraColumnsDialog())
             {
                 string[] names = dialog._columnVariableNames;
-                dialog.SelectedVariables = names.Where((name, index) => ((int)this.CurrentSettings.FileColumns & (1 << index)) != 0).Select(RuleSetContainer.ble).ToList();
+                dialog.SelectedVariables = names.Where((name, index) => ((int)this.CurrentSettings.FileColumns & (1 << index)) != 0).Select(RuleSetContainer.CreateDefinition).ToList();
                 dialog.ShowDialog(this);
-                this.CurrentSettings.FileColumns = (ExplorerFileColumns)dialog.SelectedVariables.Sum(variable => 1 << Array.IndexOf(names, variable.blo));
+                this.CurrentSettings.FileColumns = (ExplorerFileColumns)dialog.SelectedVariables.Sum(variable => 1 << Array.IndexOf(names, variable.Name));
                 this.grid.SetVisibleColumns(this.CurrentSettings.FileColumns);
             }
         }

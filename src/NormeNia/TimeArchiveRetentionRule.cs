@@ -4,8 +4,8 @@ namespace NormeNia
 {
 
     /// <summary>
-    /// Keeps archives dated within the last Days calendar days, plus any for which backupSet.ArchiveIsInUse
-    /// holds.
+    /// Keeps archives dated within the last Days calendar days, plus any for which
+    /// backupSet.ArchiveIsInUse holds.
     /// </summary>
     public class TimeArchiveRetentionRule : ArchiveRetentionRule
     {

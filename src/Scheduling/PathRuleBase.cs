@@ -3,7 +3,7 @@ using Nodes;
 namespace Scheduling
 {
     /// <summary>
-    /// Visitor that hands each variable of a formula, by name, to bfr.
+    /// Visitor that hands each variable of a formula, by name, to VisitVariable.
     /// </summary>
     internal abstract class PathRuleBase : ExpressionVisitor
     {
@@ -12,10 +12,10 @@ namespace Scheduling
             NamedValueNode variable = node as NamedValueNode;
             if (variable != null)
             {
-                bfr(variable.Name, node);
+                VisitVariable(variable.Name, node);
             }
         }
 
-        protected abstract void bfr(string name, ExpressionNode node);
+        protected abstract void VisitVariable(string name, ExpressionNode node);
     }
 }

@@ -63,7 +63,7 @@ namespace Scheduling {
                 base.VisitNode(node);
                 if (formula != null) { Text = Regex.Replace(formula.Render(Messages.Empty), @"\s+", Messages.Space).Trim(); }
             }
-            protected override void bfr(string name, ExpressionNode node) {
+            protected override void VisitVariable(string name, ExpressionNode node) {
                 string formulaName = FormulaName(name);
                 if (formulaName != null) {
                     ((NamedValueNode)node).RenameIfMatch(formulaName);
@@ -78,7 +78,7 @@ namespace Scheduling {
         internal class ColumnCollector : PathRuleBase {
             internal List<ColumnDefinition> Columns = new List<ColumnDefinition>();
 
-            protected override void bfr(string name, ExpressionNode node) {
+            protected override void VisitVariable(string name, ExpressionNode node) {
                 ColumnDefinition column = Columns.Find(x => string.Equals(x.colName, name, StringComparison.OrdinalIgnoreCase));
                 if (column != null) { column.isSharedByMultipleLines = true; }
                 else { Columns.Add(CreateColumn(name)); }
@@ -101,7 +101,7 @@ namespace Scheduling {
         /// Unit suffixes of a byte count: "$size.kb" is the size divided by 1024, ".mb" by 1024²,
         /// ".gb" by 1024³.
         /// </summary>
-        internal static readonly string[] bem = new string[] { ".kb", ".mb", ".gb" };
+        internal static readonly string[] UnitSuffixes = new string[] { ".kb", ".mb", ".gb" };
         private static readonly Dictionary<string, Variable> variables = CreateVariables();
         /// <summary>
         /// The variables the preview offers as extra columns.
@@ -149,7 +149,7 @@ namespace Scheduling {
         /// </summary>
         private static Variable FindVariable(string name, out int unit) {
             string variableName = name;
-            unit = RemoveSuffix(ref variableName, bem);
+            unit = RemoveSuffix(ref variableName, UnitSuffixes);
             Variable variable = FindVariable(variableName);
             return variable == null || (unit >= 0 && !variable.TakesUnit) ? null : variable;
         }
@@ -159,10 +159,10 @@ namespace Scheduling {
         /// </summary>
         private static string FormulaName(string name) {
             string bare = name;
-            int unit = RemoveSuffix(ref bare, bem);
+            int unit = RemoveSuffix(ref bare, UnitSuffixes);
             bare = TrimPrefix(bare);
             foreach (string key in variables.Keys) {
-                if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return VariablePrefix + key + (unit >= 0 ? bem[unit] : string.Empty); }
+                if (string.Equals(key, bare, StringComparison.OrdinalIgnoreCase)) { return VariablePrefix + key + (unit >= 0 ? UnitSuffixes[unit] : string.Empty); }
             }
             return null;
         }
@@ -196,20 +196,20 @@ namespace Scheduling {
         /// <summary>
         /// Whether the name is a known variable, without a suffix.
         /// </summary>
-        internal static bool beu(string name) {
+        internal static bool IsBareVariable(string name) {
             return FindVariable(name) != null;
         }
         /// <summary>
         /// Whether the name is a known variable that takes a unit suffix.
         /// </summary>
-        internal static bool bev(string name) {
+        internal static bool VariableTakesUnit(string name) {
             Variable variable = FindVariable(name);
             return variable != null && variable.TakesUnit;
         }
         /// <summary>
         /// Whether the name is a variable, with or without a unit suffix.
         /// </summary>
-        internal static bool bew(string name) {
+        internal static bool MatchesVariable(string name) {
             return FindVariable(name, out _) != null;
         }
 
@@ -226,7 +226,7 @@ namespace Scheduling {
         /// <summary>
         /// Whether the file is backed up (in the preview: whether it matches the formula).
         /// </summary>
-        internal bool bdo;
+        internal bool IsBackedUp;
 
         /// <summary>
         /// A number variable; a date is its OLE Automation value (days), a flag 1 or 0. A name that
@@ -254,7 +254,7 @@ namespace Scheduling {
 
         internal string GetToolTipText(ColumnDefinition column) {
             string variableName = column.colName;
-            Variable variable = RemoveSuffix(ref variableName, bem) >= 0 ? null : FindVariable(variableName);
+            Variable variable = RemoveSuffix(ref variableName, UnitSuffixes) >= 0 ? null : FindVariable(variableName);
             if (variable != null && variable.Date != null) { return variable.Date(rFileInfo).ToString(Messages.DateTooltipFormat()); }
             return GetText(column.colName);
         }

@@ -5,14 +5,14 @@ namespace Scheduling {
         internal class PathRuleSet : NameScope {
             internal PathRuleSet(bool onlySingleLevel, bool canCheckDirExists) : base(onlySingleLevel, canCheckDirExists) {
             }
-            internal override NameScope xv() {
-                return new PathRuleSet(dex(), IsRestricted);
+            internal override NameScope Clone() {
+                return new PathRuleSet(IncludesBelow(), IsRestricted);
             }
-            internal override bool xy(string input) {
-                return PathRules.bew(input);
+            internal override bool IsVariable(string input) {
+                return PathRules.MatchesVariable(input);
             }
-            internal override bool xv(string input) {
-                return PathRules.bev(input);
+            internal override bool TakesUnit(string input) {
+                return PathRules.VariableTakesUnit(input);
             }
         }
         internal class PathValidator : PathRuleBase {
@@ -22,25 +22,25 @@ namespace Scheduling {
                 // they find, and each recursive call checks the remainder.
                 string varRemovedStr = filtStr;
                 if (PathRules.RemoveMarker(ref varRemovedStr, new string[] { a.Messages.kay() })) {
-                    if (!PathRules.bew(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrq()); }
+                    if (!PathRules.MatchesVariable(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrq()); }
                     ValidateFilter(varRemovedStr); //recursively find more variable pairs
                     return;
                 }
-                int index = PathRules.RemoveSuffix(ref varRemovedStr, PathRules.bem);
+                int index = PathRules.RemoveSuffix(ref varRemovedStr, PathRules.UnitSuffixes);
                 if (index >= 0) {
-                    if (!PathRules.bev(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrr() + PathRules.bem[index] + a.Messages.gmv()); }
+                    if (!PathRules.VariableTakesUnit(varRemovedStr)) { throw new FormulaSyntaxException(varRemovedStr + a.Messages.lrr() + PathRules.UnitSuffixes[index] + a.Messages.gmv()); }
                     ValidateFilter(varRemovedStr);
                 }
                 else {
-                    // Reached only when no variable or bem token is left; a '#' there is rejected
+                    // Reached only when no variable or UnitSuffixes token is left; a '#' there is rejected
                     // with the text from it to the end quoted in the message.
                     index = filtStr.LastIndexOf('#');
                     if (index >= 0) { string comment = filtStr.Substring(index); throw new FormulaSyntaxException(filtStr + a.Messages.lrs() + comment + a.Messages.gmv()); }
-                    if (!PathRules.beu(filtStr)) { throw new FormulaSyntaxException(a.Messages.kbk() + filtStr + a.Messages.gnq()); }
+                    if (!PathRules.IsBareVariable(filtStr)) { throw new FormulaSyntaxException(a.Messages.kbk() + filtStr + a.Messages.gnq()); }
                 }
             }
 
-            protected override void bfr(string s, ExpressionNode args) {
+            protected override void VisitVariable(string s, ExpressionNode args) {
                 ValidateFilter(s);
             }
 

@@ -81,7 +81,7 @@ namespace NormeNia.Tests
 
             Assert.True(filter.IsFolderExcluded(Path.Combine(folder, "Cache") + Path.DirectorySeparatorChar));
             Assert.Null(filter.GetRules(WriteFile(folder, "x.TMP", 1)));
-            Assert.True(filter.GetRules(WriteFile(folder, "x.txt", 1)).bdo);
+            Assert.True(filter.GetRules(WriteFile(folder, "x.txt", 1)).IsBackedUp);
         }
 
         [Fact]

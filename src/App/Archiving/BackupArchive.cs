@@ -712,7 +712,7 @@ namespace App.Archiving
                 if (!string.IsNullOrEmpty(description))
                     stream.WriteLine(Messages.hmw() + description); // add optional second line of data
                 stream.Write(name + Messages.hmx());
-                writer.xv(stream);
+                writer.WriteTo(stream);
                 stream.WriteLine(); // force a new line so that the state bit can be included
                 // Both readers reject a file without this marker, and also a file with non-blank
                 // content after it.

@@ -216,8 +216,8 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// A failure in Duplicate() is logged and ends in null, just like a name clash. The caller cannot
-        /// tell the two cases apart.
+        /// A failure in Duplicate() is logged and ends in null, just like a name clash. The caller
+        /// cannot tell the two cases apart.
         /// </summary>
         internal BackupSet ResolveBackupSet(BackupSet source)
         {
@@ -458,7 +458,8 @@ namespace App.Archiving
                 if (backupSet.GetMountTarget() != null)
                 {
                     // The root is trimmed of trailing backslashes first, so "E:\" and "E:" both
-                    // IncludesSubfolders exactly the drive part and the leftover path keeps no leading separator.
+                    // IncludesSubfolders exactly the drive part and the leftover path keeps no
+                    // leading separator.
                     string text = backupSet.GetMountTarget().GetPath().TrimEnd(new char[]
                     {
                         '\\'

@@ -27,8 +27,8 @@ namespace App.Archiving
         }
 
         /// <summary>
-        /// Reads a catalog written by SaveCatalog; the owner is set afterwards through Archive. A file
-        /// without the end marker, or with content after it, throws.
+        /// Reads a catalog written by SaveCatalog; the owner is set afterwards through Archive. A
+        /// file without the end marker, or with content after it, throws.
         /// </summary>
         internal FileCatalog(StreamReader reader)
         {

@@ -7,6 +7,6 @@ namespace App.Archiving
     /// </summary>
     internal interface IEntryWriter
     {
-        void xv(StreamWriter writer);
+        void WriteTo(StreamWriter writer);
     }
 }

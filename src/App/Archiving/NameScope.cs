@@ -16,15 +16,15 @@ namespace App.Archiving
         }
 
         /// <summary>A copy of the scope with the same flags.</summary>
-        internal abstract NameScope xv();
+        internal abstract NameScope Clone();
 
         /// <summary>Whether the name is a variable of the scope.</summary>
-        internal abstract bool xy(string name);
+        internal abstract bool IsVariable(string name);
 
         /// <summary>Whether the name is a variable of the scope that takes a unit suffix.</summary>
-        internal abstract bool xv(string name);
+        internal abstract bool TakesUnit(string name);
 
-        internal bool dex()
+        internal bool IncludesBelow()
         {
             return includesBelow;
         }
@@ -36,7 +36,7 @@ namespace App.Archiving
 
         internal bool Contains(string name)
         {
-            return xy(name) || xv(name);
+            return IsVariable(name) || TakesUnit(name);
         }
     }
 }

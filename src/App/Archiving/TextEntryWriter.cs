@@ -14,7 +14,7 @@ namespace App.Archiving
             this.text = text;
         }
 
-        public void xv(StreamWriter writer)
+        public void WriteTo(StreamWriter writer)
         {
             writer.Write(text);
         }
