@@ -655,8 +655,8 @@ namespace NormeNia
             }
             // We have to manually search for the entry
             string container = path[0];
-            // Leading separators are removed before the archive name is IncludesSubfolders off the
-            // key, and any separator left after it is then removed by Trim.
+            // Leading separators are removed before the archive name is cut off the key, and any
+            // separator left after it is then removed by Trim.
             string fileName = key.TrimStart(Path.DirectorySeparatorChar).Substring(container.Length).Trim(Path.DirectorySeparatorChar);
             foreach (int index in filteredFileIndexes)
             {

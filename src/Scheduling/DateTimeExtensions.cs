@@ -8,7 +8,7 @@ namespace Scheduling
         internal static long ToUnixSeconds(this DateTime date)
         {
             // Counts seconds from 0001-01-01, not from 1970, since it uses raw ticks; fractions
-            // are IncludesSubfolders off by the cast.
+            // are cut off by the cast.
             return (long)new TimeSpan(date.Ticks).TotalSeconds;
         }
 

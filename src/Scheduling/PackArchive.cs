@@ -480,7 +480,7 @@ namespace Scheduling
         }
 
         /// <summary>
-        /// The folder part of a path, IncludesSubfolders at the last separator of either kind.
+        /// The folder part of a path, cut at the last separator of either kind.
         /// </summary>
         private static string FolderOf(string filePath)
         {

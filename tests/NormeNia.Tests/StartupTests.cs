@@ -120,7 +120,7 @@ namespace NormeNia.Tests
                 string sessionFile = Path.Combine(AppContext.BaseFolder(), a.Messages.SessionFolderName(), a.Messages.SessionFileName());
                 program.Shutdown();
                 string text = File.ReadAllText(sessionFile);
-                // A set line whose value the BackupSet constructor cannot read, or a file IncludesSubfolders short
+                // A set line whose value the BackupSet constructor cannot read, or a file cut short
                 // before its end marker.
                 File.WriteAllText(sessionFile, badLine
                     ? text.Replace(a.Messages.grp() + "name=good-set|enabled=True", a.Messages.grp() + "name=bad-set|enabled=maybe")

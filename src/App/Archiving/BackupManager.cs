@@ -458,13 +458,12 @@ namespace App.Archiving
                 if (backupSet.GetMountTarget() != null)
                 {
                     // The root is trimmed of trailing backslashes first, so "E:\" and "E:" both
-                    // IncludesSubfolders exactly the drive part and the leftover path keeps no
-                    // leading separator.
+                    // cut exactly the drive part and the leftover path keeps no leading separator.
                     string text = backupSet.GetMountTarget().GetPath().TrimEnd(new char[]
                     {
                         '\\'
                     });
-                    // Once the set is bound to a resource, its stored path is IncludesSubfolders down to the part
+                    // Once the set is bound to a resource, its stored path is cut down to the part
                     // below that resource's root. For example, with root "E:" and path
                     // "E:\Backups\Work", the stored path becomes "Backups\Work". This relies on
                     // the path starting with the root text, so it is done only in the branch where
