@@ -260,7 +260,7 @@ namespace ArchiveStorage
 					return (OverwriteDecision)mainForm.Invoke(new WarningHandler(ShowWarningDialog), new object[] { target });
 
 				RestoreFileWarningDialog dialog = new RestoreFileWarningDialog() { Item = target };
-				dialog.ShowDialog(RestoreService.gbv());
+				dialog.ShowDialog(RestoreService.GetDialogOwner());
 
 				return dialog.CloneOptions();
 			}
@@ -274,7 +274,7 @@ namespace ArchiveStorage
 
 				RestoreFileToDialog dialog = new RestoreFileToDialog() { SourceItem = target };
 				// Null means the user cancelled; the caller treats it as fatal.
-				if (dialog.ShowDialog(RestoreService.gbv()) != DialogResult.OK)
+				if (dialog.ShowDialog(RestoreService.GetDialogOwner()) != DialogResult.OK)
 					return null;
 
 				return dialog.CreateOptions();

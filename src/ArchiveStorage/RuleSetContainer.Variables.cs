@@ -4,8 +4,8 @@ using Scheduling;
 namespace ArchiveStorage {
     abstract partial class RuleSetContainer {
         /// <summary>
-        /// A column variable offered for search results: Name is its name, IsUnknown marks a name this
-        /// container does not know, IsChosen marks it as chosen.
+        /// A column variable offered for search results: Name is its name, IsUnknown marks a name
+        /// this container does not know, IsChosen marks it as chosen.
         /// </summary>
         internal class VariableDefinition {
             internal readonly string Name;
@@ -45,7 +45,8 @@ namespace ArchiveStorage {
             return Array.Exists(variableNames, variable => string.Equals(variable, bare, StringComparison.OrdinalIgnoreCase));
         }
         /// <summary>
-        /// Whether the name is one of the variables followed by a unit suffix (PathRules.UnitSuffixes).
+        /// Whether the name is one of the variables followed by a unit suffix
+        /// (PathRules.UnitSuffixes).
         /// </summary>
         internal static bool IsColumnVariableWithUnit(string name) {
             string variable = name;

@@ -84,11 +84,6 @@ namespace NormeNia
             get { return this.BackgroundColor.GetBrightness() < 0.5f ? Color.White : SystemColors.WindowText; }
         }
 
-        internal Color ddd
-        {
-            get { return this.Grid_ColorBarelyVisibleText; }
-        }
-
         /// <summary>
         /// Note added to the tool tip of owner-drawn columns.
         /// </summary>

@@ -312,7 +312,7 @@ namespace NormeNia
                 cell.ReadOnly = true;
             }
 
-            cell.Style.ForeColor = ddd;
+            cell.Style.ForeColor = Grid_ColorBarelyVisibleText;
             cell.Style.BackColor = BackgroundColor;
             int artiIndex = filteredFileIndexes[e.RowIndex];
             FileEntry arti = GetLoadedFile(artiIndex);

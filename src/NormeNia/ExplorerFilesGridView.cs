@@ -203,7 +203,7 @@ namespace NormeNia {
 
         internal bool ToggleCurrentItem() {
             int listIndex = GetItemListIndexOfCurHighlightedFileVis();
-            // With no current row the call to ckg still runs and false is returned.
+            // With no current row the call to BeepOnWarning still runs and false is returned.
             if (listIndex >= 0) { return App.Archiving.AppContext.RunBackupEntry(source.GetEntry(listIndex)); }
             else {
                 App.Archiving.AppContext.BeepOnWarning(true);
@@ -267,7 +267,7 @@ namespace NormeNia {
             DataGridViewCell currCell = Rows[e.RowIndex].Cells[e.ColumnIndex];
             // Only the check column stays editable.
             if (e.ColumnIndex != checkColumn) { currCell.ReadOnly = true; }
-            currCell.Style.ForeColor = ddd;
+            currCell.Style.ForeColor = Grid_ColorBarelyVisibleText;
             currCell.Style.BackColor = BackgroundColor;
 
             int fileListIndex = visibleIndexes[e.RowIndex];

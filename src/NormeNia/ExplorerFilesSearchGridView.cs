@@ -211,7 +211,7 @@ namespace NormeNia
                cell.ReadOnly = true;
             }
 
-            cell.Style.ForeColor = ddd;
+            cell.Style.ForeColor = Grid_ColorBarelyVisibleText;
             cell.Style.BackColor = BackgroundColor;
 
             FileEntry file = groupOfSearchResults.GetMatchAt(e.RowIndex);
@@ -270,7 +270,7 @@ namespace NormeNia
 
       /// <summary>
       /// Writes the header line and then one text line per grid row in the current sort order. The
-      /// tick column is written only when vz() is true, and the last column is passed false.
+      /// tick column is written only when IsCheckColumnVisible() is true, and the last column is passed false.
       /// </summary>
       internal override void ExportRowsTo(StreamWriter fileStreamWriter, int[] columnWidthsCharacters = null)
       {

@@ -127,8 +127,9 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// The file's rules, with IsBackedUp telling whether it is backed up (it matches the include
-        /// formula, when only includes are backed up); null when an exclude line matches it.
+        /// The file's rules, with IsBackedUp telling whether it is backed up (it matches the
+        /// include formula, when only includes are backed up); null when an exclude line matches
+        /// it.
         /// </summary>
         internal PathRules GetRules(FileInfo file)
         {

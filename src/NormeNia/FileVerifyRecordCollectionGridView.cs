@@ -502,7 +502,7 @@ namespace NormeNia
                 var resource = App.Archiving.AppContext.settings;
                 // Every column gets the row's result colour: the grid background for None, one
                 // colour for Success and another for every other result.
-                e.CellStyle.ForeColor = ddd;
+                e.CellStyle.ForeColor = Grid_ColorBarelyVisibleText;
 
                 System.Drawing.Color backColor;
                 if (result == FileVerifyResult.None)

@@ -179,7 +179,7 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Opens the matching backup set; when the row has no run or the set is gone, ckg(true) is
+        /// Opens the matching backup set; when the row has no run or the set is gone, BeepOnWarning(true) is
         /// called instead.
         /// </summary>
         protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)

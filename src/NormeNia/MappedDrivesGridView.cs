@@ -118,7 +118,7 @@ namespace NormeNia
 
       private void SortMappings<T0>(Func<Drive, T0> e)
       {
-         // sortParams.dej set means ascending; the list is replaced rather than sorted in place.
+         // sortParams.isAscending set means ascending; the list is replaced rather than sorted in place.
          curMappings = (sortParams.isAscending
             ? curMappings.OrderBy(e).ToList()
             : curMappings.OrderByDescending(e).ToList());
@@ -180,7 +180,7 @@ namespace NormeNia
       {
          FormBusyScope.BeginBusy(false, false);
 
-         // Drives already taken by App.Archiving.AppContext.cir are left out, so only free ones
+         // Drives already taken by App.Archiving.AppContext.backupManager are left out, so only free ones
          // can be picked.
          curMappings = DriveList.Rescan().Where(l => l.IsNetworkDrive() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
 

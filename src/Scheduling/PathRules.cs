@@ -32,8 +32,8 @@ namespace Scheduling {
                     ValidateFilter(varRemovedStr);
                 }
                 else {
-                    // Reached only when no variable or UnitSuffixes token is left; a '#' there is rejected
-                    // with the text from it to the end quoted in the message.
+                    // Reached only when no variable or UnitSuffixes token is left; a '#' there is
+                    // rejected with the text from it to the end quoted in the message.
                     index = filtStr.LastIndexOf('#');
                     if (index >= 0) { string comment = filtStr.Substring(index); throw new FormulaSyntaxException(filtStr + a.Messages.lrs() + comment + a.Messages.gmv()); }
                     if (!PathRules.IsBareVariable(filtStr)) { throw new FormulaSyntaxException(a.Messages.kbk() + filtStr + a.Messages.gnq()); }

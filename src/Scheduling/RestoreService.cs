@@ -29,7 +29,7 @@ namespace Scheduling
         /// The window that owns dialogs raised by background jobs: the active form, else the main
         /// window.
         /// </summary>
-        internal static IWin32Window gbv()
+        internal static IWin32Window GetDialogOwner()
         {
             return Form.ActiveForm ?? (IWin32Window)NormeNia.MainForm.Instance;
         }

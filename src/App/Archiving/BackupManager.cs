@@ -704,8 +704,8 @@ namespace App.Archiving
             {
                 return null;
             }
-            // When AllowMove is false, or the path is a network path, the stored path is taken as an
-            // absolute location. Only the remaining case goes on to search all drives.
+            // When AllowMove is false, or the path is a network path, the stored path is taken as
+            // an absolute location. Only the remaining case goes on to search all drives.
             if (!backupSet.AllowMove || ControlHelper.IsNetworkShare(text))
             {
                 return GetOrCreateResource(text, rescanDrives);
@@ -1151,8 +1151,8 @@ namespace App.Archiving
             {
                 foreach (BackupSet current in backupSets)
                 {
-                    // ClearCachedIndexes() runs on every set before the candidates are gathered, so the list
-                    // reflects each set's state after that call.
+                    // ClearCachedIndexes() runs on every set before the candidates are gathered, so
+                    // the list reflects each set's state after that call.
                     current.ClearCachedIndexes();
                     list.AddRange(current.GetArchives());
                 }
