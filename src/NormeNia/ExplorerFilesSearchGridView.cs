@@ -270,7 +270,8 @@ namespace NormeNia
 
       /// <summary>
       /// Writes the header line and then one text line per grid row in the current sort order. The
-      /// tick column is written only when IsCheckColumnVisible() is true, and the last column is passed false.
+      /// tick column is written only when IsCheckColumnVisible() is true, and the last column is
+      /// passed false.
       /// </summary>
       internal override void ExportRowsTo(StreamWriter fileStreamWriter, int[] columnWidthsCharacters = null)
       {

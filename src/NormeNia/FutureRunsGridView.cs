@@ -179,8 +179,8 @@ namespace NormeNia
         }
 
         /// <summary>
-        /// Opens the matching backup set; when the row has no run or the set is gone, BeepOnWarning(true) is
-        /// called instead.
+        /// Opens the matching backup set; when the row has no run or the set is gone,
+        /// BeepOnWarning(true) is called instead.
         /// </summary>
         protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)
         {

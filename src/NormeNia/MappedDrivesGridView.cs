@@ -118,7 +118,8 @@ namespace NormeNia
 
       private void SortMappings<T0>(Func<Drive, T0> e)
       {
-         // sortParams.isAscending set means ascending; the list is replaced rather than sorted in place.
+         // sortParams.isAscending set means ascending; the list is replaced rather than sorted in
+         // place.
          curMappings = (sortParams.isAscending
             ? curMappings.OrderBy(e).ToList()
             : curMappings.OrderByDescending(e).ToList());
