@@ -181,8 +181,8 @@ namespace NormeNia
       {
          FormBusyScope.BeginBusy(false, false);
 
-         // Drives already taken by App.Archiving.AppContext.backupManager are left out, so only free ones
-         // can be picked.
+         // Drives already taken by App.Archiving.AppContext.backupManager are left out, so only
+         // free ones can be picked.
          curMappings = DriveList.Rescan().Where(l => l.IsNetworkDrive() && App.Archiving.AppContext.backupManager.FindDeviceResource(l) == null).ToList();
 
          // Suppresses OnSelectionChanged while rows are rebuilt, so the intermediate selections
