@@ -18,11 +18,11 @@ namespace ArchiveStorage
 
 		#region Init
 
-		internal void Prepare(List<FileGroup> files, bool preserveLocation)
+		internal void Prepare(List<FileGroup> files, bool promptDestination)
 		{
 			RestoreJob job = new RestoreJob();
 			job.Files = files;
-			job.PromptDestination = preserveLocation;
+			job.PromptDestination = promptDestination;
 			restore = job;
 			// Trailing backslashes are removed so that the prefix swap joins paths without
 			// doubling the separator.

@@ -260,7 +260,7 @@ public class ArchiveExplorerView : View
         this.ShowMessage(message);
     }
 
-    void XorSelectButton_Click(object sender, EventArgs o)
+    void UnloadArchiveButton_Click(object sender, EventArgs o)
     {
         this.StopAndUnloadCurrentArchive();
     }
@@ -544,7 +544,7 @@ public class ArchiveExplorerView : View
         this.mainControl.RefreshFolders();
     }
 
-    void ExtractButton_Click(object sender, EventArgs o)
+    void CopySelectionButton_Click(object sender, EventArgs o)
     {
         if (!ControlHelper.TryCopyToClipboard(this.mainControl.GetSelectedItems()))
         {
@@ -552,12 +552,12 @@ public class ArchiveExplorerView : View
         }
     }
 
-    void ShortcutCopyFilesButton_Click(object sender, EventArgs o)
+    void ShowBackupDetailsButton_Click(object sender, EventArgs o)
     {
         MainForm.Instance.ShowBackupDetails(this.BackupSet);
     }
 
-    void CaptchTest_Click(object sender, EventArgs o)
+    void VerifyButton_Click(object sender, EventArgs o)
     {
         MainForm.Instance.VerifyItems(this.mainControl.GetSelectedItems());
     }
@@ -598,23 +598,23 @@ public class ArchiveExplorerView : View
         }
     }
 
-    void DeleteFilesButton_Click(object? sender, EventArgs o)
+    void RestoreInPlaceButton_Click(object? sender, EventArgs o)
     {
-        this.AllItemsCheckBox_Click(false);
+        this.RestoreTickedFiles(false);
     }
 
-    void ActionButton_Click(object? sender, EventArgs o)
+    void RestoreToChosenFolderButton_Click(object? sender, EventArgs o)
     {
-        this.AllItemsCheckBox_Click(true);
+        this.RestoreTickedFiles(true);
     }
 
-    void AllItemsCheckBox_Click(bool rightClick)
+    void RestoreTickedFiles(bool promptDestination)
     {
         if (!this.RejectIfBusy())
         {
             List<FileGroup> groups = this.mainControl.GetLeftVisibleGridArgs();
 
-            this.WithCheckExecuteTargetActionAsync(groups, rightClick);
+            this.WithCheckExecuteTargetActionAsync(groups, promptDestination);
         }
     }
 
@@ -622,7 +622,7 @@ public class ArchiveExplorerView : View
     /// When the checkbox is ticked, the groups are rebased onto the control's root groups before
     /// counting. An empty selection shows a message instead of starting the worker.
     /// </summary>
-    internal void WithCheckExecuteTargetActionAsync(List<FileGroup> groups, bool isRightClickEvent)
+    internal void WithCheckExecuteTargetActionAsync(List<FileGroup> groups, bool promptDestination)
     {
         if (this.initiallyInjectSelectionOnTargetViewLoad.Checked)
         {
@@ -631,7 +631,7 @@ public class ArchiveExplorerView : View
 
         if (GroupExtensions.TotalItemCount(groups) > 0)
         {
-            this.fileTreeHandler.Prepare(groups, isRightClickEvent);
+            this.fileTreeHandler.Prepare(groups, promptDestination);
             return;
         }
 
@@ -697,7 +697,7 @@ public class ArchiveExplorerView : View
         return matches;
     }
 
-    internal void settingsToolStripMenuItem_Click(object sender, EventArgs o)
+    internal void RestoreSelectedButton_Click(object sender, EventArgs o)
     {
         if (!this.RejectIfBusy() && this.RequireFlatView(false))
         {
@@ -706,7 +706,7 @@ public class ArchiveExplorerView : View
         }
     }
 
-    void defaultGuiMakeScreenshotToolStripMenuItem_Click(object sender, EventArgs o)
+    void ExtractFolderButton_Click(object sender, EventArgs o)
     {
         if (!this.RejectIfBusy() && this.RequireFlatView(false))
         {
@@ -866,7 +866,7 @@ public class ArchiveExplorerView : View
         grabCapturedFilesToClipboardButton.Text = "Copy Selection";
         defaultToolTip.SetToolTip(grabCapturedFilesToClipboardButton, "Gather selected paths in a standard copy collection. Enables quick access to paste file system references in the file explorer or other software");
         grabCapturedFilesToClipboardButton.UseVisualStyleBackColor = true;
-        grabCapturedFilesToClipboardButton.Click += ShortcutCopyFilesButton_Click;
+        grabCapturedFilesToClipboardButton.Click += ShowBackupDetailsButton_Click;
         // 
         // extractFilesButton
         // 
@@ -878,7 +878,7 @@ public class ArchiveExplorerView : View
         extractFilesButton.Text = "Extract To";
         defaultToolTip.SetToolTip(extractFilesButton, "Select extraction destination");
         extractFilesButton.UseVisualStyleBackColor = true;
-        extractFilesButton.Click += ExtractButton_Click;
+        extractFilesButton.Click += CopySelectionButton_Click;
         // 
         // verifyFilesButton
         // 
@@ -890,7 +890,7 @@ public class ArchiveExplorerView : View
         verifyFilesButton.Text = "Verify Extraction";
         defaultToolTip.SetToolTip(verifyFilesButton, "Collect available info on selected backup and it's matching files. Extraction will fail if broken binaries are detected");
         verifyFilesButton.UseVisualStyleBackColor = true;
-        verifyFilesButton.Click += CaptchTest_Click;
+        verifyFilesButton.Click += VerifyButton_Click;
         // 
         // openBackupUnsaveBankButton
         // 
@@ -954,7 +954,7 @@ public class ArchiveExplorerView : View
         endActionButton.Text = "End Process";
         defaultToolTip.SetToolTip(endActionButton, "Abort running tasks");
         endActionButton.UseVisualStyleBackColor = true;
-        endActionButton.Click += ActionButton_Click;
+        endActionButton.Click += RestoreToChosenFolderButton_Click;
         // 
         // deleteFilesButton
         // 
@@ -968,7 +968,7 @@ public class ArchiveExplorerView : View
         deleteFilesButton.Text = "Delete File";
         defaultToolTip.SetToolTip(deleteFilesButton, "Select destination for moving selected file backups");
         deleteFilesButton.UseVisualStyleBackColor = true;
-        deleteFilesButton.Click += DeleteFilesButton_Click;
+        deleteFilesButton.Click += RestoreInPlaceButton_Click;
         // 
         // optTreeSearch
         // 
@@ -994,7 +994,7 @@ public class ArchiveExplorerView : View
         stillAltpropHelpCenter.Text = "Accessoire Menu";
         defaultToolTip.SetToolTip(stillAltpropHelpCenter, "Additional tools & settings");
         stillAltpropHelpCenter.UseVisualStyleBackColor = true;
-        stillAltpropHelpCenter.Click += defaultGuiMakeScreenshotToolStripMenuItem_Click;
+        stillAltpropHelpCenter.Click += ExtractFolderButton_Click;
         // 
         // stillEditBackupBank
         // 
@@ -1007,7 +1007,7 @@ public class ArchiveExplorerView : View
         stillEditBackupBank.Text = "Settings";
         defaultToolTip.SetToolTip(stillEditBackupBank, "Settings for backups and visual appeareance");
         stillEditBackupBank.UseVisualStyleBackColor = true;
-        stillEditBackupBank.Click += settingsToolStripMenuItem_Click;
+        stillEditBackupBank.Click += RestoreSelectedButton_Click;
         // 
         // recoveryCheckbox
         // 
@@ -1045,7 +1045,7 @@ public class ArchiveExplorerView : View
         defaultToolTip.SetToolTip(teamSelectButton, ToolTips.TargetSelect);
         teamSelectButton.UseVisualStyleBackColor = true;
         teamSelectButton.Visible = false;
-        teamSelectButton.Click += XorSelectButton_Click;
+        teamSelectButton.Click += UnloadArchiveButton_Click;
         // 
         // allItemsCheckBox
         // 

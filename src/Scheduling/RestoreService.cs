@@ -93,7 +93,7 @@ namespace Scheduling
         /// </summary>
         internal static void Restore(App.Archiving.BackupArchive run)
         {
-            Restore(run, null).settingsToolStripMenuItem_Click(null, EventArgs.Empty);
+            Restore(run, null).RestoreSelectedButton_Click(null, EventArgs.Empty);
         }
 
         /// <summary>
