@@ -288,15 +288,15 @@ public class ArchiveExplorerView : View
         bool busy = this.IsBusy();
         bool stopping = this.fileTreeHandler.IsCancelled();
         // This button can only be used while work is running and no stop is already under way.
-        ControlHelper.SetEnabled(this.teamSelectButton, busy && !stopping, AppEvents.StopColor);
+        ControlHelper.SetEnabled(this.unloadArchiveButton, busy && !stopping, AppEvents.StopColor);
 
         bool hasSelectedPath = !string.IsNullOrEmpty(this.mainControl.GetSelectedPath());
         ControlHelper.SetEnabled(this.deleteFilesButton, !busy, AppEvents.ActionColor);
         ControlHelper.SetEnabled(this.endActionButton, !busy, AppEvents.ActionColor);
 
         bool flatView = this.CurrentSettings.FlatView;
-        ControlHelper.SetEnabled(this.stillEditBackupBank, !busy && !flatView, AppEvents.ActionColor);
-        ControlHelper.SetEnabled(this.stillAltpropHelpCenter, !busy && hasSelectedPath && !flatView, AppEvents.ActionColor);
+        ControlHelper.SetEnabled(this.restoreSelectedButton, !busy && !flatView, AppEvents.ActionColor);
+        ControlHelper.SetEnabled(this.extractFolderButton, !busy && hasSelectedPath && !flatView, AppEvents.ActionColor);
 
         this.optTreeSearch.Enabled = this.allItemsCheckBox.Enabled = !busy;
 
@@ -569,7 +569,7 @@ public class ArchiveExplorerView : View
     void RecoveryCheckbox_CheckedChanged(object sender, EventArgs o)
     {
         bool isChecked = this.recoveryCheckbox.Checked;
-        this.teamSelectButton.Visible = this.headerShortcutsBar.Visible = isChecked;
+        this.unloadArchiveButton.Visible = this.headerShortcutsBar.Visible = isChecked;
 
         if (!isChecked)
         {
@@ -758,13 +758,13 @@ public class ArchiveExplorerView : View
     private System.Windows.Forms.Button endActionButton;
     private System.Windows.Forms.Button deleteFilesButton;
     private System.Windows.Forms.CheckBox optTreeSearch;
-    private System.Windows.Forms.Button stillAltpropHelpCenter;
-    private System.Windows.Forms.Button stillEditBackupBank;
+    private System.Windows.Forms.Button extractFolderButton;
+    private System.Windows.Forms.Button restoreSelectedButton;
     private System.Windows.Forms.Panel headerShortcutsBar;
     private System.Windows.Forms.Panel recoveryBar;
     private System.Windows.Forms.CheckBox recoveryCheckbox;
     private System.Windows.Forms.CheckBox initiallyInjectSelectionOnTargetViewLoad;
-    private System.Windows.Forms.Button teamSelectButton;
+    private System.Windows.Forms.Button unloadArchiveButton;
     private AllItemsCheckBox allItemsCheckBox;
 
     void InitializeComponent()
@@ -785,11 +785,11 @@ public class ArchiveExplorerView : View
         endActionButton = new System.Windows.Forms.Button();
         deleteFilesButton = new System.Windows.Forms.Button();
         optTreeSearch = new System.Windows.Forms.CheckBox();
-        stillAltpropHelpCenter = new System.Windows.Forms.Button();
-        stillEditBackupBank = new System.Windows.Forms.Button();
+        extractFolderButton = new System.Windows.Forms.Button();
+        restoreSelectedButton = new System.Windows.Forms.Button();
         recoveryCheckbox = new System.Windows.Forms.CheckBox();
         initiallyInjectSelectionOnTargetViewLoad = new System.Windows.Forms.CheckBox();
-        teamSelectButton = new System.Windows.Forms.Button();
+        unloadArchiveButton = new System.Windows.Forms.Button();
         allItemsCheckBox = new AllItemsCheckBox();
         mainControl = new ExplorerMainControl();
         statusStrip1 = new System.Windows.Forms.Panel();
@@ -983,31 +983,31 @@ public class ArchiveExplorerView : View
         optTreeSearch.UseVisualStyleBackColor = true;
         optTreeSearch.CheckedChanged += OptTreeSearch_CheckedChanged;
         // 
-        // stillAltpropHelpCenter
+        // extractFolderButton
         // 
-        stillAltpropHelpCenter.AutoSize = true;
-        stillAltpropHelpCenter.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-        stillAltpropHelpCenter.Location = new System.Drawing.Point(101, 3);
-        stillAltpropHelpCenter.Name = "stillAltpropHelpCenter";
-        stillAltpropHelpCenter.Size = new System.Drawing.Size(113, 25);
-        stillAltpropHelpCenter.TabIndex = 1;
-        stillAltpropHelpCenter.Text = "Accessoire Menu";
-        defaultToolTip.SetToolTip(stillAltpropHelpCenter, "Additional tools & settings");
-        stillAltpropHelpCenter.UseVisualStyleBackColor = true;
-        stillAltpropHelpCenter.Click += ExtractFolderButton_Click;
+        extractFolderButton.AutoSize = true;
+        extractFolderButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+        extractFolderButton.Location = new System.Drawing.Point(101, 3);
+        extractFolderButton.Name = "extractFolderButton";
+        extractFolderButton.Size = new System.Drawing.Size(113, 25);
+        extractFolderButton.TabIndex = 1;
+        extractFolderButton.Text = "Accessoire Menu";
+        defaultToolTip.SetToolTip(extractFolderButton, "Additional tools & settings");
+        extractFolderButton.UseVisualStyleBackColor = true;
+        extractFolderButton.Click += ExtractFolderButton_Click;
         // 
-        // stillEditBackupBank
+        // restoreSelectedButton
         // 
-        stillEditBackupBank.AutoSize = true;
-        stillEditBackupBank.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-        stillEditBackupBank.Location = new System.Drawing.Point(7, 3);
-        stillEditBackupBank.Name = "stillEditBackupBank";
-        stillEditBackupBank.Size = new System.Drawing.Size(88, 25);
-        stillEditBackupBank.TabIndex = 0;
-        stillEditBackupBank.Text = "Settings";
-        defaultToolTip.SetToolTip(stillEditBackupBank, "Settings for backups and visual appeareance");
-        stillEditBackupBank.UseVisualStyleBackColor = true;
-        stillEditBackupBank.Click += RestoreSelectedButton_Click;
+        restoreSelectedButton.AutoSize = true;
+        restoreSelectedButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+        restoreSelectedButton.Location = new System.Drawing.Point(7, 3);
+        restoreSelectedButton.Name = "restoreSelectedButton";
+        restoreSelectedButton.Size = new System.Drawing.Size(88, 25);
+        restoreSelectedButton.TabIndex = 0;
+        restoreSelectedButton.Text = "Settings";
+        defaultToolTip.SetToolTip(restoreSelectedButton, "Settings for backups and visual appeareance");
+        restoreSelectedButton.UseVisualStyleBackColor = true;
+        restoreSelectedButton.Click += RestoreSelectedButton_Click;
         // 
         // recoveryCheckbox
         // 
@@ -1033,19 +1033,19 @@ public class ArchiveExplorerView : View
         defaultToolTip.SetToolTip(initiallyInjectSelectionOnTargetViewLoad, "Select （T#?） button on load by default");
         initiallyInjectSelectionOnTargetViewLoad.UseVisualStyleBackColor = true;
         // 
-        // teamSelectButton
+        // unloadArchiveButton
         // 
-        teamSelectButton.AutoSize = true;
-        teamSelectButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-        teamSelectButton.Location = new System.Drawing.Point(326, 3);
-        teamSelectButton.Name = "teamSelectButton";
-        teamSelectButton.Size = new System.Drawing.Size(41, 25);
-        teamSelectButton.TabIndex = 3;
-        teamSelectButton.Text = "🎯";
-        defaultToolTip.SetToolTip(teamSelectButton, ToolTips.TargetSelect);
-        teamSelectButton.UseVisualStyleBackColor = true;
-        teamSelectButton.Visible = false;
-        teamSelectButton.Click += UnloadArchiveButton_Click;
+        unloadArchiveButton.AutoSize = true;
+        unloadArchiveButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+        unloadArchiveButton.Location = new System.Drawing.Point(326, 3);
+        unloadArchiveButton.Name = "unloadArchiveButton";
+        unloadArchiveButton.Size = new System.Drawing.Size(41, 25);
+        unloadArchiveButton.TabIndex = 3;
+        unloadArchiveButton.Text = "🎯";
+        defaultToolTip.SetToolTip(unloadArchiveButton, ToolTips.TargetSelect);
+        unloadArchiveButton.UseVisualStyleBackColor = true;
+        unloadArchiveButton.Visible = false;
+        unloadArchiveButton.Click += UnloadArchiveButton_Click;
         // 
         // allItemsCheckBox
         // 
@@ -1127,13 +1127,13 @@ public class ArchiveExplorerView : View
         // 
         // headerShortcutsBar
         // 
-        headerShortcutsBar.Controls.Add(teamSelectButton);
+        headerShortcutsBar.Controls.Add(unloadArchiveButton);
         headerShortcutsBar.Controls.Add(allItemsCheckBox);
         headerShortcutsBar.Controls.Add(initiallyInjectSelectionOnTargetViewLoad);
-        headerShortcutsBar.Controls.Add(stillAltpropHelpCenter);
+        headerShortcutsBar.Controls.Add(extractFolderButton);
         headerShortcutsBar.Controls.Add(optTreeSearch);
         headerShortcutsBar.Controls.Add(deleteFilesButton);
-        headerShortcutsBar.Controls.Add(stillEditBackupBank);
+        headerShortcutsBar.Controls.Add(restoreSelectedButton);
         headerShortcutsBar.Controls.Add(endActionButton);
         headerShortcutsBar.Dock = System.Windows.Forms.DockStyle.Top;
         headerShortcutsBar.Location = new System.Drawing.Point(0, 62);

@@ -116,7 +116,7 @@ namespace NormeNia
       // 
       this.columnsButton.AutoSize = true;
       this.columnsButton.Location = new System.Drawing.Point(0, 0);
-      this.columnsButton.Name = "pelsaviaColumnButton";
+      this.columnsButton.Name = "columnsButton";
       this.columnsButton.Size = new System.Drawing.Size(57, 23);
       this.columnsButton.TabIndex = 0;
       this.columnsButton.Text = "Ʌ | V";

@@ -213,7 +213,7 @@ namespace NormeNia.Tests
                     Harness.Field<Button>(dialog, "okButton").PerformClick();
                 }))
                 {
-                    Harness.Field<Button>(view, "stillAltpropHelpCenter").PerformClick();
+                    Harness.Field<Button>(view, "extractFolderButton").PerformClick();
                     Harness.WaitWhile(() => view.IsBusy());
                 }
 
