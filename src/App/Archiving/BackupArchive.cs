@@ -1064,10 +1064,10 @@ namespace App.Archiving
                 // The space is computed at most once and only while the set check fails; -1 means
                 // not yet known. A successful computation is written back into the summary so that
                 // later loads skip the work.
-                if (!BackupSet.IsBackingUp() && ArchiveSpaceInBytes == -(1L))
+                if (!BackupSet.IsBackingUp() && ArchiveSpaceInBytes == -1)
                 {
                     ArchiveSpaceInBytes = ComputeArchiveSpace(); // avoid unnecessary overhead here if already calculated
-                    if (ArchiveSpaceInBytes != -(1L))
+                    if (ArchiveSpaceInBytes != -1)
                     {
                         Export(Messages.hhm(), BuildSummary(), ArchiveTypeName());
                     }
@@ -1075,7 +1075,7 @@ namespace App.Archiving
             }
 
             // An unknown space is reported as zero, so callers can add the result directly.
-            if (ArchiveSpaceInBytes != -(1L))
+            if (ArchiveSpaceInBytes != -1)
                 return ArchiveSpaceInBytes;
             return 0L;
         }

@@ -72,23 +72,23 @@ namespace App.Archiving
             StringBuilder stringBuilder = new StringBuilder();
             lock (credentials)
             {
-                foreach (Credential current in credentials)
+                foreach (Credential credential in credentials)
                 {
-                    stringBuilder.Append(Environment.NewLine + Messages.gro() + current.Serialize());
+                    stringBuilder.Append(Environment.NewLine + Messages.gro() + credential.Serialize());
                 }
             }
             lock (resources)
             {
-                foreach (MountTarget current2 in resources)
+                foreach (MountTarget resource in resources)
                 {
-                    stringBuilder.Append(Environment.NewLine + current2.ToSessionLine());
+                    stringBuilder.Append(Environment.NewLine + resource.ToSessionLine());
                 }
             }
             lock (backupSets)
             {
-                foreach (BackupSet current3 in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    stringBuilder.Append(Environment.NewLine + Messages.grp() + current3.ToSessionLine());
+                    stringBuilder.Append(Environment.NewLine + Messages.grp() + backupSet.ToSessionLine());
                 }
             }
             return stringBuilder.ToString();
@@ -104,12 +104,12 @@ namespace App.Archiving
             AddSystemDriveResource();
             lock (backupSets)
             {
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    current.UnbindResource();
-                    foreach (BackupItem current2 in current.Sources)
+                    backupSet.UnbindResource();
+                    foreach (BackupItem item in backupSet.Sources)
                     {
-                        current2.UnbindResource();
+                        item.UnbindResource();
                     }
                 }
             }
@@ -177,15 +177,15 @@ namespace App.Archiving
         /// </summary>
         internal bool TryAddBackupSet(BackupSet backupSet)
         {
-            bool flag = IsValidName(backupSet.Name) && FindBackupSetByName(backupSet.Name) == null;
-            if (flag)
+            bool added = IsValidName(backupSet.Name) && FindBackupSetByName(backupSet.Name) == null;
+            if (added)
             {
                 lock (backupSets)
                 {
                     backupSets.Add(backupSet);
                 }
             }
-            return flag;
+            return added;
         }
 
         internal BackupSet CreateBackupSet()
@@ -244,15 +244,15 @@ namespace App.Archiving
         internal string MakeUniqueName(BackupSet backupSet)
         {
             string baseName = backupSet.Name;
-            string text = baseName;
-            int num = 0;
-            while (FindBackupSetByName(text) != null)
+            string candidate = baseName;
+            int number = 0;
+            while (FindBackupSetByName(candidate) != null)
             {
                 // The counter is pre-incremented, so the first candidate uses 1, then 2, and so
                 // on.
-                text = string.Format(Messages.grt(), baseName, ++num);
+                candidate = string.Format(Messages.grt(), baseName, ++number);
             }
-            return text;
+            return candidate;
         }
 
         /// <summary>
@@ -290,16 +290,16 @@ namespace App.Archiving
 
         internal string GenerateNewName()
         {
-            string text = Messages.gru();
-            string text2 = text;
-            int num = 0;
-            while (FindBackupSetByName(text2) != null)
+            string baseName = Messages.gru();
+            string candidate = baseName;
+            int number = 0;
+            while (FindBackupSetByName(candidate) != null)
             {
                 // The first free name is the base name itself. After that, a number is appended
                 // with no separator, starting at 1.
-                text2 = text + (++num).ToString();
+                candidate = baseName + (++number).ToString();
             }
-            return text2;
+            return candidate;
         }
 
         internal bool HasMatchingBackupSet(string name)
@@ -326,20 +326,20 @@ namespace App.Archiving
         internal Credential FindCredentialByPrefix(string path)
         {
             Credential result = null;
-            int num = 0;
+            int longest = 0;
             lock (credentials)
             {
-                foreach (Credential current in credentials)
+                foreach (Credential credential in credentials)
                 {
-                    string dha = current.Name;
+                    string prefix = credential.Name;
                     // Prefix matching ignores case. The longest matching credential prefix wins,
                     // so a login saved for a specific share folder takes precedence over one saved
                     // for the server as a whole. With prefixes "\\srv" and "\\srv\data", the path
                     // "\\srv\data\x" picks the second.
-                    if (path.StartsWith(dha, true, System.Globalization.CultureInfo.CurrentCulture) && (path.Length == dha.Length || dha.Length == 0 || dha.EndsWith("\\") || dha.EndsWith("/") || path[dha.Length] == '\\' || path[dha.Length] == '/') && num < dha.Length)
+                    if (path.StartsWith(prefix, true, System.Globalization.CultureInfo.CurrentCulture) && (path.Length == prefix.Length || prefix.Length == 0 || prefix.EndsWith("\\") || prefix.EndsWith("/") || path[prefix.Length] == '\\' || path[prefix.Length] == '/') && longest < prefix.Length)
                     {
-                        num = dha.Length;
-                        result = current;
+                        longest = prefix.Length;
+                        result = credential;
                     }
                 }
             }
@@ -521,27 +521,27 @@ namespace App.Archiving
         /// </summary>
         internal bool RemoveResource(MountTarget resource)
         {
-            bool flag = true;
+            bool removed = true;
             lock (resources)
             {
-                flag = resources.Remove(resource);
-                if (flag)
+                removed = resources.Remove(resource);
+                if (removed)
                 {
                     AppContext.LogMessage(Messages.grw() + resource.GetTypeName().ToLower() + Messages.grx() + resource.GetDisplayName() + Messages.gmv());
                 }
             }
-            if (flag)
+            if (removed)
             {
                 // This loop runs outside any lock on backupSets.
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    if (current.GetMountTarget() == resource)
+                    if (backupSet.GetMountTarget() == resource)
                     {
-                        current.BindResource(null);
+                        backupSet.BindResource(null);
                     }
                 }
             }
-            return flag;
+            return removed;
         }
 
         internal void SortResources<TKey>(Func<MountTarget, TKey> keySelector, bool ascending = true)
@@ -551,9 +551,9 @@ namespace App.Archiving
                 // A snapshot is taken first, because the list cannot be sorted in place through
                 // LINQ while being refilled. Holding the lock keeps other threads from seeing it
                 // half empty.
-                List<MountTarget> list = resources.ToList<MountTarget>();
+                List<MountTarget> snapshot = resources.ToList<MountTarget>();
                 resources.Clear();
-                resources.AddRange(ascending ? list.OrderBy(keySelector) : list.OrderByDescending(keySelector));
+                resources.AddRange(ascending ? snapshot.OrderBy(keySelector) : snapshot.OrderByDescending(keySelector));
             }
         }
 
@@ -699,31 +699,31 @@ namespace App.Archiving
 
         internal MountTarget ResolveBackupSetResource(BackupSet backupSet, bool rescanDrives = false)
         {
-            string text = backupSet.RelativeStoragePath;
+            string storedPath = backupSet.RelativeStoragePath;
             if (backupSet.HasDestination())
             {
                 return null;
             }
             // When AllowMove is false, or the path is a network path, the stored path is taken as
             // an absolute location. Only the remaining case goes on to search all drives.
-            if (!backupSet.AllowMove || ControlHelper.IsNetworkShare(text))
+            if (!backupSet.AllowMove || ControlHelper.IsNetworkShare(storedPath))
             {
-                return GetOrCreateResource(text, rescanDrives);
+                return GetOrCreateResource(storedPath, rescanDrives);
             }
             try
             {
-                string text2 = ControlHelper.GetRoot(text);
-                text2 = text2.TrimEnd(new char[]
+                string root = ControlHelper.GetRoot(storedPath);
+                root = root.TrimEnd(new char[]
                 {
                     '\\'
                 });
-                if (text2.Contains(Path.VolumeSeparatorChar))
+                if (root.Contains(Path.VolumeSeparatorChar))
                 {
                     Drive drive = null;
                     // The drive part of the path is dropped and the remainder is kept as a
                     // relative folder. It is then re-rooted on each candidate drive letter, so the
                     // same relative layout is searched on every drive.
-                    string text3 = text.Substring(text2.Length).TrimStart(new char[]
+                    string relativeFolder = storedPath.Substring(root.Length).TrimStart(new char[]
                     {
                         ':',
                         '\\'
@@ -739,29 +739,29 @@ namespace App.Archiving
                     // holds at least one of the set's archives in its expected form (folder, zip
                     // file or silo file) wins, so a relocated removable disk is found under
                     // whatever letter it now has.
-                    foreach (Drive current in DriveList.Drives)
+                    foreach (Drive candidate in DriveList.Drives)
                     {
-                        string path = Path.Combine(Path.Combine(current.GetLetter().ToString() + Messages.gry(), text3), backupSet.Name);
-                        List<string> list = backupSet.GetArchiveNames();
-                        bool flag = false;
+                        string path = Path.Combine(Path.Combine(candidate.GetLetter().ToString() + Messages.gry(), relativeFolder), backupSet.Name);
+                        List<string> archiveNames = backupSet.GetArchiveNames();
+                        bool found = false;
                         // Each probe takes a value of 1000, so an unreachable drive or share
                         // cannot hold up the whole scan for long.
                         if (ControlHelper.DirectoryExists(path, 1000))
                         {
-                            foreach (string current2 in list)
+                            foreach (string archiveName in archiveNames)
                             {
-                                BackupArchive archive = backupSet.FindArchive(current2);
-                                string text4 = Path.Combine(path, archive.ArchiveName);
-                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.DirectoryExists(text4, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(text4 + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(text4 + Messages.gsa(), 1000)))
+                                BackupArchive archive = backupSet.FindArchive(archiveName);
+                                string archivePath = Path.Combine(path, archive.ArchiveName);
+                                if ((archive.ArchiveKind == BackupSet.ArchiveType.Folder && ControlHelper.DirectoryExists(archivePath, 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Zip && ControlHelper.existsFile(archivePath + Messages.grz(), 1000)) || (archive.ArchiveKind == BackupSet.ArchiveType.Silo && ControlHelper.existsFile(archivePath + Messages.gsa(), 1000)))
                                 {
-                                    flag = true;
+                                    found = true;
                                     break;
                                 }
                             }
                         }
-                        if (flag)
+                        if (found)
                         {
-                            drive = current;
+                            drive = candidate;
                             break;
                         }
                     }
@@ -953,7 +953,6 @@ namespace App.Archiving
 
         internal void EnableFolderResources()
         {
-            new List<NetworkShare>();
             foreach (MountTarget current in GetResources())
             {
                 NetworkShare share;
@@ -1009,15 +1008,15 @@ namespace App.Archiving
         /// </summary>
         internal bool IsResourceInUse(MountTarget resource)
         {
-            foreach (BackupSet current in backupSets)
+            foreach (BackupSet backupSet in backupSets)
             {
-                if (current.GetMountTarget() != null && current.GetMountTarget().IsSamePlace(resource))
+                if (backupSet.GetMountTarget() != null && backupSet.GetMountTarget().IsSamePlace(resource))
                 {
                     return true;
                 }
-                foreach (BackupItem current2 in current.Sources)
+                foreach (BackupItem item in backupSet.Sources)
                 {
-                    if (current2.GetResource() != null && current2.GetResource().IsSamePlace(resource))
+                    if (item.GetResource() != null && item.GetResource().IsSamePlace(resource))
                     {
                         return true;
                     }
@@ -1032,34 +1031,34 @@ namespace App.Archiving
         /// </summary>
         internal List<string> DescribeResourceUsage(MountTarget resource)
         {
-            List<string> list = new List<string>();
-            foreach (BackupSet current in backupSets)
+            List<string> usages = new List<string>();
+            foreach (BackupSet backupSet in backupSets)
             {
-                string text = string.Empty;
-                if (current.GetMountTarget() == resource)
+                string usage = string.Empty;
+                if (backupSet.GetMountTarget() == resource)
                 {
-                    text = Messages.gsb();
+                    usage = Messages.gsb();
                 }
-                foreach (BackupItem current2 in current.Sources)
+                foreach (BackupItem item in backupSet.Sources)
                 {
-                    if (current2.GetResource() == resource)
+                    if (item.GetResource() == resource)
                     {
-                        if (!string.IsNullOrEmpty(text))
+                        if (!string.IsNullOrEmpty(usage))
                         {
-                            text += Messages.giv();
+                            usage += Messages.giv();
                         }
-                        text += Messages.gsc();
+                        usage += Messages.gsc();
                         // One matching item is enough to mark the set as a source user, so the
                         // rest are skipped.
                         break;
                     }
                 }
-                if (!string.IsNullOrEmpty(text))
+                if (!string.IsNullOrEmpty(usage))
                 {
-                    list.Add(Messages.gsd() + text + Messages.gse() + current.Name);
+                    usages.Add(Messages.gsd() + usage + Messages.gse() + backupSet.Name);
                 }
             }
-            return list;
+            return usages;
         }
 
         /// <summary>
@@ -1069,28 +1068,28 @@ namespace App.Archiving
         /// </summary>
         internal void TrimCacheBySize(bool pruneIfUnder)
         {
-            long num = TotalManifestSize();
-            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
-            if (num > num2)
+            long total = TotalManifestSize();
+            long budget = AppContext.settings.CacheSizeMB * 1024L * 1024L;
+            if (total > budget)
             {
-                List<BackupArchive> list = new List<BackupArchive>();
+                List<BackupArchive> archives = new List<BackupArchive>();
                 lock (backupSets)
                 {
-                    foreach (BackupSet current in backupSets)
+                    foreach (BackupSet backupSet in backupSets)
                     {
-                        list.AddRange(current.GetArchivesWithCachedIndex());
+                        archives.AddRange(backupSet.GetArchivesWithCachedIndex());
                     }
                 }
-                list = (from si in list
+                archives = (from si in archives
                         orderby si.BaseName
                         select si).ToList<BackupArchive>();
                 // The running total is reduced by each dropped archive's ManifestStamp. The loop
                 // can stop part way, so the archives later in BaseName order keep their indexes.
-                foreach (BackupArchive current2 in list)
+                foreach (BackupArchive archive in archives)
                 {
-                    current2.BackupSet.DropCachedIndex(current2);
-                    num -= current2.ManifestStamp;
-                    if (num <= num2)
+                    archive.BackupSet.DropCachedIndex(archive);
+                    total -= archive.ManifestStamp;
+                    if (total <= budget)
                     {
                         return;
                     }
@@ -1101,16 +1100,16 @@ namespace App.Archiving
             // registered index triggers a reload pass that fills the remaining budget.
             if (pruneIfUnder)
             {
-                bool flag = false;
+                bool unregistered = false;
                 lock (backupSets)
                 {
-                    foreach (BackupSet current3 in backupSets)
+                    foreach (BackupSet backupSet in backupSets)
                     {
-                        foreach (BackupArchive current4 in current3.GetArchives())
+                        foreach (BackupArchive archive in backupSet.GetArchives())
                         {
-                            if (!current4.IsRegistered())
+                            if (!archive.IsRegistered())
                             {
-                                flag = true;
+                                unregistered = true;
                                 // This break leaves only the inner loop. Once the flag is set, the
                                 // other sets are still scanned, but the result cannot change.
                                 break;
@@ -1118,7 +1117,7 @@ namespace App.Archiving
                         }
                     }
                 }
-                if (flag)
+                if (unregistered)
                 {
                     PruneOldestEntries();
                 }
@@ -1127,16 +1126,15 @@ namespace App.Archiving
 
         private long TotalManifestSize()
         {
-            long num = 0L;
-            new List<BackupArchive>();
+            long total = 0L;
             lock (backupSets)
             {
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    num += current.CachedIndexSize();
+                    total += backupSet.CachedIndexSize();
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
@@ -1146,30 +1144,30 @@ namespace App.Archiving
         /// </summary>
         internal void PruneOldestEntries()
         {
-            List<BackupArchive> list = new List<BackupArchive>();
+            List<BackupArchive> archives = new List<BackupArchive>();
             lock (backupSets)
             {
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
                     // ClearCachedIndexes() runs on every set before the candidates are gathered, so
                     // the list reflects each set's state after that call.
-                    current.ClearCachedIndexes();
-                    list.AddRange(current.GetArchives());
+                    backupSet.ClearCachedIndexes();
+                    archives.AddRange(backupSet.GetArchives());
                 }
             }
-            list = (from si in list
+            archives = (from si in archives
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
-            long num = 0L;
-            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
-            foreach (BackupArchive current2 in list)
+            long total = 0L;
+            long budget = AppContext.settings.CacheSizeMB * 1024L * 1024L;
+            foreach (BackupArchive archive in archives)
             {
-                num += current2.ManifestStamp;
-                if (num > num2)
+                total += archive.ManifestStamp;
+                if (total > budget)
                 {
                     break;
                 }
-                current2.BackupSet.CacheIndex(current2.BaseName, current2.LoadOrCreateIndex());
+                archive.BackupSet.CacheIndex(archive.BaseName, archive.LoadOrCreateIndex());
             }
         }
 
@@ -1179,26 +1177,26 @@ namespace App.Archiving
         /// </summary>
         internal void TrimTemporaryCache(bool pruneIfUnder)
         {
-            long num = TotalCatalogSize();
-            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
-            if (num > num2)
+            long total = TotalCatalogSize();
+            long budget = AppContext.settings.CacheSizeMB * 1024L * 1024L;
+            if (total > budget)
             {
-                List<BackupArchive> list = new List<BackupArchive>();
+                List<BackupArchive> archives = new List<BackupArchive>();
                 lock (backupSets)
                 {
-                    foreach (BackupSet current in backupSets)
+                    foreach (BackupSet backupSet in backupSets)
                     {
-                        list.AddRange(current.GetArchivesWithCachedCatalog());
+                        archives.AddRange(backupSet.GetArchivesWithCachedCatalog());
                     }
                 }
-                list = (from si in list
+                archives = (from si in archives
                         orderby si.BaseName
                         select si).ToList<BackupArchive>();
-                foreach (BackupArchive current2 in list)
+                foreach (BackupArchive archive in archives)
                 {
-                    current2.BackupSet.DropCachedCatalog(current2);
-                    num -= current2.CatalogStamp;
-                    if (num <= num2)
+                    archive.BackupSet.DropCachedCatalog(archive);
+                    total -= archive.CatalogStamp;
+                    if (total <= budget)
                     {
                         break;
                     }
@@ -1207,22 +1205,22 @@ namespace App.Archiving
             }
             if (pruneIfUnder)
             {
-                bool flag = false;
+                bool unreferenced = false;
                 lock (backupSets)
                 {
-                    foreach (BackupSet current3 in backupSets)
+                    foreach (BackupSet backupSet in backupSets)
                     {
-                        foreach (BackupArchive current4 in current3.GetArchives())
+                        foreach (BackupArchive archive in backupSet.GetArchives())
                         {
-                            if (!current4.IsReferenced())
+                            if (!archive.IsReferenced())
                             {
-                                flag = true;
+                                unreferenced = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (flag)
+                if (unreferenced)
                 {
                     PruneTemporaryEntries();
                 }
@@ -1231,16 +1229,15 @@ namespace App.Archiving
 
         private long TotalCatalogSize()
         {
-            long num = 0L;
-            new List<BackupArchive>();
+            long total = 0L;
             lock (backupSets)
             {
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    num += current.CachedCatalogSize();
+                    total += backupSet.CachedCatalogSize();
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
@@ -1249,33 +1246,33 @@ namespace App.Archiving
         /// </summary>
         internal void PruneTemporaryEntries()
         {
-            List<BackupArchive> list = new List<BackupArchive>();
+            List<BackupArchive> archives = new List<BackupArchive>();
             lock (backupSets)
             {
-                foreach (BackupSet current in backupSets)
+                foreach (BackupSet backupSet in backupSets)
                 {
-                    current.ClearCachedCatalogs();
-                    list.AddRange(current.GetArchives());
+                    backupSet.ClearCachedCatalogs();
+                    archives.AddRange(backupSet.GetArchives());
                 }
             }
-            list = (from si in list
+            archives = (from si in archives
                     orderby si.BaseName descending
                     select si).ToList<BackupArchive>();
-            long num = 0L;
-            long num2 = (long)AppContext.settings.CacheSizeMB * 1024L * 1024L;
-            foreach (BackupArchive current2 in list)
+            long total = 0L;
+            long budget = AppContext.settings.CacheSizeMB * 1024L * 1024L;
+            foreach (BackupArchive archive in archives)
             {
-                num += current2.CatalogStamp;
-                if (num > num2)
+                total += archive.CatalogStamp;
+                if (total > budget)
                 {
                     break;
                 }
                 // A catalog that fails to load is skipped, but its size has already been counted
                 // against the budget.
-                FileCatalog catalog = current2.LoadCatalogFile();
+                FileCatalog catalog = archive.LoadCatalogFile();
                 if (catalog != null)
                 {
-                    current2.BackupSet.CacheCatalog(current2.BaseName, catalog);
+                    archive.BackupSet.CacheCatalog(archive.BaseName, catalog);
                 }
             }
         }
