@@ -73,10 +73,10 @@ namespace NormeNia
             return;
          }
 
-         FileEntry ok = groupOfSearchResults.GetMatchAt(e.RowIndex);
-         if (ok != null)
+         FileEntry file = groupOfSearchResults.GetMatchAt(e.RowIndex);
+         if (file != null)
          {
-            OnFileSelected(ok);
+            OnFileSelected(file);
          }
 
          base.OnCellDoubleClick(e);
@@ -387,15 +387,15 @@ namespace NormeNia
       {
          lock (groupOfSearchResults.matchIndexes)
          {
-            FileEntry ok = null;
+            FileEntry file = null;
             if (CurrentRow != null &&
                CurrentRow.Index >= 0 &&
                   CurrentRow.Index < RowItemsFound.Count)
             {
-               ok = groupOfSearchResults.GetMatchAt(CurrentRow.Index);
+               file = groupOfSearchResults.GetMatchAt(CurrentRow.Index);
             }
 
-            return ok;
+            return file;
          }
       }
 

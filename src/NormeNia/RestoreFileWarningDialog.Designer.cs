@@ -449,16 +449,14 @@ namespace NormeNia
 
             lblSrcFileSize.Text = FormatFileSize(length);
             lblSrcFileModified.Text = FormatDate(time);
-            var tf = Item.FileEntry;
-            lblSrcFileDirectory.Text = tf.GetFolder();
-            tf.GetRoot();
-            DateTime odc = tf.GetRunTime();
-            tf.GetSourcePath();
-            lblDestFileDate.Text = tf.GetFileName();
-            lblSrcTorrentSize.Text = FormatFileSize(tf.Size);
-            lblSrcFileDate.Text = tf.GetFolder();
-            lblTorrentCreated.Text = FormatFileSize(tf.Size);
-            lblTorrentModified.Text = FormatDate(odc);
+            var entry = Item.FileEntry;
+            lblSrcFileDirectory.Text = entry.GetFolder();
+            DateTime runTime = entry.GetRunTime();
+            lblDestFileDate.Text = entry.GetFileName();
+            lblSrcTorrentSize.Text = FormatFileSize(entry.Size);
+            lblSrcFileDate.Text = entry.GetFolder();
+            lblTorrentCreated.Text = FormatFileSize(entry.Size);
+            lblTorrentModified.Text = FormatDate(runTime);
             chkApplySafetyToAll.Visible = !Item.IsPreview;
         }
 
