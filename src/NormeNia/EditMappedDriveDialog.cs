@@ -130,6 +130,7 @@ namespace NormeNia
 
 			//Apply all changes to the database
 			AppContext.SaveSystemReport( );
+			DialogResult = DialogResult.OK;
 			}
 
 		/// <summary>
@@ -225,7 +226,6 @@ namespace NormeNia
             // EditMappedDriveOKButton
             // 
             this.EditMappedDriveOKButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.EditMappedDriveOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.EditMappedDriveOKButton.Location = new System.Drawing.Point(317, 58);
             this.EditMappedDriveOKButton.Name = "EditMappedDriveOKButton";
             this.EditMappedDriveOKButton.Size = new System.Drawing.Size(75, 23);

@@ -136,6 +136,7 @@ namespace NormeNia
 
 			//Apply all changes to the database
 			AppContext.SaveSystemReport( );
+			DialogResult = DialogResult.OK;
 			}
 
 		/// <summary>
@@ -269,7 +270,6 @@ namespace NormeNia
             // NetworkShareOKButton
             // 
             this.NetworkShareOKButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.NetworkShareOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.NetworkShareOKButton.Location = new System.Drawing.Point(425, 87);
             this.NetworkShareOKButton.Name = "NetworkShareOKButton";
             this.NetworkShareOKButton.Size = new System.Drawing.Size(75, 23);

@@ -162,6 +162,7 @@ namespace NormeNia
 
 			//Apply all changes to the database
 			AppContext.SaveSystemReport( );
+			DialogResult = DialogResult.OK;
 			}
 
 		/// <summary>
@@ -249,7 +250,6 @@ namespace NormeNia
             // EditDriveOKButton
             // 
             this.EditDriveOKButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.EditDriveOKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.EditDriveOKButton.Location = new System.Drawing.Point(378, 84);
             this.EditDriveOKButton.Name = "EditDriveOKButton";
             this.EditDriveOKButton.Size = new System.Drawing.Size(75, 23);

@@ -81,6 +81,10 @@ namespace NormeNia.Tests
                     Harness.Answer(() => DoubleClickRow(dialog, addedVolume), edit =>
                     {
                         Harness.Field<RadioButton>(edit, "EditDriveNoLabelRadio").Checked = true;
+                        // A label another storage place has is refused and the dialog stays open.
+                        Harness.Field<TextBox>(edit, "EditDriveLabelText").Text = share.GetDisplayName();
+                        Harness.Answer(() => Harness.Click(edit, "EditDriveOKButton"), Harness.MessageBox(Messages.NameExistsError(), DialogResult.OK));
+                        Assert.Equal(DialogResult.None, edit.DialogResult);
                         Harness.Field<TextBox>(edit, "EditDriveLabelText").Text = "Disk-A";
                         Harness.Click(edit, "EditDriveOKButton");
                     });
@@ -159,6 +163,9 @@ namespace NormeNia.Tests
                     Harness.Answer(() => DoubleClickRow(dialog, drive), edit =>
                     {
                         Assert.IsType<EditMappedDriveDialog>(edit);
+                        Harness.Field<TextBox>(edit, "EditMappedCustomRemotePathTextBox").Text = share.GetDisplayName();
+                        Harness.Answer(() => Harness.Click(edit, "EditMappedDriveOKButton"), Harness.MessageBox(Messages.NameExistsError(), DialogResult.OK));
+                        Assert.Equal(DialogResult.None, edit.DialogResult);
                         Harness.Field<TextBox>(edit, "EditMappedCustomRemotePathTextBox").Text = "Zed";
                         Harness.Field<CheckBox>(edit, "ReconnectCheckBox").Checked = true;
                         Harness.Click(edit, "EditMappedDriveOKButton");
@@ -171,6 +178,8 @@ namespace NormeNia.Tests
                     {
                         Harness.Field<TextBox>(edit, "NetworkShareCustomPathRadioText").Text = "Data";
                         Harness.Answer(() => Harness.Click(edit, "NetworkShareOKButton"), Harness.MessageBox(Messages.ERR_EditObjectFailed1(), DialogResult.OK));
+                        Assert.Equal(DialogResult.None, edit.DialogResult);
+                        edit.Close();
                     });
                     Assert.Equal(@"\\nas\data", share.GetDisplayName());
                     dialog.Close();
