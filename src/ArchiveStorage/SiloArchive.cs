@@ -261,7 +261,7 @@ namespace ArchiveStorage
             {
                 // With unlock true, a reader is opened and closed just for this call. Otherwise
                 // the shared reader from OpenSilo is used and left open, and if OpenSilo was not
-                // called it is null and the call is caught as an error.
+                // called it is null and the call fails; the error is logged and passed on.
                 zipReader = unlock ? new PackArchive(ArchivePath(), PackArchive.OpenMode.Read) : _zipReader;
                 zipReader.ExtractFile(archLoc, itemPath, destination);
                 if (AppContext.settings.showDebugInfo)
@@ -273,6 +273,7 @@ namespace ArchiveStorage
             catch (Exception le)
             {
                 AppContext.LogMessage(a.Messages.kkz() + itemPath + a.Messages.kku() + archLoc + a.Messages.kla() + (zipReader != null ? zipReader.GetPath() : ArchivePath()) + a.Messages.hnl() + le.Message + a.Messages.goz());
+                throw;
             }
             finally
             {

@@ -52,6 +52,15 @@ namespace NormeNia.Tests
                 worker = new RestoreWorker();
                 RunToEnd(worker, () => worker.Prepare(WholeRun(run), fixture.PathOf("a"), other));
                 Assert.Equal("a.txt-1", File.ReadAllText(fixture.PathOf("a.txt")));
+
+                // A file that cannot be written ends the restore with the failure message.
+                string blocked = Path.Combine(fixture.Root, "blocked");
+                File.WriteAllText(blocked, "");
+                worker = new RestoreWorker();
+                string status = null;
+                worker.ItemChanged += (sender, e) => status = e.GetValue();
+                RunToEnd(worker, () => worker.Prepare(WholeRun(run), fixture.Source, blocked));
+                Assert.Equal(a.Messages.ksh(), status);
             }
         }
 
