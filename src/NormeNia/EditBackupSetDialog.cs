@@ -314,6 +314,9 @@ private SchedulesControl schedulesControl;
                 result = false;
 
                 AppContext.LogMessage(Messages.RenameFailedPrefix() + old_archive_dir + Messages.ToSeparator() + new_archive_dir + Messages.ErrorDetailSeparator() + ex.Message + Messages.ErrorDetailEnd());
+                // The archive folder is moved back if it was moved before the failure.
+                if ( ! Directory.Exists(old_archive_dir) )
+                    ControlHelper.RenameDirectory(new_archive_dir, old_archive_dir);
                 Backup.Name = old_name;
             }
         }
@@ -523,12 +526,12 @@ private SchedulesControl schedulesControl;
     private void MoveDirectory(string old_path, string new_path)
     {
         // The Visual Basic FileSystem call shows the shell progress and error dialogs; with
-        // UICancelOption.DoNothing, a cancel by the user raises no exception.
+        // UICancelOption.ThrowException, a cancel by the user fails the move like an error.
         FileSystem.MoveDirectory(
             old_path,
             new_path,
             UIOption.AllDialogs,
-            UICancelOption.DoNothing);
+            UICancelOption.ThrowException);
     }
 
     /// <summary>

@@ -188,6 +188,17 @@ namespace NormeNia.Tests
                 Assert.False(Directory.Exists(Path.Combine(target, "Docs")));
                 Assert.True(Directory.Exists(Path.Combine(AppContext.ArchiveFolder(), "Papers")));
                 Assert.False(Directory.Exists(Path.Combine(AppContext.ArchiveFolder(), "Docs")));
+
+                // When the temporary folder cannot move, the set keeps its name and its archives.
+                File.WriteAllText(Path.Combine(AppContext.ArchiveFolder(), "Notes"), "in the way");
+                EditSet(program, "Papers", editor =>
+                {
+                    Harness.Field<TextBox>(editor, "textBoxName").Text = "Notes";
+                    Harness.Answer(() => Harness.Field<Button>(editor, "buttonOk").PerformClick(), Harness.MessageBox(Messages.RenameFailedPrefix(), DialogResult.OK));
+                    editor.Close();
+                });
+                Assert.Equal("Papers", set.Name);
+                Assert.True(File.Exists(Path.Combine(target, "Papers", "kept.txt")));
             }
         }
 
