@@ -16,6 +16,8 @@ namespace NormeNia
         private ArchiveSource archive;
         private List<int> sortedEntryIndexes;
         private Dictionary<int, int> rowIndexByEntryIndex;
+        // The archive's entry count when its rows were listed; entries past it are new.
+        private int listedEntryCount;
 
         private int nameColumnIndex;
         private int pathColumnIndex;
@@ -462,6 +464,7 @@ namespace NormeNia
                     this.sortedEntryIndexes = new List<int>(displayedEntriesIndexes);
                 }
 
+                this.listedEntryCount = this.archive.EntryCount();
                 if (this.sortedEntryIndexes.Count > 0)
                 {
                     this.Rows.Add(this.sortedEntryIndexes.Count);
@@ -515,7 +518,7 @@ namespace NormeNia
 
                 // Only growth is handled: new archive items are assumed to be appended, so
                 // existing row positions stay valid and only the tail is added.
-                if (this.sortedEntryIndexes.Count < listCount)
+                if (this.listedEntryCount < listCount)
                 {
                     // Read before rows are added, since adding rows changes RowCount. No current
                     // row counts as being on the last row, so an empty grid follows new entries.
@@ -523,23 +526,22 @@ namespace NormeNia
 
                     // Do not allow emptying the DataGridView here
                     // That is only done when instantiating a new list
-                    if (listCount > this.RowCount)
+                    if (listCount > this.listedEntryCount)
                     {
                         // Rows are only ever added here, never removed, so the grid is emptied
                         // only by SetArchive.
-                        this.Rows.Add(listCount - this.RowCount);
+                        this.Rows.Add(listCount - this.listedEntryCount);
                     }
 
                     // Fill in the lists of indexes
-                    for (int listIndex = this.sortedEntryIndexes.Count; listIndex < this.archive.EntryCount(); listIndex++)
+                    for (int listIndex = this.listedEntryCount; listIndex < listCount; listIndex++)
                     {
-                        this.sortedEntryIndexes.Add(listIndex);
                         // New entries go to the end of the sorted list whatever the active sort
-                        // is, so their row index equals their archive index only while the list
-                        // has never been reordered. Dictionary.Add throws if an index is already
-                        // present.
-                        this.rowIndexByEntryIndex.Add(listIndex, listIndex);
+                        // is, in the rows just added for them.
+                        this.rowIndexByEntryIndex.Add(listIndex, this.sortedEntryIndexes.Count);
+                        this.sortedEntryIndexes.Add(listIndex);
                     }
+                    this.listedEntryCount = listCount;
 
                     // If the user was on the last row, select the last row
                     // to avoid interrupting the flow

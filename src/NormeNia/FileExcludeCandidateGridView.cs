@@ -24,9 +24,9 @@ namespace NormeNia
 		List<PathRules.ColumnDefinition> colList = new List<PathRules.ColumnDefinition>();
 		Dictionary<PathRules, int> fileExcludeCandidateDict = new Dictionary<PathRules, int>();
 		/// <summary>
-		/// Grid index of the file type column added after the service state column; stays -1 until
-		/// DefineColumns meets a column with that name, and then every grid index maps straight
-		/// onto colList.
+		/// Grid index of the file type column added after the service state column; -1 while the
+		/// columns have no service state column, and then every grid index maps straight onto
+		/// colList.
 		/// </summary>
 		int serviceStateColumnDisplayIndex = -1;
 
@@ -306,6 +306,7 @@ namespace NormeNia
 		void DefineColumns()
 		{
 			Columns.Clear();
+			serviceStateColumnDisplayIndex = -1;
 			AddGenericColumns();
 			// add a column for each column definition
 			foreach (PathRules.ColumnDefinition col in colList)

@@ -412,11 +412,10 @@ namespace NormeNia
                 if (selectFirst || (!SelectSet(getLastSelectedSet)))
                 {
                     _selectSetRow(0, -1);
-                    return;
                 }
+                return;
             }
-            // This is reached with an empty grid, or after the earlier set has been selected
-            // again. It reports null as the selection.
+            // This is reached only with an empty grid. It reports null as the selection.
             raiseSetSelectionChangedEvent(new BackupSetEventArgs(null));
         }
 
