@@ -526,12 +526,9 @@ namespace NormeNia
 
                     // Do not allow emptying the DataGridView here
                     // That is only done when instantiating a new list
-                    if (listCount > this.listedEntryCount)
-                    {
-                        // Rows are only ever added here, never removed, so the grid is emptied
-                        // only by SetArchive.
-                        this.Rows.Add(listCount - this.listedEntryCount);
-                    }
+                    // Rows are only ever added here, never removed, so the grid is emptied only
+                    // by SetArchive.
+                    this.Rows.Add(listCount - this.listedEntryCount);
 
                     // Fill in the lists of indexes
                     for (int listIndex = this.listedEntryCount; listIndex < listCount; listIndex++)
